@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace NationalInstruments.Controls.SourceModel.Mutation
+{
+    internal sealed class NumericTextBoxDecimalRadixValueFormatterMutation : NationalInstruments.SourceModel.Mutation.ForwardMutation
+    {
+        private static readonly string ParsableNamespaceName = "http://www.ni.com/Controls.LabVIEW.Design";
+
+        public NumericTextBoxDecimalRadixValueFormatterMutation() : base("6.1.0f0", new DateTime(2018, 7, 27)) { }
+
+        public override bool MutateForward(ref XElement rootElement, out IDictionary<string, Version> addedNamespaces)
+        {
+            addedNamespaces = null;
+            bool result = false;
+
+            foreach (XElement descendant in rootElement.Descendants(XName.Get("NumericText", NumericTextBoxDecimalRadixValueFormatterMutation.ParsableNamespaceName)))
+            {
+                var xAttribute = descendant.Attribute(XName.Get("RadixBase"));
+                var xAttribute2 = descendant.Attribute(XName.Get("ValueFormatter"));
+
+                // Both RadixBase and ValueFormatter must be present, otherwise the element is left
+                // alone.
+                if (xAttribute == null || xAttribute2 == null)
+                {
+                    continue;
+                }
+
+                var xAttribute3 = descendant.Attribute(XName.Get("RadixVisibility"));
+                // A missing RadixVisibility counts as collapsed. All three tests below are
+                // substring matches, not exact comparisons.
+                bool radixVisibilityIsCollapsed = xAttribute3 == null || xAttribute3.Value.Contains("Collapsed");
+                bool radixBaseValueContainsDecimal = xAttribute.Value.Contains("Decimal");
+                var valueFormatter = xAttribute2.Value;
+                bool valueFormatterContainsSigned = valueFormatter.Contains(", Signed");
+                if (radixVisibilityIsCollapsed && radixBaseValueContainsDecimal && valueFormatterContainsSigned)
+                {
+                    result = true;
+                    // Every occurrence of ", Signed" is removed. Example: "[string]Decimal,
+                    // Uppercase, Signed" becomes "[string]Decimal, Uppercase".
+                    string newValueFormatter = valueFormatter.Replace(", Signed", string.Empty);
+                    xAttribute2.Value = newValueFormatter;
+                }
+            }
+            return result;
+        }
+    }
+}
