@@ -2,6 +2,7 @@ using NationalInstruments.DataTypes;
 using NationalInstruments.PanelCommon.CommonModel;
 using System.Collections.Generic;
 using NationalInstruments.CommonModel;
+using Resources = NationalInstruments.Controls.Design.Resources;
 
 namespace NationalInstruments.Controls.CommonModel
 {

@@ -1,0 +1,118 @@
+// Stand-in for the host's type system (NationalInstruments.DataTypes): immutable type descriptions
+// with the kinds, enumerations, typedefs, clusters and arrays the plug-in builds.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NationalInstruments.Core;
+
+namespace NationalInstruments.DataTypes
+{
+    public enum NITypeKind
+    {
+        Unset,
+        Boolean,
+        String,
+        UInt16,
+        UInt32,
+        Int32,
+        Single,
+        Double,
+        Enum,
+        Cluster,
+        Array,
+        Typedef,
+        Refnum
+    }
+
+    /// <summary>An immutable description of a data type. Two types are equal when they describe the same thing.</summary>
+    public sealed class NIType : IEquatable<NIType>
+    {
+        public static readonly NIType Unset = new NIType(NITypeKind.Unset);
+
+        internal NIType(NITypeKind kind, string name = null, NIType elementType = null, IEnumerable<NIType> fields = null,
+            IEnumerable<string> enumItems = null, QualifiedName namespaceName = null)
+        {
+            Kind = kind;
+            Name = name;
+            ElementType = elementType;
+            Fields = (fields ?? Enumerable.Empty<NIType>()).ToList();
+            EnumItems = (enumItems ?? Enumerable.Empty<string>()).ToList();
+            NamespaceName = namespaceName;
+        }
+
+        public NITypeKind Kind { get; }
+
+        /// <summary>The field name of a cluster field, the typedef name, or the refnum name.</summary>
+        public string Name { get; }
+
+        /// <summary>The array element, the enumeration's storage type, or the typedef's content.</summary>
+        public NIType ElementType { get; }
+
+        public IReadOnlyList<NIType> Fields { get; }
+
+        public IReadOnlyList<string> EnumItems { get; }
+
+        public QualifiedName NamespaceName { get; }
+
+        public bool IsUnset() => Kind == NITypeKind.Unset;
+
+        public bool IsArray() => Kind == NITypeKind.Array;
+
+        public bool IsCluster() => Kind == NITypeKind.Cluster;
+
+        public bool IsEnum() => Kind == NITypeKind.Enum;
+
+        public bool IsTypedef() => Kind == NITypeKind.Typedef;
+
+        /// <summary>The element type of an array; Unset for any other type.</summary>
+        public NIType GetElementType() => IsArray() ? ElementType : Unset;
+
+        public NIType MakeArray() => new NIType(NITypeKind.Array, elementType: this);
+
+        public NIType MakeEnumeration(params string[] items) => new NIType(NITypeKind.Enum, elementType: this, enumItems: items);
+
+        public NIType MakeTypedef(string name, bool isStrict = false) => new NIType(NITypeKind.Typedef, name, this);
+
+        public NIType AddNamespaceName(QualifiedName namespaceName) =>
+            new NIType(Kind, Name, ElementType, Fields, EnumItems, namespaceName);
+
+        internal NIType WithName(string name) => new NIType(Kind, name, ElementType, Fields, EnumItems, NamespaceName);
+
+        public bool Equals(NIType other) => other is not null && ToString() == other.ToString();
+
+        public override bool Equals(object obj) => Equals(obj as NIType);
+
+        public override int GetHashCode() => ToString().GetHashCode();
+
+        public static bool operator ==(NIType left, NIType right) => left?.Equals(right) ?? right is null;
+
+        public static bool operator !=(NIType left, NIType right) => !(left == right);
+
+        public override string ToString()
+        {
+            string text;
+            switch (Kind)
+            {
+                case NITypeKind.Array:
+                    text = ElementType.ToString() + "[]";
+                    break;
+                case NITypeKind.Cluster:
+                    text = "Cluster{" + string.Join(", ", Fields.Select(f => f.WithName(null) + " " + f.Name)) + "}";
+                    break;
+                case NITypeKind.Enum:
+                    text = "Enum<" + ElementType + ">(" + string.Join(", ", EnumItems) + ")";
+                    break;
+                case NITypeKind.Typedef:
+                    text = "Typedef " + Name + " of " + ElementType;
+                    break;
+                case NITypeKind.Refnum:
+                    text = "Refnum " + Name;
+                    break;
+                default:
+                    text = Kind.ToString();
+                    break;
+            }
+            return NamespaceName == null ? text : NamespaceName + "::" + text;
+        }
+    }
+}

@@ -1,0 +1,58 @@
+// Stand-in for the host's type system: the common types and the cluster factory.
+using System.Collections.Generic;
+
+namespace NationalInstruments.DataTypes
+{
+    public static class NITypes
+    {
+        public static readonly NIType Boolean = new NIType(NITypeKind.Boolean);
+        public static readonly NIType String = new NIType(NITypeKind.String);
+        public static readonly NIType UInt16 = new NIType(NITypeKind.UInt16);
+        public static readonly NIType UInt32 = new NIType(NITypeKind.UInt32);
+        public static readonly NIType Int32 = new NIType(NITypeKind.Int32);
+        public static readonly NIType Single = new NIType(NITypeKind.Single);
+        public static readonly NIType Double = new NIType(NITypeKind.Double);
+        public static readonly NIType StringArray1D = String.MakeArray();
+
+        public static readonly NITypeFactory Factory = new NITypeFactory();
+    }
+
+    public sealed class NITypeFactory
+    {
+        public ClusterBuilder DefineCluster() => new ClusterBuilder();
+
+        internal NIType DefineRefnum(string name) => new NIType(NITypeKind.Refnum, name);
+    }
+
+    /// <summary>Collects named fields, in order, and makes the cluster type.</summary>
+    public sealed class ClusterBuilder
+    {
+        private readonly List<NIType> _fields = new List<NIType>();
+
+        public void DefineField(NIType type, string name)
+        {
+            _fields.Add(type.WithName(name));
+        }
+
+        public NIType CreateType() => new NIType(NITypeKind.Cluster, fields: _fields);
+    }
+
+    /// <summary>Describes the types of a bound control's properties.</summary>
+    public interface IDescribePropertyType
+    {
+        IEnumerable<NIType> DependentTypes { get; }
+
+        NIType GetNITypeOfProperty(string propertyName, string moderatedName);
+    }
+
+    /// <summary>How a control property is bound to data: for now its data type.</summary>
+    public class PropertyBindingBehavior
+    {
+        public PropertyBindingBehavior(NIType dataType)
+        {
+            DataType = dataType;
+        }
+
+        public NIType DataType { get; }
+    }
+}
