@@ -44,15 +44,4 @@ namespace NationalInstruments.DataTypes
 
         NIType GetNITypeOfProperty(string propertyName, string moderatedName);
     }
-
-    /// <summary>How a control property is bound to data: for now its data type.</summary>
-    public class PropertyBindingBehavior
-    {
-        public PropertyBindingBehavior(NIType dataType)
-        {
-            DataType = dataType;
-        }
-
-        public NIType DataType { get; }
-    }
 }

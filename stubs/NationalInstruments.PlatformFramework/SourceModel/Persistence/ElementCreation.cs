@@ -1,0 +1,41 @@
+// Stand-in for the host's persistence: how an element factory is declared, and what it is handed.
+using System;
+
+namespace NationalInstruments.SourceModel.Persistence
+{
+    /// <summary>Marks a static factory method that creates the element saved under (name, namespace).</summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public sealed class XmlParserFactoryMethodAttribute : Attribute
+    {
+        public XmlParserFactoryMethodAttribute(string elementName, string namespaceName)
+        {
+            ElementName = elementName;
+            NamespaceName = namespaceName;
+        }
+
+        public string ElementName { get; }
+
+        public string NamespaceName { get; }
+    }
+
+    /// <summary>What a factory method is handed when an element is created.</summary>
+    public interface IElementCreateInfo
+    {
+        /// <summary>True when the element is being created by parsing a saved document.</summary>
+        bool ForParse { get; }
+    }
+
+    /// <summary>One namespace a serialized item can be read from, and the version from which it can.</summary>
+    public sealed class ParsableNamespaceVersionCompatibility
+    {
+        public ParsableNamespaceVersionCompatibility(string namespaceName, Version version)
+        {
+            NamespaceName = namespaceName;
+            Version = version;
+        }
+
+        public string NamespaceName { get; }
+
+        public Version Version { get; }
+    }
+}
