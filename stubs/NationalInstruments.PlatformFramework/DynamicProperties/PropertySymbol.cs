@@ -4,6 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using NationalInstruments.SourceModel.Persistence;
 
 namespace NationalInstruments.DynamicProperties
 {
@@ -27,9 +29,29 @@ namespace NationalInstruments.DynamicProperties
         public object GetDefaultValue(object target) => _defaultValueCallback != null ? _defaultValueCallback(target) : _defaultValue;
     }
 
+    /// <summary>Metadata of a property that is saved: its default, and the serializer that writes it, if any.</summary>
+    public class SerializablePropertySymbolMetadata : PropertySymbolMetadata
+    {
+        public SerializablePropertySymbolMetadata(object defaultValue, BasePropertySerializer serializer = null) : base(defaultValue)
+        {
+            Serializer = serializer;
+        }
+
+        public SerializablePropertySymbolMetadata(GetDefaultValueCallback defaultValueCallback, BasePropertySerializer serializer = null)
+            : base(defaultValueCallback)
+        {
+            Serializer = serializer;
+        }
+
+        public BasePropertySerializer Serializer { get; }
+    }
+
     public class PropertySymbol
     {
+        private static readonly List<PropertySymbol> _allSymbols = new List<PropertySymbol>();
+
         private readonly Dictionary<Type, PropertySymbolMetadata> _metadata = new Dictionary<Type, PropertySymbolMetadata>();
+        private readonly Dictionary<Type, PropertySymbolMetadata> _htmlMetadata = new Dictionary<Type, PropertySymbolMetadata>();
         private readonly List<KeyValuePair<Type, object>> _services = new List<KeyValuePair<Type, object>>();
 
         public PropertySymbol(string name, Type ownerType, PropertySymbolMetadata metadata)
@@ -37,17 +59,38 @@ namespace NationalInstruments.DynamicProperties
             Name = name;
             OwnerType = ownerType;
             _metadata[ownerType] = metadata;
+            lock (_allSymbols)
+            {
+                _allSymbols.Add(this);
+            }
         }
 
         public string Name { get; }
 
         public Type OwnerType { get; }
 
+        /// <summary>The symbols an element of <paramref name="elementType"/> has: those of the type and of its base types.</summary>
+        public static IReadOnlyList<PropertySymbol> GetSymbols(Type elementType)
+        {
+            for (var type = elementType; type != null; type = type.BaseType)
+            {
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            }
+            lock (_allSymbols)
+            {
+                return _allSymbols.Where(symbol => symbol.OwnerType.IsAssignableFrom(elementType)).ToList();
+            }
+        }
+
         /// <summary>The metadata for an element of <paramref name="type"/>: the nearest override up its base types.</summary>
-        public PropertySymbolMetadata GetMetadata(Type type)
+        public PropertySymbolMetadata GetMetadata(Type type, bool onHtmlPanel = false)
         {
             for (var current = type; current != null; current = current.BaseType)
             {
+                if (onHtmlPanel && _htmlMetadata.TryGetValue(current, out var htmlMetadata))
+                {
+                    return htmlMetadata;
+                }
                 if (_metadata.TryGetValue(current, out var metadata))
                 {
                     return metadata;
@@ -61,18 +104,80 @@ namespace NationalInstruments.DynamicProperties
             _metadata[forType] = metadata;
         }
 
+        public void OverrideMetadata<TOwner>(PropertySymbolMetadata metadata) => OverrideMetadata(metadata, typeof(TOwner));
+
+        /// <summary>Gives elements of <typeparamref name="TOwner"/> another default, keeping the serializer.</summary>
+        public void OverrideDefaultValue<TOwner>(object defaultValue)
+        {
+            OverrideMetadata(new SerializablePropertySymbolMetadata(defaultValue, Serializer), typeof(TOwner));
+        }
+
+        /// <summary>Gives elements of <typeparamref name="TOwner"/> that sit on a web panel another default.</summary>
+        public void OverrideHtmlDefaultValue<TOwner>(object defaultValue)
+        {
+            _htmlMetadata[typeof(TOwner)] = new SerializablePropertySymbolMetadata(defaultValue, Serializer);
+        }
+
+        public void OverrideHtmlAndWpfDefaultValues<TOwner>(object htmlDefaultValue, object wpfDefaultValue)
+        {
+            OverrideHtmlDefaultValue<TOwner>(htmlDefaultValue);
+            OverrideDefaultValue<TOwner>(wpfDefaultValue);
+        }
+
+        /// <summary>The serializer of the symbol's own metadata, if it names one.</summary>
+        public BasePropertySerializer Serializer => (_metadata[OwnerType] as SerializablePropertySymbolMetadata)?.Serializer;
+
         public PropertySymbol WithService(object service) => WithService<object>(service);
 
-        public PropertySymbol WithService<TOwner>(object service)
+        public PropertySymbol WithService(object service, Type ownerType)
         {
-            _services.Add(new KeyValuePair<Type, object>(typeof(TOwner), service));
+            _services.Add(new KeyValuePair<Type, object>(ownerType, service));
             return this;
         }
+
+        public PropertySymbol WithService<TOwner>(object service) => WithService(service, typeof(TOwner));
 
         /// <summary>The services of type <typeparamref name="T"/> attached for an element of <paramref name="ownerType"/>.</summary>
         public IEnumerable<T> GetServices<T>(Type ownerType) =>
             _services.Where(pair => pair.Key.IsAssignableFrom(ownerType)).Select(pair => pair.Value).OfType<T>();
 
+        /// <summary>Marks a property whose differences are not shown to the user.</summary>
+        public PropertySymbol WithDifferenceNotSupportedMetadata(string reason) => this;
+
+        /// <summary>Lets derived types override the metadata.</summary>
+        public PropertySymbol WithOverridableMetadata() => this;
+
         public override string ToString() => OwnerType.Name + "." + Name;
+    }
+
+    /// <summary>A property that is saved with its element.</summary>
+    public class SerializablePropertySymbol : PropertySymbol
+    {
+        public SerializablePropertySymbol(string name, Type ownerType, SerializablePropertySymbolMetadata metadata)
+            : base(name, ownerType, metadata)
+        {
+        }
+    }
+
+    /// <summary>A property value as an expression; a plain value is its own current value.</summary>
+    public abstract class PropertyExpression
+    {
+        public abstract object CurrentValue { get; }
+
+        public object ImmediateValue => CurrentValue;
+    }
+
+    public sealed class ValueExpression : PropertyExpression
+    {
+        private readonly object _value;
+
+        public ValueExpression(object value)
+        {
+            _value = value;
+        }
+
+        public override object CurrentValue => _value;
+
+        public override string ToString() => Convert.ToString(_value, System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -8,6 +8,12 @@ using NationalInstruments.SourceModel.Persistence;
 
 namespace NationalInstruments.SourceModel
 {
+    [Flags]
+    public enum PropertySymbolAttributes
+    {
+        None = 0
+    }
+
     public abstract class Element
     {
         private readonly Dictionary<PropertySymbol, object> _values = new Dictionary<PropertySymbol, object>();
@@ -18,6 +24,8 @@ namespace NationalInstruments.SourceModel
 
         public Element Owner { get; private set; }
 
+        public bool HasOwner => Owner != null;
+
         public IReadOnlyList<Element> Children => _children;
 
         public virtual IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility
@@ -25,13 +33,25 @@ namespace NationalInstruments.SourceModel
             get { yield break; }
         }
 
-        protected static PropertySymbol ExposePropertySymbol<TOwner>(string name, object defaultValue) =>
+        public static PropertySymbol ExposePropertySymbol<TOwner>(string name, object defaultValue = null, BasePropertySerializer serializer = null,
+            PropertySymbolAttributes symbolAttributes = PropertySymbolAttributes.None) =>
+            new SerializablePropertySymbol(name, typeof(TOwner), new SerializablePropertySymbolMetadata(defaultValue, serializer));
+
+        public static PropertySymbol ExposePropertySymbol<TOwner>(string name, GetDefaultValueCallback defaultValueCallback,
+            BasePropertySerializer serializer = null) =>
+            new SerializablePropertySymbol(name, typeof(TOwner), new SerializablePropertySymbolMetadata(defaultValueCallback, serializer));
+
+        /// <summary>A property that is not saved with the element.</summary>
+        public static PropertySymbol ExposeNonPersistedPropertySymbol<TOwner>(string name, object defaultValue = null) =>
             new PropertySymbol(name, typeof(TOwner), new PropertySymbolMetadata(defaultValue));
 
-        protected static PropertySymbol ExposePropertySymbol<TOwner>(string name, GetDefaultValueCallback defaultValueCallback) =>
-            new PropertySymbol(name, typeof(TOwner), new PropertySymbolMetadata(defaultValueCallback));
+        /// <summary>True when the element sits on a web (HTML) panel; its HTML defaults then apply.</summary>
+        public virtual bool IsOnHtmlPanel => Owner?.IsOnHtmlPanel ?? false;
 
-        public object DefaultValue(PropertySymbol symbol) => symbol.GetMetadata(GetType()).GetDefaultValue(this);
+        public virtual object DefaultValue(PropertySymbol symbol) => symbol.GetMetadata(GetType(), IsOnHtmlPanel).GetDefaultValue(this);
+
+        /// <summary>The type of the property's values: by default that of its default value.</summary>
+        public virtual Type GetPropertyType(PropertySymbol symbol) => DefaultValue(symbol)?.GetType() ?? typeof(object);
 
         public bool IsPropertySet(PropertySymbol symbol) => _values.ContainsKey(symbol);
 
@@ -47,9 +67,6 @@ namespace NationalInstruments.SourceModel
         {
             _values.Remove(symbol);
         }
-
-        /// <summary>The symbols that hold a value of their own, in no particular order.</summary>
-        public IEnumerable<PropertySymbol> SetProperties => _values.Keys;
 
         public void AddChild(Element child)
         {
@@ -77,6 +94,51 @@ namespace NationalInstruments.SourceModel
     /// <summary>An element that is drawn: it has a place and a size.</summary>
     public abstract class VisualModel : Element
     {
+        public static readonly PropertySymbol LeftSymbol = ExposePropertySymbol<VisualModel>("Left", 0f);
+        public static readonly PropertySymbol TopSymbol = ExposePropertySymbol<VisualModel>("Top", 0f);
+        public static readonly PropertySymbol WidthSymbol = ExposePropertySymbol<VisualModel>("Width", 0f);
+        public static readonly PropertySymbol HeightSymbol = ExposePropertySymbol<VisualModel>("Height", 0f);
+        public static readonly PropertySymbol MinWidthSymbol = ExposePropertySymbol<VisualModel>("MinWidth", 0f);
+        public static readonly PropertySymbol MinHeightSymbol = ExposePropertySymbol<VisualModel>("MinHeight", 0f);
+        public static readonly PropertySymbol MaxWidthSymbol = ExposePropertySymbol<VisualModel>("MaxWidth", float.PositiveInfinity);
+        public static readonly PropertySymbol MaxHeightSymbol = ExposePropertySymbol<VisualModel>("MaxHeight", float.PositiveInfinity);
+        public static readonly PropertySymbol VisibleSymbol = ExposePropertySymbol<VisualModel>("Visible", true);
+
+        public float Left
+        {
+            get => ImmediateValueOrDefault<float>(LeftSymbol);
+            set => SetOrReplaceImmediateValue(LeftSymbol, value);
+        }
+
+        public float Top
+        {
+            get => ImmediateValueOrDefault<float>(TopSymbol);
+            set => SetOrReplaceImmediateValue(TopSymbol, value);
+        }
+
+        public float Width
+        {
+            get => ImmediateValueOrDefault<float>(WidthSymbol);
+            set => SetOrReplaceImmediateValue(WidthSymbol, value);
+        }
+
+        public float Height
+        {
+            get => ImmediateValueOrDefault<float>(HeightSymbol);
+            set => SetOrReplaceImmediateValue(HeightSymbol, value);
+        }
+
+        public float MinWidth
+        {
+            get => ImmediateValueOrDefault<float>(MinWidthSymbol);
+            set => SetOrReplaceImmediateValue(MinWidthSymbol, value);
+        }
+
+        public float MinHeight
+        {
+            get => ImmediateValueOrDefault<float>(MinHeightSymbol);
+            set => SetOrReplaceImmediateValue(MinHeightSymbol, value);
+        }
     }
 
     /// <summary>An element the user works with on a panel.</summary>

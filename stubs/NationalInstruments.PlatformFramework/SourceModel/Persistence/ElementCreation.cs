@@ -18,13 +18,6 @@ namespace NationalInstruments.SourceModel.Persistence
         public string NamespaceName { get; }
     }
 
-    /// <summary>What a factory method is handed when an element is created.</summary>
-    public interface IElementCreateInfo
-    {
-        /// <summary>True when the element is being created by parsing a saved document.</summary>
-        bool ForParse { get; }
-    }
-
     /// <summary>One namespace a serialized item can be read from, and the version from which it can.</summary>
     public sealed class ParsableNamespaceVersionCompatibility
     {
@@ -37,5 +30,25 @@ namespace NationalInstruments.SourceModel.Persistence
         public string NamespaceName { get; }
 
         public Version Version { get; }
+    }
+}
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>What a factory method is handed when an element is created.</summary>
+    public interface IElementCreateInfo
+    {
+        /// <summary>True when the element is being created by parsing a saved document.</summary>
+        bool ForParse { get; }
+    }
+
+    public sealed class ElementCreateInfo : IElementCreateInfo
+    {
+        public ElementCreateInfo(bool forParse)
+        {
+            ForParse = forParse;
+        }
+
+        public bool ForParse { get; }
     }
 }
