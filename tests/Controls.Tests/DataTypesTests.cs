@@ -1,4 +1,5 @@
 using System.Linq;
+using NationalInstruments.CommonModel;
 using NationalInstruments.Controls.CommonModel;
 using NationalInstruments.Controls.DataTypes;
 using NationalInstruments.DataTypes;

@@ -21,7 +21,26 @@ namespace NationalInstruments.DataTypes
         Cluster,
         Array,
         Typedef,
-        Refnum
+        Refnum,
+        Int8,
+        UInt8,
+        Int16,
+        Int64,
+        UInt64,
+        ComplexSingle,
+        ComplexDouble,
+        FixedPoint,
+        ComplexFixedPoint,
+        Number,
+        ComplexNumber,
+        Timestamp,
+        UntypedReferenceCluster,
+
+        /// <summary>The old name of <see cref="Int8"/>.</summary>
+        Byte = Int8,
+
+        /// <summary>The old name of <see cref="UInt8"/>.</summary>
+        UnsignedByte = UInt8
     }
 
     /// <summary>An immutable description of a data type. Two types are equal when they describe the same thing.</summary>
@@ -30,8 +49,9 @@ namespace NationalInstruments.DataTypes
         public static readonly NIType Unset = new NIType(NITypeKind.Unset);
 
         internal NIType(NITypeKind kind, string name = null, NIType elementType = null, IEnumerable<NIType> fields = null,
-            IEnumerable<string> enumItems = null, QualifiedName namespaceName = null)
+            IEnumerable<string> enumItems = null, QualifiedName namespaceName = null, bool isSigned = true)
         {
+            IsSignedFixedPointEncoding = isSigned;
             Kind = kind;
             Name = name;
             ElementType = elementType;
@@ -41,6 +61,9 @@ namespace NationalInstruments.DataTypes
         }
 
         public NITypeKind Kind { get; }
+
+        /// <summary>For the fixed-point kinds: whether the encoding is signed.</summary>
+        internal bool IsSignedFixedPointEncoding { get; }
 
         /// <summary>The field name of a cluster field, the typedef name, or the refnum name.</summary>
         public string Name { get; }
@@ -74,9 +97,9 @@ namespace NationalInstruments.DataTypes
         public NIType MakeTypedef(string name, bool isStrict = false) => new NIType(NITypeKind.Typedef, name, this);
 
         public NIType AddNamespaceName(QualifiedName namespaceName) =>
-            new NIType(Kind, Name, ElementType, Fields, EnumItems, namespaceName);
+            new NIType(Kind, Name, ElementType, Fields, EnumItems, namespaceName, IsSignedFixedPointEncoding);
 
-        internal NIType WithName(string name) => new NIType(Kind, name, ElementType, Fields, EnumItems, NamespaceName);
+        internal NIType WithName(string name) => new NIType(Kind, name, ElementType, Fields, EnumItems, NamespaceName, IsSignedFixedPointEncoding);
 
         public bool Equals(NIType other) => other is not null && ToString() == other.ToString();
 
@@ -107,6 +130,16 @@ namespace NationalInstruments.DataTypes
                     break;
                 case NITypeKind.Refnum:
                     text = "Refnum " + Name;
+                    break;
+                case NITypeKind.FixedPoint:
+                case NITypeKind.ComplexFixedPoint:
+                    text = (IsSignedFixedPointEncoding ? "Signed" : "Unsigned") + Kind;
+                    break;
+                case NITypeKind.Int8:
+                    text = "Int8";
+                    break;
+                case NITypeKind.UInt8:
+                    text = "UInt8";
                     break;
                 default:
                     text = Kind.ToString();

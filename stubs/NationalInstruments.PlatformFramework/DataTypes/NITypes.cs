@@ -7,11 +7,19 @@ namespace NationalInstruments.DataTypes
     {
         public static readonly NIType Boolean = new NIType(NITypeKind.Boolean);
         public static readonly NIType String = new NIType(NITypeKind.String);
+        public static readonly NIType Int8 = new NIType(NITypeKind.Int8);
+        public static readonly NIType UInt8 = new NIType(NITypeKind.UInt8);
+        public static readonly NIType Int16 = new NIType(NITypeKind.Int16);
         public static readonly NIType UInt16 = new NIType(NITypeKind.UInt16);
         public static readonly NIType UInt32 = new NIType(NITypeKind.UInt32);
         public static readonly NIType Int32 = new NIType(NITypeKind.Int32);
         public static readonly NIType Single = new NIType(NITypeKind.Single);
         public static readonly NIType Double = new NIType(NITypeKind.Double);
+        public static readonly NIType Int64 = new NIType(NITypeKind.Int64);
+        public static readonly NIType UInt64 = new NIType(NITypeKind.UInt64);
+        public static readonly NIType ComplexSingle = new NIType(NITypeKind.ComplexSingle);
+        public static readonly NIType ComplexDouble = new NIType(NITypeKind.ComplexDouble);
+        public static readonly NIType Timestamp = new NIType(NITypeKind.Timestamp);
         public static readonly NIType StringArray1D = String.MakeArray();
 
         public static readonly NITypeFactory Factory = new NITypeFactory();

@@ -1,0 +1,155 @@
+// Stand-in for the host's type system: the questions the plug-in asks of a type (its kind, whether it
+// is numeric, integer, floating point, complex, fixed point, signed ...). A typedef answers as the
+// type it names.
+using System;
+
+namespace NationalInstruments.DataTypes
+{
+    public static class NITypeExtensions
+    {
+        /// <summary>The type a typedef names (repeatedly); any other type itself.</summary>
+        private static NIType Content(NIType type)
+        {
+            while (type != null && type.IsTypedef())
+            {
+                type = type.ElementType;
+            }
+            return type ?? NIType.Unset;
+        }
+
+        public static NITypeKind GetKind(this NIType type) => Content(type).Kind;
+
+        private static bool Is(NIType type, NITypeKind kind) => type.GetKind() == kind;
+
+        public static bool IsUnknown(this NIType type) => Is(type, NITypeKind.Unset);
+
+        public static bool IsArray(this NIType type) => Is(type, NITypeKind.Array);
+
+        public static bool IsEnumeration(this NIType type) => Is(type, NITypeKind.Enum);
+
+        public static bool IsTimestamp(this NIType type) => Is(type, NITypeKind.Timestamp);
+
+        public static bool IsInt8(this NIType type) => Is(type, NITypeKind.Int8);
+
+        public static bool IsUInt8(this NIType type) => Is(type, NITypeKind.UInt8);
+
+        public static bool IsInt16(this NIType type) => Is(type, NITypeKind.Int16);
+
+        public static bool IsUInt16(this NIType type) => Is(type, NITypeKind.UInt16);
+
+        public static bool IsInt32(this NIType type) => Is(type, NITypeKind.Int32);
+
+        public static bool IsUInt32(this NIType type) => Is(type, NITypeKind.UInt32);
+
+        public static bool IsInt64(this NIType type) => Is(type, NITypeKind.Int64);
+
+        public static bool IsUInt64(this NIType type) => Is(type, NITypeKind.UInt64);
+
+        public static bool IsSingle(this NIType type) => Is(type, NITypeKind.Single);
+
+        public static bool IsDouble(this NIType type) => Is(type, NITypeKind.Double);
+
+        public static bool IsComplexSingle(this NIType type) => Is(type, NITypeKind.ComplexSingle);
+
+        public static bool IsComplexDouble(this NIType type) => Is(type, NITypeKind.ComplexDouble);
+
+        /// <summary>The eight integer kinds, signed and unsigned.</summary>
+        public static bool IsInteger(this NIType type)
+        {
+            switch (type.GetKind())
+            {
+                case NITypeKind.Int8:
+                case NITypeKind.UInt8:
+                case NITypeKind.Int16:
+                case NITypeKind.UInt16:
+                case NITypeKind.Int32:
+                case NITypeKind.UInt32:
+                case NITypeKind.Int64:
+                case NITypeKind.UInt64:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>Single and Double, real or complex.</summary>
+        public static bool IsFloatingPoint(this NIType type)
+        {
+            switch (type.GetKind())
+            {
+                case NITypeKind.Single:
+                case NITypeKind.Double:
+                case NITypeKind.ComplexSingle:
+                case NITypeKind.ComplexDouble:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>Complex single, complex double and complex fixed point.</summary>
+        public static bool IsComplex(this NIType type)
+        {
+            switch (type.GetKind())
+            {
+                case NITypeKind.ComplexSingle:
+                case NITypeKind.ComplexDouble:
+                case NITypeKind.ComplexFixedPoint:
+                case NITypeKind.ComplexNumber:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>A real fixed-point type, of any encoding.</summary>
+        public static bool IsAnyFixedPoint(this NIType type) => Is(type, NITypeKind.FixedPoint) || Is(type, NITypeKind.Number);
+
+        public static bool IsAnyRealFixedPoint(this NIType type) => type.IsAnyFixedPoint();
+
+        /// <summary>A complex fixed-point type, of any encoding.</summary>
+        public static bool IsAnyComplexFixedPoint(this NIType type) => Is(type, NITypeKind.ComplexFixedPoint) || Is(type, NITypeKind.ComplexNumber);
+
+        public static bool IsSignedFixedPoint(this NIType type) => type.IsAnyFixedPoint() && Content(type).IsSignedFixedPointEncoding;
+
+        public static bool IsUnsignedFixedPoint(this NIType type) => type.IsAnyFixedPoint() && !Content(type).IsSignedFixedPointEncoding;
+
+        public static bool IsAnySignedFixedPoint(this NIType type) => type.IsSignedFixedPoint();
+
+        public static bool IsSignedComplexFixedPoint(this NIType type) => type.IsAnyComplexFixedPoint() && Content(type).IsSignedFixedPointEncoding;
+
+        public static bool IsUnsignedComplexFixedPoint(this NIType type) => type.IsAnyComplexFixedPoint() && !Content(type).IsSignedFixedPointEncoding;
+
+        public static bool IsIntegerOrFixedPoint(this NIType type) => type.IsInteger() || type.IsAnyFixedPoint();
+
+        /// <summary>Integers, floating point, complex and fixed point (an enumeration or a timestamp is not numeric).</summary>
+        public static bool IsNumeric(this NIType type) =>
+            type.IsInteger() || type.IsFloatingPoint() || type.IsComplex() || type.IsAnyFixedPoint();
+
+        /// <summary>Whether the type holds negative values: signed integers, floating point and signed fixed point.</summary>
+        public static bool IsSigned(this NIType type)
+        {
+            switch (type.GetKind())
+            {
+                case NITypeKind.Int8:
+                case NITypeKind.Int16:
+                case NITypeKind.Int32:
+                case NITypeKind.Int64:
+                    return true;
+                case NITypeKind.FixedPoint:
+                case NITypeKind.ComplexFixedPoint:
+                case NITypeKind.Number:
+                case NITypeKind.ComplexNumber:
+                    return Content(type).IsSignedFixedPointEncoding;
+                default:
+                    return type.IsFloatingPoint();
+            }
+        }
+
+        /// <summary>The runtime type that holds a value of this type (see <see cref="PFTypes.NITypeToRuntimeType"/>).</summary>
+        public static Type NITypeToRuntimeType(this NIType type) => PFTypes.NITypeToRuntimeType(type);
+
+        /// <summary>The type of a runtime value: Unset for null or a value of no known type.</summary>
+        public static NIType GetNIType(this object value) => value == null ? NIType.Unset : PFTypes.TypeToNIType(value.GetType());
+    }
+}
