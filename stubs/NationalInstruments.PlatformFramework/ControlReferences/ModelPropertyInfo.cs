@@ -17,7 +17,7 @@ namespace NationalInstruments.PanelCommon.SourceModel
     }
 
     [MetadataAttribute]
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
     public sealed class ExportModelPropertyInfoAttribute : ExportAttribute
     {
         public ExportModelPropertyInfoAttribute(Type modelType) : base(typeof(IModelPropertyInfo))

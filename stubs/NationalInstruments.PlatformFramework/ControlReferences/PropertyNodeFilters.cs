@@ -88,7 +88,7 @@ namespace NationalInstruments.Dfir
 
     /// <summary>Exports a property-node filter for the control references of one proxy type.</summary>
     [MetadataAttribute]
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
     public sealed class ExportControlReferencePropertyNodeFilterAttribute : ExportAttribute
     {
         public ExportControlReferencePropertyNodeFilterAttribute(Type proxyType) : base(typeof(PropertyNodeFilter))
