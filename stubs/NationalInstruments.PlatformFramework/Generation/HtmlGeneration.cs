@@ -1,0 +1,517 @@
+// Stand-in for the host's HTML and JSON generation: a model's generator turns each set property
+// into HTML attributes (and JSON properties) through property contexts that collect what is
+// written; the result is a typeless HTML element (or JSON object) that prints as text.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Json;
+using System.Linq;
+using System.Net;
+using System.Text;
+using NationalInstruments.DataTypes;
+using NationalInstruments.DynamicProperties;
+
+namespace NationalInstruments.SourceModel
+{
+    [Flags]
+    public enum HtmlGenerationHints
+    {
+        None = 0,
+        ForWeb = 1 << 0,
+        Modify = 1 << 1,
+        InteractionValidation = 1 << 2,
+        RuntimeHtmlGeneration = 1 << 3,
+        AppearanceConventionFlag = 1 << 4,
+        Components = 1 << 5,
+        DefineTimeValueEpoch = 1 << 6,
+        DesignTime = 1 << 7,
+        EnforcedReadOnly = 1 << 8,
+        ForPreview = 1 << 9,
+        ForcePreview = 1 << 10,
+        GenerateHtmlAttributes = 1 << 11,
+        IsPartOfParentPropertyValue = 1 << 12,
+        JsModel = 1 << 13,
+        Json = 1 << 14,
+        LowFiHtml = 1 << 15,
+        NugetAsset = 1 << 16,
+        SerializeAsIntended = 1 << 17,
+        TransientPreview = 1 << 18,
+        UsePropertyRules = 1 << 19,
+        ViewOnPanel = 1 << 20,
+        Xml = 1 << 21,
+    }
+
+    public static class HtmlGenerationHintsExtensions
+    {
+        /// <summary>Whether every flag of <paramref name="flags"/> is set in <paramref name="hints"/>.</summary>
+        public static bool AreFlagsSet(this HtmlGenerationHints hints, HtmlGenerationHints flags) => (hints & flags) == flags;
+    }
+
+    /// <summary>What an HTML generation run was asked for.</summary>
+    public interface IHtmlGenerationContext
+    {
+        HtmlGenerationHints Hints { get; }
+    }
+
+    /// <summary>An HTML element known by name only; its attribute values are JSON values.</summary>
+    public class TypelessHtmlElement
+    {
+        private readonly List<KeyValuePair<string, JsonValue>> _attributes = new List<KeyValuePair<string, JsonValue>>();
+
+        public TypelessHtmlElement(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        public IReadOnlyList<KeyValuePair<string, JsonValue>> Attributes => _attributes;
+
+        /// <summary>Adds the attribute, replacing an attribute of the same name.</summary>
+        public void AddHtmlAttribute(string name, JsonValue value)
+        {
+            _attributes.RemoveAll(attribute => attribute.Key == name);
+            _attributes.Add(new KeyValuePair<string, JsonValue>(name, value));
+        }
+
+        public override string ToString()
+        {
+            var builder = new StringBuilder();
+            builder.Append('<').Append(Name);
+            foreach (var attribute in _attributes)
+            {
+                builder.Append(' ').Append(attribute.Key).Append("=\"")
+                    .Append(WebUtility.HtmlEncode((string)attribute.Value ?? string.Empty)).Append('"');
+            }
+            builder.Append("></").Append(Name).Append('>');
+            return builder.ToString();
+        }
+    }
+
+    /// <summary>What the HTML and JSON property contexts have in common: one name and one value, and siblings.</summary>
+    public interface IHtmlPropertyGenerationContext
+    {
+        string AttributeName { get; set; }
+
+        JsonValue AttributeValue { get; set; }
+
+        IHtmlPropertyGenerationContext CreatePropertyContext();
+
+        bool GenerateBoolean(string attributeName, bool value);
+    }
+
+    /// <summary>
+    /// Collects the HTML attributes written for one property of a control: its own name and value,
+    /// and those of the sibling contexts made with <see cref="CreatePropertyContext"/>.
+    /// </summary>
+    public class HtmlPropertyGenerationContext : IHtmlPropertyGenerationContext, IHtmlGenerationContext
+    {
+        private readonly List<HtmlPropertyGenerationContext> _contexts;
+
+        public HtmlPropertyGenerationContext(UIModel controlModel, IHtmlGenerationContext generationContext)
+            : this(controlModel, generationContext, new List<HtmlPropertyGenerationContext>())
+        {
+        }
+
+        private HtmlPropertyGenerationContext(UIModel controlModel, IHtmlGenerationContext generationContext, List<HtmlPropertyGenerationContext> contexts)
+        {
+            ControlModel = controlModel;
+            GenerationContext = generationContext;
+            _contexts = contexts;
+            _contexts.Add(this);
+        }
+
+        public UIModel ControlModel { get; }
+
+        public IHtmlGenerationContext GenerationContext { get; }
+
+        public HtmlGenerationHints Hints => GenerationContext?.Hints ?? HtmlGenerationHints.None;
+
+        public string AttributeName { get; set; }
+
+        public JsonValue AttributeValue { get; set; }
+
+        /// <summary>The attributes written through this context and its siblings, in order.</summary>
+        public IEnumerable<KeyValuePair<string, JsonValue>> GeneratedAttributes =>
+            _contexts.Where(context => context.AttributeName != null)
+                .Select(context => new KeyValuePair<string, JsonValue>(context.AttributeName, context.AttributeValue));
+
+        public HtmlPropertyGenerationContext CreatePropertyContext() => new HtmlPropertyGenerationContext(ControlModel, GenerationContext, _contexts);
+
+        IHtmlPropertyGenerationContext IHtmlPropertyGenerationContext.CreatePropertyContext() => CreatePropertyContext();
+
+        public bool GenerateBoolean(string attributeName, bool value) => PropertyGenerationValues.Set(this, attributeName, value);
+
+        public bool GenerateNumeric(string attributeName, object value, NIType valueType) =>
+            PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.Numeric(value));
+
+        /// <summary>Writes whether <paramref name="visibility"/> is Visible.</summary>
+        public bool GenerateVisibility(string attributeName, Enum visibility) =>
+            PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.IsVisible(visibility));
+    }
+
+    /// <summary>Collects the JSON properties written for one property of a control, like <see cref="HtmlPropertyGenerationContext"/>.</summary>
+    public class JsonPropertyGenerationContext : IHtmlPropertyGenerationContext, IHtmlGenerationContext
+    {
+        private readonly List<JsonPropertyGenerationContext> _contexts;
+
+        public JsonPropertyGenerationContext(UIModel controlModel, IHtmlGenerationContext generationContext)
+            : this(controlModel, generationContext, new List<JsonPropertyGenerationContext>())
+        {
+        }
+
+        private JsonPropertyGenerationContext(UIModel controlModel, IHtmlGenerationContext generationContext, List<JsonPropertyGenerationContext> contexts)
+        {
+            ControlModel = controlModel;
+            GenerationContext = generationContext;
+            _contexts = contexts;
+            _contexts.Add(this);
+        }
+
+        public UIModel ControlModel { get; }
+
+        public IHtmlGenerationContext GenerationContext { get; }
+
+        public HtmlGenerationHints Hints => GenerationContext?.Hints ?? HtmlGenerationHints.None;
+
+        public string AttributeName { get; set; }
+
+        public JsonValue AttributeValue { get; set; }
+
+        /// <summary>The properties written through this context and its siblings, in order.</summary>
+        public IEnumerable<KeyValuePair<string, JsonValue>> GeneratedProperties =>
+            _contexts.Where(context => context.AttributeName != null)
+                .Select(context => new KeyValuePair<string, JsonValue>(context.AttributeName, context.AttributeValue));
+
+        public JsonPropertyGenerationContext CreatePropertyContext() => new JsonPropertyGenerationContext(ControlModel, GenerationContext, _contexts);
+
+        IHtmlPropertyGenerationContext IHtmlPropertyGenerationContext.CreatePropertyContext() => CreatePropertyContext();
+
+        public bool GenerateBoolean(string attributeName, bool value) => PropertyGenerationValues.Set(this, attributeName, value);
+
+        public bool GenerateNumeric(string attributeName, object value, NIType valueType) =>
+            PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.Numeric(value));
+
+        /// <summary>Writes whether <paramref name="visibility"/> is Visible.</summary>
+        public bool GenerateVisibility(string attributeName, Enum visibility) =>
+            PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.IsVisible(visibility));
+    }
+
+    internal static class PropertyGenerationValues
+    {
+        public static bool Set(IHtmlPropertyGenerationContext context, string attributeName, JsonValue value)
+        {
+            context.AttributeName = attributeName;
+            context.AttributeValue = value;
+            return true;
+        }
+
+        public static bool IsVisible(Enum visibility) => visibility != null && visibility.ToString() == "Visible";
+
+        /// <summary>A number as a JSON number; a value that is no plain number is written as its invariant text.</summary>
+        public static JsonValue Numeric(object value)
+        {
+            switch (value)
+            {
+                case null:
+                    return null;
+                case double number:
+                    return number;
+                case float number:
+                    return number;
+                case decimal number:
+                    return (double)number;
+                case sbyte _:
+                case byte _:
+                case short _:
+                case ushort _:
+                case int _:
+                case uint _:
+                case long _:
+                    return Convert.ToInt64(value, CultureInfo.InvariantCulture);
+                case ulong number:
+                    return (double)number;
+                case IFormattable formattable:
+                    return formattable.ToString(null, CultureInfo.InvariantCulture);
+                default:
+                    return value.ToString();
+            }
+        }
+    }
+
+    /// <summary>A model that writes its own HTML through a generator.</summary>
+    public interface IHtmlGeneratorProvider
+    {
+        HtmlGenerator HtmlGenerator { get; }
+    }
+
+    /// <summary>
+    /// Writes the HTML (and JSON) of one kind of model. The base writes each set property through the
+    /// <see cref="HtmlPropertyGenerator"/> / <see cref="JsonPropertyGenerator"/> services of its symbol.
+    /// </summary>
+    public abstract class HtmlGenerator
+    {
+        /// <summary>The tag of the element; null uses the model's element name.</summary>
+        public virtual string HtmlElementName => null;
+
+        /// <summary>The kind written in the JSON model; null uses the model's element name.</summary>
+        public virtual string JsonModelKind => null;
+
+        /// <summary>The attribute names this generator writes itself.</summary>
+        public virtual IEnumerable<string> GetReservedHtmlAttributeNames(UIModel model) => Enumerable.Empty<string>();
+
+        protected virtual bool TryGenerateHtmlProperty(string propertyName, PropertyExpression propertyExpression, HtmlPropertyGenerationContext context)
+        {
+            var generators = ServicesOf<HtmlPropertyGenerator>(context.ControlModel, propertyName);
+            var target = context;
+            foreach (var generator in generators)
+            {
+                target.AttributeName = generator.AttributeName;
+                target.AttributeValue = generator.Serializer(propertyExpression?.CurrentValue);
+                target = target.CreatePropertyContext();
+            }
+            return generators.Count > 0;
+        }
+
+        protected virtual bool TryGenerateJsonProperty(string propertyName, PropertyExpression propertyExpression, JsonPropertyGenerationContext context)
+        {
+            var generators = ServicesOf<JsonPropertyGenerator>(context.ControlModel, propertyName);
+            var target = context;
+            foreach (var generator in generators)
+            {
+                target.AttributeName = generator.AttributeName;
+                target.AttributeValue = generator.Serializer(propertyExpression?.CurrentValue);
+                target = target.CreatePropertyContext();
+            }
+            return generators.Count > 0;
+        }
+
+        public virtual void GenerateAdditionalData(UIModel model, TypelessHtmlElement uiElement, IHtmlGenerationContext context)
+        {
+        }
+
+        public virtual void GenerateAdditionalNativeProxyData(VisualModel model, TypelessXamlElement proxyElement, XamlGenerationContext context)
+        {
+        }
+
+        /// <summary>The HTML element of <paramref name="model"/>, written by its own generator; null when it has none.</summary>
+        public static TypelessHtmlElement GenerateHtmlForModel(UIModel model, IHtmlGenerationContext context)
+        {
+            var generator = (model as IHtmlGeneratorProvider)?.HtmlGenerator;
+            if (generator == null)
+            {
+                return null;
+            }
+            var element = new TypelessHtmlElement(generator.HtmlElementName ?? model.XmlElementName.LocalName);
+            foreach (var symbol in OrderedSetProperties(model))
+            {
+                var propertyContext = new HtmlPropertyGenerationContext(model, context);
+                if (generator.TryGenerateHtmlProperty(symbol.Name, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)), propertyContext))
+                {
+                    foreach (var attribute in propertyContext.GeneratedAttributes)
+                    {
+                        element.AddHtmlAttribute(attribute.Key, attribute.Value);
+                    }
+                }
+            }
+            generator.GenerateAdditionalData(model, element, context);
+            return element;
+        }
+
+        /// <summary>The JSON model of <paramref name="model"/>: its kind and the properties its generator writes.</summary>
+        public static JsonObject GenerateJsonForModel(UIModel model, IHtmlGenerationContext context)
+        {
+            var generator = (model as IHtmlGeneratorProvider)?.HtmlGenerator;
+            if (generator == null)
+            {
+                return null;
+            }
+            var json = new JsonObject();
+            json["kind"] = generator.JsonModelKind ?? model.XmlElementName.LocalName;
+            foreach (var symbol in OrderedSetProperties(model))
+            {
+                var propertyContext = new JsonPropertyGenerationContext(model, context);
+                if (generator.TryGenerateJsonProperty(symbol.Name, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)), propertyContext))
+                {
+                    json.AddRange(propertyContext.GeneratedProperties);
+                }
+            }
+            return json;
+        }
+
+        private static IEnumerable<PropertySymbol> OrderedSetProperties(UIModel model) =>
+            model.SetProperties.OrderBy(symbol => symbol.Name, StringComparer.Ordinal).ToList();
+
+        private static List<T> ServicesOf<T>(UIModel model, string propertyName) =>
+            model == null
+                ? new List<T>()
+                : model.SetProperties.Where(symbol => symbol.Name == propertyName).SelectMany(symbol => symbol.GetServices<T>(model.GetType())).ToList();
+    }
+
+    /// <summary>The HTML generator of a component inside a control (a scale, an axis, ...).</summary>
+    public abstract class UIComponentHtmlGenerator : HtmlGenerator
+    {
+    }
+
+    /// <summary>Where an HTML property generator writes its value.</summary>
+    public enum HtmlAttributeLocation
+    {
+        Attribute,
+        Style,
+        CSSProperty,
+        CssVariable,
+        InlineContainer,
+        ParentElementStyle,
+        PassAsCompiledCssVariable,
+    }
+
+    /// <summary>Turns a property value into the JSON value of an HTML attribute.</summary>
+    public delegate JsonValue HtmlPropertySerializer(object value);
+
+    /// <summary>Turns a property value into the value of a JSON property.</summary>
+    public delegate JsonValue JsonPropertySerializer(object value);
+
+    /// <summary>A symbol service: the property is written as the HTML attribute <see cref="AttributeName"/>.</summary>
+    public class HtmlPropertyGenerator
+    {
+        public HtmlPropertyGenerator(string attributeName, HtmlPropertySerializer serializer)
+            : this(attributeName, serializer, HtmlAttributeLocation.Attribute)
+        {
+        }
+
+        public HtmlPropertyGenerator(string attributeName, HtmlPropertySerializer serializer, HtmlAttributeLocation location)
+        {
+            AttributeName = attributeName;
+            Serializer = serializer;
+            Location = location;
+        }
+
+        public string AttributeName { get; }
+
+        public HtmlPropertySerializer Serializer { get; }
+
+        public HtmlAttributeLocation Location { get; }
+    }
+
+    /// <summary>A symbol service: the property is written as the JSON property <see cref="AttributeName"/>.</summary>
+    public class JsonPropertyGenerator
+    {
+        public JsonPropertyGenerator(string attributeName, JsonPropertySerializer serializer)
+        {
+            AttributeName = attributeName;
+            Serializer = serializer;
+        }
+
+        public string AttributeName { get; }
+
+        public JsonPropertySerializer Serializer { get; }
+    }
+
+    public static class HtmlPropertySerializers
+    {
+        public static readonly HtmlPropertySerializer StringSerializer = value => PropertySerializerValues.Text(value);
+
+        public static readonly HtmlPropertySerializer LowercaseStringSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
+
+        public static readonly HtmlPropertySerializer OrientationSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
+
+        /// <summary>The brush as its text.</summary>
+        public static readonly HtmlPropertySerializer BrushSerializer = value => PropertySerializerValues.Text(value);
+    }
+
+    public static class JsonPropertySerializers
+    {
+        public static readonly JsonPropertySerializer StringSerializer = value => PropertySerializerValues.Text(value);
+
+        public static readonly JsonPropertySerializer LowercaseStringSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
+
+        public static readonly JsonPropertySerializer OrientationSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
+
+        /// <summary>The brush as its text.</summary>
+        public static readonly JsonPropertySerializer BrushSerializer = value => PropertySerializerValues.Text(value);
+    }
+
+    internal static class PropertySerializerValues
+    {
+        public static string Text(object value) => value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
+
+        /// <summary>A text alignment (Left, Center, Right, ...) as a flexbox alignment.</summary>
+        public static JsonValue FlexboxAlignment(object value)
+        {
+            switch (Text(value))
+            {
+                case null:
+                    return null;
+                case "Left":
+                    return "flex-start";
+                case "Right":
+                    return "flex-end";
+                case "Center":
+                    return "center";
+                default:
+                    return Text(value).ToLowerInvariant();
+            }
+        }
+    }
+
+    /// <summary>Shared HTML property generators for properties many controls have.</summary>
+    public static class HtmlPropertyGenerators
+    {
+        public static readonly HtmlPropertyGenerator TextAlignmentGenerator =
+            new HtmlPropertyGenerator("text-align", HtmlPropertySerializers.LowercaseStringSerializer, HtmlAttributeLocation.Style);
+
+        public static readonly HtmlPropertyGenerator TextAlignmentAsFlexboxAlignmentGenerator =
+            new HtmlPropertyGenerator("justify-content", PropertySerializerValues.FlexboxAlignment, HtmlAttributeLocation.Style);
+    }
+
+    /// <summary>Shared JSON property generators for properties many controls have.</summary>
+    public static class JsonPropertyGenerators
+    {
+        public static readonly JsonPropertyGenerator TextAlignmentGenerator =
+            new JsonPropertyGenerator("textAlignment", JsonPropertySerializers.LowercaseStringSerializer);
+    }
+
+    /// <summary>Writes values of the data types as JSON values.</summary>
+    public static class JsonDataTypeSerializer
+    {
+        public static JsonValue SerializeBoolean(bool value) => value;
+
+        public static JsonValue SerializeDouble(double value) => value;
+
+        public static JsonValue SerializeString(string value) => value;
+
+        /// <summary>A time stamp as its invariant text.</summary>
+        public static JsonValue SerializePrecisionDateTime(object value) => PropertySerializerValues.Text(value);
+    }
+}
+
+namespace NationalInstruments.PanelCommon.SourceModel
+{
+    using NationalInstruments.SourceModel;
+
+    /// <summary>The HTML generator of a control placed on a panel.</summary>
+    public abstract class PanelControlHtmlGenerator : HtmlGenerator
+    {
+        /// <summary>The attribute that marks the control read-only; null when it has none.</summary>
+        public virtual string HtmlReadOnlyName => null;
+    }
+
+    /// <summary>Writes the values of the panel models as JSON values.</summary>
+    public static class JsonModelDataTypeSerializer
+    {
+        public static JsonValue SerializeBoolean(bool value) => value;
+
+        public static JsonValue SerializeDouble(double value) => value;
+
+        public static JsonValue SerializeString(this string value) => value;
+
+        /// <summary>Whether a visibility is Visible.</summary>
+        public static JsonValue SerializeSMVisibility(this Enum visibility) => NationalInstruments.SourceModel.PropertyGenerationValues.IsVisible(visibility);
+
+        /// <summary>An arc sweep as its invariant text.</summary>
+        public static JsonValue SerializeArcSweep(object arcSweep) => arcSweep == null ? null : Convert.ToString(arcSweep, CultureInfo.InvariantCulture);
+
+        /// <summary>A horizontal location as its lower-case name.</summary>
+        public static JsonValue SerializeSpinButtonLocation(Enum location) => location?.ToString().ToLowerInvariant();
+    }
+}
