@@ -5,6 +5,7 @@ using NationalInstruments.Core;
 using NationalInstruments.DynamicProperties;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
+using NationalInstruments.SourceModel.Persistence;
 
 namespace NationalInstruments.Controls.SourceModel
 {

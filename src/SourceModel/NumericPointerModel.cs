@@ -1198,7 +1198,7 @@ namespace NationalInstruments.Controls.SourceModel
 
                 // The tooltip attribute is written only when the feature toggle is on and the
                 // control is not input-only with the tooltip enabled.
-                if (FeatureToggles.ControlsDesignFeatureToggles.IsNumericPointerTooltipEnabled &&
+                if (Restricted.FeatureToggles.ControlsDesignFeatureToggles.IsNumericPointerTooltipEnabled &&
                     ShouldShowTooltip((NumericPointerModel) model))
                 {
                     // Any change to this has to be made to the converter for NumericPointerValueTooltip (NumericPointerTooltipControl.cs).

@@ -22,6 +22,8 @@ using NationalInstruments.SourceModel.Persistence;
 
 namespace NationalInstruments.Controls.SourceModel
 {
+    using CommonModel = NationalInstruments.CommonModel;
+
     /// <summary>
     /// A numeric control model whose value, limits and interval are timestamps. Directionality is
     /// derived from the interaction flags rather than stored.

@@ -159,3 +159,19 @@ namespace NationalInstruments.Controls
             value is Visibility visibility && visibility == Visibility.Visible;
     }
 }
+
+namespace NationalInstruments.Controls
+{
+    public class GaugeInt8 { }
+    public class GaugeInt16 { }
+    public class GaugeInt32 { }
+    public class GaugeInt64 { }
+    public class GaugeUInt8 { }
+    public class GaugeUInt16 { }
+    public class GaugeUInt32 { }
+    public class GaugeUInt64 { }
+    public class GaugeSingle { }
+    public class GaugeDouble { }
+    public class FuelGauge { }
+    public class CustomDivision { }
+}

@@ -52,34 +52,10 @@ namespace NationalInstruments.Controls
     }
 }
 
-namespace NationalInstruments.Controls.Runtime
-{
-    /// <summary>Control-reference proxy of a numeric scale.</summary>
-    public class NumericScaleProxy { }
-}
-
 namespace NationalInstruments.Controls.MocControls
 {
-    /// <summary>Control-reference proxies of the numeric text box and the linear pointer controls.</summary>
-    public class NumericTextBoxProxy { }
-    public class NumericTextBoxDoubleProxy : NumericTextBoxProxy { }
-    public class NumericTextBoxSingleProxy : NumericTextBoxProxy { }
-    public class LinearNumericPointerProxy { }
-}
-
-namespace NationalInstruments.PanelRuntime
-{
-    /// <summary>Control-reference proxies of the integer and any-precision numeric text boxes and of the radial pointer.</summary>
-    public class NumericTextBoxInt8Proxy : Controls.MocControls.NumericTextBoxProxy { }
-    public class NumericTextBoxInt16Proxy : Controls.MocControls.NumericTextBoxProxy { }
-    public class NumericTextBoxInt32Proxy : Controls.MocControls.NumericTextBoxProxy { }
-    public class NumericTextBoxInt64Proxy : Controls.MocControls.NumericTextBoxProxy { }
-    public class NumericTextBoxUInt8Proxy : Controls.MocControls.NumericTextBoxProxy { }
-    public class NumericTextBoxUInt16Proxy : Controls.MocControls.NumericTextBoxProxy { }
-    public class NumericTextBoxUInt32Proxy : Controls.MocControls.NumericTextBoxProxy { }
-    public class NumericTextBoxUInt64Proxy : Controls.MocControls.NumericTextBoxProxy { }
-    public class NumericTextBoxNumberProxy : Controls.MocControls.NumericTextBoxProxy { }
-    public class RadialNumericPointerProxy { }
+    /// <summary>Marks the namespace; the plug-in imports it but takes no type from it.</summary>
+    public static class MocControlsNamespaceMarker { }
 }
 
 namespace NationalInstruments.Controls.Implementation

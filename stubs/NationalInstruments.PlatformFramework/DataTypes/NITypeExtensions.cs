@@ -151,5 +151,34 @@ namespace NationalInstruments.DataTypes
 
         /// <summary>The type of a runtime value: Unset for null or a value of no known type.</summary>
         public static NIType GetNIType(this object value) => value == null ? NIType.Unset : PFTypes.TypeToNIType(value.GetType());
+
+        /// <summary>
+        /// The smallest value of a numeric type. The stand-in's fixed-point types carry no word
+        /// length, so they span a 64-bit integer word with no fraction bits.
+        /// </summary>
+        public static Number RangeMin(this NIType type) => Number.Create(Bound(type, "MinValue"));
+
+        /// <summary>The largest value of a numeric type.</summary>
+        public static Number RangeMax(this NIType type) => Number.Create(Bound(type, "MaxValue"));
+
+        /// <summary>The step between two neighbouring values: one for the integer and fixed-point types.</summary>
+        public static Number Delta(this NIType type) => Number.Create(1L, (int)type.MinBitPosition());
+
+        /// <summary>The position of the lowest bit of a fixed-point word: zero, as it has no fraction bits.</summary>
+        public static long MinBitPosition(this NIType type) => 0;
+
+        /// <summary>True when a value of the type is not held as a plain number by the runtime and must be marshaled.</summary>
+        public static bool DoesSingleTypeRequireMarshaling(this NIType type) =>
+            type.IsInt64() || type.IsUInt64() || type.IsComplex() || type.IsAnyFixedPoint() || type.IsAnyComplexFixedPoint() || type.IsTimestamp();
+
+        private static double Bound(NIType type, string name)
+        {
+            if (type.IsAnyFixedPoint() || type.IsAnyComplexFixedPoint())
+            {
+                return name == "MinValue" ? (type.IsSignedFixedPoint() || type.IsSignedComplexFixedPoint() ? long.MinValue : 0) : long.MaxValue;
+            }
+            var runtimeType = type.NITypeToRuntimeType();
+            return Convert.ToDouble(runtimeType.GetField(name).GetValue(null), System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

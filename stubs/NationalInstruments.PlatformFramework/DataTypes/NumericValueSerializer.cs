@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace NationalInstruments.SourceModel.Persistence
 {
-    public sealed class NumericValueSerializer
+    public sealed class NumericValueSerializer : BasePropertySerializer
     {
         public static readonly NumericValueSerializer StaticSerializer = new NumericValueSerializer();
 
@@ -54,6 +54,21 @@ namespace NationalInstruments.SourceModel.Persistence
                 text = text.Substring(end + 1);
             }
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        public override void Generate(DynamicProperties.SerializablePropertySymbol symbol, IElementPropertyGenerator generator, object value)
+        {
+            var current = (value as NationalInstruments.SourceModel.PropertyExpression)?.CurrentValue;
+            if (current != null)
+            {
+                generator.WriteValue(Serialize(current));
+            }
+        }
+
+        public override bool TryParse(DynamicProperties.SerializablePropertySymbol symbol, IElementPropertyParser parser, out object value)
+        {
+            value = new DynamicProperties.ValueExpression(Deserialize(parser.PropertyValue));
+            return true;
         }
     }
 }

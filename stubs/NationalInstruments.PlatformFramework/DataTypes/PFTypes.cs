@@ -21,11 +21,15 @@ namespace NationalInstruments.DataTypes
             { NITypeKind.UInt64, typeof(ulong) },
             { NITypeKind.Single, typeof(float) },
             { NITypeKind.Double, typeof(double) },
+            { NITypeKind.ComplexSingle, typeof(ComplexSingle) },
+            { NITypeKind.ComplexDouble, typeof(ComplexDouble) },
+            { NITypeKind.FixedPoint, typeof(Number) },
+            { NITypeKind.ComplexFixedPoint, typeof(ComplexNumber) },
+            { NITypeKind.Timestamp, typeof(PrecisionDateTime) },
         };
 
         /// <summary>
-        /// The runtime type of a value of <paramref name="type"/>. Only the scalar kinds that .NET holds
-        /// itself are known; the complex, fixed-point and timestamp values have no runtime type here.
+        /// The runtime type of a value of <paramref name="type"/>.
         /// </summary>
         public static Type NITypeToRuntimeType(NIType type)
         {

@@ -144,6 +144,18 @@ namespace NationalInstruments.DynamicProperties
         /// <summary>Marks a property whose differences are not shown to the user.</summary>
         public PropertySymbol WithDifferenceNotSupportedMetadata(string reason) => this;
 
+        /// <summary>The default of the property for <paramref name="target"/>, an element or null for the owner type's default.</summary>
+        public object GetDefaultValue(object target) =>
+            target is NationalInstruments.SourceModel.Element element ? element.DefaultValue(this) : GetMetadata(OwnerType).GetDefaultValue(target);
+
+        /// <summary>Names the theme brushes the property takes its value from.</summary>
+        public PropertySymbol WithBrushKeyMetadata(string brushKey, params string[] otherBrushKeys) => this;
+
+        /// <summary>Names the theme brushes the property takes its value from in elements of <typeparamref name="TOwner"/>.</summary>
+        public void OverrideBrushKeyMetadata<TOwner>(string brushKey, params string[] otherBrushKeys)
+        {
+        }
+
         /// <summary>Lets derived types override the metadata.</summary>
         public PropertySymbol WithOverridableMetadata() => this;
 
@@ -157,27 +169,5 @@ namespace NationalInstruments.DynamicProperties
             : base(name, ownerType, metadata)
         {
         }
-    }
-
-    /// <summary>A property value as an expression; a plain value is its own current value.</summary>
-    public abstract class PropertyExpression
-    {
-        public abstract object CurrentValue { get; }
-
-        public object ImmediateValue => CurrentValue;
-    }
-
-    public sealed class ValueExpression : PropertyExpression
-    {
-        private readonly object _value;
-
-        public ValueExpression(object value)
-        {
-            _value = value;
-        }
-
-        public override object CurrentValue => _value;
-
-        public override string ToString() => Convert.ToString(_value, System.Globalization.CultureInfo.InvariantCulture);
     }
 }

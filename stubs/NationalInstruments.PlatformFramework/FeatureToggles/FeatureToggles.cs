@@ -4,7 +4,7 @@ using System;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Reflection;
-using NationalInstruments.Common;
+using NationalInstruments.Core;
 
 namespace NationalInstruments.FeatureToggles
 {

@@ -499,6 +499,10 @@ namespace NationalInstruments.PanelCommon.SourceModel
     /// <summary>Writes the values of the panel models as JSON values.</summary>
     public static class JsonModelDataTypeSerializer
     {
+        public static JsonValue SerializeCoercionMode(this NationalInstruments.Controls.NumericPointerCoercionMode mode) => mode.ToString().ToLowerInvariant();
+
+        public static JsonValue SerializeMechanicalAction(this NationalInstruments.Controls.MechanicalAction action) => action.ToString().ToLowerInvariant();
+
         public static JsonValue SerializeBoolean(bool value) => value;
 
         public static JsonValue SerializeDouble(double value) => value;

@@ -47,6 +47,11 @@ namespace NationalInstruments.SourceModel
     {
         public abstract object CurrentValue { get; }
 
+        public object ImmediateValue => CurrentValue;
+
+        /// <summary>True when the expression is a plain value rather than, say, a binding.</summary>
+        public virtual bool HasImmediateValue => true;
+
         public override string ToString() => Convert.ToString(CurrentValue, CultureInfo.InvariantCulture);
     }
 
@@ -59,6 +64,8 @@ namespace NationalInstruments.SourceModel
         }
 
         public override object CurrentValue { get; }
+
+        public override bool HasImmediateValue => false;
 
         public MarkupExtension CreateBindingExpression(PropertySymbol propertySymbol, XamlGeneratingHints hints)
         {

@@ -1,4 +1,5 @@
 // Stand-in for the host's small sequence helpers.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -10,6 +11,28 @@ namespace NationalInstruments
         {
             yield return item;
         }
+
+        /// <summary>Removes the items that match, walking from the end so the indexes still to visit stay valid.</summary>
+        public static void RemoveFromEndWhere<T>(this IList<T> items, Func<T, bool> predicate)
+        {
+            for (int index = items.Count - 1; index >= 0; index--)
+            {
+                if (predicate(items[index]))
+                {
+                    items.RemoveAt(index);
+                }
+            }
+        }
+
+        public static void IfNotNull<T>(this T value, Action<T> action) where T : class
+        {
+            if (value != null)
+            {
+                action(value);
+            }
+        }
+
+        public static bool IsEmpty(this string text) => text.Length == 0;
 
         public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> items) where T : class => items.Where(item => item != null);
     }

@@ -2,7 +2,11 @@
 // value that was never set reads as the symbol's default) and knows its owner and children.
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Xml.Linq;
+using NationalInstruments.Controls;
+using NationalInstruments.Core;
 using NationalInstruments.DynamicProperties;
 using NationalInstruments.SourceModel.Persistence;
 
@@ -11,7 +15,8 @@ namespace NationalInstruments.SourceModel
     [Flags]
     public enum PropertySymbolAttributes
     {
-        None = 0
+        None = 0,
+        CommonlyUsedSerializableProperty = 1
     }
 
     public abstract class Element
@@ -23,6 +28,9 @@ namespace NationalInstruments.SourceModel
         public abstract XName XmlElementName { get; }
 
         public Element Owner { get; private set; }
+
+        /// <summary>The element's identity in its document: read from and saved as its Id attribute.</summary>
+        public ElementIdentifier Identifier { get; set; } = ElementIdentifier.CreateNew();
 
         public bool HasOwner => Owner != null;
 
@@ -45,15 +53,26 @@ namespace NationalInstruments.SourceModel
         public static PropertySymbol ExposeNonPersistedPropertySymbol<TOwner>(string name, object defaultValue = null) =>
             new PropertySymbol(name, typeof(TOwner), new PropertySymbolMetadata(defaultValue));
 
-        /// <summary>True when the element sits on a web (HTML) panel; its HTML defaults then apply.</summary>
-        public virtual bool IsOnHtmlPanel => Owner?.IsOnHtmlPanel ?? false;
-
-        public virtual object DefaultValue(PropertySymbol symbol) => symbol.GetMetadata(GetType(), IsOnHtmlPanel).GetDefaultValue(this);
+        public virtual object DefaultValue(PropertySymbol symbol) => symbol.GetMetadata(GetType(), this.IsOnHtmlPanel()).GetDefaultValue(this);
 
         /// <summary>The type of the property's values: by default that of its default value.</summary>
         public virtual Type GetPropertyType(PropertySymbol symbol) => DefaultValue(symbol)?.GetType() ?? typeof(object);
 
         public bool IsPropertySet(PropertySymbol symbol) => _values.ContainsKey(symbol);
+
+        /// <summary>True when the property holds a value of its own.</summary>
+        public virtual bool IsSet(PropertySymbol symbol) => IsPropertySet(symbol);
+
+        /// <summary>The services this element offers of type <typeparamref name="T"/>; none by default.</summary>
+        public virtual QueryResult<T> QueryService<T>() where T : class => QueryResult<T>.Empty;
+
+        /// <summary>What a change of the property touches, for the undo and redraw of a transaction.</summary>
+        protected virtual TransactionHints TransactionHintsForSymbol(PropertySymbol identifier, object newValue) => TransactionHints.None;
+
+        public virtual bool CanDelete => true;
+
+        /// <summary>The help the editor shows for the element: by default its saved name.</summary>
+        protected virtual IDocumentation CreateDocumentation() => new Documentation(null) { Name = XmlElementName.LocalName };
 
         public T ImmediateValueOrDefault<T>(PropertySymbol symbol) =>
             (T)(_values.TryGetValue(symbol, out var value) ? value : DefaultValue(symbol));
@@ -63,10 +82,20 @@ namespace NationalInstruments.SourceModel
             _values[symbol] = value;
         }
 
-        public void ClearImmediateValue(PropertySymbol symbol)
+        /// <summary>The symbols that hold a value of their own, in the order they were set.</summary>
+        public IEnumerable<PropertySymbol> SetProperties => _values.Keys;
+
+        /// <summary>Drops the property's own value, so it reads as its default again.</summary>
+        public void ClearProperty(PropertySymbol symbol)
         {
             _values.Remove(symbol);
         }
+
+        /// <summary>The property's own value as an expression; null when it has none.</summary>
+        public PropertyExpression GetPropertyExpression(PropertySymbol symbol) =>
+            _values.TryGetValue(symbol, out var value) ? new ValueExpression(value) : null;
+
+        public TransactionRecruiter TransactionRecruiter => TransactionRecruiter.Instance;
 
         public void AddChild(Element child)
         {
@@ -103,6 +132,12 @@ namespace NationalInstruments.SourceModel
         public static readonly PropertySymbol MaxWidthSymbol = ExposePropertySymbol<VisualModel>("MaxWidth", float.PositiveInfinity);
         public static readonly PropertySymbol MaxHeightSymbol = ExposePropertySymbol<VisualModel>("MaxHeight", float.PositiveInfinity);
         public static readonly PropertySymbol VisibleSymbol = ExposePropertySymbol<VisualModel>("Visible", true);
+        public static readonly PropertySymbol BackgroundSymbol = ExposePropertySymbol<VisualModel>("Background", null, SMBrushPropertyExpressionSerializer.StaticInstance);
+        public static readonly PropertySymbol BorderBrushSymbol = ExposePropertySymbol<VisualModel>("BorderBrush", null, SMBrushPropertyExpressionSerializer.StaticInstance);
+        public static readonly PropertySymbol ForegroundSymbol = ExposePropertySymbol<VisualModel>("Foreground", null, SMBrushPropertyExpressionSerializer.StaticInstance);
+
+        /// <summary>The helper that writes the element's runtime XAML; none by default.</summary>
+        public virtual XamlGenerationHelper XamlGenerationHelper => null;
 
         public float Left
         {
@@ -141,8 +176,124 @@ namespace NationalInstruments.SourceModel
         }
     }
 
-    /// <summary>An element the user works with on a panel.</summary>
+    /// <summary>What the editor shows as an element's help: its name and description.</summary>
+    public interface IDocumentation
+    {
+        string Name { get; }
+
+        string Description { get; }
+    }
+
+    /// <summary>Documentation that takes what it does not set from the documentation it builds on.</summary>
+    public class Documentation : IDocumentation
+    {
+        private readonly IDocumentation _baseDocumentation;
+        private string _name;
+        private string _description;
+
+        public Documentation(IDocumentation baseDocumentation)
+        {
+            _baseDocumentation = baseDocumentation;
+        }
+
+        public string Name
+        {
+            get => _name ?? _baseDocumentation?.Name;
+            set => _name = value;
+        }
+
+        public string Description
+        {
+            get => _description ?? _baseDocumentation?.Description;
+            set => _description = value;
+        }
+    }
+
+    /// <summary>An element the user works with on a panel; its components (scales, divisions, ...) are its children.</summary>
     public abstract class UIModel : VisualModel
     {
+        public IEnumerable<UIModel> Components => Children.OfType<UIModel>();
+
+        /// <summary>The components as a list whose changes add and remove children.</summary>
+        public IList<UIModel> ComponentsForModify => new ComponentList(this);
+
+        public void RemoveComponent(UIModel component) => RemoveChild(component);
+
+        /// <summary>The kind of control proxy a control reference to this element has.</summary>
+        public virtual string ControlProxyKind => null;
+
+        /// <summary>The kind of the element that styles and parts are kept for.</summary>
+        public virtual string SpecificKind => GetType().Name;
+
+        protected virtual string ControlDesignSpecialization => string.Empty;
+
+        public virtual IEnumerable<PartInformation> ControlDesignParts => Enumerable.Empty<PartInformation>();
+
+        public virtual bool ShouldTransferProperty(PropertySymbol symbol, PropertyExpression valueToTransfer, UIModel fromControl) => true;
+
+        protected virtual IList<IDiagramEvent> SetupDiagramEvents() => new List<IDiagramEvent>();
+
+        public virtual void SetContentFontSize(float chosenFontSize)
+        {
+        }
+
+        public virtual void SetContentFontFamily(string fontFamily)
+        {
+        }
+
+        public virtual void SetContentFontStyle(SMFontStyles newStyle, bool mergeUnderlineAndStrikeout)
+        {
+        }
+
+        private sealed class ComponentList : Collection<UIModel>
+        {
+            private readonly UIModel _owner;
+
+            public ComponentList(UIModel owner) : base(owner.Components.ToList())
+            {
+                _owner = owner;
+            }
+
+            protected override void InsertItem(int index, UIModel item)
+            {
+                base.InsertItem(index, item);
+                _owner.AddChild(item);
+            }
+
+            protected override void RemoveItem(int index)
+            {
+                _owner.RemoveChild(this[index]);
+                base.RemoveItem(index);
+            }
+        }
+    }
+
+    /// <summary>A part of a control that is modelled on its own, such as a scale.</summary>
+    public abstract class UIComponentModel : UIModel
+    {
+    }
+
+    /// <summary>What a property change touches.</summary>
+    [Flags]
+    public enum TransactionHints
+    {
+        None = 0,
+        Visual = 1
+    }
+
+    /// <summary>Transactions run at once in the stand-in, so a property change has nothing to be enlisted in.</summary>
+    public sealed class TransactionRecruiter
+    {
+        internal static readonly TransactionRecruiter Instance = new TransactionRecruiter();
+
+        public void EnlistPropertyChanged(Element element, string propertyName)
+        {
+        }
+    }
+
+    public static class ControlExtensions
+    {
+        /// <summary>True when the element sits on a web (HTML) panel. The stand-in's panels are desktop panels.</summary>
+        public static bool IsOnHtmlPanel(this Element element) => false;
     }
 }

@@ -7,7 +7,7 @@ using NationalInstruments.DataTypes;
 namespace NationalInstruments
 {
     /// <summary>A real number of any representation, held as a double; value equality; invariant text.</summary>
-    public readonly struct Number : IEquatable<Number>, IComparable<Number>, IComparable
+    public readonly struct Number : IEquatable<Number>, IComparable<Number>, IComparable, IConvertible
     {
         private readonly double _value;
 
@@ -36,6 +36,31 @@ namespace NationalInstruments
         public override string ToString() => _value.ToString("R", CultureInfo.InvariantCulture);
 
         public static Number Parse(string text) => new Number(double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture));
+
+        public static Number operator -(Number left, Number right) => new Number(left._value - right._value);
+
+        public static explicit operator ulong(Number value) => (ulong)value._value;
+
+        public static explicit operator ComplexNumber(Number value) => ComplexNumber.Create(value);
+
+        TypeCode IConvertible.GetTypeCode() => TypeCode.Object;
+        bool IConvertible.ToBoolean(IFormatProvider provider) => _value != 0;
+        char IConvertible.ToChar(IFormatProvider provider) => ((IConvertible)_value).ToChar(provider);
+        sbyte IConvertible.ToSByte(IFormatProvider provider) => ((IConvertible)_value).ToSByte(provider);
+        byte IConvertible.ToByte(IFormatProvider provider) => ((IConvertible)_value).ToByte(provider);
+        short IConvertible.ToInt16(IFormatProvider provider) => ((IConvertible)_value).ToInt16(provider);
+        ushort IConvertible.ToUInt16(IFormatProvider provider) => ((IConvertible)_value).ToUInt16(provider);
+        int IConvertible.ToInt32(IFormatProvider provider) => ((IConvertible)_value).ToInt32(provider);
+        uint IConvertible.ToUInt32(IFormatProvider provider) => ((IConvertible)_value).ToUInt32(provider);
+        long IConvertible.ToInt64(IFormatProvider provider) => ((IConvertible)_value).ToInt64(provider);
+        ulong IConvertible.ToUInt64(IFormatProvider provider) => ((IConvertible)_value).ToUInt64(provider);
+        float IConvertible.ToSingle(IFormatProvider provider) => (float)_value;
+        double IConvertible.ToDouble(IFormatProvider provider) => _value;
+        decimal IConvertible.ToDecimal(IFormatProvider provider) => ((IConvertible)_value).ToDecimal(provider);
+        DateTime IConvertible.ToDateTime(IFormatProvider provider) => ((IConvertible)_value).ToDateTime(provider);
+        string IConvertible.ToString(IFormatProvider provider) => ToString();
+        object IConvertible.ToType(Type conversionType, IFormatProvider provider) =>
+            conversionType == typeof(Number) ? this : ((IConvertible)_value).ToType(conversionType, provider);
     }
 
     /// <summary>A complex number of <see cref="Number"/> parts; text form "real,imaginary".</summary>

@@ -3,19 +3,23 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
 {
     public interface IDataTypeDescriptor<TValue>
     {
-        bool IsDefined(TValue value);
     }
 
     public interface IOpComparison<TValue>
     {
         int Compare(TValue left, TValue right);
+
+        bool IsDefined(TValue value);
+
+        bool IsInfinite(TValue value);
     }
 
     public interface IOpNumeric<TValue>
     {
         TValue Zero { get; }
 
-        bool IsInfinite(TValue value);
+        /// <summary>The smallest value above zero.</summary>
+        TValue SmallestPositiveValue { get; }
     }
 
     public interface IOpInfinity<TValue>
@@ -26,6 +30,8 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
     public interface IOpSigned<TValue>
     {
         TValue Negate(TValue value);
+
+        TValue AbsoluteValue(TValue value);
     }
 
     public interface IOpBounded<TValue>
@@ -33,5 +39,17 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
         TValue MaxValue { get; }
 
         TValue MinValue { get; }
+    }
+
+    /// <summary>A type whose values lie on a continuum, and so can be rounded to whole numbers.</summary>
+    public interface IOpContinuous<TValue>
+    {
+        TValue Round(TValue value);
+    }
+
+    /// <summary>Converts values of one type to another.</summary>
+    public interface IDataTypeConverter<TFrom, TTo>
+    {
+        bool TryConvert(TFrom value, out TTo result);
     }
 }

@@ -5,5 +5,7 @@ namespace NationalInstruments.PanelCommon.SourceModel
 {
     public abstract class PanelControlModel : UIModel
     {
+        /// <summary>The XML namespace of the panel controls' elements.</summary>
+        public const string XmlNamespace = NamespaceConstants.ControlsNamespace;
     }
 }

@@ -44,6 +44,9 @@ namespace NationalInstruments.SourceModel
 
     public sealed class ElementCreateInfo : IElementCreateInfo
     {
+        /// <summary>What a new element, not read from a document, is created with.</summary>
+        public static readonly ElementCreateInfo ForNew = new ElementCreateInfo(false);
+
         public ElementCreateInfo(bool forParse)
         {
             ForParse = forParse;

@@ -52,7 +52,11 @@ namespace NationalInstruments.SourceModel.Persistence
                 {
                     continue;
                 }
-                if (attribute.Name.Namespace == XNamespace.None && symbols.TryGetValue(attribute.Name.LocalName, out var symbol))
+                if (attribute.Name == "Id")
+                {
+                    element.Identifier = new ElementIdentifier(attribute.Value);
+                }
+                else if (attribute.Name.Namespace == XNamespace.None && symbols.TryGetValue(attribute.Name.LocalName, out var symbol))
                 {
                     element.SetOrReplaceImmediateValue(symbol, ParseValue(element, symbol, attribute.Value));
                 }
@@ -79,7 +83,7 @@ namespace NationalInstruments.SourceModel.Persistence
         /// <summary>Writes the element, its set properties and its children.</summary>
         public static XElement Generate(Element element)
         {
-            var xml = new XElement(element.XmlElementName);
+            var xml = new XElement(element.XmlElementName, new XAttribute("Id", element.Identifier.IdToString()));
             _kept.TryGetValue(element, out var kept);
             if (kept != null)
             {
@@ -118,10 +122,15 @@ namespace NationalInstruments.SourceModel.Persistence
             {
                 return parsed is PropertyExpression expression ? expression.CurrentValue : parsed;
             }
+            return ParseTaggedValue(text, element.GetPropertyType(symbol));
+        }
+
+        /// <summary>Reads "[tag]value" as a value of <paramref name="type"/>; for an object-typed property the tag names the type.</summary>
+        public static object ParseTaggedValue(string text, Type type)
+        {
             var match = Regex.Match(text, @"^\[([^\]]*)\](.*)$", RegexOptions.Singleline);
             string tag = match.Success ? match.Groups[1].Value : null;
             string value = match.Success ? match.Groups[2].Value : text;
-            var type = element.GetPropertyType(symbol);
             if (type == typeof(object) && tag != null)
             {
                 type = _tags.FirstOrDefault(pair => pair.Value == tag).Key ?? typeof(string);
@@ -138,6 +147,12 @@ namespace NationalInstruments.SourceModel.Persistence
                 serializer.Generate(symbol, text, new ValueExpression(value));
                 return text.PropertyValue;
             }
+            return FormatTaggedValue(value);
+        }
+
+        /// <summary>Writes a value as "[tag]value"; null is not written.</summary>
+        public static string FormatTaggedValue(object value)
+        {
             if (value == null)
             {
                 return null;

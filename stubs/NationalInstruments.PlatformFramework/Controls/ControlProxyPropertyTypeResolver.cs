@@ -1,7 +1,7 @@
 // Stand-in for the host: the base of the control-proxy type-id resolvers.
 using NationalInstruments.DataTypes;
 
-namespace NationalInstruments.PanelCommon.DataTypes
+namespace NationalInstruments.Controls
 {
     public class ControlProxyPropertyTypeResolver : IDiagramTypeIdResolver
     {

@@ -1,0 +1,7 @@
+// Stand-in for the host: a namespace the plug-in imports but takes no type from (yet).
+namespace NationalInstruments.Core.Internal
+{
+    public static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,164 @@
+// Stand-in for the host: small services of the source model the controls ask for: an element's
+// identity, its data binding (none in the stand-in), its directionality behaviour, the XML namespace
+// of a runtime type, and the diagram event of a value change.
+using System;
+using System.Threading;
+using NationalInstruments.DataTypes;
+using NationalInstruments.DynamicProperties;
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>The identity of an element in its document.</summary>
+    public sealed class ElementIdentifier
+    {
+        private static int _lastId;
+
+        public ElementIdentifier(string id)
+        {
+            Id = id;
+        }
+
+        public string Id { get; }
+
+        /// <summary>A new identifier, unique in this run.</summary>
+        public static ElementIdentifier CreateNew() => new ElementIdentifier(Interlocked.Increment(ref _lastId).ToString(System.Globalization.CultureInfo.InvariantCulture));
+
+        public string IdToString() => Id;
+
+        public override string ToString() => Id;
+    }
+
+    /// <summary>An element as the diagram sees it: data items bound to its properties. The stand-in has no diagram.</summary>
+    public sealed class BindableElement
+    {
+        private readonly Element _element;
+
+        internal BindableElement(Element element)
+        {
+            _element = element;
+        }
+
+        public string Name => _element.Identifier.IdToString();
+
+        /// <summary>The diagram item bound to the default property; none without a diagram.</summary>
+        public MocCommon.SourceModel.DataItem GetDefaultPropertyDataItem() => null;
+
+        /// <summary>Tells the bound data items that the property's data type changed; there are none without a diagram.</summary>
+        public void UpdateDataTypeOfProperty(PropertySymbol symbol, NIType dataType)
+        {
+        }
+    }
+
+    public static class BindableElementExtensions
+    {
+        public static BindableElement ToBindable(this Element element) => new BindableElement(element);
+    }
+
+    /// <summary>Whether a control may be used as an input, an output, or both.</summary>
+    public interface IDirectionalityBehavior
+    {
+        bool CanBeControl { get; }
+
+        bool CanBeIndicator { get; }
+    }
+
+    public sealed class DirectionalityBehavior : IDirectionalityBehavior
+    {
+        public static readonly DirectionalityBehavior IndicatorOnly = new DirectionalityBehavior(false, true);
+
+        private DirectionalityBehavior(bool canBeControl, bool canBeIndicator)
+        {
+            CanBeControl = canBeControl;
+            CanBeIndicator = canBeIndicator;
+        }
+
+        public bool CanBeControl { get; }
+
+        public bool CanBeIndicator { get; }
+    }
+
+    /// <summary>The event a control raises on the diagram when its value changes.</summary>
+    public sealed class ValueChangedDiagramEvent : IDiagramEvent
+    {
+        public ValueChangedDiagramEvent(Element source)
+        {
+            Source = source;
+        }
+
+        public Element Source { get; }
+    }
+
+    public static class ReflectionHelpers
+    {
+        /// <summary>The XAML namespace that names the CLR namespace and assembly of <paramref name="type"/>.</summary>
+        public static string GetXmlnsFromType(Type type) => "clr-namespace:" + type.Namespace + ";assembly=" + type.Assembly.GetName().Name;
+    }
+
+    public static class XamlConstants
+    {
+        public const string PresentationNamespace = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+    }
+
+    /// <summary>A serializer for the arc of a radial scale.</summary>
+    public sealed class ScaleArcPropertyExpressionSerializer : PropertyExpressionSerializer
+    {
+        public static new readonly ScaleArcPropertyExpressionSerializer StaticInstance = new ScaleArcPropertyExpressionSerializer();
+
+        protected override Type GetValueType(SerializablePropertySymbol symbol) => typeof(Controls.ArcSweep);
+    }
+}
+
+namespace NationalInstruments.MocCommon.SourceModel
+{
+    using NationalInstruments.SourceModel;
+
+    /// <summary>An item of the diagram bound to a control's property.</summary>
+    public sealed class DataItem
+    {
+        public string CompiledName { get; set; }
+    }
+
+    public static class DataItemHelpers
+    {
+        /// <summary>True when the model can be bound to a diagram item; the stand-in has no diagram.</summary>
+        public static bool ShouldGetDataItem(UIModel model) => false;
+    }
+}
+
+namespace NationalInstruments.PanelCommon.SourceModel
+{
+    using NationalInstruments.SourceModel;
+
+    /// <summary>A model that groups other controls as one cluster of data.</summary>
+    public interface IClusterModel
+    {
+    }
+
+    /// <summary>Describes, in a control's runtime XAML, the data type its value property has.</summary>
+    public static class ProxyPropertyTypeDescriptorHelper
+    {
+        public static void GenerateProxyPropertyTypeDescriptorsOfValueProperty(TypelessXamlElement element, XamlGenerationContext context, NIType type)
+        {
+            var descriptor = new TypelessXamlElement(new NameWithNamespace("ProxyPropertyTypeDescriptor", string.Empty));
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("PropertyName", string.Empty), "Value");
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("DataType", string.Empty), type.ToString());
+            element.ContentObjects.Add(descriptor);
+        }
+    }
+
+    /// <summary>Keeps a numeric's value formatter right for its data type when the type changes.</summary>
+    public static class NumericValueFormatterBatchRule
+    {
+        /// <summary>
+        /// Between a floating-point and an integer type the formatter is reset to the default one,
+        /// which fits the new type; otherwise it is kept.
+        /// </summary>
+        public static void OnNumericTypeChanged(INumericModel model, NumericValueFormatterModel formatter, NIType oldType, NIType newType)
+        {
+            if (oldType.IsFloatingPoint() != newType.IsFloatingPoint())
+            {
+                model.ValueFormatter = string.Empty;
+            }
+        }
+    }
+}
