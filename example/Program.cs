@@ -1,11 +1,13 @@
 // The start: a short host that does the editor's part for one panel document. It reads the
-// document, runs the mutations that the plug-in's namespace schemas hand over, and prints the result.
+// document, runs the mutations that the plug-in's namespace schemas hand over, loads each control
+// through the factory registered for it, and writes the document back from the loaded models.
 using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using NationalInstruments.Composition;
 using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
 
 namespace NationalInstruments.Controls.Example
@@ -25,6 +27,13 @@ namespace NationalInstruments.Controls.Example
             Console.WriteLine("== Mutations");
             var root = Migrate(document.Root, host, Console.Out);
             Console.WriteLine("== Migrated document");
+            Console.WriteLine(root);
+            Console.WriteLine("== Loaded controls");
+            foreach (var (xml, model, missing) in Load(root, host))
+            {
+                Console.WriteLine(model != null ? Describe(model) : $"{xml.Name.LocalName}: not loaded here, it needs {missing} at run time");
+            }
+            Console.WriteLine("== Saved document");
             Console.WriteLine(root);
             return 0;
         }
@@ -47,6 +56,42 @@ namespace NationalInstruments.Controls.Example
                 }
             }
             return root;
+        }
+
+        /// <summary>
+        /// Loads each outermost element that has a registered factory (its children come along)
+        /// and puts the XML its model saves in its place. A model whose loading touches WPF, which
+        /// this machine does not have, is left as it was and reported with the assembly it needs.
+        /// </summary>
+        public static (XElement Xml, Element Model, string MissingAssembly)[] Load(XElement root, CompositionHost host)
+        {
+            var factory = host.GetSharedExportedValue<ParsedElementFactory>();
+            bool IsControl(XElement xml) => factory.GetElementType(xml.Name) != null;
+            var controls = root.Descendants().Where(xml => IsControl(xml) && !xml.Ancestors().Any(IsControl)).ToList();
+            return controls.Select(xml =>
+            {
+                try
+                {
+                    var model = XmlPersistence.Parse(xml, factory);
+                    var saved = XmlPersistence.Generate(model);
+                    xml.ReplaceWith(saved);
+                    return (saved, model, (string)null);
+                }
+                catch (Exception exception) when (exception.GetBaseException() is FileNotFoundException missing)
+                {
+                    return (xml, (Element)null, missing.FileName.Split(',')[0]);
+                }
+            }).ToArray();
+        }
+
+        private static string Describe(Element model)
+        {
+            var text = $"{model.XmlElementName.LocalName}: {model.GetType().Name}";
+            if (model is NumericControlModel numeric)
+            {
+                text += $", value type {numeric.ValueType}";
+            }
+            return text + string.Concat(model.Children.Select(child => $"; child {child.XmlElementName.LocalName}: {child.GetType().Name}"));
         }
     }
 }

@@ -35,6 +35,7 @@ namespace NationalInstruments.Controls.SourceModel
             yield return new NumericDefaultDisplayFormatMutation();
             yield return new PolarAngularAxisLabelPresenterMutation(VersionExtensions.Parse("5.3.0d0"), new DateTime(2017, 9, 1));
             yield return new MoveExtrasToHtmlBehaviorMutation("5.4.0d0", new DateTime(2017, 11, 1));
+            yield return new RemoveInteractionModesFromNumericTextBoxMutation(host, "5.5.0d0", new DateTime(2018, 1, 15));
             yield return new RemoveMinFlexibleHeightMutation("6.0.0d0", new DateTime(2018, 3, 1));
             yield return new NumericTextBoxDecimalRadixValueFormatterMutation();
         }

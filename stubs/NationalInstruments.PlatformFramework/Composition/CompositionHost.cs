@@ -1,15 +1,20 @@
-// Stand-in for the host: the editor's composition host, a MEF container over the loaded assemblies.
+// Stand-in for the host: the editor's composition host, a MEF container over the loaded plug-in
+// assemblies and the editor's own shared parts.
 using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.Primitives;
 using System.Linq;
 using System.Reflection;
+using NationalInstruments.SourceModel.Persistence;
 
 namespace NationalInstruments.Composition
 {
     public sealed class CompositionHost : ICompositionHost
     {
-        public CompositionHost(params Assembly[] assemblies)
+        public CompositionHost(params Assembly[] pluginAssemblies)
         {
-            Container = new CompositionContainer(new AggregateCatalog(assemblies.Select(assembly => new AssemblyCatalog(assembly))));
+            var catalogs = pluginAssemblies.Select(assembly => (ComposablePartCatalog)new AssemblyCatalog(assembly))
+                .Append(new TypeCatalog(typeof(ParsedElementFactory)));
+            Container = new CompositionContainer(new AggregateCatalog(catalogs));
         }
 
         public CompositionContainer Container { get; }

@@ -8,16 +8,37 @@ using NationalInstruments.DataTypes;
 
 namespace NationalInstruments.Controls
 {
-    /// <summary>Base of the runtime formatters; ToString gives the invariant text.</summary>
+    /// <summary>
+    /// Base of the runtime formatters; ToString gives the invariant text. The WPF values are kept
+    /// boxed, so that a formatter can be made where WPF is not loaded.
+    /// </summary>
     public abstract class ValueFormatter
     {
+        private object _padding;
+        private object _fontStyle;
+        private object _fontWeight;
+
         /// <summary>Space around a label shown with this formatter.</summary>
-        public System.Windows.Thickness Padding { get; set; }
+        public System.Windows.Thickness Padding
+        {
+            get => _padding is System.Windows.Thickness padding ? padding : default;
+            set => _padding = value;
+        }
 
         public System.Windows.Media.FontFamily FontFamily { get; set; }
         public double FontSize { get; set; }
-        public System.Windows.FontStyle FontStyle { get; set; }
-        public System.Windows.FontWeight FontWeight { get; set; }
+
+        public System.Windows.FontStyle FontStyle
+        {
+            get => _fontStyle is System.Windows.FontStyle style ? style : default;
+            set => _fontStyle = value;
+        }
+
+        public System.Windows.FontWeight FontWeight
+        {
+            get => _fontWeight is System.Windows.FontWeight weight ? weight : default;
+            set => _fontWeight = value;
+        }
     }
 
     /// <summary>A .NET numeric format, with a shorter one for tight spaces. Text: "format|shortFormat".</summary>

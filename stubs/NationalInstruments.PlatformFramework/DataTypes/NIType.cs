@@ -111,6 +111,20 @@ namespace NationalInstruments.DataTypes
 
         public static bool operator !=(NIType left, NIType right) => !(left == right);
 
+        /// <summary>
+        /// Reads the text <see cref="ToString"/> writes for a scalar type, or such a type followed
+        /// by "[]" for its array.
+        /// </summary>
+        public static NIType Parse(string text)
+        {
+            if (text.EndsWith("[]", StringComparison.Ordinal))
+            {
+                return Parse(text.Substring(0, text.Length - 2)).MakeArray();
+            }
+            var kind = (NITypeKind)Enum.Parse(typeof(NITypeKind), text == "Byte" ? "Int8" : text == "UnsignedByte" ? "UInt8" : text);
+            return kind == NITypeKind.Unset ? Unset : new NIType(kind);
+        }
+
         public override string ToString()
         {
             string text;
