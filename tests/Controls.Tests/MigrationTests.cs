@@ -38,6 +38,8 @@ namespace NationalInstruments.Controls.Tests
             Assert.Equal("[string]Decimal, Uppercase, Signed", (string)numerics["5"].Attribute("ValueFormatter"));
             Assert.Null(numerics["6"].Attribute("RadixBase"));
             Assert.Equal("[string]Decimal, Uppercase", (string)numerics["11"].Attribute("ValueFormatter"));
+            Assert.Equal("[bool]True", (string)numerics["12"].Attribute("IsReadOnly"));
+            Assert.Null(numerics["12"].Attribute("InteractionMode"));
             Assert.Equal("[MultipleSelectionModes]List, Range", (string)root.Descendants(C + "IONameControl").Single().Attribute("MultipleSelectionMode"));
             var legend = root.Descendants(C + "ScaleLegend").First();
             Assert.Equal(new[] { "[UIModel]8", "[float]400", "[float]170" },

@@ -149,16 +149,9 @@ namespace NationalInstruments.PanelCommon.SourceModel
     /// <summary>Keeps a numeric's value formatter right for its data type when the type changes.</summary>
     public static class NumericValueFormatterBatchRule
     {
-        /// <summary>
-        /// Between a floating-point and an integer type the formatter is reset to the default one,
-        /// which fits the new type; otherwise it is kept.
-        /// </summary>
+        /// <summary>The stand-in's formatters suit every numeric type, so a type change leaves the formatter as it is.</summary>
         public static void OnNumericTypeChanged(INumericModel model, NumericValueFormatterModel formatter, NIType oldType, NIType newType)
         {
-            if (oldType.IsFloatingPoint() != newType.IsFloatingPoint())
-            {
-                model.ValueFormatter = string.Empty;
-            }
         }
     }
 }

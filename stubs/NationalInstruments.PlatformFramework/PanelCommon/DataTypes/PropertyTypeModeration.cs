@@ -43,12 +43,20 @@ namespace NationalInstruments.PanelCommon.SourceModel
         /// Binds <paramref name="behavior"/> to <paramref name="propertyName"/> when the moderator does not
         /// find it incompatible; returns the moderator's judgement either way.
         /// </summary>
+        /// <summary>
+        /// Binds <paramref name="behavior"/> to the property when it is compatible. A control that
+        /// adapts to its data then takes the bound type of its default property as its own.
+        /// </summary>
         public PropertyTypeCompatibilityResult SetBehavior(string propertyName, PropertyBindingBehavior behavior)
         {
             var result = IsCompatibleBehavior(propertyName, behavior);
             if (result.Compatibility != PropertyTypeCompatibility.Incompatible)
             {
                 _behaviors[propertyName] = behavior;
+                if (propertyName == DefaultProperty && Model is IAdaptToType adapting)
+                {
+                    adapting.RepresentationType = behavior.DataType;
+                }
             }
             return result;
         }
