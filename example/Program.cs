@@ -29,12 +29,18 @@ namespace NationalInstruments.Controls.Example
             Console.WriteLine("== Migrated document");
             Console.WriteLine(root);
             Console.WriteLine("== Loaded controls");
-            foreach (var (xml, model, missing) in Load(root, host))
+            var loaded = Load(root, host);
+            foreach (var (xml, model, missing) in loaded)
             {
                 Console.WriteLine(model != null ? Describe(model) : $"{xml.Name.LocalName}: not loaded here, it needs {missing} at run time");
             }
             Console.WriteLine("== Saved document");
             Console.WriteLine(root);
+            Console.WriteLine("== Generated XAML and HTML");
+            foreach (var model in loaded.Select(control => control.Model).OfType<UIModel>())
+            {
+                Console.WriteLine(Generate(model));
+            }
             return 0;
         }
 
@@ -82,6 +88,28 @@ namespace NationalInstruments.Controls.Example
                     return (xml, (Element)null, missing.FileName.Split(',')[0]);
                 }
             }).ToArray();
+        }
+
+        /// <summary>
+        /// The model's runtime XAML element and its web HTML element, each as its helper writes it;
+        /// a helper that needs WPF here is named instead.
+        /// </summary>
+        public static string Generate(UIModel model)
+        {
+            string Try(Func<object> generate)
+            {
+                try
+                {
+                    return generate()?.ToString() ?? "(none)";
+                }
+                catch (Exception exception) when (exception.GetBaseException() is FileNotFoundException missing)
+                {
+                    return "(needs " + missing.FileName.Split(',')[0] + " at run time)";
+                }
+            }
+            return $"{model.XmlElementName.LocalName} {model.Identifier.IdToString()}{Environment.NewLine}" +
+                $"  XAML: {Try(() => XamlGenerationHelper.GenerateXamlForModel(model, new XamlGenerationContext(XamlGeneratingHints.Runtime)))}{Environment.NewLine}" +
+                $"  HTML: {Try(() => HtmlGenerator.GenerateHtmlForModel(model, new HtmlGenerationContext(HtmlGenerationHints.ForWeb)))}";
         }
 
         private static string Describe(Element model)

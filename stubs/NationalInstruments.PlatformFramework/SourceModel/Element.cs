@@ -121,7 +121,7 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>An element that is drawn: it has a place and a size.</summary>
-    public abstract class VisualModel : Element
+    public abstract class VisualModel : Element, IXamlGeneratorProvider
     {
         public static readonly PropertySymbol LeftSymbol = ExposePropertySymbol<VisualModel>("Left", 0f);
         public static readonly PropertySymbol TopSymbol = ExposePropertySymbol<VisualModel>("Top", 0f);

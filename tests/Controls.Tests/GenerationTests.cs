@@ -1,0 +1,84 @@
+using System.Linq;
+using System.Xml.Linq;
+using NationalInstruments.Controls.Example;
+using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.SourceModel;
+using NationalInstruments.SourceModel.Persistence;
+using Xunit;
+
+namespace NationalInstruments.Controls.Tests
+{
+    public class GenerationTests
+    {
+        private static readonly XNamespace C = FrontPanelNamespaceSchema.ParsableNamespaceName;
+
+        private static UIModel Parse(string element, string attributes) =>
+            (UIModel)XmlPersistence.Parse(XElement.Parse($"<{element} xmlns='{C}' Id='9' {attributes} />"),
+                Program.CreateHost().GetSharedExportedValue<ParsedElementFactory>());
+
+        private static XElement Xaml(UIModel model, XamlGeneratingHints hints) =>
+            XElement.Parse(XamlGenerationHelper.GenerateXamlForModel(model, new XamlGenerationContext(hints)).ToString());
+
+        private static string Attribute(XElement xaml, string localName) =>
+            xaml.Attributes().SingleOrDefault(a => a.Name.LocalName == localName)?.Value;
+
+        private const string Numeric = "Value='[int]42' ValueType='[NIType]Int32' Minimum='[int]-5' Maximum='[int]100' IsReadOnly='[bool]True'";
+
+        [Fact]
+        public void NumericTextBox_GeneratesTheRuntimeControlOfItsTypeWithItsRange()
+        {
+            var xaml = Xaml(Parse("NumericText", Numeric), XamlGeneratingHints.Runtime);
+
+            Assert.Equal("NumericTextBoxInt32", xaml.Name.LocalName);
+            Assert.Equal("-5, 100", Attribute(xaml, "Range"));
+            Assert.Equal("42", Attribute(xaml, "Value"));
+            Assert.Equal("True", Attribute(xaml, "ValueControlsAttachedProperties.UpdateValueOnValueChanging"));
+        }
+
+        [Fact]
+        public void NumericTextBox_GeneratesItsWebElementAndJsonModel()
+        {
+            var model = Parse("NumericText", Numeric);
+            var context = new HtmlGenerationContext(HtmlGenerationHints.ForWeb);
+
+            var html = HtmlGenerator.GenerateHtmlForModel(model, context);
+            var json = HtmlGenerator.GenerateJsonForModel(model, context);
+
+            Assert.Equal("jqx-numeric-text-box", html.Name);
+            var attributes = html.Attributes.ToDictionary(a => a.Key, a => (string)a.Value);
+            Assert.Equal(new[] { "-5", "100", "42", "false" }, new[] { "min", "max", "value", "spin-buttons" }.Select(name => attributes[name]));
+            Assert.Equal("Int32", (string)json["niType"]);
+        }
+
+        [Fact]
+        public void TestVariant_AddsItsAutomationName()
+        {
+            var xaml = Xaml(Parse("NumericTextForTest", "Value='[double]1'"), XamlGeneratingHints.Runtime);
+
+            Assert.Equal("9", Attribute(xaml, "AutomationProperties.Name"));
+        }
+
+        [Fact]
+        public void ReadOnlyNumeric_IsAnIndicatorOnlyWhenAWebProxyIsReplaced()
+        {
+            var model = Parse("NumericText", Numeric);
+
+            var forWebProxy = Xaml(model, XamlGeneratingHints.ReplaceProxy | XamlGeneratingHints.ForWeb);
+            var runtime = Xaml(model, XamlGeneratingHints.ReplaceProxy | XamlGeneratingHints.ForWeb | XamlGeneratingHints.Runtime);
+
+            Assert.Equal("True", Attribute(forWebProxy, "ViewAppearance.RenderIndicator"));
+            Assert.Null(Attribute(runtime, "ViewAppearance.RenderIndicator"));
+        }
+
+        [Fact]
+        public void EveryAttributeTheNumericGeneratorWrites_IsReserved()
+        {
+            var model = Parse("NumericText", Numeric + " Interval='[int]2' RadixVisibility='[SMVisibility]Visible' ButtonsVisibility='[SMVisibility]Collapsed'");
+            var generator = ((IHtmlGeneratorProvider)model).HtmlGenerator;
+
+            var written = HtmlGenerator.GenerateHtmlForModel(model, new HtmlGenerationContext(HtmlGenerationHints.ForWeb)).Attributes.Select(a => a.Key);
+
+            Assert.Empty(written.Except(generator.GetReservedHtmlAttributeNames(model)).Except(new[] { "ni-type" }));
+        }
+    }
+}
