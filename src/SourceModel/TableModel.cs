@@ -22,6 +22,7 @@ using NationalInstruments.MocCommon.SourceModel;
 
 namespace NationalInstruments.Controls.SourceModel
 {
+    using MarkupExtension = NationalInstruments.SourceModel.MarkupExtension;
     /// <summary>
     /// Model for the Table.
     /// </summary>

@@ -15,6 +15,8 @@ namespace NationalInstruments.Composition
             var catalogs = pluginAssemblies.Select(assembly => (ComposablePartCatalog)new AssemblyCatalog(assembly))
                 .Append(new TypeCatalog(typeof(ParsedElementFactory)));
             Container = new CompositionContainer(new AggregateCatalog(catalogs));
+            // The editor has one composition host: its transactions run the batch rules it exports.
+            NationalInstruments.SourceModel.TransactionManager.Instance.Host = this;
         }
 
         public CompositionContainer Container { get; }

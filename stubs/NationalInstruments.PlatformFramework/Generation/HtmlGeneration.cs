@@ -8,6 +8,7 @@ using System.Json;
 using System.Linq;
 using System.Net;
 using System.Text;
+using NationalInstruments.Core;
 using NationalInstruments.DataTypes;
 using NationalInstruments.DynamicProperties;
 
@@ -54,7 +55,7 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>An HTML element known by name only; its attribute values are JSON values.</summary>
-    public class TypelessHtmlElement
+    public class TypelessHtmlElement : IControlBuilderProvider
     {
         private readonly List<KeyValuePair<string, JsonValue>> _attributes = new List<KeyValuePair<string, JsonValue>>();
 
@@ -72,6 +73,19 @@ namespace NationalInstruments.SourceModel
         {
             _attributes.RemoveAll(attribute => attribute.Key == name);
             _attributes.Add(new KeyValuePair<string, JsonValue>(name, value));
+        }
+
+        private readonly List<KeyValuePair<string, JsonValue>> _jsonProperties = new List<KeyValuePair<string, JsonValue>>();
+
+        /// <summary>The properties the element adds to its JSON model only.</summary>
+        public IReadOnlyList<KeyValuePair<string, JsonValue>> JsonProperties => _jsonProperties;
+
+        public ControlBuilder ControlBuilder => new ControlBuilder(this);
+
+        public void AddJsonProperty(string name, JsonValue value)
+        {
+            _jsonProperties.RemoveAll(property => property.Key == name);
+            _jsonProperties.Add(new KeyValuePair<string, JsonValue>(name, value));
         }
 
         public override string ToString()
@@ -126,6 +140,9 @@ namespace NationalInstruments.SourceModel
         public IHtmlGenerationContext GenerationContext { get; }
 
         public HtmlGenerationHints Hints => GenerationContext?.Hints ?? HtmlGenerationHints.None;
+
+        /// <summary>Where the attribute goes (on the element, in its style, ...).</summary>
+        public HtmlAttributeLocation AttributeLocation { get; set; }
 
         public string AttributeName { get; set; }
 
@@ -290,6 +307,13 @@ namespace NationalInstruments.SourceModel
         {
         }
 
+        /// <summary>The properties written for the model: by default each set property, by name.</summary>
+        public virtual IEnumerable<HtmlPropertyToGenerate> GetPropertiesToGenerate(UIModel model) =>
+            OrderedSetProperties(model).Select(symbol => new HtmlPropertyToGenerate(symbol, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol))));
+
+        /// <summary>Whether a model (a control or one of its components) is written at all.</summary>
+        public virtual bool ShouldGenerateModel(UIModel model, IHtmlGenerationContext context) => true;
+
         public virtual void GenerateAdditionalNativeProxyData(VisualModel model, TypelessXamlElement proxyElement, XamlGenerationContext context)
         {
         }
@@ -303,10 +327,10 @@ namespace NationalInstruments.SourceModel
                 return null;
             }
             var element = new TypelessHtmlElement(generator.HtmlElementName ?? model.XmlElementName.LocalName);
-            foreach (var symbol in OrderedSetProperties(model))
+            foreach (var property in generator.GetPropertiesToGenerate(model))
             {
                 var propertyContext = new HtmlPropertyGenerationContext(model, context);
-                if (generator.TryGenerateHtmlProperty(symbol.Name, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)), propertyContext))
+                if (generator.TryGenerateHtmlProperty(property.Name, property.PropertyExpression, propertyContext))
                 {
                     foreach (var attribute in propertyContext.GeneratedAttributes)
                     {
@@ -328,10 +352,10 @@ namespace NationalInstruments.SourceModel
             }
             var json = new JsonObject();
             json["kind"] = generator.JsonModelKind ?? model.XmlElementName.LocalName;
-            foreach (var symbol in OrderedSetProperties(model))
+            foreach (var property in generator.GetPropertiesToGenerate(model))
             {
                 var propertyContext = new JsonPropertyGenerationContext(model, context);
-                if (generator.TryGenerateJsonProperty(symbol.Name, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)), propertyContext))
+                if (generator.TryGenerateJsonProperty(property.Name, property.PropertyExpression, propertyContext))
                 {
                     json.AddRange(propertyContext.GeneratedProperties);
                 }
@@ -354,6 +378,29 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>Where an HTML property generator writes its value.</summary>
+    /// <summary>A property the HTML generator writes: its name (and symbol, if it has one) and its value.</summary>
+    public sealed class HtmlPropertyToGenerate
+    {
+        public HtmlPropertyToGenerate(PropertySymbol propertySymbol, PropertyExpression propertyExpression)
+        {
+            PropertySymbol = propertySymbol;
+            Name = propertySymbol.Name;
+            PropertyExpression = propertyExpression;
+        }
+
+        public HtmlPropertyToGenerate(string name, PropertyExpression propertyExpression)
+        {
+            Name = name;
+            PropertyExpression = propertyExpression;
+        }
+
+        public string Name { get; }
+
+        public PropertySymbol PropertySymbol { get; }
+
+        public PropertyExpression PropertyExpression { get; }
+    }
+
     public enum HtmlAttributeLocation
     {
         Attribute,
@@ -417,6 +464,9 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>The brush as its text.</summary>
         public static readonly HtmlPropertySerializer BrushSerializer = value => PropertySerializerValues.Text(value);
+
+        /// <summary>A color as a CSS rgba() color.</summary>
+        public static readonly HtmlPropertySerializer ColorToRgbaSerializer = value => value is SMColor color ? color.ToCssColor() : PropertySerializerValues.Text(value);
     }
 
     public static class JsonPropertySerializers
@@ -429,6 +479,9 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>The brush as its text.</summary>
         public static readonly JsonPropertySerializer BrushSerializer = value => PropertySerializerValues.Text(value);
+
+        /// <summary>A color as a CSS rgba() color.</summary>
+        public static readonly JsonPropertySerializer ColorSerializer = value => value is SMColor color ? color.ToCssColor() : PropertySerializerValues.Text(value);
     }
 
     internal static class PropertySerializerValues
@@ -478,6 +531,8 @@ namespace NationalInstruments.SourceModel
 
         public static JsonValue SerializeDouble(double value) => value;
 
+        public static JsonValue SerializeInt(int value) => value;
+
         public static JsonValue SerializeString(string value) => value;
 
         /// <summary>A time stamp as its invariant text.</summary>
@@ -517,5 +572,13 @@ namespace NationalInstruments.PanelCommon.SourceModel
 
         /// <summary>A horizontal location as its lower-case name.</summary>
         public static JsonValue SerializeSpinButtonLocation(Enum location) => location?.ToString().ToLowerInvariant();
+
+        public static JsonValue SerializeInt(int value) => value;
+
+        /// <summary>A position or length in pixels, as CSS: "12px".</summary>
+        public static JsonValue SerializePositionString(float value) => value.ToString(CultureInfo.InvariantCulture) + "px";
+
+        /// <summary>A dock side (Left, Top, Right, Bottom) as its lower-case name.</summary>
+        public static JsonValue SerializeDock(Enum dock) => dock?.ToString().ToLowerInvariant();
     }
 }

@@ -256,9 +256,15 @@ namespace NationalInstruments.SourceModel
         /// <summary>The plain attribute named after the property.</summary>
         public NameWithNamespace DefaultAttributeName(PropertySymbol propertySymbol) => new NameWithNamespace(propertySymbol.Name, string.Empty);
 
+        /// <summary>The attribute a property is written to in this generation run; by default as without a context.</summary>
+        public virtual NameWithNamespace AttributeName(UIModel model, PropertySymbol propertySymbol, XamlGenerationContext context) => AttributeName(model, propertySymbol);
+
+        /// <summary>Whether a model (the control or one of its components) is written at all.</summary>
+        public virtual bool ShouldGenerateModel(UIModel model, XamlGenerationContext context) => true;
+
         public virtual void VisitProperty(UIModel model, PropertySymbol propertySymbol, PropertyExpression propertyValue, TypelessXamlElement uiElement, XamlGenerationContext context)
         {
-            var name = AttributeName(model, propertySymbol);
+            var name = AttributeName(model, propertySymbol, context);
             if (name != null)
             {
                 uiElement.AttributePropertyValues[name] = propertyValue.CurrentValue;
@@ -267,6 +273,10 @@ namespace NationalInstruments.SourceModel
 
         public virtual void VisitComponent(UIModel model, UIModel component, TypelessXamlElement uiElement, XamlGenerationContext context)
         {
+            if (!ShouldGenerateModel(component, context))
+            {
+                return;
+            }
             var componentElement = GenerateXamlForModel(component, context);
             if (componentElement != null)
             {

@@ -25,7 +25,7 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>Names the dictionary entry that holds an element's localizable content.</summary>
-    public sealed class ElementLocalizableContentService
+    public sealed class ElementLocalizableContentService : ILocalizableContentService
     {
         private readonly Func<Element, string> _makeKeyName;
 

@@ -79,7 +79,17 @@ namespace NationalInstruments.SourceModel
 
         public void SetOrReplaceImmediateValue(PropertySymbol symbol, object value)
         {
+            var oldValue = _values.TryGetValue(symbol, out var previous) ? previous : null;
             _values[symbol] = value;
+            Transaction.Current?.Record(this, symbol.Name, oldValue, value);
+        }
+
+        /// <summary>The transactions of the element's document.</summary>
+        public TransactionManager TransactionManager => TransactionManager.Instance;
+
+        /// <summary>Called when a transaction that changed a property of this element commits.</summary>
+        protected internal virtual void OnPropertyTransacted(TransactionItem item)
+        {
         }
 
         /// <summary>The symbols that hold a value of their own, in the order they were set.</summary>
@@ -104,12 +114,34 @@ namespace NationalInstruments.SourceModel
             _children.Add(child);
         }
 
+        /// <summary>Adds the child before <paramref name="before"/> (at the end when that is null or not a child).</summary>
+        public void InsertChildBefore(Element child, Element before)
+        {
+            child.Owner?._children.Remove(child);
+            child.Owner = this;
+            var index = before == null ? -1 : _children.IndexOf(before);
+            _children.Insert(index < 0 ? _children.Count : index, child);
+        }
+
+        /// <summary>Takes in a child the parser read for this element.</summary>
+        protected virtual void AddParsedComponent(Element component)
+        {
+            AddChild(component);
+        }
+
+        internal void AddParsedChild(Element component) => AddParsedComponent(component);
+
         public void RemoveChild(Element child)
         {
             if (_children.Remove(child))
             {
                 child.Owner = null;
+                OnChildRemoved(child);
             }
+        }
+
+        protected virtual void OnChildRemoved(Element child)
+        {
         }
 
         /// <summary>Fills a new element from what the parser hands over.</summary>
@@ -121,7 +153,7 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>An element that is drawn: it has a place and a size.</summary>
-    public abstract class VisualModel : Element
+    public abstract class VisualModel : Element, IViewElement
     {
         public static readonly PropertySymbol LeftSymbol = ExposePropertySymbol<VisualModel>("Left", 0f);
         public static readonly PropertySymbol TopSymbol = ExposePropertySymbol<VisualModel>("Top", 0f);
@@ -132,6 +164,8 @@ namespace NationalInstruments.SourceModel
         public static readonly PropertySymbol MaxWidthSymbol = ExposePropertySymbol<VisualModel>("MaxWidth", float.PositiveInfinity);
         public static readonly PropertySymbol MaxHeightSymbol = ExposePropertySymbol<VisualModel>("MaxHeight", float.PositiveInfinity);
         public static readonly PropertySymbol VisibleSymbol = ExposePropertySymbol<VisualModel>("Visible", true);
+        public static readonly PropertySymbol PaddingSymbol = ExposePropertySymbol<VisualModel>("Padding", default(SMThickness));
+        public static readonly PropertySymbol ControlResizeModeSymbol = ExposePropertySymbol<VisualModel>("ControlResizeMode", ControlResizeMode.Both);
         public static readonly PropertySymbol BackgroundSymbol = ExposePropertySymbol<VisualModel>("Background", null, SMBrushPropertyExpressionSerializer.StaticInstance);
         public static readonly PropertySymbol BorderBrushSymbol = ExposePropertySymbol<VisualModel>("BorderBrush", null, SMBrushPropertyExpressionSerializer.StaticInstance);
         public static readonly PropertySymbol ForegroundSymbol = ExposePropertySymbol<VisualModel>("Foreground", null, SMBrushPropertyExpressionSerializer.StaticInstance);
@@ -174,6 +208,52 @@ namespace NationalInstruments.SourceModel
             get => ImmediateValueOrDefault<float>(MinHeightSymbol);
             set => SetOrReplaceImmediateValue(MinHeightSymbol, value);
         }
+
+        public bool Visible
+        {
+            get => ImmediateValueOrDefault<bool>(VisibleSymbol);
+            set => SetOrReplaceImmediateValue(VisibleSymbol, value);
+        }
+
+        /// <summary>The element's place and size; setting it sets each of Left, Top, Width and Height.</summary>
+        public SMRect Bounds
+        {
+            get => new SMRect(Left, Top, Width, Height);
+            set
+            {
+                Left = value.X;
+                Top = value.Y;
+                Width = value.Width;
+                Height = value.Height;
+            }
+        }
+
+        /// <summary>Whether the element is drawn as a child of its container (labels and the like are not).</summary>
+        public virtual bool IsVisualChild => true;
+
+        /// <summary>The font of the element's text; none by default.</summary>
+        public virtual SMFont Font { get; set; }
+
+        public int TabIndex { get; set; }
+
+        public bool IsTabStop { get; set; } = true;
+
+        public virtual bool IncludeInCapture { get; set; } = true;
+
+        public virtual void SetFontSize(float fontSize)
+        {
+        }
+
+        public virtual void SetFontFamily(string fontFamily)
+        {
+        }
+
+        public virtual void SetFontStyle(SMFontStyles fontStyle, bool mergeUnderlineAndStrikeout)
+        {
+        }
+
+        /// <summary>The control design (style) the element uses; none by default.</summary>
+        public virtual ControlDesign FindControlDesign() => null;
     }
 
     /// <summary>What the editor shows as an element's help: its name and description.</summary>
@@ -202,6 +282,9 @@ namespace NationalInstruments.SourceModel
             set => _name = value;
         }
 
+        /// <summary>The name of this instance (a tab's header, ...); none by default.</summary>
+        public string InstanceName { get; set; }
+
         public string Description
         {
             get => _description ?? _baseDocumentation?.Description;
@@ -218,6 +301,16 @@ namespace NationalInstruments.SourceModel
         public IList<UIModel> ComponentsForModify => new ComponentList(this);
 
         public void RemoveComponent(UIModel component) => RemoveChild(component);
+
+        public void AddComponent(UIModel component) => AddChild(component);
+
+        /// <summary>Moves the component to <paramref name="index"/> among the components.</summary>
+        public void MoveComponent(int index, UIModel component)
+        {
+            RemoveChild(component);
+            var components = Components.ToList();
+            InsertChildBefore(component, index < components.Count ? components[index] : null);
+        }
 
         /// <summary>The kind of control proxy a control reference to this element has.</summary>
         public virtual string ControlProxyKind => null;

@@ -65,6 +65,7 @@ namespace NationalInstruments.SourceModel
     public sealed class DirectionalityBehavior : IDirectionalityBehavior
     {
         public static readonly DirectionalityBehavior IndicatorOnly = new DirectionalityBehavior(false, true);
+        public static readonly DirectionalityBehavior ControlOnly = new DirectionalityBehavior(true, false);
 
         private DirectionalityBehavior(bool canBeControl, bool canBeIndicator)
         {

@@ -22,7 +22,7 @@ namespace NationalInstruments.PanelCommon.CommonModel
         public NIType DataType { get; }
     }
 
-    public abstract class ControlEventDataFactory
+    public abstract class ControlEventDataFactory : IControlEventDataFactory
     {
         protected ControlEventDataFactory(string eventName, IControlReferenceTypeProvider controlReferenceTypeProvider)
         {

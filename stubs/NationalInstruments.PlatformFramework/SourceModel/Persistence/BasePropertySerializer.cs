@@ -24,6 +24,9 @@ namespace NationalInstruments.SourceModel.Persistence
         /// <summary>Reads the saved text into a property expression.</summary>
         public abstract bool TryParse(SerializablePropertySymbol symbol, IElementPropertyParser parser, out object value);
 
+        /// <summary>Whether two values of the property are the same value.</summary>
+        public virtual bool AreEqual(object sourceValue, object targetValue) => Equals(sourceValue, targetValue);
+
         public virtual IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility
         {
             get { yield break; }

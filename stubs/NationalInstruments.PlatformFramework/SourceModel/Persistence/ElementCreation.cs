@@ -52,6 +52,15 @@ namespace NationalInstruments.SourceModel
             ForParse = forParse;
         }
 
+        /// <summary>Information for a new element made in the composition host <paramref name="host"/>.</summary>
+        public ElementCreateInfo(NationalInstruments.Composition.ICompositionHost host)
+            : this(false)
+        {
+            Host = host;
+        }
+
+        public NationalInstruments.Composition.ICompositionHost Host { get; }
+
         public bool ForParse { get; }
     }
 }

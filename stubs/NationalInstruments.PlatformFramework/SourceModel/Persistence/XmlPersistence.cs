@@ -70,7 +70,7 @@ namespace NationalInstruments.SourceModel.Persistence
                 var child = Parse(childXml, factory);
                 if (child != null)
                 {
-                    element.AddChild(child);
+                    element.AddParsedChild(child);
                 }
                 else
                 {

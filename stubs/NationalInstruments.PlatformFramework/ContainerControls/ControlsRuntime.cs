@@ -1,0 +1,92 @@
+// Stand-in for the host: control designs (styles kept for a kind of control), capture settings,
+// localization and search services, font helpers, and the runtime container controls and attached
+// properties the tab control and tab item name when they write XAML.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NationalInstruments.SourceModel;
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>A saved design (style) of a kind of control.</summary>
+    public class ControlDesign
+    {
+    }
+
+    public static class ControlDesignHelpers
+    {
+        /// <summary>The design the element uses; the stand-in keeps no designs.</summary>
+        public static ControlDesign FindControlDesign(Element element) => null;
+    }
+
+    /// <summary>Gives an element's localizable content a key in the document's string table.</summary>
+    public interface ILocalizableContentService
+    {
+        string GetKeyName(Element element);
+    }
+
+    /// <summary>Whether the editor's search looks into an element.</summary>
+    public interface ISearchable
+    {
+        bool Searchable { get; set; }
+    }
+
+    public sealed class DefaultSearchableService : ISearchable
+    {
+        public DefaultSearchableService(Element element)
+        {
+            Element = element;
+        }
+
+        public Element Element { get; }
+
+        public bool Searchable { get; set; } = true;
+    }
+
+    public static class FontSettingHelpers
+    {
+        public static void RecursiveSetFontSizeToVisualModel(VisualModel model, float fontSize)
+        {
+            model.SetFontSize(fontSize);
+        }
+
+        public static void RecursiveSetFontFamilyToVisualModel(VisualModel model, string fontFamily)
+        {
+            model.SetFontFamily(fontFamily);
+        }
+
+        public static void RecursiveSetFontStyleToVisualModel(VisualModel model, NationalInstruments.Core.SMFontStyles fontStyle, bool mergeUnderlineAndStrikeout)
+        {
+            model.SetFontStyle(fontStyle, mergeUnderlineAndStrikeout);
+        }
+    }
+}
+
+namespace NationalInstruments.DataManagement.SourceModel
+{
+    /// <summary>Whether a control's data is included when the panel's data is captured.</summary>
+    public interface ICaptureSettings
+    {
+        bool IncludeInCapture { get; set; }
+    }
+
+    /// <summary>A control whose captured data is that of other controls (a container).</summary>
+    public interface IControlDataCaptureSource
+    {
+        bool CanBeCapturedAsSpecificItem { get; }
+
+        IEnumerable<VisualModel> ControlsForCapture { get; }
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>The runtime tab control and tab item (named by type when XAML is generated).</summary>
+    public class LVTabControl
+    {
+    }
+
+    public class LVTabItem
+    {
+    }
+}

@@ -1,0 +1,413 @@
+// Stand-in for the host: transactions and the batch rules that run when they commit.
+//
+// How the host finds and runs the rules: a rule is a BatchRule; it is made by a BatchRuleFactory
+// that the plug-in exports to MEF with [ExportBatchRuleFactory(document types...)] (contract
+// IBatchRuleFactory). Every change to a model on a panel is made inside a transaction
+// (element.TransactionManager.BeginTransaction(...)); each property set while it is open is recorded
+// as a TransactionItem. When the outermost transaction commits, the transaction manager asks the
+// composition host (the MEF container over the plug-in assemblies, CompositionHost) for every
+// exported IBatchRuleFactory, creates each rule, asks it at which levels it runs for this
+// transaction (InitializeForTransaction), and executes it over the recorded items, first at the
+// intermediate level, then at the final level. Changes a rule makes are recorded too, marked with
+// the rule as their initiator. A rule may cancel the transaction: then every recorded change is put
+// back. There is no undo stack.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using NationalInstruments.Composition;
+using NationalInstruments.Core;
+using NationalInstruments.SourceModel.Rules;
+
+namespace NationalInstruments.SourceModel
+{
+    public enum TransactionPurpose
+    {
+        User,
+        NonUser
+    }
+
+    /// <summary>One property change recorded in a transaction.</summary>
+    public class TransactionItem
+    {
+        public TransactionItem(Element targetElement, string propertyName, object oldValue, object newValue, BatchRule initiatingRule)
+        {
+            TargetElement = targetElement;
+            PropertyName = propertyName;
+            OldValue = oldValue;
+            NewValue = newValue;
+            InitiatingRule = initiatingRule;
+        }
+
+        public Element TargetElement { get; }
+
+        public Element TargetModel => TargetElement;
+
+        public string PropertyName { get; }
+
+        /// <summary>The value before the change; null when the property had no value of its own.</summary>
+        public object OldValue { get; }
+
+        public object NewValue { get; }
+
+        /// <summary>The rule that made the change; null for a change made by the user or the program.</summary>
+        public BatchRule InitiatingRule { get; }
+    }
+
+    /// <summary>All the changes a transaction made to one property of one element, as one change.</summary>
+    public sealed class CollapsedPropertyExpressionTransactionItem : TransactionItem
+    {
+        public CollapsedPropertyExpressionTransactionItem(Element targetElement, string propertyName, object oldValue, object newValue, BatchRule initiatingRule)
+            : base(targetElement, propertyName, oldValue, newValue, initiatingRule)
+        {
+        }
+    }
+
+    public sealed class TransactionItemCollection : IEnumerable<TransactionItem>
+    {
+        private readonly List<TransactionItem> _items;
+
+        public TransactionItemCollection(IEnumerable<TransactionItem> items)
+        {
+            _items = items.ToList();
+        }
+
+        /// <summary>One item per changed property of each element: the first old value and the last new value (and the last initiator).</summary>
+        public IEnumerable<CollapsedPropertyExpressionTransactionItem> CollapsedPropertyExpressionItems() =>
+            _items.GroupBy(item => (item.TargetElement, item.PropertyName))
+                .Select(group => new CollapsedPropertyExpressionTransactionItem(
+                    group.Key.TargetElement, group.Key.PropertyName, group.First().OldValue, group.Last().NewValue, group.Last().InitiatingRule))
+                .ToList();
+
+        public IEnumerator<TransactionItem> GetEnumerator() => _items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>Tags a transaction made by the user resizing a container.</summary>
+    public sealed class UserResizeTransactionTag
+    {
+    }
+
+    /// <summary>Tags a transaction that only reorders a collection.</summary>
+    public sealed class CollectionOrderingTag
+    {
+    }
+
+    public sealed class Transaction : IDisposable
+    {
+        [ThreadStatic]
+        private static Transaction _current;
+
+        private readonly List<TransactionItem> _items = new List<TransactionItem>();
+        private readonly List<object> _tags = new List<object>();
+        private readonly Transaction _outer;
+        private readonly TransactionManager _manager;
+        private bool _ended;
+
+        internal Transaction(TransactionManager manager, string name, TransactionPurpose purpose)
+        {
+            _manager = manager;
+            Name = name;
+            Purpose = purpose;
+            _outer = _current;
+            _current = this;
+        }
+
+        /// <summary>The innermost open transaction of this thread; null when none is open.</summary>
+        public static Transaction Current => _current;
+
+        public string Name { get; }
+
+        public TransactionPurpose Purpose { get; }
+
+        public IEnumerable<object> Tags => _tags;
+
+        public IReadOnlyList<TransactionItem> Items => _items;
+
+        /// <summary>Why a rule cancelled the transaction; null while it is not cancelled.</summary>
+        public string CancelReason { get; private set; }
+
+        internal BatchRule RunningRule { get; set; }
+
+        public void AddTag(object tag) => _tags.Add(tag);
+
+        internal void Record(Element element, string propertyName, object oldValue, object newValue) =>
+            _items.Add(new TransactionItem(element, propertyName, oldValue, newValue, RunningRule ?? _outer?.RunningRule));
+
+        internal void Cancel(string reason) => CancelReason = CancelReason ?? reason;
+
+        /// <summary>Ends the transaction. The outermost one runs the batch rules over its changes, then tells each changed element.</summary>
+        public void Commit()
+        {
+            if (_ended)
+            {
+                return;
+            }
+            if (_outer != null)
+            {
+                End();
+                _outer._items.AddRange(_items);
+                _outer._tags.AddRange(_tags);
+                return;
+            }
+            try
+            {
+                _manager.RunRules(this);
+                if (CancelReason != null)
+                {
+                    RollBack();
+                    return;
+                }
+                foreach (var item in _items.ToList())
+                {
+                    item.TargetElement.OnPropertyTransacted(item);
+                }
+            }
+            finally
+            {
+                End();
+            }
+        }
+
+        public void Dispose() => End();
+
+        private void End()
+        {
+            if (!_ended)
+            {
+                _ended = true;
+                _current = _outer;
+            }
+        }
+
+        private void RollBack()
+        {
+            End();
+            for (int i = _items.Count - 1; i >= 0; i--)
+            {
+                var item = _items[i];
+                var symbol = item.TargetElement.SetProperties.FirstOrDefault(s => s.Name == item.PropertyName);
+                if (symbol == null)
+                {
+                    continue;
+                }
+                if (item.OldValue == null)
+                {
+                    item.TargetElement.ClearProperty(symbol);
+                }
+                else
+                {
+                    item.TargetElement.SetOrReplaceImmediateValue(symbol, item.OldValue);
+                }
+            }
+        }
+    }
+
+    public sealed class TransactionManager
+    {
+        public static readonly TransactionManager Instance = new TransactionManager();
+
+        /// <summary>The composition host whose exported batch rule factories run when a transaction commits.</summary>
+        public ICompositionHost Host { get; set; }
+
+        /// <summary>The owner of an interactive (drag) transaction in progress; the stand-in has none.</summary>
+        public object InteractiveTransactionOwner => null;
+
+        public Transaction BeginTransaction(string name, TransactionPurpose purpose = TransactionPurpose.User) => new Transaction(this, name, purpose);
+
+        /// <summary>The rules the composition host exports, created fresh for one transaction.</summary>
+        public IEnumerable<BatchRule> CreateRules()
+        {
+            var container = (Host as CompositionHost)?.Container;
+            if (container == null)
+            {
+                return Enumerable.Empty<BatchRule>();
+            }
+            return container.GetExportedValues<IBatchRuleFactory>().Select(factory => factory.CreateRule()).ToList();
+        }
+
+        internal void RunRules(Transaction transaction)
+        {
+            var rules = CreateRules()
+                .Select(rule => (Rule: rule, Levels: rule.InitializeForTransaction(new RuleContext(transaction, ModelBatchRuleExecuteLevels.None))))
+                .Where(entry => entry.Levels != ModelBatchRuleExecuteLevels.None)
+                .ToList();
+            foreach (var level in new[] { ModelBatchRuleExecuteLevels.Intermediate, ModelBatchRuleExecuteLevels.Final })
+            {
+                foreach (var entry in rules.Where(entry => (entry.Levels & level) != 0))
+                {
+                    transaction.RunningRule = entry.Rule;
+                    try
+                    {
+                        entry.Rule.Execute(new TransactionItemCollection(transaction.Items.ToList()), new RuleContext(transaction, level));
+                    }
+                    finally
+                    {
+                        transaction.RunningRule = null;
+                    }
+                }
+            }
+        }
+
+        private sealed class RuleContext : IRuleInitializeContext, IRuleExecuteContext
+        {
+            private readonly Transaction _transaction;
+            private readonly ModelBatchRuleExecuteLevels _level;
+
+            public RuleContext(Transaction transaction, ModelBatchRuleExecuteLevels level)
+            {
+                _transaction = transaction;
+                _level = level;
+            }
+
+            public Element RootElement => null;
+
+            public bool ShouldRunFinalRules => (_level & ModelBatchRuleExecuteLevels.Final) != 0;
+
+            public bool ShouldRunIntermediateRules => (_level & ModelBatchRuleExecuteLevels.Intermediate) != 0;
+
+            public bool HasTag(Type tagType) => _transaction.Tags.Any(tag => tagType.IsInstanceOfType(tag));
+
+            public void CancelTransaction(string reason) => _transaction.Cancel(reason);
+        }
+    }
+
+    [Flags]
+    public enum ModelBatchRuleExecuteLevels
+    {
+        None = 0,
+        Intermediate = 1,
+        Final = 2,
+        FinalAndIntermediate = Intermediate | Final
+    }
+
+    /// <summary>What a rule is told when it is asked whether it runs for a transaction.</summary>
+    public interface IRuleInitializeContext
+    {
+        /// <summary>The root element being edited (a panel); null when none is set.</summary>
+        Element RootElement { get; }
+    }
+
+    /// <summary>What a rule is told when it runs.</summary>
+    public interface IRuleExecuteContext
+    {
+        bool ShouldRunFinalRules { get; }
+
+        bool ShouldRunIntermediateRules { get; }
+
+        bool HasTag(Type tagType);
+
+        /// <summary>Cancels the transaction: its changes are put back when it commits.</summary>
+        void CancelTransaction(string reason);
+    }
+
+    /// <summary>A rule run over the changes of a transaction.</summary>
+    public abstract class BatchRule
+    {
+        /// <summary>The levels the rule runs at for this transaction; all levels by default.</summary>
+        public virtual ModelBatchRuleExecuteLevels InitializeForTransaction(IRuleInitializeContext context) => ModelBatchRuleExecuteLevels.FinalAndIntermediate;
+
+        public void Execute(TransactionItemCollection transactions, IRuleExecuteContext context) => ExecuteCore(transactions, context);
+
+        protected abstract void ExecuteCore(TransactionItemCollection transactions, IRuleExecuteContext context);
+    }
+
+    /// <summary>Marks the rules of clusters, whose changes the container rules leave alone.</summary>
+    public interface IClusterModelRule
+    {
+    }
+
+    public static class RootEditElementTagHelpers
+    {
+        public static bool IsRootElementUnsetOrMatches<T>(IRuleInitializeContext context) => context.RootElement == null || context.RootElement is T;
+    }
+
+    public static class CoreBatchRule
+    {
+        /// <summary>Cancels the transaction when the child no longer fits in the bounds along a dimension that shrank.</summary>
+        public static void CheckForResizeTooSmall(IRuleExecuteContext context, SMRect bounds, bool widthShrunk, bool heightShrunk, IViewElement child)
+        {
+            if ((widthShrunk && child.Left + child.Width > bounds.Width) || (heightShrunk && child.Top + child.Height > bounds.Height))
+            {
+                context.CancelTransaction("The container would no longer hold " + child);
+            }
+        }
+    }
+
+    /// <summary>An element's old and new bounds in one transaction.</summary>
+    public sealed class BoundsChange<T>
+    {
+        public BoundsChange(T targetElement, SMRect oldBounds, SMRect newBounds)
+        {
+            TargetElement = targetElement;
+            OldBounds = oldBounds;
+            NewBounds = newBounds;
+        }
+
+        public T TargetElement { get; }
+
+        public SMRect OldBounds { get; }
+
+        public SMRect NewBounds { get; }
+
+        public bool IsResize => OldBounds.Width != NewBounds.Width || OldBounds.Height != NewBounds.Height;
+
+        /// <summary>New minus old, component by component.</summary>
+        public SMRect Difference => new SMRect(NewBounds.X - OldBounds.X, NewBounds.Y - OldBounds.Y, NewBounds.Width - OldBounds.Width, NewBounds.Height - OldBounds.Height);
+    }
+
+    public static class TypeDefinitionHelpers
+    {
+        /// <summary>Whether the element is an instance of a type definition; the stand-in's documents have no type definitions.</summary>
+        public static bool IsConnectedToTypeDefinition(Element element) => false;
+    }
+
+    public static class DictionaryExtensions
+    {
+        public static TValue GetValueOrCreateDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> create) =>
+            dictionary.TryGetValue(key, out var value) ? value : create();
+    }
+}
+
+namespace NationalInstruments.SourceModel.Rules
+{
+    /// <summary>The MEF contract of batch rule factories.</summary>
+    public interface IBatchRuleFactory
+    {
+        BatchRule CreateRule();
+    }
+
+    public class BatchRuleFactory<T> : IBatchRuleFactory where T : BatchRule, new()
+    {
+        public BatchRule CreateRule() => new T();
+    }
+
+    /// <summary>Exports a batch rule factory to MEF for the document types named (the rule's roots).</summary>
+    [MetadataAttribute]
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExportBatchRuleFactoryAttribute : ExportAttribute
+    {
+        public ExportBatchRuleFactoryAttribute(params Type[] rootTypes)
+            : base(typeof(IBatchRuleFactory))
+        {
+            RootTypes = rootTypes;
+        }
+
+        public Type[] RootTypes { get; }
+    }
+}
+
+namespace NationalInstruments.MocCommon.SourceModel
+{
+    /// <summary>The document of a function (a VI): its panel and diagram.</summary>
+    public class FunctionDefinition
+    {
+    }
+
+    /// <summary>The document of a control type definition.</summary>
+    public class GTypeControlDefinition
+    {
+    }
+}
