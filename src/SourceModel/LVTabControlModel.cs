@@ -287,7 +287,7 @@ namespace NationalInstruments.Controls.SourceModel
         /// 
         /// <returns>An initialized LVTabControlModel instance.</returns>
         /// 
-        [XmlParserFactoryMethod(ElementName, "http://www.vendor.example/Controls.LabVIEW.Design")]
+        [XmlParserFactoryMethod(ElementName, "http://www.ni.com/Controls.LabVIEW.Design")]
         public static LVTabControlModel Create(IElementCreateInfo createInfo)
         {
             LVTabControlModel retVal = new LVTabControlModel();
@@ -305,9 +305,10 @@ namespace NationalInstruments.Controls.SourceModel
         {
             get
             {
-                // The name and namespace must match the XmlParserFactoryMethod attribute on
-                // Create, so a saved element is parsed back through that factory.
-                return XName.Get(ElementName, "http://www.vendor.example/Controls.LabVIEW.Design");
+                // The name and namespace (the controls design namespace every other model uses)
+                // must match the XmlParserFactoryMethod attribute on Create, so a saved element is
+                // parsed back through that factory.
+                return XName.Get(ElementName, "http://www.ni.com/Controls.LabVIEW.Design");
             }
         }
 
