@@ -89,4 +89,8 @@ namespace NationalInstruments.Controls
     public class LVTabItem
     {
     }
+
+    public class SubPanel
+    {
+    }
 }

@@ -65,6 +65,7 @@ namespace NationalInstruments.SourceModel
     public sealed class DirectionalityBehavior : IDirectionalityBehavior
     {
         public static readonly DirectionalityBehavior IndicatorOnly = new DirectionalityBehavior(false, true);
+        public static readonly DirectionalityBehavior None = new DirectionalityBehavior(false, false);
         public static readonly DirectionalityBehavior ControlOnly = new DirectionalityBehavior(true, false);
 
         private DirectionalityBehavior(bool canBeControl, bool canBeIndicator)
@@ -144,6 +145,20 @@ namespace NationalInstruments.PanelCommon.SourceModel
             descriptor.AttributePropertyValues.Add(new NameWithNamespace("PropertyName", string.Empty), "Value");
             descriptor.AttributePropertyValues.Add(new NameWithNamespace("DataType", string.Empty), type.ToString());
             element.ContentObjects.Add(descriptor);
+        }
+
+        /// <summary>
+        /// Writes the type descriptor of an attached proxy property: a property element
+        /// <c>Owner.DescriptorName</c> holding the type the resolver gives for <paramref name="typeId"/>.
+        /// </summary>
+        public static void GenerateProxyPropertyTypeDescriptors<TResolver>(TypelessXamlElement element, XamlGenerationContext context, string typeId, Type attachedPropertyOwner, string propertyName, string descriptorName)
+            where TResolver : NationalInstruments.Controls.ControlProxyPropertyTypeResolver, new()
+        {
+            var type = new TResolver().ResolveType(typeId);
+            var descriptor = new TypelessXamlElement(new NameWithNamespace("ProxyPropertyTypeDescriptor", string.Empty));
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("PropertyName", string.Empty), propertyName);
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("DataType", string.Empty), type.ToString());
+            element.ElementPropertyValues[new NameWithNamespace(attachedPropertyOwner.Name + "." + descriptorName, ReflectionHelpers.GetXmlnsFromType(attachedPropertyOwner))] = descriptor;
         }
     }
 
