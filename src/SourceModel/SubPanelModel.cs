@@ -16,8 +16,9 @@ namespace NationalInstruments.Controls.SourceModel
     public class SubPanelModel : PanelControlModel, IConfigurationPaneControl
     {
         /// <summary>
-        /// This name and the namespace string must match the XmlParserFactoryMethod attribute and
-        /// XmlElementName, so that a saved SubPanel element is read back through Create.
+        /// This name and the namespace string (the controls design namespace every model uses) must
+        /// match the XmlParserFactoryMethod attribute and XmlElementName, so that a saved SubPanel
+        /// element is read back through Create.
         /// </summary>
         private const string SubPanelName = "SubPanel";
 
@@ -27,7 +28,7 @@ namespace NationalInstruments.Controls.SourceModel
         /// </summary>
         /// <remarks>A zero parameter constructor is needed for the sourcemodel framework to create new instances of the model.
         /// Initialize does the necessary property initializaton that is typically done by the constructor</remarks>
-        [XmlParserFactoryMethod(SubPanelName, "http://controls.example/Controls.LabVIEW.Design")]
+        [XmlParserFactoryMethod(SubPanelName, "http://www.ni.com/Controls.LabVIEW.Design")]
         public static SubPanelModel Create(IElementCreateInfo info)
         {
             // The protected constructor does no setup. Initialize must run before the model is
@@ -39,7 +40,7 @@ namespace NationalInstruments.Controls.SourceModel
         }
 
         /// <inheritdoc />
-        public override XName XmlElementName { get { return XName.Get(SubPanelName, "http://controls.example/Controls.LabVIEW.Design"); } }
+        public override XName XmlElementName { get { return XName.Get(SubPanelName, "http://www.ni.com/Controls.LabVIEW.Design"); } }
 
         /// <inheritdoc />
         public override string ControlProxyKind { get; } = "NationalInstruments.Controls.SubPanel";
