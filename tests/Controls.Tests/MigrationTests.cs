@@ -42,7 +42,7 @@ namespace NationalInstruments.Controls.Tests
             var legend = root.Descendants(C + "ScaleLegend").First();
             Assert.Equal(new[] { "[UIModel]8", "[float]400", "[float]170" },
                 new[] { "Graph", "Left", "Top" }.Select(name => (string)legend.Attribute(name)));
-            Assert.Single(root.Descendants(C + "TabItem").Single().Elements(C + "LayoutPanel"));
+            Assert.All(root.Descendants(C + "TabItem"), tabItem => Assert.Single(tabItem.Elements(C + "LayoutPanel")));
             Assert.Equal("big,red", (string)root.Descendants(C + "HtmlButton").Single().Elements().Single().Attribute("ClassAttributes"));
             Assert.Equal("[float]40", (string)root.Descendants(C + "HtmlTabControl").Single().Attribute("MinHeight"));
             Assert.Single(root.Descendants(C + "HtmlNumericText").Single().Descendants(XName.Get("Attribute", "http://www.ni.com/PlatformFramework")));

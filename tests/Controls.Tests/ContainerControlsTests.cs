@@ -1,0 +1,145 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using NationalInstruments.Composition;
+using NationalInstruments.Controls.Example;
+using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.PanelCommon.SourceModel;
+using NationalInstruments.SourceModel;
+using NationalInstruments.SourceModel.Persistence;
+using Xunit;
+
+namespace NationalInstruments.Controls.Tests
+{
+    // The tab control itself, the data grid, the table and the tree cannot be run here: the tab
+    // control's static initialiser touches WPF (Dock), and the others are not built yet.
+    public class ContainerControlsTests
+    {
+        private const string C = "http://www.ni.com/Controls.LabVIEW.Design";
+        private const string PF = "http://www.ni.com/PlatformFramework";
+
+        private static ParsedElementFactory Factory(CompositionHost host) => host.GetSharedExportedValue<ParsedElementFactory>();
+
+        [Fact]
+        public void TabPage_OldCanvasPageIsMigratedLoadedWithItsControlsEditedAndSaved()
+        {
+            var host = Program.CreateHost();
+            var root = XElement.Parse($@"<SourceFile xmlns='{PF}' xmlns:c='{C}'><FrontPanel>
+                <c:TabItem Id='1' Header='[string]Settings'>
+                  <Canvas Id='2'><c:NumericText Id='3' Left='[float]10' Top='[float]12' /></Canvas>
+                </c:TabItem></FrontPanel></SourceFile>");
+            root = Program.Migrate(root, host, new StringWriter());
+
+            var tab = (LVTabItemModel)XmlPersistence.Parse(root.Descendants(XName.Get("TabItem", C)).Single(), Factory(host));
+            var page = Assert.IsType<LayoutPanelModel>(tab.LayoutSystemRoot);
+            var numeric = Assert.IsType<NumericTextBoxModel>(page.Children.Single());
+            Assert.Equal(10f, numeric.Left);
+
+            tab.Header = "Levels";
+            var saved = XmlPersistence.Generate(tab);
+
+            Assert.Equal(XName.Get("TabItem", C), saved.Name);
+            Assert.Equal("[string]Levels", (string)saved.Attribute("Header"));
+            var savedPage = saved.Elements().Single();
+            Assert.Equal(XName.Get("LayoutPanel", C), savedPage.Name);
+            Assert.Equal("3", (string)savedPage.Elements().Single().Attribute("Id"));
+            var reloaded = (LVTabItemModel)XmlPersistence.Parse(saved, Factory(host));
+            Assert.Equal("Levels", reloaded.Header);
+            Assert.IsType<NumericTextBoxModel>(reloaded.LayoutSystemRoot.Children.Single());
+        }
+
+        [Fact]
+        public void MinimumSizeRule_GrowsTheClusterToHoldItsChild_AndCancelsAShrinkBelowIt()
+        {
+            Program.CreateHost();
+            var cluster = new ClusterModel { Left = 100, Top = 100, Width = 50, Height = 50 };
+            var child = NumericTextBoxModel.Create(ElementCreateInfo.ForNew);
+            child.Left = 10;
+            child.Top = 10;
+            child.Height = 20;
+            cluster.AddChild(child);
+
+            using (var transaction = child.TransactionManager.BeginTransaction("Widen the control"))
+            {
+                child.Width = 80;
+                transaction.Commit();
+            }
+
+            // The child's right edge (10 + 80) plus the cluster's padding of 8.
+            Assert.Equal(new Core.SMRect(100, 100, 98, 50), cluster.Bounds);
+
+            using (var transaction = cluster.TransactionManager.BeginTransaction("Shrink the cluster"))
+            {
+                transaction.AddTag(new UserResizeTransactionTag());
+                cluster.Width = 60;
+                transaction.Commit();
+                Assert.NotNull(transaction.CancelReason);
+            }
+
+            Assert.Equal(98f, cluster.Width);
+            Assert.Equal(10f, child.Left);
+        }
+
+        [Fact]
+        public void TabItemMinimumSize_FollowsThePageOfTheTab()
+        {
+            var host = Program.CreateHost();
+            var tab = (LVTabItemModel)XmlPersistence.Parse(
+                XElement.Parse($"<c:TabItem xmlns:c='{C}'><c:LayoutPanel /><c:LayoutPanel /></c:TabItem>"), Factory(host));
+            var bare = LVTabItemModel.Create(ElementCreateInfo.ForNew);
+
+            var behavior = tab.QueryService<IControlContainerMinimumSizeBehavior>().Single();
+
+            Assert.IsType<TabItemMinimumSizeBehavior>(behavior);
+            Assert.Same(tab.Children.First(), behavior.ContainerModel);
+            Assert.Null(bare.QueryService<IControlContainerMinimumSizeBehavior>().Single().ContainerModel);
+        }
+
+        [Theory]
+        [InlineData(LVDataGridColumnAggregateType.Average, "Avg", "avg")]
+        [InlineData(LVDataGridColumnAggregateType.SampleStandardDeviation, "StDev", "stdev")]
+        [InlineData(LVDataGridColumnAggregateType.PopulationVariance, "VarP", "varp")]
+        public void ColumnAggregate_LabelAndHtmlNameFollowTheType(LVDataGridColumnAggregateType type, string label, string htmlName)
+        {
+            Assert.Equal(label, type.GetDefaultLabel());
+            Assert.Equal(htmlName, type.GetHtmlName());
+        }
+
+        [Fact]
+        public void ColumnAggregate_NoneHasNoLabelAndNoHtmlName()
+        {
+            Assert.Equal(string.Empty, LVDataGridColumnAggregateType.None.GetDefaultLabel());
+            Assert.Throws<NotSupportedException>(() => LVDataGridColumnAggregateType.None.GetHtmlName());
+            Assert.DoesNotContain(LVDataGridColumnAggregateType.None, LVDataGridColumnAggregateTypes.AllAggregateTypes);
+        }
+
+        [Fact]
+        public void ColumnAggregate_NewAggregateTakesTheFirstUnusedType_OrNoneWhenAllAreUsed()
+        {
+            var aggregates = LVDataGridColumnAggregatesModel.Create(ElementCreateInfo.ForNew);
+            foreach (var used in new[] { LVDataGridColumnAggregateType.Average, LVDataGridColumnAggregateType.Minimum })
+            {
+                var aggregate = LVDataGridColumnAggregateModel.Create(ElementCreateInfo.ForNew);
+                aggregate.AggregateType = used;
+                aggregates.AddAggregate(aggregate);
+            }
+
+            var next = LVDataGridColumnAggregateModel.Create(ElementCreateInfo.ForNew);
+            next.InitializeToFirstUnusedAggregateType(aggregates);
+            Assert.Equal(LVDataGridColumnAggregateType.Count, next.AggregateType);
+            Assert.Equal("Count", next.Label);
+
+            foreach (var type in LVDataGridColumnAggregateTypes.AllAggregateTypes.Except(aggregates.Aggregates.Select(a => a.AggregateType)))
+            {
+                var aggregate = LVDataGridColumnAggregateModel.Create(ElementCreateInfo.ForNew);
+                aggregate.AggregateType = type;
+                aggregates.AddAggregate(aggregate);
+            }
+            var last = LVDataGridColumnAggregateModel.Create(ElementCreateInfo.ForNew);
+            last.InitializeToFirstUnusedAggregateType(aggregates);
+            Assert.Equal(LVDataGridColumnAggregateType.None, last.AggregateType);
+            Assert.Equal(string.Empty, last.Label);
+        }
+    }
+}
