@@ -93,4 +93,26 @@ namespace NationalInstruments.Controls
     public class SubPanel
     {
     }
+
+    public class ByteViewer
+    {
+    }
+
+    /// <summary>How a byte viewer shows and edits its bytes.</summary>
+    public enum TextEditMode
+    {
+        Hexadecimal,
+        Decimal,
+        Octal,
+        Binary,
+        Ascii
+    }
+}
+
+namespace NationalInstruments.Interfaces
+{
+    /// <summary>The model of a byte viewer, as the host's panel tools know it.</summary>
+    public interface IByteViewerModel
+    {
+    }
 }

@@ -90,3 +90,31 @@ namespace NationalInstruments.DataTypes.PropertyTypeBinding
     {
     }
 }
+
+namespace NationalInstruments.PanelCommon.DataBinding
+{
+    public static class ContainerControlsNamespaceMarker20
+    {
+    }
+}
+
+namespace NationalInstruments.Panels.Core
+{
+    public static class ContainerControlsNamespaceMarker21
+    {
+    }
+}
+
+namespace NationalInstruments.SourceModel.Codegen
+{
+    public static class ContainerControlsNamespaceMarker22
+    {
+    }
+}
+
+namespace NationalInstruments.SourceModel.SourceTemplate
+{
+    public static class ContainerControlsNamespaceMarker23
+    {
+    }
+}

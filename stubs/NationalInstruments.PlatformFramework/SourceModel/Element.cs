@@ -295,6 +295,9 @@ namespace NationalInstruments.SourceModel
     /// <summary>An element the user works with on a panel; its components (scales, divisions, ...) are its children.</summary>
     public abstract class UIModel : VisualModel
     {
+        /// <summary>The XML namespace of the panel models' elements.</summary>
+        public const string XmlNamespaceURI = NamespaceConstants.ControlsNamespace;
+
         public IEnumerable<UIModel> Components => Children.OfType<UIModel>();
 
         /// <summary>The components as a list whose changes add and remove children.</summary>
