@@ -35,6 +35,7 @@ namespace NationalInstruments.DataTypes
         ComplexNumber,
         Timestamp,
         UntypedReferenceCluster,
+        Path,
 
         /// <summary>The old name of <see cref="Int8"/>.</summary>
         Byte = Int8,

@@ -8,6 +8,7 @@ namespace NationalInstruments.SourceModel
     public static class NamespaceConstants
     {
         public const string ControlsNamespace = "http://www.ni.com/Controls.LabVIEW.Design";
+        public const string Controls_NamespaceURI = ControlsNamespace;
 
         public const string Controls = ControlsNamespace;
     }

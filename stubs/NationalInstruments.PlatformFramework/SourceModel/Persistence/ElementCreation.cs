@@ -40,6 +40,9 @@ namespace NationalInstruments.SourceModel
     {
         /// <summary>True when the element is being created by parsing a saved document.</summary>
         bool ForParse { get; }
+
+        /// <summary>The composition host the element is created in; null when none is given.</summary>
+        NationalInstruments.Composition.ICompositionHost Host { get; }
     }
 
     public sealed class ElementCreateInfo : IElementCreateInfo
