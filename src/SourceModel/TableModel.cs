@@ -22,7 +22,6 @@ using NationalInstruments.MocCommon.SourceModel;
 
 namespace NationalInstruments.Controls.SourceModel
 {
-    using MarkupExtension = NationalInstruments.SourceModel.MarkupExtension;
     /// <summary>
     /// Model for the Table.
     /// </summary>

@@ -4,8 +4,6 @@ using NationalInstruments.Controls.CommonModel;
 using NationalInstruments.Controls.Design.Resources;
 using NationalInstruments.Controls.Runtime;
 using NationalInstruments.PanelCommon.CommonModel;
-using NationalInstruments.PanelCommon.SourceModel;
-using NationalInstruments.CommonModel;
 using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Controls.SourceModel
