@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using NationalInstruments.Composition;
 using NationalInstruments.Controls.Example;
 using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.DataTypes;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
@@ -94,6 +96,20 @@ namespace NationalInstruments.Controls.Tests
             Assert.IsType<TabItemMinimumSizeBehavior>(behavior);
             Assert.Same(tab.Children.First(), behavior.ContainerModel);
             Assert.Null(bare.QueryService<IControlContainerMinimumSizeBehavior>().Single().ContainerModel);
+        }
+
+        [Theory]
+        [InlineData("TabControlProxy_Tab", "NationalInstruments.Controls.Runtime.TabItemProxy")]
+        [InlineData("TreeControlProxy_Selection", "String[]")]
+        [InlineData("TableBaseProxy_Headers", "String[]")]
+        [InlineData("ArrayViewerBaseProxy_IndexValues", "Int32[]")]
+        public void ProxyTypeIds_AreResolvedByTheResolverExportedForThem(string typeId, string expectedType)
+        {
+            var host = Program.CreateHost();
+            var resolver = host.Container.GetExports<IDiagramTypeIdResolver, IDictionary<string, object>>()
+                .First(export => ((IEnumerable<string>)export.Metadata["DiagramTypeId"]).Contains(typeId)).Value;
+
+            Assert.Contains(expectedType, resolver.ResolveType(typeId).ToString());
         }
 
         [Theory]

@@ -1,5 +1,6 @@
 // Stand-in for the host: the editor's composition host, a MEF container over the loaded plug-in
 // assemblies and the editor's own shared parts.
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.Primitives;
 using System.Linq;
@@ -15,6 +16,8 @@ namespace NationalInstruments.Composition
             var catalogs = pluginAssemblies.Select(assembly => (ComposablePartCatalog)new AssemblyCatalog(assembly))
                 .Append(new TypeCatalog(typeof(ParsedElementFactory)));
             Container = new CompositionContainer(new AggregateCatalog(catalogs));
+            // Parts that import the composition host get this one.
+            Container.ComposeExportedValue<ICompositionHost>(this);
             // The editor has one composition host: its transactions run the batch rules it exports.
             NationalInstruments.SourceModel.TransactionManager.Instance.Host = this;
         }
