@@ -8,6 +8,7 @@ namespace NationalInstruments.SourceModel
     public static class NamespaceConstants
     {
         public const string ControlsNamespace = "http://www.ni.com/Controls.LabVIEW.Design";
+        public const string Controls_NamespaceURI = ControlsNamespace;
 
         public const string Controls = ControlsNamespace;
     }
@@ -25,7 +26,7 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>Names the dictionary entry that holds an element's localizable content.</summary>
-    public sealed class ElementLocalizableContentService
+    public sealed class ElementLocalizableContentService : ILocalizableContentService
     {
         private readonly Func<Element, string> _makeKeyName;
 
