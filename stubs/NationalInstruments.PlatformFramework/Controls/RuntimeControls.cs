@@ -173,5 +173,5 @@ namespace NationalInstruments.Controls
     public class GaugeSingle { }
     public class GaugeDouble { }
     public class FuelGauge { }
-    public class CustomDivision { }
+    public class CustomDivision : NationalInstruments.Core.ScaleDivision { }
 }

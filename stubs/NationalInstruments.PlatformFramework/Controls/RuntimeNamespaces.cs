@@ -114,6 +114,7 @@ namespace NationalInstruments.DataValues
         IReadOnlyList<object> FieldValues { get; }
         int Count { get; }
         object this[string fieldName] { get; }
+        object this[int index] { get; }
     }
 
     /// <summary>An immutable cluster built at run time; value equality (field names and values).</summary>
@@ -142,6 +143,8 @@ namespace NationalInstruments.DataValues
                 return FieldValues[index];
             }
         }
+
+        public object this[int index] => FieldValues[index];
 
         public bool Equals(DynamicCluster other) =>
             other is not null && FieldNames.SequenceEqual(other.FieldNames) && FieldValues.SequenceEqual(other.FieldValues);

@@ -97,6 +97,9 @@ namespace NationalInstruments.SourceModel
 
         public TransactionRecruiter TransactionRecruiter => TransactionRecruiter.Instance;
 
+        /// <summary>Opens the transactions that change this element (they run at once).</summary>
+        public TransactionManager TransactionManager => TransactionManager.Instance;
+
         public void AddChild(Element child)
         {
             child.Owner?._children.Remove(child);

@@ -1,0 +1,19 @@
+// Stands in for the host's default value service: an element may offer a provider of the default
+// value of the control it shows.
+using System.Linq;
+using NationalInstruments.SourceModel;
+
+namespace NationalInstruments.Controls
+{
+    public interface IDefaultValueProvider
+    {
+        object DefaultValue { get; set; }
+    }
+
+    public static class CreateDefaultValueProviderExtensions
+    {
+        /// <summary>The element's default value provider: itself when it is one, else its service, else null.</summary>
+        public static IDefaultValueProvider GetDefaultValueProvider(this Element element) =>
+            element as IDefaultValueProvider ?? element?.QueryService<IDefaultValueProvider>().FirstOrDefault();
+    }
+}

@@ -1,0 +1,39 @@
+// Stands in for the host's visual factories: a factory makes the WPF element that presents a
+// command (in the ribbon or the configuration pane), with or without a label.
+using NationalInstruments.Core;
+
+namespace NationalInstruments.Controls.Shell
+{
+    /// <summary>Makes the visual of a command.</summary>
+    public interface ICommandVisualFactory
+    {
+        bool CreateLabel { get; }
+
+        PlatformVisual CreateCommandVisual();
+    }
+
+    /// <summary>A factory whose visual is made by <see cref="CreateVisual"/>.</summary>
+    public abstract class VisualFactory : ICommandVisualFactory
+    {
+        public bool CreateLabel { get; set; } = true;
+
+        public PlatformVisual CreateCommandVisual() => CreateVisual();
+
+        protected abstract PlatformVisual CreateVisual();
+    }
+
+    /// <summary>A content control of the shell (the host of an editor control in the pane).</summary>
+    public class ShellContentControl : System.Windows.Controls.ContentControl
+    {
+    }
+
+    /// <summary>The color picker a color command shows.</summary>
+    public class ShellColorBox : System.Windows.Controls.Control
+    {
+        public bool ColorOnly { get; set; }
+
+        public bool ShowMoreColors { get; set; }
+
+        public bool BorderColorBox { get; set; }
+    }
+}

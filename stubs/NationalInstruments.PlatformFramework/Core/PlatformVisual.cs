@@ -1,0 +1,38 @@
+// Stands in for the host's platform visual: the editor's handle on a visual of the platform (here
+// a WPF element). It holds the element as an object so that this type loads without WPF.
+namespace NationalInstruments.Core
+{
+    public sealed class PlatformVisual
+    {
+        /// <summary>The visual that stands for "no visual".</summary>
+        public static readonly PlatformVisual NullVisual = new PlatformVisual(null);
+
+        private readonly object _visual;
+
+        private PlatformVisual(object visual)
+        {
+            _visual = visual;
+        }
+
+        /// <summary>The platform element (a WPF UIElement), or null for <see cref="NullVisual"/>.</summary>
+        public object Visual => _visual;
+
+        public static implicit operator PlatformVisual(System.Windows.UIElement element) =>
+            element == null ? NullVisual : new PlatformVisual(element);
+
+        public static explicit operator System.Windows.FrameworkElement(PlatformVisual visual) =>
+            (System.Windows.FrameworkElement)visual?._visual;
+
+        public static explicit operator System.Windows.UIElement(PlatformVisual visual) =>
+            (System.Windows.UIElement)visual?._visual;
+
+        public static bool operator ==(PlatformVisual left, PlatformVisual right) =>
+            ReferenceEquals(left, right) || (left is not null && right is not null && ReferenceEquals(left._visual, right._visual));
+
+        public static bool operator !=(PlatformVisual left, PlatformVisual right) => !(left == right);
+
+        public override bool Equals(object obj) => obj is PlatformVisual other && this == other;
+
+        public override int GetHashCode() => _visual?.GetHashCode() ?? 0;
+    }
+}

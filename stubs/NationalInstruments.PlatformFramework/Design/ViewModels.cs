@@ -1,0 +1,94 @@
+// Stands in for the host's view model bases: a view model holds its model element and the view
+// (the runtime element) it made, and passes the model's property changes on to the view.
+using System.Linq;
+using NationalInstruments.Core;
+using NationalInstruments.DynamicProperties;
+using NationalInstruments.SourceModel;
+
+namespace NationalInstruments.Design
+{
+    /// <summary>A view model of a user interface element.</summary>
+    public interface IUIViewModel : IViewModel
+    {
+        Element Element { get; }
+    }
+
+    /// <summary>Holds one model element and the view made for it.</summary>
+    public abstract class ElementViewModel : IUIViewModel
+    {
+        protected ElementViewModel(Element model)
+        {
+            Model = model;
+        }
+
+        public Element Model { get; }
+
+        public Element Element => Model;
+
+        /// <summary>The view (runtime element) this view model shows its model in; null before it is made.</summary>
+        public object ProxiedElement { get; private set; }
+
+        /// <summary>Makes the view of the model; the base has none.</summary>
+        public virtual object CreateView() => null;
+
+        /// <summary>Takes the view as this view model's and pushes every set property of the model onto it.</summary>
+        protected void InitializeView(object view)
+        {
+            ProxiedElement = view;
+            foreach (var symbol in Model.SetProperties.ToList())
+            {
+                SetProperty(symbol, Model.ImmediateValueOrDefault<object>(symbol));
+            }
+        }
+
+        /// <summary>Shows one property value of the model on the view; the base shows nothing.</summary>
+        protected virtual void SetProperty(PropertySymbol identifier, object value)
+        {
+        }
+
+        /// <summary>A property of the model (or of an element it watches) changed: a change of its own model is shown on the view.</summary>
+        public virtual void ModelPropertyChanged(Element modelElement, string propertyName, TransactionItem transactionItem)
+        {
+            if (modelElement != Model || ProxiedElement == null)
+            {
+                return;
+            }
+
+            var symbol = PropertySymbol.GetSymbols(Model.GetType()).FirstOrDefault(s => s.Name == propertyName);
+            if (symbol != null)
+            {
+                SetProperty(symbol, Model.ImmediateValueOrDefault<object>(symbol));
+            }
+        }
+    }
+
+    /// <summary>A view model of an element that has no visual of its own in the panel (a division, a plot).</summary>
+    public abstract class NonVisualUIViewModel : ElementViewModel
+    {
+        protected NonVisualUIViewModel(Element model)
+            : base(model)
+        {
+        }
+    }
+
+    /// <summary>A view model of an element with a visual in the panel.</summary>
+    public abstract class VisualViewModel : ElementViewModel
+    {
+        protected VisualViewModel(Element model)
+            : base(model)
+        {
+        }
+    }
+}
+
+namespace NationalInstruments.PanelCommon.Design
+{
+    /// <summary>A view model of a control on a panel.</summary>
+    public abstract class PanelControlViewModel : NationalInstruments.Design.VisualViewModel
+    {
+        protected PanelControlViewModel(Element model)
+            : base(model)
+        {
+        }
+    }
+}

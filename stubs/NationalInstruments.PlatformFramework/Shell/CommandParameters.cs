@@ -1,0 +1,41 @@
+// Stands in for the host's shell: the edit site of a document and the command parameters that
+// carry a checked state or a value between a command and its presenter.
+using NationalInstruments.Core;
+
+namespace NationalInstruments.Shell
+{
+    /// <summary>The editor site of the document whose selection a command acts on.</summary>
+    public class DocumentEditSite
+    {
+        public bool IsReadOnly { get; set; }
+    }
+
+    /// <summary>A plain command parameter: visible and enabled unless told otherwise.</summary>
+    public class CommandParameter : ICommandParameter
+    {
+        public bool Visible { get; set; } = true;
+
+        public bool Enabled { get; set; } = true;
+    }
+
+    /// <summary>The parameter of a check box command: the checked state (null = mixed).</summary>
+    public class CheckableCommandParameter : CommandParameter
+    {
+        public bool? IsChecked { get; set; }
+
+        /// <summary>Sets the checked state when the parameter can hold one.</summary>
+        public static void SetChecked(ICommandParameter parameter, bool? isChecked)
+        {
+            if (parameter is CheckableCommandParameter checkable)
+            {
+                checkable.IsChecked = isChecked;
+            }
+        }
+    }
+
+    /// <summary>The parameter of a value command (a number box, a text box): the value shown or entered.</summary>
+    public class ValueCommandParameter : CommandParameter
+    {
+        public object Value { get; set; }
+    }
+}

@@ -1,0 +1,101 @@
+// Stands in for the host's property-pane data models: a data model reads and writes one property
+// symbol on every selected element; a creator makes the data model for a selection.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using NationalInstruments.DynamicProperties;
+using NationalInstruments.SourceModel;
+
+namespace NationalInstruments.Shell
+{
+    /// <summary>The value of one property over the selected elements.</summary>
+    public abstract class PropertySymbolDataModel : INotifyPropertyChanged
+    {
+        protected PropertySymbolDataModel(IEnumerable<Element> models, PropertySymbol property)
+        {
+            Models = models.ToList();
+            Property = property;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public IReadOnlyList<Element> Models { get; }
+
+        public PropertySymbol Property { get; }
+
+        /// <summary>The value every element has, or null when they differ.</summary>
+        public object Value
+        {
+            get
+            {
+                var values = Models.Select(GetValueOnOneElement).Distinct().Take(2).ToList();
+                return values.Count == 1 ? values[0] : null;
+            }
+
+            set
+            {
+                if (!CanSetValueOnElements(value) || Models.Count == 0)
+                {
+                    return;
+                }
+
+                using (var transaction = Models[0].TransactionManager.BeginTransaction("Set " + Property.Name, TransactionPurpose.User))
+                {
+                    foreach (var model in Models)
+                    {
+                        SetValueOnOneElement(model, value);
+                    }
+
+                    transaction.Commit();
+                }
+
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Value)));
+            }
+        }
+
+        protected virtual bool CanSetValueOnElements(object value) => true;
+
+        protected virtual object GetValueOnOneElement(Element model) => model.ImmediateValueOrDefault<object>(Property);
+
+        protected virtual void SetValueOnOneElement(Element model, object value) => model.SetOrReplaceImmediateValue(Property, value);
+    }
+
+    /// <summary>The data model of a property of UI models.</summary>
+    public class UIModelPropertySymbolDataModel : PropertySymbolDataModel
+    {
+        private static readonly PropertySymbolDataModelCreator _creator = new UIModelPropertySymbolDataModelCreator();
+
+        public UIModelPropertySymbolDataModel(IEnumerable<Element> models, PropertySymbol property)
+            : base(models, property)
+        {
+        }
+
+        public static PropertySymbolDataModelCreator GetCreator() => _creator;
+
+        private sealed class UIModelPropertySymbolDataModelCreator : PropertySymbolDataModelCreator
+        {
+            protected override PropertySymbolDataModel ConstructDataModel(IEnumerable<Element> models, PropertySymbol property, Type propertyType, bool startTransaction) =>
+                new UIModelPropertySymbolDataModel(models, property);
+        }
+    }
+
+    /// <summary>Makes the data model of a property for a selection.</summary>
+    public abstract class PropertySymbolDataModelCreator
+    {
+        public virtual PropertySymbolDataModel AttemptToCreate(IEnumerable<Element> models, PropertySymbol property, PropertyChangedEventHandler handler, bool startTransaction)
+        {
+            var list = models.ToList();
+            var propertyType = list.Count > 0 ? list[0].GetPropertyType(property) : typeof(object);
+            var dataModel = ConstructDataModel(list, property, propertyType, startTransaction);
+            if (dataModel != null && handler != null)
+            {
+                dataModel.PropertyChanged += handler;
+            }
+
+            return dataModel;
+        }
+
+        protected abstract PropertySymbolDataModel ConstructDataModel(IEnumerable<Element> models, PropertySymbol property, Type propertyType, bool startTransaction);
+    }
+}

@@ -1,0 +1,54 @@
+// Stands in for the host's shell command helpers: the models of a selection, their common value,
+// and one transaction over a set of elements.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NationalInstruments.Core;
+using NationalInstruments.SourceModel;
+
+namespace NationalInstruments.Shell
+{
+    public static class ShellCommandHelpers
+    {
+        /// <summary>The models of the selected view models that are of type T.</summary>
+        public static IEnumerable<T> GetSelectedModels<T>(this IEnumerable<IViewModel> selection) =>
+            selection.Select(viewModel => viewModel.Model).OfType<T>().ToList();
+
+        /// <summary>The value every selected T model has, or null when they differ or there is none.</summary>
+        public static TValue? GetSelectedValue<TModel, TValue>(this IEnumerable<IViewModel> selection, Func<TModel, TValue> getValue)
+            where TValue : struct
+        {
+            var values = selection.GetSelectedModels<TModel>().Select(getValue).Distinct().Take(2).ToList();
+            return values.Count == 1 ? values[0] : null;
+        }
+
+        /// <summary>The value every selected T model has, or null when they differ or there is none.</summary>
+        public static TValue GetSelectedValueClass<TModel, TValue>(this IEnumerable<IViewModel> selection, Func<TModel, TValue> getValue)
+            where TValue : class
+        {
+            var values = selection.GetSelectedModels<TModel>().Select(getValue).Distinct().Take(2).ToList();
+            return values.Count == 1 ? values[0] : null;
+        }
+
+        /// <summary>Runs the action on every element inside one transaction, committed at the end.</summary>
+        public static void TransactOnElements<T>(this IEnumerable<T> elements, string transactionName, Action<T> action)
+            where T : Element
+        {
+            var list = elements.ToList();
+            if (list.Count == 0)
+            {
+                return;
+            }
+
+            using (var transaction = list[0].TransactionManager.BeginTransaction(transactionName, TransactionPurpose.User))
+            {
+                foreach (var element in list)
+                {
+                    action(element);
+                }
+
+                transaction.Commit();
+            }
+        }
+    }
+}
