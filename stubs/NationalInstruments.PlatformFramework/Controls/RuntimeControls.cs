@@ -77,14 +77,7 @@ namespace NationalInstruments.Controls
     public class TankDouble { }
 
     // Vehicle gauges and other single-type controls.
-    public class Tachometer { }
-    public class Speedometer { }
-    public class Odometer { }
-    public class Compass { }
-    public class AttitudeIndicator
-    {
-        public NumericPointerInteractionModes InteractionMode { get; set; }
-    }
+    // Tachometer, Speedometer, Odometer, Compass and AttitudeIndicator are WPF controls: VehicleControls.cs.
 
     public class TimeStampTextBoxPrecisionDateTime { }
 

@@ -1,5 +1,7 @@
 // Stands in for the host's view model bases: a view model holds its model element and the view
 // (the runtime element) it made, and passes the model's property changes on to the view.
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.Core;
 using NationalInstruments.DynamicProperties;
@@ -76,6 +78,35 @@ namespace NationalInstruments.Design
     {
         protected VisualViewModel(Element model)
             : base(model)
+        {
+        }
+
+        /// <summary>The view this view model is bound to; <see cref="PlatformVisual.NullVisual"/> before binding.</summary>
+        public PlatformVisual BoundView { get; private set; } = PlatformVisual.NullVisual;
+
+        /// <summary>The resource of the control's foreground look; none by default.</summary>
+        protected virtual ResourceUri ForegroundUri => null;
+
+        /// <summary>The skinnable runtime types of the view; by default the view's own type.</summary>
+        public virtual IEnumerable<Type> SkinTypes => Enumerable.Empty<Type>();
+
+        /// <summary>The handles the control can be resized by.</summary>
+        public virtual ResizeDirections ResizeDirections => ResizeDirections.All;
+
+        /// <summary>How a resize treats the control's aspect ratio.</summary>
+        public virtual AspectRatioBehavior AspectRatioBehavior => AspectRatioBehavior.None;
+
+        /// <summary>Binds the view model to a view: the view shows the model's properties from now on.</summary>
+        public virtual void BindToView(PlatformVisual view)
+        {
+            var oldView = BoundView;
+            BoundView = view ?? PlatformVisual.NullVisual;
+            InitializeView(BoundView.Visual);
+            OnBoundViewChanged(oldView);
+        }
+
+        /// <summary>Called after the bound view changed; the old view is passed.</summary>
+        protected virtual void OnBoundViewChanged(PlatformVisual oldView)
         {
         }
     }

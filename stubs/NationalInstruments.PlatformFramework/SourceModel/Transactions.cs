@@ -2,17 +2,15 @@
 // its name, purpose and whether it was committed; undo is not rebuilt.
 using System;
 
-namespace NationalInstruments
+namespace NationalInstruments.SourceModel
 {
+    /// <summary>Why a transaction is made: by the user (undoable) or not.</summary>
     public enum TransactionPurpose
     {
         User,
         NonUser,
     }
-}
 
-namespace NationalInstruments.SourceModel
-{
     /// <summary>An open transaction; its changes are already made.</summary>
     public interface IActiveTransaction : IDisposable
     {
