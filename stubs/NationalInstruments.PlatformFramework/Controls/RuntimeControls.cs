@@ -77,7 +77,12 @@ namespace NationalInstruments.Controls
     public class TankDouble { }
 
     // Vehicle gauges and other single-type controls.
-    // Tachometer, Speedometer, Odometer, Compass and AttitudeIndicator are WPF controls: VehicleControls.cs.
+    // Tachometer, Speedometer and Compass are WPF controls: VehicleControls.cs.
+    public class Odometer { }
+    public class AttitudeIndicator
+    {
+        public NumericPointerInteractionModes InteractionMode { get; set; }
+    }
 
     public class TimeStampTextBoxPrecisionDateTime { }
 
