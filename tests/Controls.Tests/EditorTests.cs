@@ -1,10 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Xml.Linq;
+using NationalInstruments.Controls.Design;
 using NationalInstruments.Controls.Example;
+using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Core;
 using NationalInstruments.FeatureToggles;
 using NationalInstruments.Restricted.FeatureToggles;
+using NationalInstruments.SourceModel.Persistence;
 using Xunit;
 
 namespace NationalInstruments.Controls.Tests
@@ -33,6 +37,26 @@ namespace NationalInstruments.Controls.Tests
 
             Assert.NotNull(state);
             Assert.Equal(readiness == CodeReadiness.Release, (bool)state.GetValue(null));
+        }
+    
+        [Theory]
+        [InlineData("Maximum", 10.0, 0.0, 10.0, 10.0)] // a maximum below the value pulls the value down
+        [InlineData("Maximum", 50.0, 0.0, 50.0, 15.0)] // a maximum above it leaves the value
+        [InlineData("Minimum", 20.0, 20.0, 100.0, 20.0)] // a minimum above the value pulls it up
+        [InlineData("Minimum", 100.0, 0.0, 100.0, 15.0)] // a minimum meeting the maximum is refused
+        [InlineData("Maximum", 0.0, 0.0, 100.0, 15.0)] // a maximum meeting the minimum is refused
+        public void MinMaxPane_KeepsTheRangeOrderedAndTheValueInside(string bound, double entered, double minimum, double maximum, double value)
+        {
+            var C = FrontPanelNamespaceSchema.ParsableNamespaceName;
+            var model = (NumericTextBoxModel)XmlPersistence.Parse(
+                XElement.Parse($"<NumericText xmlns='{C}' Id='7' Value='[double]15' Minimum='[double]0' Maximum='[double]100' />"),
+                Program.CreateHost().GetSharedExportedValue<ParsedElementFactory>());
+            var symbol = bound == "Maximum" ? NumericControlModel.MaximumSymbol : NumericControlModel.MinimumSymbol;
+
+            var pane = MinMaxPropertySymbolDataModel.GetCreator().AttemptToCreate(new[] { model }, symbol, null, true);
+            pane.Value = entered;
+
+            Assert.Equal(new object[] { minimum, maximum, value }, new[] { model.Minimum, model.Maximum, model.Value });
         }
     }
 }

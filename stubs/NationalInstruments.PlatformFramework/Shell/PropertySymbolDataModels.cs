@@ -15,14 +15,14 @@ namespace NationalInstruments.Shell
         protected PropertySymbolDataModel(IEnumerable<Element> models, PropertySymbol property)
         {
             Models = models.ToList();
-            Property = property;
+            Identifier = property;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
 
         public IReadOnlyList<Element> Models { get; }
 
-        public PropertySymbol Property { get; }
+        public PropertySymbol Identifier { get; }
 
         /// <summary>The value every element has, or null when they differ.</summary>
         public object Value
@@ -40,7 +40,7 @@ namespace NationalInstruments.Shell
                     return;
                 }
 
-                using (var transaction = Models[0].TransactionManager.BeginTransaction("Set " + Property.Name, TransactionPurpose.User))
+                using (var transaction = Models[0].TransactionManager.BeginTransaction("Set " + Identifier.Name, TransactionPurpose.User))
                 {
                     foreach (var model in Models)
                     {
@@ -56,9 +56,9 @@ namespace NationalInstruments.Shell
 
         protected virtual bool CanSetValueOnElements(object value) => true;
 
-        protected virtual object GetValueOnOneElement(Element model) => model.ImmediateValueOrDefault<object>(Property);
+        protected virtual object GetValueOnOneElement(Element model) => model.ImmediateValueOrDefault<object>(Identifier);
 
-        protected virtual void SetValueOnOneElement(Element model, object value) => model.SetOrReplaceImmediateValue(Property, value);
+        protected virtual void SetValueOnOneElement(Element model, object value) => model.SetOrReplaceImmediateValue(Identifier, value);
     }
 
     /// <summary>The data model of a property of UI models.</summary>

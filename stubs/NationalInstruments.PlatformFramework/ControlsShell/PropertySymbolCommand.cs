@@ -3,11 +3,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.Composition;
-using NationalInstruments.Controls.Shell;
+using NationalInstruments.Shell;
 using NationalInstruments.Core;
 using NationalInstruments.DynamicProperties;
 
-namespace NationalInstruments.Shell
+namespace NationalInstruments.Controls.Shell
 {
     public class PropertySymbolCommand : ShellRelayCommand
     {
