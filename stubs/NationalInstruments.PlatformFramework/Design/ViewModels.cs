@@ -33,10 +33,15 @@ namespace NationalInstruments.Design
         /// <summary>Makes the view of the model; the base has none.</summary>
         public virtual object CreateView() => null;
 
-        /// <summary>Takes the view as this view model's and pushes every set property of the model onto it.</summary>
+        /// <summary>Takes the view as this view model's and pushes every set property of the model onto it (none for no view).</summary>
         protected void InitializeView(object view)
         {
             ProxiedElement = view;
+            if (view == null)
+            {
+                return;
+            }
+
             foreach (var symbol in Model.SetProperties.ToList())
             {
                 SetProperty(symbol, Model.ImmediateValueOrDefault<object>(symbol));
@@ -87,7 +92,7 @@ namespace NationalInstruments.Design
         /// <summary>The resource of the control's foreground look; none by default.</summary>
         protected virtual ResourceUri ForegroundUri => null;
 
-        /// <summary>The skinnable runtime types of the view; by default the view's own type.</summary>
+        /// <summary>The runtime types whose skins the view uses; none by default.</summary>
         public virtual IEnumerable<Type> SkinTypes => Enumerable.Empty<Type>();
 
         /// <summary>The handles the control can be resized by.</summary>
