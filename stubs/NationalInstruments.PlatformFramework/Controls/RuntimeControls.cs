@@ -77,10 +77,8 @@ namespace NationalInstruments.Controls
     public class TankDouble { }
 
     // Vehicle gauges and other single-type controls.
-    public class Tachometer { }
-    public class Speedometer { }
+    // Tachometer, Speedometer and Compass are WPF controls: VehicleControls.cs.
     public class Odometer { }
-    public class Compass { }
     public class AttitudeIndicator
     {
         public NumericPointerInteractionModes InteractionMode { get; set; }
@@ -173,5 +171,5 @@ namespace NationalInstruments.Controls
     public class GaugeSingle { }
     public class GaugeDouble { }
     public class FuelGauge { }
-    public class CustomDivision { }
+    public class CustomDivision : NationalInstruments.Core.ScaleDivision { }
 }
