@@ -98,6 +98,8 @@ namespace NationalInstruments.SourceModel
         IHtmlPropertyGenerationContext CreatePropertyContext();
 
         bool GenerateBoolean(string attributeName, bool value);
+
+        bool GenerateString(string attributeName, string value);
     }
 
     /// <summary>
@@ -141,6 +143,15 @@ namespace NationalInstruments.SourceModel
         IHtmlPropertyGenerationContext IHtmlPropertyGenerationContext.CreatePropertyContext() => CreatePropertyContext();
 
         public bool GenerateBoolean(string attributeName, bool value) => PropertyGenerationValues.Set(this, attributeName, value);
+
+        public bool GenerateString(string attributeName, string value) => PropertyGenerationValues.Set(this, attributeName, value);
+
+        /// <summary>Writes the brush as its text; nothing is written for no brush.</summary>
+        public bool GenerateBrush(string attributeName, object brush) =>
+            brush != null && PropertyGenerationValues.Set(this, attributeName, PropertySerializerValues.Text(brush));
+
+        /// <summary>Where the attribute goes (attribute, style, CSS variable...).</summary>
+        public HtmlAttributeLocation AttributeLocation { get; set; }
 
         public bool GenerateNumeric(string attributeName, object value, NIType valueType) =>
             PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.Numeric(value));
@@ -188,6 +199,12 @@ namespace NationalInstruments.SourceModel
         IHtmlPropertyGenerationContext IHtmlPropertyGenerationContext.CreatePropertyContext() => CreatePropertyContext();
 
         public bool GenerateBoolean(string attributeName, bool value) => PropertyGenerationValues.Set(this, attributeName, value);
+
+        public bool GenerateString(string attributeName, string value) => PropertyGenerationValues.Set(this, attributeName, value);
+
+        /// <summary>Writes the brush as its text; nothing is written for no brush.</summary>
+        public bool GenerateBrush(string attributeName, object brush) =>
+            brush != null && PropertyGenerationValues.Set(this, attributeName, PropertySerializerValues.Text(brush));
 
         public bool GenerateNumeric(string attributeName, object value, NIType valueType) =>
             PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.Numeric(value));
@@ -411,6 +428,10 @@ namespace NationalInstruments.SourceModel
     {
         public static readonly HtmlPropertySerializer StringSerializer = value => PropertySerializerValues.Text(value);
 
+        public static readonly HtmlPropertySerializer StringEncodedAsHtmlSerializer = value => value == null ? null : WebUtility.HtmlEncode(PropertySerializerValues.Text(value));
+
+        public static readonly HtmlPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
+
         public static readonly HtmlPropertySerializer LowercaseStringSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
 
         public static readonly HtmlPropertySerializer OrientationSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
@@ -422,6 +443,10 @@ namespace NationalInstruments.SourceModel
     public static class JsonPropertySerializers
     {
         public static readonly JsonPropertySerializer StringSerializer = value => PropertySerializerValues.Text(value);
+
+        public static readonly JsonPropertySerializer StringEncodedAsHtmlSerializer = value => value == null ? null : WebUtility.HtmlEncode(PropertySerializerValues.Text(value));
+
+        public static readonly JsonPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
 
         public static readonly JsonPropertySerializer LowercaseStringSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
 
@@ -479,6 +504,10 @@ namespace NationalInstruments.SourceModel
         public static JsonValue SerializeDouble(double value) => value;
 
         public static JsonValue SerializeString(string value) => value;
+
+        /// <summary>A colour as "rgba(r,g,b,a)" with the alpha from 0 to 1.</summary>
+        public static JsonValue SerializeColorAsRgbaString(NationalInstruments.Core.SMColor color) =>
+            string.Format(CultureInfo.InvariantCulture, "rgba({0},{1},{2},{3})", color.Red, color.Green, color.Blue, Math.Round(color.Alpha / 255.0, 3));
 
         /// <summary>A time stamp as its invariant text.</summary>
         public static JsonValue SerializePrecisionDateTime(object value) => PropertySerializerValues.Text(value);

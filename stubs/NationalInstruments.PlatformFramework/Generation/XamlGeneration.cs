@@ -265,6 +265,15 @@ namespace NationalInstruments.SourceModel
             }
         }
 
+        /// <summary>Writes a property the model holds no value of its own for, with the value given.</summary>
+        public void VisitUnsetProperty(UIModel model, PropertySymbol propertySymbol, object value, TypelessXamlElement uiElement, XamlGenerationContext context)
+        {
+            if (!model.IsPropertySet(propertySymbol))
+            {
+                VisitProperty(model, propertySymbol, new ValueExpression(value), uiElement, context);
+            }
+        }
+
         public virtual void VisitComponent(UIModel model, UIModel component, TypelessXamlElement uiElement, XamlGenerationContext context)
         {
             var componentElement = GenerateXamlForModel(component, context);

@@ -71,6 +71,11 @@ namespace NationalInstruments.SourceModel
 
         public virtual bool CanDelete => true;
 
+        /// <summary>Called by the parser for each property it read; an element may register fixups that run once the element is parsed.</summary>
+        protected internal virtual void RegisterPropertyExpressionFixupForSymbol(IElementPropertyParser parser, PropertySymbol symbol)
+        {
+        }
+
         /// <summary>The help the editor shows for the element: by default its saved name.</summary>
         protected virtual IDocumentation CreateDocumentation() => new Documentation(null) { Name = XmlElementName.LocalName };
 
@@ -82,6 +87,18 @@ namespace NationalInstruments.SourceModel
             _values[symbol] = value;
         }
 
+        /// <summary>Stores the value; the hints only matter to the host's undo, which is not rebuilt.</summary>
+        public void SetOrReplaceImmediateValue(PropertySymbol symbol, TransactionHints hints, object value)
+        {
+            _values[symbol] = value;
+        }
+
+        /// <summary>Stores the expression's current value as the property's own value.</summary>
+        public void SetPropertyExpression(PropertySymbol symbol, PropertyExpression expression)
+        {
+            _values[symbol] = expression?.CurrentValue;
+        }
+
         /// <summary>The symbols that hold a value of their own, in the order they were set.</summary>
         public IEnumerable<PropertySymbol> SetProperties => _values.Keys;
 
@@ -90,6 +107,9 @@ namespace NationalInstruments.SourceModel
         {
             _values.Remove(symbol);
         }
+
+        /// <summary>The same as <see cref="ClearProperty"/>.</summary>
+        public void ClearPropertyValue(PropertySymbol symbol) => ClearProperty(symbol);
 
         /// <summary>The property's own value as an expression; null when it has none.</summary>
         public PropertyExpression GetPropertyExpression(PropertySymbol symbol) =>
@@ -221,6 +241,12 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>The kind of control proxy a control reference to this element has.</summary>
         public virtual string ControlProxyKind => null;
+
+        /// <summary>The namespace the host's own panel elements are saved under.</summary>
+        public const string XmlNamespaceURI = "http://www.ni.com/PlatformFramework";
+
+        /// <summary>Whether a component is shown in this element's tree view; all are by default.</summary>
+        public virtual bool FilterComponent(Element component) => true;
 
         /// <summary>The kind of the element that styles and parts are kept for.</summary>
         public virtual string SpecificKind => GetType().Name;

@@ -144,6 +144,15 @@ namespace NationalInstruments.PanelCommon.SourceModel
             descriptor.AttributePropertyValues.Add(new NameWithNamespace("DataType", string.Empty), type.ToString());
             element.ContentObjects.Add(descriptor);
         }
+
+        /// <summary>Describes the data type of the attached property <paramref name="propertyName"/> of <paramref name="ownerType"/>.</summary>
+        public static void GenerateProxyPropertyTypeDescriptors(TypelessXamlElement element, XamlGenerationContext context, NIType type, Type ownerType, string propertyName, string descriptorName)
+        {
+            var descriptor = new TypelessXamlElement(new NameWithNamespace(descriptorName, string.Empty));
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("PropertyName", string.Empty), ownerType.Name + "." + propertyName);
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("DataType", string.Empty), type.ToString());
+            element.ContentObjects.Add(descriptor);
+        }
     }
 
     /// <summary>Keeps a numeric's value formatter right for its data type when the type changes.</summary>

@@ -14,6 +14,32 @@ namespace NationalInstruments.SourceModel.Persistence
     public interface IElementPropertyParser
     {
         string PropertyValue { get; }
+
+        /// <summary>Where fixups that run after the element is parsed are registered.</summary>
+        ElementFixupRegistrar FixupRegistrar { get; }
+    }
+
+    /// <summary>Holds the fixups registered while one element is parsed and runs them afterwards.</summary>
+    public sealed class ElementFixupRegistrar
+    {
+        private readonly List<(Element Element, System.Action<Element, IElementServices> Fixup)> _postParseFixups =
+            new List<(Element, System.Action<Element, IElementServices>)>();
+
+        public void RegisterPostParseFixup(Element element, System.Action<Element, IElementServices> fixup)
+        {
+            _postParseFixups.Add((element, fixup));
+        }
+
+        /// <summary>Runs the registered fixups in order, then forgets them.</summary>
+        public void RunPostParseFixups(IElementServices services)
+        {
+            var fixups = _postParseFixups.ToArray();
+            _postParseFixups.Clear();
+            foreach (var (element, fixup) in fixups)
+            {
+                fixup(element, services);
+            }
+        }
     }
 
     public abstract class BasePropertySerializer

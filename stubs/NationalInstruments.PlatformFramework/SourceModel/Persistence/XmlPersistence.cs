@@ -44,6 +44,7 @@ namespace NationalInstruments.SourceModel.Persistence
                 return null;
             }
             var kept = _kept.GetOrCreateValue(element);
+            var fixups = new ElementFixupRegistrar();
             var symbols = PropertySymbol.GetSymbols(element.GetType()).OfType<SerializablePropertySymbol>()
                 .GroupBy(symbol => symbol.Name).ToDictionary(group => group.Key, group => group.Last());
             foreach (var attribute in xml.Attributes())
@@ -59,6 +60,7 @@ namespace NationalInstruments.SourceModel.Persistence
                 else if (attribute.Name.Namespace == XNamespace.None && symbols.TryGetValue(attribute.Name.LocalName, out var symbol))
                 {
                     element.SetOrReplaceImmediateValue(symbol, ParseValue(element, symbol, attribute.Value));
+                    element.RegisterPropertyExpressionFixupForSymbol(new PropertyText { PropertyValue = attribute.Value, FixupRegistrar = fixups }, symbol);
                 }
                 else
                 {
@@ -77,6 +79,7 @@ namespace NationalInstruments.SourceModel.Persistence
                     kept.Elements.Add(new XElement(childXml));
                 }
             }
+            fixups.RunPostParseFixups(null);
             return element;
         }
 
@@ -111,6 +114,8 @@ namespace NationalInstruments.SourceModel.Persistence
         private sealed class PropertyText : IElementPropertyParser, IElementPropertyGenerator
         {
             public string PropertyValue { get; set; }
+
+            public ElementFixupRegistrar FixupRegistrar { get; set; } = new ElementFixupRegistrar();
 
             public void WriteValue(string value) => PropertyValue = value;
         }
