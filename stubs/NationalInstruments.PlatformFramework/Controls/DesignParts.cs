@@ -106,6 +106,11 @@ namespace NationalInstruments.Controls
         public static readonly RenderProperty ControlDesignProperty = new RenderProperty("ControlDesign", typeof(CommonRenderProperties));
         public static readonly RenderProperty HorizontalOrientationContentPlaceholderImageProperty = new RenderProperty("HorizontalOrientationContentPlaceholderImage", typeof(CommonRenderProperties));
         public static readonly RenderProperty VerticalOrientationContentPlaceholderImageProperty = new RenderProperty("VerticalOrientationContentPlaceholderImage", typeof(CommonRenderProperties));
+
+        /// <summary>Sets the design of a visual (kept per visual; the runtime's visuals are not here).</summary>
+        public static void SetControlDesign(object visual, ControlDesign design) => RenderPropertyValues.Set(visual, ControlDesignProperty, design);
+
+        public static void SetContentPlaceholderImage(object visual, RenderDataCollection images) => RenderPropertyValues.Set(visual, ContentPlaceholderImageProperty, images);
     }
 
     /// <summary>The render properties of the numeric controls.</summary>

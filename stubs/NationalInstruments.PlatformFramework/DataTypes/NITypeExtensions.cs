@@ -27,6 +27,8 @@ namespace NationalInstruments.DataTypes
 
         public static bool IsEnumeration(this NIType type) => Is(type, NITypeKind.Enum);
 
+        public static bool IsString(this NIType type) => Is(type, NITypeKind.String);
+
         public static bool IsTimestamp(this NIType type) => Is(type, NITypeKind.Timestamp);
 
         public static bool IsInt8(this NIType type) => Is(type, NITypeKind.Int8);

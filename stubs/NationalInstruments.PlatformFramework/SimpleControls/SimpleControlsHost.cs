@@ -319,6 +319,9 @@ namespace NationalInstruments.Controls
         public static readonly RenderProperty HorizontalFalseThumbImageProperty = new RenderProperty("HorizontalFalseThumbImage", typeof(BooleanRenderProperties));
         public static readonly RenderProperty HorizontalTrueContentPlaceholderImageProperty = new RenderProperty("HorizontalTrueContentPlaceholderImage", typeof(BooleanRenderProperties));
         public static readonly RenderProperty HorizontalFalseContentPlaceholderImageProperty = new RenderProperty("HorizontalFalseContentPlaceholderImage", typeof(BooleanRenderProperties));
+
+        public static void SetIndeterminateImage(object visual, RenderDataCollection images) =>
+            RenderPropertyValues.Set(visual, IndeterminateImageProperty, images);
     }
 
     // The runtime boolean controls the generated XAML names (only their types are used).
@@ -339,4 +342,164 @@ namespace NationalInstruments.SourceModel
             uiElement.AttributePropertyValues[new NameWithNamespace("TextBlock.TextAlignment", "http://schemas.microsoft.com/winfx/2006/xaml/presentation")] = model.TextAlignment;
         }
     }
+}
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>Marks an element type as the holder of attached properties saved in <see cref="NamespaceName"/>.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class ExposeAttachedPropertiesAttribute : Attribute
+    {
+        public ExposeAttachedPropertiesAttribute(Type ownerType, string namespaceName)
+        {
+            OwnerType = ownerType;
+            NamespaceName = namespaceName;
+        }
+
+        public Type OwnerType { get; }
+
+        public string NamespaceName { get; }
+    }
+
+    public static class AttachedPropertyExtensions
+    {
+        /// <summary>The value an element holds for the property (its default when unset); null for anything that is not an element.</summary>
+        public static object GetPropertyValue(this object item, NationalInstruments.DynamicProperties.PropertySymbol symbol) =>
+            (item as Element)?.ImmediateValueOrDefault<object>(symbol);
+    }
+
+    public static class PropertySerializers
+    {
+        public static readonly PropertyExpressionSerializer BooleanSerializer = PropertyExpressionSerializer.StaticInstance;
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>A set of images (a nine-grid) for a render property.</summary>
+    public class RenderDataCollection
+    {
+    }
+
+    /// <summary>Parses the path of a nine-grid description.</summary>
+    public static class NineGridParsing
+    {
+        public static Uri ParseUri(string path) => new Uri(path, UriKind.RelativeOrAbsolute);
+    }
+
+    /// <summary>A control's design (its replaceable images), loaded from a description.</summary>
+    public class ControlDesign
+    {
+        private ControlDesign(Uri source)
+        {
+            Source = source;
+        }
+
+        public Uri Source { get; }
+
+        public static ControlDesign LoadFrom(Uri source) => new ControlDesign(source);
+    }
+
+    /// <summary>The render properties set on visuals (held per visual, since the runtime's visuals are not here).</summary>
+    internal static class RenderPropertyValues
+    {
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, System.Collections.Generic.Dictionary<string, object>> _values =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<object, System.Collections.Generic.Dictionary<string, object>>();
+
+        public static void Set(object visual, RenderProperty property, object value) => _values.GetOrCreateValue(visual)[property.ToString()] = value;
+    }
+}
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>An image placed on a panel or held as a control's content.</summary>
+    public class ImageModel : Element
+    {
+    }
+}
+
+namespace NationalInstruments.PanelCommon.SourceModel
+{
+    public static class PropertySymbolExtensions
+    {
+        /// <summary>Gives <paramref name="symbol"/> another default on <typeparamref name="TOwner"/> and the types derived from it.</summary>
+        public static void OverrideDefaultValue<TOwner>(NationalInstruments.DynamicProperties.PropertySymbol symbol, object defaultValue) =>
+            symbol.OverrideDefaultValue<TOwner>(defaultValue);
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>How the editor's search sees an element.</summary>
+    public interface ISearchable
+    {
+        string SearchType { get; set; }
+
+        string ElementType { get; set; }
+
+        System.Collections.Generic.IEnumerable<NationalInstruments.SourceModel.Element> ChildElements { get; set; }
+    }
+
+    /// <summary>The search service an element has unless it brings its own: its children are searched too.</summary>
+    public class DefaultSearchableService : ISearchable
+    {
+        public DefaultSearchableService(NationalInstruments.SourceModel.Element element)
+        {
+            Element = element;
+            ChildElements = element.Children;
+        }
+
+        public NationalInstruments.SourceModel.Element Element { get; }
+
+        public string SearchType { get; set; }
+
+        public string ElementType { get; set; }
+
+        public System.Collections.Generic.IEnumerable<NationalInstruments.SourceModel.Element> ChildElements { get; set; }
+    }
+
+    /// <summary>The theme brush keys a property takes its value from when it holds none.</summary>
+    public static class BrushKeyMetadataExtensions
+    {
+        private static readonly System.Collections.Generic.Dictionary<(NationalInstruments.DynamicProperties.PropertySymbol, Type), string[]> _keys =
+            new System.Collections.Generic.Dictionary<(NationalInstruments.DynamicProperties.PropertySymbol, Type), string[]>();
+
+        public static void OverrideBrushKeyMetadata<TOwner>(NationalInstruments.DynamicProperties.PropertySymbol symbol, string key, string[] stateKeys)
+        {
+            var keys = new string[stateKeys.Length + 1];
+            keys[0] = key;
+            stateKeys.CopyTo(keys, 1);
+            lock (_keys)
+            {
+                _keys[(symbol, typeof(TOwner))] = keys;
+            }
+        }
+    }
+
+    /// <summary>The name of one attached property of the runtime.</summary>
+    public sealed class RuntimeAttachedProperty
+    {
+        public RuntimeAttachedProperty(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
+    /// <summary>The runtime's attached behaviour of string controls.</summary>
+    public static class StringControlBehavior
+    {
+        public static readonly RuntimeAttachedProperty UnformattedStringProperty = new RuntimeAttachedProperty("UnformattedString");
+        public static readonly RuntimeAttachedProperty TextDisplayModeProperty = new RuntimeAttachedProperty("TextDisplayMode");
+        public static readonly RuntimeAttachedProperty UseStringControlExtensionsProperty = new RuntimeAttachedProperty("UseStringControlExtensions");
+        public static readonly RuntimeAttachedProperty UseNewLineForLineEndingsProperty = new RuntimeAttachedProperty("UseNewLineForLineEndings");
+    }
+
+    // More runtime controls the generated XAML names (only their types are used).
+    public class LVCheckBox { }
+    public class BooleanButton { }
+    public class RoundButton { }
+    public class ArrowButton { }
+    public class StringControl { }
 }

@@ -25,7 +25,7 @@ namespace NationalInstruments.SourceModel
         private readonly List<Element> _children = new List<Element>();
 
         /// <summary>The name this element is saved under.</summary>
-        public abstract XName XmlElementName { get; }
+        public virtual XName XmlElementName => null;
 
         public Element Owner { get; private set; }
 
@@ -49,6 +49,13 @@ namespace NationalInstruments.SourceModel
             BasePropertySerializer serializer = null) =>
             new SerializablePropertySymbol(name, typeof(TOwner), new SerializablePropertySymbolMetadata(defaultValueCallback, serializer));
 
+        /// <summary>
+        /// An attached property: one any element may carry, saved with the element that holds a value
+        /// for it. Its owner is <see cref="Element"/>, so every element's symbols include it.
+        /// </summary>
+        public static PropertySymbol ExposeEnlistedAttachedProperty(XName name, BasePropertySerializer serializer, object defaultValue, Type valueType) =>
+            new SerializablePropertySymbol(name.LocalName, typeof(Element), new SerializablePropertySymbolMetadata(defaultValue, serializer));
+
         /// <summary>A property that is not saved with the element.</summary>
         public static PropertySymbol ExposeNonPersistedPropertySymbol<TOwner>(string name, object defaultValue = null) =>
             new PropertySymbol(name, typeof(TOwner), new PropertySymbolMetadata(defaultValue));
@@ -70,6 +77,12 @@ namespace NationalInstruments.SourceModel
         protected virtual TransactionHints TransactionHintsForSymbol(PropertySymbol identifier, object newValue) => TransactionHints.None;
 
         public virtual bool CanDelete => true;
+
+        /// <summary>True when the element sits on a web (HTML) panel.</summary>
+        public bool IsOnHtmlPanel() => ControlExtensions.IsOnHtmlPanel(this);
+
+        /// <summary>The domain an element's search type is named in: the namespace it is saved under.</summary>
+        public string DomainName => XmlElementName?.NamespaceName ?? string.Empty;
 
         /// <summary>Called by the parser for each property it read; an element may register fixups that run once the element is parsed.</summary>
         protected internal virtual void RegisterPropertyExpressionFixupForSymbol(IElementPropertyParser parser, PropertySymbol symbol)
@@ -155,6 +168,15 @@ namespace NationalInstruments.SourceModel
         public static readonly PropertySymbol BackgroundSymbol = ExposePropertySymbol<VisualModel>("Background", null, SMBrushPropertyExpressionSerializer.StaticInstance);
         public static readonly PropertySymbol BorderBrushSymbol = ExposePropertySymbol<VisualModel>("BorderBrush", null, SMBrushPropertyExpressionSerializer.StaticInstance);
         public static readonly PropertySymbol ForegroundSymbol = ExposePropertySymbol<VisualModel>("Foreground", null, SMBrushPropertyExpressionSerializer.StaticInstance);
+
+        public const string BorderBrushName = "BorderBrush";
+
+        /// <summary>The foreground colour; default(SMColor) when none is set.</summary>
+        public SMColor Foreground
+        {
+            get => ImmediateValueOrDefault<object>(ForegroundSymbol) is SMColor color ? color : default;
+            set => SetOrReplaceImmediateValue(ForegroundSymbol, value);
+        }
 
         /// <summary>The helper that writes the element's runtime XAML; none by default.</summary>
         public virtual XamlGenerationHelper XamlGenerationHelper => null;

@@ -91,7 +91,7 @@ namespace NationalInstruments.SourceModel
     public static class ReflectionHelpers
     {
         /// <summary>The XAML namespace that names the CLR namespace and assembly of <paramref name="type"/>.</summary>
-        public static string GetXmlnsFromType(Type type) => "clr-namespace:" + type.Namespace + ";assembly=" + type.Assembly.GetName().Name;
+        public static string GetXmlnsFromType(this Type type) => "clr-namespace:" + type.Namespace + ";assembly=" + type.Assembly.GetName().Name;
     }
 
     public static class XamlConstants
