@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Linq;
 using NationalInstruments.PanelCommon.SourceModel;
+using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
 using NationalInstruments.DynamicProperties;
 

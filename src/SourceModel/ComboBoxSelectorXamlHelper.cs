@@ -1,4 +1,6 @@
+using NationalInstruments.Controls.Runtime;
 using NationalInstruments.Core;
+using NationalInstruments.DataTypes;
 using NationalInstruments.PanelCommon.DataTypes;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;

@@ -21,7 +21,7 @@ namespace NationalInstruments.Controls.SourceModel
     /// <summary>
     /// Xml namespace of the ListBoxSelectorInfo element.
     /// </summary>
-    private const string ControlsNamespace = "http://www.vendor.example/Controls.LabVIEW.Design";
+    private const string ControlsNamespace = "http://www.ni.com/Controls.LabVIEW.Design";
 
     /// <summary>
     /// Gets the <see cref="XName"/> that corresponds to the <see cref="ListBoxSelectorInfoModel"/>.

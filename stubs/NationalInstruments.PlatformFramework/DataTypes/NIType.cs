@@ -81,6 +81,11 @@ namespace NationalInstruments.DataTypes
 
         public bool IsArray() => Kind == NITypeKind.Array;
 
+        /// <summary>True for a scalar of a built-in kind (boolean, string, number, time stamp): not an array, cluster, enumeration, typedef or reference.</summary>
+        public bool IsPrimitive =>
+            Kind != NITypeKind.Unset && Kind != NITypeKind.Array && Kind != NITypeKind.Cluster && Kind != NITypeKind.Enum &&
+            Kind != NITypeKind.Typedef && Kind != NITypeKind.Refnum && Kind != NITypeKind.UntypedReferenceCluster;
+
         public bool IsCluster() => Kind == NITypeKind.Cluster;
 
         public bool IsEnum() => Kind == NITypeKind.Enum;

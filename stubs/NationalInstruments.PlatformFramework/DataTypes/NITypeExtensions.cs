@@ -29,6 +29,10 @@ namespace NationalInstruments.DataTypes
 
         public static bool IsString(this NIType type) => Is(type, NITypeKind.String);
 
+        /// <summary>True for an array of <paramref name="rank"/> dimensions (the stand-in's arrays have one) whose element passes <paramref name="elementTest"/>.</summary>
+        public static bool IsArrayOfType(this NIType type, Func<NIType, bool> elementTest, int rank) =>
+            type.IsArray() && rank == 1 && elementTest(type.GetElementType());
+
         public static bool IsTimestamp(this NIType type) => Is(type, NITypeKind.Timestamp);
 
         public static bool IsInt8(this NIType type) => Is(type, NITypeKind.Int8);

@@ -21,6 +21,7 @@ namespace NationalInstruments.DataTypes
         public static readonly NIType ComplexDouble = new NIType(NITypeKind.ComplexDouble);
         public static readonly NIType Timestamp = new NIType(NITypeKind.Timestamp);
         public static readonly NIType StringArray1D = String.MakeArray();
+        public static readonly NIType Int32Array1D = Int32.MakeArray();
 
         public static readonly NITypeFactory Factory = new NITypeFactory();
     }

@@ -36,7 +36,10 @@ namespace NationalInstruments.CommonModel
         Compatible,
         CompatibleWithWarning,
         NeedConversion,
-        ExplicitConversionRequired
+        ExplicitConversionRequired,
+        Error,
+        ExactMatch,
+        CoercionNeeded
     }
 
     /// <summary>The answer of a type moderator about a proposed binding.</summary>

@@ -54,7 +54,34 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>An HTML element known by name only; its attribute values are JSON values.</summary>
-    public class TypelessHtmlElement
+    /// <summary>Something that carries the builder of a control's JS model.</summary>
+    public interface IControlBuilderProvider
+    {
+        ControlBuilder ControlBuilder { get; }
+    }
+
+    /// <summary>Builds the JS model of a generated element: its attributes as a JSON object.</summary>
+    public sealed class ControlBuilder
+    {
+        private readonly TypelessHtmlElement _element;
+
+        public ControlBuilder(TypelessHtmlElement element)
+        {
+            _element = element;
+        }
+
+        public JsonObject AsJSModelJson
+        {
+            get
+            {
+                var json = new JsonObject();
+                json.AddRange(_element.Attributes);
+                return json;
+            }
+        }
+    }
+
+    public class TypelessHtmlElement : IControlBuilderProvider
     {
         private readonly List<KeyValuePair<string, JsonValue>> _attributes = new List<KeyValuePair<string, JsonValue>>();
 
@@ -66,6 +93,8 @@ namespace NationalInstruments.SourceModel
         public string Name { get; }
 
         public IReadOnlyList<KeyValuePair<string, JsonValue>> Attributes => _attributes;
+
+        public ControlBuilder ControlBuilder => new ControlBuilder(this);
 
         /// <summary>Adds the attribute, replacing an attribute of the same name.</summary>
         public void AddHtmlAttribute(string name, JsonValue value)
@@ -266,6 +295,30 @@ namespace NationalInstruments.SourceModel
     /// Writes the HTML (and JSON) of one kind of model. The base writes each set property through the
     /// <see cref="HtmlPropertyGenerator"/> / <see cref="JsonPropertyGenerator"/> services of its symbol.
     /// </summary>
+    /// <summary>One property an HTML generator writes: a model property, or a name the generator fills itself.</summary>
+    public sealed class HtmlPropertyToGenerate
+    {
+        public HtmlPropertyToGenerate(PropertySymbol propertySymbol, PropertyExpression propertyExpression)
+        {
+            PropertySymbol = propertySymbol;
+            PropertyName = propertySymbol.Name;
+            PropertyExpression = propertyExpression;
+        }
+
+        public HtmlPropertyToGenerate(string propertyName, PropertyExpression propertyExpression)
+        {
+            PropertyName = propertyName;
+            PropertyExpression = propertyExpression;
+        }
+
+        /// <summary>The model property; null for a name the generator fills itself.</summary>
+        public PropertySymbol PropertySymbol { get; }
+
+        public string PropertyName { get; }
+
+        public PropertyExpression PropertyExpression { get; }
+    }
+
     public abstract class HtmlGenerator
     {
         /// <summary>The tag of the element; null uses the model's element name.</summary>
@@ -307,6 +360,13 @@ namespace NationalInstruments.SourceModel
         {
         }
 
+        /// <summary>The properties written for <paramref name="model"/>: by default its set properties, by name.</summary>
+        public virtual IEnumerable<HtmlPropertyToGenerate> GetPropertiesToGenerate(UIModel model) =>
+            OrderedSetProperties(model).Select(symbol => new HtmlPropertyToGenerate(symbol, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)))).ToList();
+
+        /// <summary>Whether <paramref name="model"/> (a component of the generator's model) is written; all are by default.</summary>
+        public virtual bool ShouldGenerateModel(UIModel model, IHtmlGenerationContext context) => true;
+
         public virtual void GenerateAdditionalNativeProxyData(VisualModel model, TypelessXamlElement proxyElement, XamlGenerationContext context)
         {
         }
@@ -320,10 +380,10 @@ namespace NationalInstruments.SourceModel
                 return null;
             }
             var element = new TypelessHtmlElement(generator.HtmlElementName ?? model.XmlElementName.LocalName);
-            foreach (var symbol in OrderedSetProperties(model))
+            foreach (var property in generator.GetPropertiesToGenerate(model))
             {
                 var propertyContext = new HtmlPropertyGenerationContext(model, context);
-                if (generator.TryGenerateHtmlProperty(symbol.Name, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)), propertyContext))
+                if (generator.TryGenerateHtmlProperty(property.PropertyName, property.PropertyExpression, propertyContext))
                 {
                     foreach (var attribute in propertyContext.GeneratedAttributes)
                     {
@@ -345,10 +405,10 @@ namespace NationalInstruments.SourceModel
             }
             var json = new JsonObject();
             json["kind"] = generator.JsonModelKind ?? model.XmlElementName.LocalName;
-            foreach (var symbol in OrderedSetProperties(model))
+            foreach (var property in generator.GetPropertiesToGenerate(model))
             {
                 var propertyContext = new JsonPropertyGenerationContext(model, context);
-                if (generator.TryGenerateJsonProperty(symbol.Name, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)), propertyContext))
+                if (generator.TryGenerateJsonProperty(property.PropertyName, property.PropertyExpression, propertyContext))
                 {
                     json.AddRange(propertyContext.GeneratedProperties);
                 }
@@ -430,6 +490,9 @@ namespace NationalInstruments.SourceModel
 
         public static readonly HtmlPropertySerializer StringEncodedAsHtmlSerializer = value => value == null ? null : WebUtility.HtmlEncode(PropertySerializerValues.Text(value));
 
+        /// <summary>A data type as its text.</summary>
+        public static readonly HtmlPropertySerializer DataTypeSerializer = value => PropertySerializerValues.Text(value);
+
         public static readonly HtmlPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
 
         public static readonly HtmlPropertySerializer LowercaseStringSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
@@ -445,6 +508,9 @@ namespace NationalInstruments.SourceModel
         public static readonly JsonPropertySerializer StringSerializer = value => PropertySerializerValues.Text(value);
 
         public static readonly JsonPropertySerializer StringEncodedAsHtmlSerializer = value => value == null ? null : WebUtility.HtmlEncode(PropertySerializerValues.Text(value));
+
+        /// <summary>A data type as its text.</summary>
+        public static readonly JsonPropertySerializer DataTypeSerializer = value => PropertySerializerValues.Text(value);
 
         public static readonly JsonPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
 
@@ -537,6 +603,36 @@ namespace NationalInstruments.PanelCommon.SourceModel
         public static JsonValue SerializeDouble(double value) => value;
 
         public static JsonValue SerializeString(this string value) => value;
+
+        /// <summary>A value of <paramref name="valueType"/> as JSON: numbers, booleans and text as themselves, arrays element by element.</summary>
+        public static JsonValue SerializeValue(object value, NIType valueType)
+        {
+            switch (value)
+            {
+                case null:
+                    return null;
+                case bool flag:
+                    return flag;
+                case string text:
+                    return text;
+                case System.Collections.IEnumerable items:
+                    return new JsonArray(items.Cast<object>().Select(item => SerializeValue(item, valueType.GetElementType())));
+                case IConvertible number:
+                    return Convert.ToDouble(number, CultureInfo.InvariantCulture);
+                default:
+                    return value.ToString();
+            }
+        }
+
+        public static JsonValue SerializeNumericValue(object value, NIType valueType, NationalInstruments.SourceModel.JsonModelSerializerSettings settings) =>
+            SerializeValue(value, valueType);
+
+        /// <summary>A selection (an index or an array of indexes) as JSON.</summary>
+        public static JsonValue SerializeSelectorValue(object value, NIType valueType) => SerializeValue(value, valueType);
+
+        /// <summary>The items of a selector as the array of their display values.</summary>
+        public static JsonValue SerializeSelectorInfos(IEnumerable<NationalInstruments.Controls.ISelectorInfoModel> infos) =>
+            new JsonArray(infos.Select(info => (JsonValue)Convert.ToString(info.DisplayValue, CultureInfo.InvariantCulture)));
 
         /// <summary>Whether a visibility is Visible.</summary>
         public static JsonValue SerializeSMVisibility(this Enum visibility) => NationalInstruments.SourceModel.PropertyGenerationValues.IsVisible(visibility);

@@ -130,13 +130,22 @@ namespace NationalInstruments.SourceModel
         }
 
         public XamlGeneratingHints Hints { get; }
+
+        /// <summary>Writes data types for the runtime; none unless the host sets one.</summary>
+        public object TypeSerializer { get; set; }
     }
 
     /// <summary>
     /// A XAML element known by name only: attributes, property elements (name to element, elements
     /// or text) and content. ToString prints it as XAML.
     /// </summary>
-    public class TypelessXamlElement
+    /// <summary>A generated UI element: its content.</summary>
+    public class TypelessUIElement
+    {
+        public IList<object> ContentObjects { get; } = new List<object>();
+    }
+
+    public class TypelessXamlElement : TypelessUIElement
     {
         public TypelessXamlElement(NameWithNamespace parsedType)
         {
@@ -148,8 +157,6 @@ namespace NationalInstruments.SourceModel
         public IDictionary<NameWithNamespace, object> AttributePropertyValues { get; } = new Dictionary<NameWithNamespace, object>();
 
         public IDictionary<NameWithNamespace, object> ElementPropertyValues { get; } = new Dictionary<NameWithNamespace, object>();
-
-        public IList<object> ContentObjects { get; } = new List<object>();
 
         public bool HasNamedAttribute(string name) => AttributePropertyValues.Keys.Any(key => key.Name == name);
 
@@ -274,8 +281,15 @@ namespace NationalInstruments.SourceModel
             }
         }
 
+        /// <summary>Whether <paramref name="model"/> (a component of the helper's model) is written; all are by default.</summary>
+        public virtual bool ShouldGenerateModel(UIModel model, XamlGenerationContext context) => true;
+
         public virtual void VisitComponent(UIModel model, UIModel component, TypelessXamlElement uiElement, XamlGenerationContext context)
         {
+            if (!ShouldGenerateModel(component, context))
+            {
+                return;
+            }
             var componentElement = GenerateXamlForModel(component, context);
             if (componentElement != null)
             {

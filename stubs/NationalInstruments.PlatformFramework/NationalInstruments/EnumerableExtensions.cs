@@ -13,6 +13,18 @@ namespace NationalInstruments
         }
 
         /// <summary>Removes the items that match, walking from the end so the indexes still to visit stay valid.</summary>
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var item in items)
+            {
+                action(item);
+            }
+        }
+
+        /// <summary>Inserts <paramref name="item"/>, typed as the list's element type, at <paramref name="index"/>.</summary>
+        public static void InsertTyped<TList, TItem>(this IList<TList> items, int index, TItem item) where TList : class =>
+            items.Insert(index, item as TList);
+
         public static void RemoveFromEndWhere<T>(this IList<T> items, Func<T, bool> predicate)
         {
             for (int index = items.Count - 1; index >= 0; index--)

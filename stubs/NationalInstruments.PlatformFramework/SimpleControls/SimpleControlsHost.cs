@@ -140,9 +140,14 @@ namespace NationalInstruments.Controls
     {
     }
 
-    /// <summary>The items (value and display value) of a selector.</summary>
+    /// <summary>One item of a selector: its value, the value's type and the text shown for it.</summary>
     public interface ISelectorInfoModel
     {
+        NationalInstruments.DataTypes.NIType ValueType { get; set; }
+
+        object Value { get; set; }
+
+        object DisplayValue { get; set; }
     }
 
     public interface IRingSelectorInfoModel : ISelectorInfoModel
@@ -159,6 +164,13 @@ namespace NationalInstruments.Controls
 }
 
 namespace NationalInstruments.Controls.Primitives
+{
+    public static class SimpleControlsNamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.Controls
 {
     public enum ListBoxSelectionMode
     {
@@ -296,10 +308,6 @@ namespace NationalInstruments.SourceModel
 
 namespace NationalInstruments.Controls
 {
-    /// <summary>The runtime's attached properties (Text of a boolean).</summary>
-    public static class RuntimeAttachedProperties
-    {
-    }
 
     /// <summary>The render properties (replaceable images) of the boolean controls.</summary>
     public static class BooleanRenderProperties
@@ -502,4 +510,16 @@ namespace NationalInstruments.Controls
     public class RoundButton { }
     public class ArrowButton { }
     public class StringControl { }
+}
+
+namespace NationalInstruments.Controls.Runtime
+{
+    /// <summary>The runtime's attached properties the generated XAML names.</summary>
+    public static class RuntimeAttachedProperties
+    {
+        public static readonly RuntimeAttachedProperty Text = new RuntimeAttachedProperty(nameof(Text));
+        public static readonly RuntimeAttachedProperty DisabledIndexes = new RuntimeAttachedProperty(nameof(DisabledIndexes));
+        public static readonly RuntimeAttachedProperty DisabledIndexesProxyTypeDescriptor = new RuntimeAttachedProperty(nameof(DisabledIndexesProxyTypeDescriptor));
+        public static readonly RuntimeAttachedProperty IsArrayListValue = new RuntimeAttachedProperty(nameof(IsArrayListValue));
+    }
 }

@@ -137,6 +137,14 @@ namespace NationalInstruments.SourceModel
             _children.Add(child);
         }
 
+        /// <summary>Adds <paramref name="child"/> before the child now at <paramref name="index"/> (at the end when there is none).</summary>
+        public void InsertChild(int index, Element child)
+        {
+            child.Owner?._children.Remove(child);
+            child.Owner = this;
+            _children.Insert(Math.Min(Math.Max(index, 0), _children.Count), child);
+        }
+
         public void RemoveChild(Element child)
         {
             if (_children.Remove(child))
@@ -257,15 +265,20 @@ namespace NationalInstruments.SourceModel
         public IEnumerable<UIModel> Components => Children.OfType<UIModel>();
 
         /// <summary>The components as a list whose changes add and remove children.</summary>
-        public IList<UIModel> ComponentsForModify => new ComponentList(this);
+        public IList<Element> ComponentsForModify => new ComponentList(this);
 
-        public void RemoveComponent(UIModel component) => RemoveChild(component);
+        public void RemoveComponent(Element component) => RemoveChild(component);
 
         /// <summary>The kind of control proxy a control reference to this element has.</summary>
         public virtual string ControlProxyKind => null;
 
-        /// <summary>The namespace the host's own panel elements are saved under.</summary>
-        public const string XmlNamespaceURI = "http://www.ni.com/PlatformFramework";
+        /// <summary>The namespace the panel controls are saved under.</summary>
+        public const string XmlNamespaceURI = "http://www.ni.com/Controls.LabVIEW.Design";
+
+        /// <summary>Moves the components that carry over to <paramref name="destination"/> when this element is replaced; none by default.</summary>
+        protected virtual void TransferComponents(Content destination)
+        {
+        }
 
         /// <summary>Whether a component is shown in this element's tree view; all are by default.</summary>
         public virtual bool FilterComponent(Element component) => true;
@@ -293,19 +306,21 @@ namespace NationalInstruments.SourceModel
         {
         }
 
-        private sealed class ComponentList : Collection<UIModel>
+        private sealed class ComponentList : Collection<Element>
         {
             private readonly UIModel _owner;
 
-            public ComponentList(UIModel owner) : base(owner.Components.ToList())
+            public ComponentList(UIModel owner) : base(owner.Components.Cast<Element>().ToList())
             {
                 _owner = owner;
             }
 
-            protected override void InsertItem(int index, UIModel item)
+            /// <summary>Inserts the component among the owner's children, before the component now at <paramref name="index"/>.</summary>
+            protected override void InsertItem(int index, Element item)
             {
+                var childIndex = index < Count ? _owner.Children.ToList().IndexOf(this[index]) : _owner.Children.Count;
                 base.InsertItem(index, item);
-                _owner.AddChild(item);
+                _owner.InsertChild(childIndex, item);
             }
 
             protected override void RemoveItem(int index)

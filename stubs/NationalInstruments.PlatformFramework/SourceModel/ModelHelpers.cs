@@ -145,6 +145,11 @@ namespace NationalInstruments.PanelCommon.SourceModel
             element.ContentObjects.Add(descriptor);
         }
 
+        /// <summary>Describes the data type of an attached property whose type <typeparamref name="TResolver"/> resolves from <paramref name="typeId"/>.</summary>
+        public static void GenerateProxyPropertyTypeDescriptors<TResolver>(TypelessXamlElement element, XamlGenerationContext context, string typeId, Type ownerType, string propertyName, string descriptorName)
+            where TResolver : IDiagramTypeIdResolver, new() =>
+            GenerateProxyPropertyTypeDescriptors(element, context, new TResolver().ResolveType(typeId), ownerType, propertyName, descriptorName);
+
         /// <summary>Describes the data type of the attached property <paramref name="propertyName"/> of <paramref name="ownerType"/>.</summary>
         public static void GenerateProxyPropertyTypeDescriptors(TypelessXamlElement element, XamlGenerationContext context, NIType type, Type ownerType, string propertyName, string descriptorName)
         {

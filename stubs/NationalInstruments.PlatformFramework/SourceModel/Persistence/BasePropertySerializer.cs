@@ -30,6 +30,17 @@ namespace NationalInstruments.SourceModel.Persistence
             _postParseFixups.Add((element, fixup));
         }
 
+        /// <summary>A named fixup; the stand-in runs fixups in the order they were registered.</summary>
+        public void RegisterPostParseFixup(Element element, System.Action<Element, IElementServices> fixup, string name)
+        {
+            _postParseFixups.Add((element, fixup));
+        }
+
+        /// <summary>Asks that one named fixup run before another; registration order already runs the element's own fixups last.</summary>
+        public void AddPostParseFixupOrder(string before, string after)
+        {
+        }
+
         /// <summary>Runs the registered fixups in order, then forgets them.</summary>
         public void RunPostParseFixups(IElementServices services)
         {

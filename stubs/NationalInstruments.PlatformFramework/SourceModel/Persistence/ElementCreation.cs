@@ -40,6 +40,9 @@ namespace NationalInstruments.SourceModel
     {
         /// <summary>True when the element is being created by parsing a saved document.</summary>
         bool ForParse { get; }
+
+        /// <summary>Where fixups that run once the element is parsed are registered.</summary>
+        NationalInstruments.SourceModel.Persistence.ElementFixupRegistrar FixupRegistrar { get; }
     }
 
     public sealed class ElementCreateInfo : IElementCreateInfo
@@ -53,5 +56,8 @@ namespace NationalInstruments.SourceModel
         }
 
         public bool ForParse { get; }
+
+        public NationalInstruments.SourceModel.Persistence.ElementFixupRegistrar FixupRegistrar { get; } =
+            new NationalInstruments.SourceModel.Persistence.ElementFixupRegistrar();
     }
 }

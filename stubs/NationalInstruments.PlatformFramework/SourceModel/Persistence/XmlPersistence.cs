@@ -38,13 +38,14 @@ namespace NationalInstruments.SourceModel.Persistence
         /// <summary>Creates and fills the element saved as <paramref name="xml"/>; null when no factory is registered for its name.</summary>
         public static Element Parse(XElement xml, ParsedElementFactory factory)
         {
-            var element = factory.CreateElement(xml.Name, new ElementCreateInfo(true));
+            var createInfo = new ElementCreateInfo(true);
+            var element = factory.CreateElement(xml.Name, createInfo);
             if (element == null)
             {
                 return null;
             }
             var kept = _kept.GetOrCreateValue(element);
-            var fixups = new ElementFixupRegistrar();
+            var fixups = createInfo.FixupRegistrar;
             var symbols = PropertySymbol.GetSymbols(element.GetType()).OfType<SerializablePropertySymbol>()
                 .GroupBy(symbol => symbol.Name).ToDictionary(group => group.Key, group => group.Last());
             foreach (var attribute in xml.Attributes())

@@ -1,0 +1,388 @@
+// Stand-in for the host: the selector items (SelectorInfoModel), the selector interfaces and helpers,
+// and the runtime names the selector controls use.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using NationalInstruments.Controls;
+using NationalInstruments.DataTypes;
+using NationalInstruments.DynamicProperties;
+using NationalInstruments.SourceModel;
+
+namespace NationalInstruments.ComponentModel
+{
+    /// <summary>The name the editor shows for a property, given as a resource id.</summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class DisplayNameAttribute : Attribute
+    {
+        public DisplayNameAttribute(string resourceId)
+        {
+            ResourceId = resourceId;
+        }
+
+        public string ResourceId { get; }
+    }
+
+    /// <summary>The description the editor shows for a property, given as a resource id.</summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class DescriptionAttribute : Attribute
+    {
+        public DescriptionAttribute(string resourceId)
+        {
+            ResourceId = resourceId;
+        }
+
+        public string ResourceId { get; }
+    }
+
+    /// <summary>The category the editor files a property under, given as a resource id.</summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class NIDisplayCategoryAttribute : Attribute
+    {
+        public NIDisplayCategoryAttribute(string resourceId)
+        {
+            ResourceId = resourceId;
+        }
+
+        public string ResourceId { get; }
+    }
+}
+
+namespace NationalInstruments.ComponentModel.Design
+{
+    /// <summary>The resource ids of the editor's property names, descriptions and categories (each id is its own name).</summary>
+    public static class DesignResourceId
+    {
+        public const string BreakPointOnValueChangedDisplayName = nameof(BreakPointOnValueChangedDisplayName);
+        public const string BreakPointOnValueChangedDescription = nameof(BreakPointOnValueChangedDescription);
+        public const string BreakpointsCategory = nameof(BreakpointsCategory);
+        public const string SelectorInteractionModeDisplayName = nameof(SelectorInteractionModeDisplayName);
+        public const string SelectorInteractionModeDescription = nameof(SelectorInteractionModeDescription);
+        public const string BehaviorCategory = nameof(BehaviorCategory);
+        public const string SelectorVisualStyleDisplayName = nameof(SelectorVisualStyleDisplayName);
+        public const string SelectorVisualStyleDescription = nameof(SelectorVisualStyleDescription);
+        public const string AppearanceCategory = nameof(AppearanceCategory);
+        public const string AllowUndefinedValueEntryDisplayName = nameof(AllowUndefinedValueEntryDisplayName);
+        public const string AllowUndefinedValueEntryDescription = nameof(AllowUndefinedValueEntryDescription);
+        public const string KeyboardShortcuts = nameof(KeyboardShortcuts);
+        public const string KeyboardShortcutsDescription = nameof(KeyboardShortcutsDescription);
+        public const string TextAlignmentDisplayName = nameof(TextAlignmentDisplayName);
+        public const string ListBoxTextAlignmentDescription = nameof(ListBoxTextAlignmentDescription);
+        public const string TextCategory = nameof(TextCategory);
+    }
+}
+
+namespace NationalInstruments.DataTypes
+{
+    public static class DataTypeSerializer
+    {
+        /// <summary>The name of the fixup that settles parsed data types.</summary>
+        public const string DataTypeSerializerPostParseFixupName = "DataTypeSerializerPostParseFixup";
+    }
+}
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>A model that can be the content of a replaced control.</summary>
+    public abstract class Content : UIModel
+    {
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>A control whose value is picked from a list of items.</summary>
+    public interface ISelectorModel
+    {
+        IEnumerable<ISelectorInfoModel> SelectorInfos { get; }
+
+        NIType ValueType { get; set; }
+
+        void ClearSelectorInfos();
+
+        void AddSelectorInfo(ISelectorInfoModel info);
+
+        void RemoveSelectorInfos(IEnumerable<ISelectorInfoModel> infosToRemove);
+    }
+
+    public interface IRingSelectorModel : ISelectorModel
+    {
+    }
+
+    public interface IListBoxSelectorModel : ISelectorModel
+    {
+    }
+
+    public interface IComboBoxSelectorModel : ISelectorModel
+    {
+    }
+
+    public interface IDropDownSelectorModel : ISelectorModel
+    {
+    }
+
+    public interface IEnumSelectorModel : ISelectorModel
+    {
+    }
+
+    public interface IRadioButtonSelectorModel : ISelectorModel
+    {
+    }
+
+    /// <summary>A control that takes part in replacing itself with another control.</summary>
+    public interface IUIModelReplacementService
+    {
+    }
+
+    /// <summary>The options of a control replacement.</summary>
+    public interface IUIModelReplacementOptions
+    {
+    }
+
+    // Runtime selector types the generated XAML names (only their types are used).
+    public class SelectorInfo { }
+    public class LVSelector { }
+
+    public class ComboBoxSelectorProxy : NationalInstruments.PanelRuntime.ControlReferenceProxy
+    {
+        public object Value { get; set; }
+    }
+
+    public class EnumSelectorProxy : NationalInstruments.PanelRuntime.ControlReferenceProxy
+    {
+        public object Value { get; set; }
+
+        public int[] DisabledIndexes { get; set; }
+    }
+
+    public class ListboxProxy : NationalInstruments.PanelRuntime.ControlReferenceProxy
+    {
+        public object Value { get; set; }
+
+        public int[] DisabledIndexes { get; set; }
+    }
+}
+
+namespace NationalInstruments.PanelCommon.SourceModel
+{
+    /// <summary>
+    /// One item of a selector, kept as a component of the selector: its value, the value's type
+    /// and the text shown for it.
+    /// </summary>
+    public abstract class SelectorInfoModel : UIModel, ISelectorInfoModel, IXamlGeneratorProvider
+    {
+        public const string ValueName = "Value";
+        public const string ValueTypeName = "ValueType";
+        public const string DisplayValueName = "DisplayValue";
+        public const string DisplayValueOverrideName = "DisplayValueOverride";
+
+        public static readonly PropertySymbol ValueTypeSymbol = ExposePropertySymbol<SelectorInfoModel>(ValueTypeName, NITypes.String);
+        public static readonly PropertySymbol ValueSymbol = ExposePropertySymbol<SelectorInfoModel>(ValueName, string.Empty);
+        public static readonly PropertySymbol DisplayValueSymbol = ExposePropertySymbol<SelectorInfoModel>(DisplayValueName, string.Empty);
+        public static readonly PropertySymbol DisplayValueOverrideSymbol = ExposePropertySymbol<SelectorInfoModel>(DisplayValueOverrideName, null);
+
+        public NIType ValueType
+        {
+            get => ImmediateValueOrDefault<NIType>(ValueTypeSymbol);
+            set => SetOrReplaceImmediateValue(ValueTypeSymbol, value);
+        }
+
+        public object Value
+        {
+            get => ImmediateValueOrDefault<object>(ValueSymbol);
+            set => SetOrReplaceImmediateValue(ValueSymbol, value);
+        }
+
+        public object DisplayValue
+        {
+            get => ImmediateValueOrDefault<object>(DisplayValueSymbol);
+            set => SetOrReplaceImmediateValue(DisplayValueSymbol, value);
+        }
+
+        public object DisplayValueOverride
+        {
+            get => ImmediateValueOrDefault<object>(DisplayValueOverrideSymbol);
+            set => SetOrReplaceImmediateValue(DisplayValueOverrideSymbol, value);
+        }
+
+        public override XamlGenerationHelper XamlGenerationHelper => new SelectorInfoXamlHelper();
+    }
+
+    /// <summary>Writes a selector item as a runtime SelectorInfo.</summary>
+    public class SelectorInfoXamlHelper : XamlGenerationHelper
+    {
+        public override Type ControlType => typeof(SelectorInfo);
+    }
+
+    /// <summary>Writes a selector item's properties for the web.</summary>
+    public class SelectorInfoHtmlGenerator : HtmlGenerator
+    {
+    }
+
+    /// <summary>The rules the selectors share for their items.</summary>
+    public static class SelectorHelpers
+    {
+        public const string InteractionModeName = "InteractionMode";
+
+        /// <summary>
+        /// Gives every item of <paramref name="selector"/> the value type <paramref name="valueType"/>,
+        /// converting its value; a value that does not convert becomes the type's default.
+        /// </summary>
+        public static void UpdateSelectorInfosDataType(ISelectorModel selector, NIType valueType)
+        {
+            var runtimeType = PFTypes.NITypeToRuntimeType(valueType);
+            foreach (var info in selector.SelectorInfos.ToList())
+            {
+                info.ValueType = valueType;
+                info.Value = ConvertValue(info.Value, runtimeType);
+            }
+        }
+
+        /// <summary>Moves the items of <paramref name="source"/> to <paramref name="destination"/>, replacing its own.</summary>
+        public static void TransferSelectorInfoComponents(ISelectorModel source, ISelectorModel destination)
+        {
+            if (destination == null)
+            {
+                return;
+            }
+            var infos = source.SelectorInfos.ToList();
+            source.RemoveSelectorInfos(infos);
+            destination.ClearSelectorInfos();
+            foreach (var info in infos)
+            {
+                destination.AddSelectorInfo(info);
+            }
+        }
+
+        private static object ConvertValue(object value, Type runtimeType)
+        {
+            if (runtimeType == null || runtimeType == typeof(object))
+            {
+                return value;
+            }
+            try
+            {
+                return Convert.ChangeType(value, runtimeType, CultureInfo.InvariantCulture);
+            }
+            catch (Exception e) when (e is InvalidCastException || e is FormatException || e is OverflowException)
+            {
+                return runtimeType == typeof(string) ? string.Empty : Activator.CreateInstance(runtimeType);
+            }
+        }
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>The render properties of the selectors' drop-down parts.</summary>
+    public static class LVSelectorRenderProperties
+    {
+        public static readonly RenderProperty DropDownButtonBackgroundImageProperty = new RenderProperty("DropDownButtonBackgroundImage", typeof(LVSelectorRenderProperties));
+        public static readonly RenderProperty DropDownPopupBackgroundImageProperty = new RenderProperty("DropDownPopupBackgroundImage", typeof(LVSelectorRenderProperties));
+    }
+
+    public enum ListSelectorInteractionMode
+    {
+        Native,
+        Web
+    }
+
+    public enum DataViewerSelectionMode
+    {
+        SingleSelection,
+        MultipleSelection
+    }
+
+    /// <summary>The runtime list box: the names of its properties (only the type and names are used).</summary>
+    public class NIListBox
+    {
+        public static readonly RuntimeAttachedProperty SelectedIndexProperty = new RuntimeAttachedProperty("SelectedIndex");
+        public static readonly RuntimeAttachedProperty SelectedIndicesProperty = new RuntimeAttachedProperty("SelectedIndices");
+        public static readonly RuntimeAttachedProperty SelectionModeProperty = new RuntimeAttachedProperty("SelectionMode");
+        public static readonly RuntimeAttachedProperty AllowEmptySelectionProperty = new RuntimeAttachedProperty("AllowEmptySelection");
+    }
+
+    public class ComboBoxSelector { }
+}
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>
+    /// A XAML value that names a type through the prefix its namespace gets when the XAML is written;
+    /// printed here with each namespace standing for its own prefix.
+    /// </summary>
+    public sealed class NamespaceQualifiedValue
+    {
+        private readonly Func<IDictionary<string, string>, string> _format;
+        private readonly string[] _namespaces;
+
+        private NamespaceQualifiedValue(Func<IDictionary<string, string>, string> format, string[] namespaces)
+        {
+            _format = format;
+            _namespaces = namespaces;
+        }
+
+        public static NamespaceQualifiedValue Create(Func<IDictionary<string, string>, string> format, params string[] namespaces) =>
+            new NamespaceQualifiedValue(format, namespaces);
+
+        public string Format(IDictionary<string, string> prefixes) => _format(prefixes);
+
+        public override string ToString() => _format(_namespaces.Distinct().ToDictionary(ns => ns, ns => ns));
+    }
+
+    /// <summary>The default value a diagram keeps for a control; none without a diagram.</summary>
+    public interface IDefaultValueProvider
+    {
+        object DefaultValue { get; set; }
+
+        void ResetToDefault();
+    }
+
+    public static class SelectorBindableElementExtensions
+    {
+        /// <summary>Tells the bound data items that the selector's value type changed; there are none without a diagram.</summary>
+        public static void UpdateSelectorType(this BindableElement element, PropertySymbol symbol, NIType type)
+        {
+        }
+
+        public static IDefaultValueProvider GetDefaultValueProvider(this BindableElement element) => null;
+
+        /// <summary>Copies the properties the replacement takes over (those it accepts) from the replaced control.</summary>
+        public static void TransferPropertiesForReplace(this UIModel replaced, UIModel replacement, NationalInstruments.Controls.IUIModelReplacementOptions options)
+        {
+            foreach (var symbol in replaced.SetProperties.ToList())
+            {
+                var value = replaced.ImmediateValueOrDefault<object>(symbol);
+                if (PropertySymbol.GetSymbols(replacement.GetType()).Contains(symbol) &&
+                    replacement.ShouldTransferProperty(symbol, new ValueExpression(value), replaced))
+                {
+                    replacement.SetOrReplaceImmediateValue(symbol, value);
+                }
+            }
+        }
+
+        public static void OnComponentsTransferredForReplace(this UIModel replaced, UIModel replacement)
+        {
+        }
+
+        /// <summary>Attaches a service to the symbol for elements of <paramref name="ownerType"/>.</summary>
+        public static void AttachService(this PropertySymbol symbol, object service, Type ownerType) => symbol.WithService(service, ownerType);
+    }
+
+    /// <summary>How JSON values are written (for HTML or for the JS model).</summary>
+    public sealed class JsonModelSerializerSettings
+    {
+        public static readonly JsonModelSerializerSettings HtmlSettings = new JsonModelSerializerSettings();
+    }
+
+    /// <summary>A generation context for components written inside their owner.</summary>
+    public sealed class ComponentHtmlGenerationContext : IHtmlGenerationContext
+    {
+        public ComponentHtmlGenerationContext(IHtmlGenerationContext parent, HtmlGenerationHints hints)
+        {
+            Hints = (parent?.Hints ?? HtmlGenerationHints.None) | hints;
+        }
+
+        public HtmlGenerationHints Hints { get; }
+    }
+}
