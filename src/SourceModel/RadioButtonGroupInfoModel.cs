@@ -42,14 +42,14 @@ namespace NationalInstruments.Controls.SourceModel
         /// </summary>
         public override XName XmlElementName => XName.Get(
             RadioButtonGroupInfoName,
-            "http://www.vendor.example/Controls.LabVIEW.Design");
+            "http://www.ni.com/Controls.LabVIEW.Design");
 
         /// <summary>
         /// Creates a <see cref="RadioButtonGroupInfoModel"/> from parser input
         /// </summary>
         /// <param name="info">The parser input</param>
         /// <returns>A new RadioButtonGroupInfoModel</returns>
-        [XmlParserFactoryMethod(RadioButtonGroupInfoName, "http://www.vendor.example/Controls.LabVIEW.Design")]
+        [XmlParserFactoryMethod(RadioButtonGroupInfoName, "http://www.ni.com/Controls.LabVIEW.Design")]
         public static RadioButtonGroupInfoModel Create(IElementCreateInfo info)
         {
             var model = new RadioButtonGroupInfoModel();

@@ -96,6 +96,18 @@ namespace NationalInstruments.SourceModel
 
         public ControlBuilder ControlBuilder => new ControlBuilder(this);
 
+        private readonly List<KeyValuePair<string, JsonValue>> _jsonProperties = new List<KeyValuePair<string, JsonValue>>();
+
+        /// <summary>The properties written to the element's JSON model (not to its HTML).</summary>
+        public IReadOnlyList<KeyValuePair<string, JsonValue>> JsonProperties => _jsonProperties;
+
+        /// <summary>Adds the JSON property, replacing a property of the same name.</summary>
+        public void AddJsonProperty(string name, JsonValue value)
+        {
+            _jsonProperties.RemoveAll(property => property.Key == name);
+            _jsonProperties.Add(new KeyValuePair<string, JsonValue>(name, value));
+        }
+
         /// <summary>Adds the attribute, replacing an attribute of the same name.</summary>
         public void AddHtmlAttribute(string name, JsonValue value)
         {

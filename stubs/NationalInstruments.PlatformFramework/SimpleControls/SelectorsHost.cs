@@ -386,3 +386,37 @@ namespace NationalInstruments.SourceModel
         public HtmlGenerationHints Hints { get; }
     }
 }
+
+namespace NationalInstruments.SourceModel
+{
+    public static class PropertySymbolAttributeExtensions
+    {
+        private static readonly Dictionary<(PropertySymbol, Type), PropertySymbolAttributes> _attributes =
+            new Dictionary<(PropertySymbol, Type), PropertySymbolAttributes>();
+
+        /// <summary>On <paramref name="forType"/> and the types derived from it, the symbol loses <paramref name="remove"/> and gains <paramref name="add"/>.</summary>
+        public static void OverrideMetadataAttributes(this PropertySymbol symbol, PropertySymbolAttributes remove, PropertySymbolAttributes add, Type forType)
+        {
+            lock (_attributes)
+            {
+                _attributes[(symbol, forType)] = (GetAttributes(symbol, forType.BaseType) & ~remove) | add;
+            }
+        }
+
+        /// <summary>The attributes the symbol has on <paramref name="elementType"/>: those of the nearest type that overrides them.</summary>
+        public static PropertySymbolAttributes GetAttributes(this PropertySymbol symbol, Type elementType)
+        {
+            lock (_attributes)
+            {
+                for (var type = elementType; type != null; type = type.BaseType)
+                {
+                    if (_attributes.TryGetValue((symbol, type), out var attributes))
+                    {
+                        return attributes;
+                    }
+                }
+                return PropertySymbolAttributes.None;
+            }
+        }
+    }
+}

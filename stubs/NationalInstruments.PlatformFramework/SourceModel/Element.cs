@@ -16,7 +16,10 @@ namespace NationalInstruments.SourceModel
     public enum PropertySymbolAttributes
     {
         None = 0,
-        CommonlyUsedSerializableProperty = 1
+        CommonlyUsedSerializableProperty = 1,
+        NoDesignBindings = 2,
+        Calculated = 4,
+        NoTracking = 8
     }
 
     public abstract class Element
