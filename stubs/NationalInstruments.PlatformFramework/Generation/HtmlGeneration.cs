@@ -505,6 +505,11 @@ namespace NationalInstruments.SourceModel
         /// <summary>A data type as its text.</summary>
         public static readonly HtmlPropertySerializer DataTypeSerializer = value => PropertySerializerValues.Text(value);
 
+        public static readonly HtmlPropertySerializer DoubleSerializer = value => value == null ? null : (JsonValue)Convert.ToDouble(value, CultureInfo.InvariantCulture);
+
+        /// <summary>A stretch mode as its lowercase name.</summary>
+        public static readonly HtmlPropertySerializer StretchSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
+
         public static readonly HtmlPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
 
         public static readonly HtmlPropertySerializer LowercaseStringSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
@@ -523,6 +528,11 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>A data type as its text.</summary>
         public static readonly JsonPropertySerializer DataTypeSerializer = value => PropertySerializerValues.Text(value);
+
+        public static readonly JsonPropertySerializer DoubleSerializer = value => value == null ? null : (JsonValue)Convert.ToDouble(value, CultureInfo.InvariantCulture);
+
+        /// <summary>A stretch mode as its lowercase name.</summary>
+        public static readonly JsonPropertySerializer StretchSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
 
         public static readonly JsonPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
 

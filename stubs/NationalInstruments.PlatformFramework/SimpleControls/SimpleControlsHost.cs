@@ -510,6 +510,11 @@ namespace NationalInstruments.Controls
     public class RoundButton { }
     public class ArrowButton { }
     public class StringControl { }
+    public class BooleanContentButton { }
+    public class LVLinearProgressBar { }
+    public class LVRadialProgressBar { }
+    public class LVPasswordBox { }
+    public class PictureControl { }
 }
 
 namespace NationalInstruments.Controls.Runtime
@@ -521,5 +526,89 @@ namespace NationalInstruments.Controls.Runtime
         public static readonly RuntimeAttachedProperty DisabledIndexes = new RuntimeAttachedProperty(nameof(DisabledIndexes));
         public static readonly RuntimeAttachedProperty DisabledIndexesProxyTypeDescriptor = new RuntimeAttachedProperty(nameof(DisabledIndexesProxyTypeDescriptor));
         public static readonly RuntimeAttachedProperty IsArrayListValue = new RuntimeAttachedProperty(nameof(IsArrayListValue));
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>The types a boolean image button can bind its images to (2D and 3D colour pictures).</summary>
+    public sealed class Color2D
+    {
+    }
+
+    public sealed class Color3D
+    {
+    }
+
+    /// <summary>How an image fills its area.</summary>
+    public enum SMStretch
+    {
+        None,
+        Fill,
+        Uniform,
+        UniformToFill,
+        Scale
+    }
+
+    /// <summary>A model that shows an image stretched as <see cref="Stretch"/> says.</summary>
+    public interface IStretchableImage
+    {
+        SMStretch Stretch { get; set; }
+    }
+
+    /// <summary>The XML namespaces of the LabVIEW controls.</summary>
+    public static class ControlsLabViewNamespaces
+    {
+        public const string DesignLangFrag = "http://www.ni.com/Controls.LabVIEW.Design";
+    }
+}
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>Describes a model property to the editor (here: whether it may be null).</summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public sealed class ModelPropertyAttribute : Attribute
+    {
+        public bool CanBeNull { get; set; }
+    }
+}
+
+namespace NationalInstruments.PanelCommon.SourceModel
+{
+    /// <summary>A moderator for a control with one bindable property whose behaviour is fixed.</summary>
+    public class SimpleControlPropertyTypeModerator : PropertyTypeModerator
+    {
+        private readonly string _defaultProperty;
+        private readonly NationalInstruments.CommonModel.PropertyBindingBehavior _defaultBehavior;
+
+        public SimpleControlPropertyTypeModerator(NationalInstruments.SourceModel.UIModel model, string defaultProperty, NationalInstruments.CommonModel.PropertyBindingBehavior defaultBehavior)
+            : base(model)
+        {
+            _defaultProperty = defaultProperty;
+            _defaultBehavior = defaultBehavior;
+        }
+
+        public override string DefaultProperty => _defaultProperty;
+
+        protected override NationalInstruments.CommonModel.PropertyBindingBehavior DefaultPropertyBindingBehavior => _defaultBehavior;
+    }
+}
+
+namespace NationalInstruments.MocCommon
+{
+    /// <summary>Types the diagram's standard library defines.</summary>
+    public static class StandardLibraryExports
+    {
+        /// <summary>A picture: its drawing data as a byte array, under the name Picture.</summary>
+        public static readonly NationalInstruments.DataTypes.NIType PictureType =
+            NationalInstruments.DataTypes.NITypes.UInt8.MakeArray().MakeTypedef("Picture");
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    public static class PictureControlRenderProperties
+    {
+        public static readonly RenderProperty TransparentCenterImageProperty = new RenderProperty("TransparentCenterImage", typeof(PictureControlRenderProperties));
     }
 }

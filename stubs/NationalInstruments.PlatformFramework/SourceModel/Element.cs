@@ -182,6 +182,15 @@ namespace NationalInstruments.SourceModel
 
         public const string BorderBrushName = "BorderBrush";
 
+        public static readonly PropertySymbol FontSymbol = ExposePropertySymbol<VisualModel>("Font", null);
+
+        /// <summary>The font of the text the element shows; null for the default font.</summary>
+        public virtual SMFont Font
+        {
+            get => ImmediateValueOrDefault<SMFont>(FontSymbol);
+            set => SetOrReplaceImmediateValue(FontSymbol, value);
+        }
+
         /// <summary>The foreground colour; default(SMColor) when none is set.</summary>
         public SMColor Foreground
         {
