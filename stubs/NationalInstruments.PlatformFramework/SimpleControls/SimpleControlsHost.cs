@@ -540,20 +540,11 @@ namespace NationalInstruments.Controls
     {
     }
 
-    /// <summary>How an image fills its area.</summary>
-    public enum SMStretch
-    {
-        None,
-        Fill,
-        Uniform,
-        UniformToFill,
-        Scale
-    }
 
     /// <summary>A model that shows an image stretched as <see cref="Stretch"/> says.</summary>
     public interface IStretchableImage
     {
-        SMStretch Stretch { get; set; }
+        NationalInstruments.Core.SMStretch Stretch { get; set; }
     }
 
     /// <summary>The XML namespaces of the LabVIEW controls.</summary>
@@ -610,5 +601,18 @@ namespace NationalInstruments.Controls
     public static class PictureControlRenderProperties
     {
         public static readonly RenderProperty TransparentCenterImageProperty = new RenderProperty("TransparentCenterImage", typeof(PictureControlRenderProperties));
+    }
+}
+
+namespace NationalInstruments.Core
+{
+    /// <summary>How an image fills its area.</summary>
+    public enum SMStretch
+    {
+        None,
+        Fill,
+        Uniform,
+        UniformToFill,
+        Scale
     }
 }
