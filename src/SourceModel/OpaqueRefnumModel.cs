@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using NationalInstruments.CommonModel;
 using NationalInstruments.Controls.Design.Resources;
 using NationalInstruments.Core;
 using NationalInstruments.DataTypes;

@@ -35,6 +35,7 @@ namespace NationalInstruments.DataTypes
         ComplexNumber,
         Timestamp,
         UntypedReferenceCluster,
+        Void,
 
         /// <summary>The old name of <see cref="Int8"/>.</summary>
         Byte = Int8,
@@ -84,7 +85,7 @@ namespace NationalInstruments.DataTypes
         /// <summary>True for a scalar of a built-in kind (boolean, string, number, time stamp): not an array, cluster, enumeration, typedef or reference.</summary>
         public bool IsPrimitive =>
             Kind != NITypeKind.Unset && Kind != NITypeKind.Array && Kind != NITypeKind.Cluster && Kind != NITypeKind.Enum &&
-            Kind != NITypeKind.Typedef && Kind != NITypeKind.Refnum && Kind != NITypeKind.UntypedReferenceCluster;
+            Kind != NITypeKind.Typedef && Kind != NITypeKind.Refnum && Kind != NITypeKind.UntypedReferenceCluster && Kind != NITypeKind.Void;
 
         public bool IsCluster() => Kind == NITypeKind.Cluster;
 

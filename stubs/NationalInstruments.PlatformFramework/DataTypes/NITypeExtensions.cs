@@ -29,6 +29,9 @@ namespace NationalInstruments.DataTypes
 
         public static bool IsString(this NIType type) => Is(type, NITypeKind.String);
 
+        /// <summary>True for a reference (a refnum or a reference cluster).</summary>
+        public static bool IsReferenceType(this NIType type) => Is(type, NITypeKind.Refnum) || Is(type, NITypeKind.UntypedReferenceCluster);
+
         /// <summary>True for an array of <paramref name="rank"/> dimensions (the stand-in's arrays have one) whose element passes <paramref name="elementTest"/>.</summary>
         public static bool IsArrayOfType(this NIType type, Func<NIType, bool> elementTest, int rank) =>
             type.IsArray() && rank == 1 && elementTest(type.GetElementType());

@@ -22,6 +22,7 @@ namespace NationalInstruments.DataTypes
         public static readonly NIType Timestamp = new NIType(NITypeKind.Timestamp);
         public static readonly NIType StringArray1D = String.MakeArray();
         public static readonly NIType Int32Array1D = Int32.MakeArray();
+        public static readonly NIType Void = new NIType(NITypeKind.Void);
 
         public static readonly NITypeFactory Factory = new NITypeFactory();
     }

@@ -515,6 +515,7 @@ namespace NationalInstruments.Controls
     public class LVRadialProgressBar { }
     public class LVPasswordBox { }
     public class PictureControl { }
+    public class OpaqueRefnum { }
 }
 
 namespace NationalInstruments.Controls.Runtime
@@ -614,5 +615,30 @@ namespace NationalInstruments.Core
         Uniform,
         UniformToFill,
         Scale
+    }
+}
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>What a save is for; its services say so (for instance a checksum of a typed control definition).</summary>
+    public class ElementGenerationOptions
+    {
+        /// <summary>An ordinary save: no services.</summary>
+        public static readonly ElementGenerationOptions Default = new ElementGenerationOptions();
+
+        private readonly object[] _services;
+
+        public ElementGenerationOptions(params object[] services)
+        {
+            _services = services;
+        }
+
+        public NationalInstruments.Core.QueryResult<T> QueryService<T>() where T : class =>
+            new NationalInstruments.Core.QueryResult<T>(System.Linq.Enumerable.OfType<T>(_services));
+    }
+
+    /// <summary>The service that marks a save made to compute a typed control definition's checksum.</summary>
+    public sealed class TypedControlDefinitionChecksumGenerationOptions
+    {
     }
 }

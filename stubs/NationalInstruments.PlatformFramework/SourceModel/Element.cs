@@ -87,6 +87,11 @@ namespace NationalInstruments.SourceModel
         /// <summary>The domain an element's search type is named in: the namespace it is saved under.</summary>
         public string DomainName => XmlElementName?.NamespaceName ?? string.Empty;
 
+        /// <summary>The properties saved with the element: by default each set property that is saved, with its value.</summary>
+        public virtual IEnumerable<KeyValuePair<PropertySymbol, object>> PropertiesForGenerate(ElementGenerationOptions options) =>
+            PropertySymbol.GetSymbols(GetType()).OfType<SerializablePropertySymbol>().Where(IsPropertySet)
+                .Select(symbol => new KeyValuePair<PropertySymbol, object>(symbol, ImmediateValueOrDefault<object>(symbol))).ToList();
+
         /// <summary>Called by the parser for each property it read; an element may register fixups that run once the element is parsed.</summary>
         protected internal virtual void RegisterPropertyExpressionFixupForSymbol(IElementPropertyParser parser, PropertySymbol symbol)
         {
@@ -181,6 +186,9 @@ namespace NationalInstruments.SourceModel
         public static readonly PropertySymbol ForegroundSymbol = ExposePropertySymbol<VisualModel>("Foreground", null, SMBrushPropertyExpressionSerializer.StaticInstance);
 
         public const string BorderBrushName = "BorderBrush";
+
+        /// <summary>Whether the element is drawn when the panel is captured as an image.</summary>
+        public static readonly PropertySymbol IncludeInCaptureSymbol = ExposePropertySymbol<VisualModel>("IncludeInCapture", true);
 
         public static readonly PropertySymbol FontSymbol = ExposePropertySymbol<VisualModel>("Font", null);
 

@@ -93,11 +93,11 @@ namespace NationalInstruments.SourceModel.Persistence
             {
                 xml.Add(kept.Attributes.Select(attribute => new XAttribute(attribute)));
             }
-            foreach (var symbol in PropertySymbol.GetSymbols(element.GetType()).OfType<SerializablePropertySymbol>())
+            foreach (var (propertySymbol, value) in element.PropertiesForGenerate(ElementGenerationOptions.Default))
             {
-                if (element.IsPropertySet(symbol) && xml.Attribute(symbol.Name) == null)
+                if (propertySymbol is SerializablePropertySymbol symbol && xml.Attribute(symbol.Name) == null)
                 {
-                    var text = FormatValue(element, symbol, element.ImmediateValueOrDefault<object>(symbol));
+                    var text = FormatValue(element, symbol, value);
                     if (text != null)
                     {
                         xml.SetAttributeValue(symbol.Name, text);
