@@ -101,6 +101,13 @@ namespace NationalInstruments.SourceModel
         /// <summary>The properties written to the element's JSON model (not to its HTML).</summary>
         public IReadOnlyList<KeyValuePair<string, JsonValue>> JsonProperties => _jsonProperties;
 
+        private readonly List<(string Selector, string Property, string Value)> _cssStyles = new List<(string, string, string)>();
+
+        /// <summary>The CSS rules written with the element (selector, property, value).</summary>
+        public IReadOnlyList<(string Selector, string Property, string Value)> CssStyles => _cssStyles;
+
+        public void AddCssStyleAttribute(string selector, string property, string value) => _cssStyles.Add((selector, property, value));
+
         /// <summary>Adds the JSON property, replacing a property of the same name.</summary>
         public void AddJsonProperty(string name, JsonValue value)
         {

@@ -642,3 +642,33 @@ namespace NationalInstruments.SourceModel
     {
     }
 }
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>Whether a control may be used in a control definition (a typed control).</summary>
+    public interface IControlDefinitionBehavior
+    {
+        bool SupportedInHtmlControlDefinitions { get; }
+    }
+
+    public sealed class ControlDefinitionBehavior : IControlDefinitionBehavior
+    {
+        public static readonly ControlDefinitionBehavior SupportedInHtmlControlDefinitions = new ControlDefinitionBehavior(true);
+
+        private ControlDefinitionBehavior(bool supportedInHtml)
+        {
+            _supportedInHtml = supportedInHtml;
+        }
+
+        private readonly bool _supportedInHtml;
+
+        bool IControlDefinitionBehavior.SupportedInHtmlControlDefinitions => _supportedInHtml;
+    }
+
+    public static class CssSelectorExtensions
+    {
+        /// <summary>The CSS selector of a model's element: an attribute selector on its id.</summary>
+        public static string GetDefaultCssSelector(this IHtmlGenerationContext context, UIModel model) =>
+            "[ni-control-id='" + model.Identifier.IdToString() + "']";
+    }
+}
