@@ -516,6 +516,7 @@ namespace NationalInstruments.Controls
     public class LVPasswordBox { }
     public class PictureControl { }
     public class OpaqueRefnum { }
+    public class LVHyperlinkControl { }
 }
 
 namespace NationalInstruments.Controls.Runtime
@@ -672,3 +673,25 @@ namespace NationalInstruments.SourceModel
             "[ni-control-id='" + model.Identifier.IdToString() + "']";
     }
 }
+
+namespace Microsoft.Diagnostics.CodeAnalysis
+{
+    /// <summary>Silences a code-analysis rule for a member (no behaviour).</summary>
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+    public sealed class SuppressMessageAttribute : Attribute
+    {
+        public SuppressMessageAttribute(string category, string checkId)
+        {
+            Category = category;
+            CheckId = checkId;
+        }
+
+        public string Category { get; }
+
+        public string CheckId { get; }
+
+        public string Justification { get; set; }
+    }
+}
+
+namespace NationalInstruments.PanelCommon.ControlDesign { public static class SimpleControlsNamespaceMarker { } }

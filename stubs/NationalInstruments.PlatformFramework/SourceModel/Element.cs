@@ -85,7 +85,7 @@ namespace NationalInstruments.SourceModel
         public bool IsOnHtmlPanel() => ControlExtensions.IsOnHtmlPanel(this);
 
         /// <summary>The domain an element's search type is named in: the namespace it is saved under.</summary>
-        public string DomainName => XmlElementName?.NamespaceName ?? string.Empty;
+        public virtual string DomainName => XmlElementName?.NamespaceName ?? string.Empty;
 
         /// <summary>The properties saved with the element: by default each set property that is saved, with its value.</summary>
         public virtual IEnumerable<KeyValuePair<PropertySymbol, object>> PropertiesForGenerate(ElementGenerationOptions options) =>
@@ -99,6 +99,8 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>The help the editor shows for the element: by default its saved name.</summary>
         protected virtual IDocumentation CreateDocumentation() => new Documentation(null) { Name = XmlElementName.LocalName };
+
+        public object ImmediateValueOrDefault(PropertySymbol symbol) => ImmediateValueOrDefault<object>(symbol);
 
         public T ImmediateValueOrDefault<T>(PropertySymbol symbol) =>
             (T)(_values.TryGetValue(symbol, out var value) ? value : DefaultValue(symbol));
@@ -186,6 +188,8 @@ namespace NationalInstruments.SourceModel
         public static readonly PropertySymbol ForegroundSymbol = ExposePropertySymbol<VisualModel>("Foreground", null, SMBrushPropertyExpressionSerializer.StaticInstance);
 
         public const string BorderBrushName = "BorderBrush";
+        public const string WidthName = "Width";
+        public const string HeightName = "Height";
 
         /// <summary>Whether the element is drawn when the panel is captured as an image.</summary>
         public static readonly PropertySymbol IncludeInCaptureSymbol = ExposePropertySymbol<VisualModel>("IncludeInCapture", true);

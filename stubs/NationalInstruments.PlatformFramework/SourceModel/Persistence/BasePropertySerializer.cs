@@ -36,6 +36,12 @@ namespace NationalInstruments.SourceModel.Persistence
             _postParseFixups.Add((element, fixup));
         }
 
+        /// <summary>A fixup for when the parse is complete; the stand-in parses an element and its children in one go, so it runs with the post-parse fixups.</summary>
+        public void RegisterParseCompleteFixup(Element element, System.Action<Element, IElementServices> fixup)
+        {
+            _postParseFixups.Add((element, fixup));
+        }
+
         /// <summary>Asks that one named fixup run before another; registration order already runs the element's own fixups last.</summary>
         public void AddPostParseFixupOrder(string before, string after)
         {
