@@ -25,24 +25,6 @@ namespace NationalInstruments.SourceModel
         string GetKeyName(Element element);
     }
 
-    /// <summary>Whether the editor's search looks into an element.</summary>
-    public interface ISearchable
-    {
-        bool Searchable { get; set; }
-    }
-
-    public sealed class DefaultSearchableService : ISearchable
-    {
-        public DefaultSearchableService(Element element)
-        {
-            Element = element;
-        }
-
-        public Element Element { get; }
-
-        public bool Searchable { get; set; } = true;
-    }
-
     public static class FontSettingHelpers
     {
         public static void RecursiveSetFontSizeToVisualModel(VisualModel model, float fontSize)

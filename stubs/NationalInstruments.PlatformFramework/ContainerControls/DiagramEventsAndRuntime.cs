@@ -134,17 +134,6 @@ namespace NationalInstruments.Controls.Primitives
     }
 }
 
-namespace NationalInstruments.RuntimeSerialization
-{
-    /// <summary>Converts an enumeration to and from its name.</summary>
-    public class EnumSerializer<T> where T : struct, Enum
-    {
-        public virtual string ConvertToString(T value) => value.ToString();
-
-        public virtual T ConvertFromString(string value) => (T)Enum.Parse(typeof(T), value);
-    }
-}
-
 namespace NationalInstruments.Core
 {
     public enum SMHorizontalAlignment

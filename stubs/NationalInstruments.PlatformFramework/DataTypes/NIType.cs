@@ -36,6 +36,7 @@ namespace NationalInstruments.DataTypes
         Timestamp,
         UntypedReferenceCluster,
         Path,
+        Void,
 
         /// <summary>The old name of <see cref="Int8"/>.</summary>
         Byte = Int8,
@@ -81,6 +82,11 @@ namespace NationalInstruments.DataTypes
         public bool IsUnset() => Kind == NITypeKind.Unset;
 
         public bool IsArray() => Kind == NITypeKind.Array;
+
+        /// <summary>True for a scalar of a built-in kind (boolean, string, number, time stamp): not an array, cluster, enumeration, typedef or reference.</summary>
+        public bool IsPrimitive =>
+            Kind != NITypeKind.Unset && Kind != NITypeKind.Array && Kind != NITypeKind.Cluster && Kind != NITypeKind.Enum &&
+            Kind != NITypeKind.Typedef && Kind != NITypeKind.Refnum && Kind != NITypeKind.UntypedReferenceCluster && Kind != NITypeKind.Void;
 
         public bool IsCluster() => Kind == NITypeKind.Cluster;
 

@@ -27,6 +27,15 @@ namespace NationalInstruments.DataTypes
 
         public static bool IsEnumeration(this NIType type) => Is(type, NITypeKind.Enum);
 
+        public static bool IsString(this NIType type) => Is(type, NITypeKind.String);
+
+        /// <summary>True for a reference (a refnum or a reference cluster).</summary>
+        public static bool IsReferenceType(this NIType type) => Is(type, NITypeKind.Refnum) || Is(type, NITypeKind.UntypedReferenceCluster);
+
+        /// <summary>True for an array of <paramref name="rank"/> dimensions (the stand-in's arrays have one) whose element passes <paramref name="elementTest"/>.</summary>
+        public static bool IsArrayOfType(this NIType type, Func<NIType, bool> elementTest, int rank) =>
+            type.IsArray() && rank == 1 && elementTest(type.GetElementType());
+
         public static bool IsTimestamp(this NIType type) => Is(type, NITypeKind.Timestamp);
 
         public static bool IsInt8(this NIType type) => Is(type, NITypeKind.Int8);

@@ -68,24 +68,32 @@ namespace NationalInstruments.SourceModel
 
         public IReadOnlyList<KeyValuePair<string, JsonValue>> Attributes => _attributes;
 
+        public ControlBuilder ControlBuilder => new ControlBuilder(this);
+
+        private readonly List<KeyValuePair<string, JsonValue>> _jsonProperties = new List<KeyValuePair<string, JsonValue>>();
+
+        /// <summary>The properties written to the element's JSON model (not to its HTML).</summary>
+        public IReadOnlyList<KeyValuePair<string, JsonValue>> JsonProperties => _jsonProperties;
+
+        private readonly List<(string Selector, string Property, string Value)> _cssStyles = new List<(string, string, string)>();
+
+        /// <summary>The CSS rules written with the element (selector, property, value).</summary>
+        public IReadOnlyList<(string Selector, string Property, string Value)> CssStyles => _cssStyles;
+
+        public void AddCssStyleAttribute(string selector, string property, string value) => _cssStyles.Add((selector, property, value));
+
+        /// <summary>Adds the JSON property, replacing a property of the same name.</summary>
+        public void AddJsonProperty(string name, JsonValue value)
+        {
+            _jsonProperties.RemoveAll(property => property.Key == name);
+            _jsonProperties.Add(new KeyValuePair<string, JsonValue>(name, value));
+        }
+
         /// <summary>Adds the attribute, replacing an attribute of the same name.</summary>
         public void AddHtmlAttribute(string name, JsonValue value)
         {
             _attributes.RemoveAll(attribute => attribute.Key == name);
             _attributes.Add(new KeyValuePair<string, JsonValue>(name, value));
-        }
-
-        private readonly List<KeyValuePair<string, JsonValue>> _jsonProperties = new List<KeyValuePair<string, JsonValue>>();
-
-        /// <summary>The properties the element adds to its JSON model only.</summary>
-        public IReadOnlyList<KeyValuePair<string, JsonValue>> JsonProperties => _jsonProperties;
-
-        public ControlBuilder ControlBuilder => new ControlBuilder(this);
-
-        public void AddJsonProperty(string name, JsonValue value)
-        {
-            _jsonProperties.RemoveAll(property => property.Key == name);
-            _jsonProperties.Add(new KeyValuePair<string, JsonValue>(name, value));
         }
 
         public override string ToString()
@@ -112,6 +120,8 @@ namespace NationalInstruments.SourceModel
         IHtmlPropertyGenerationContext CreatePropertyContext();
 
         bool GenerateBoolean(string attributeName, bool value);
+
+        bool GenerateString(string attributeName, string value);
     }
 
     /// <summary>
@@ -159,6 +169,12 @@ namespace NationalInstruments.SourceModel
 
         public bool GenerateBoolean(string attributeName, bool value) => PropertyGenerationValues.Set(this, attributeName, value);
 
+        public bool GenerateString(string attributeName, string value) => PropertyGenerationValues.Set(this, attributeName, value);
+
+        /// <summary>Writes the brush as its text; nothing is written for no brush.</summary>
+        public bool GenerateBrush(string attributeName, object brush) =>
+            brush != null && PropertyGenerationValues.Set(this, attributeName, PropertySerializerValues.Text(brush));
+
         public bool GenerateNumeric(string attributeName, object value, NIType valueType) =>
             PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.Numeric(value));
 
@@ -205,6 +221,12 @@ namespace NationalInstruments.SourceModel
         IHtmlPropertyGenerationContext IHtmlPropertyGenerationContext.CreatePropertyContext() => CreatePropertyContext();
 
         public bool GenerateBoolean(string attributeName, bool value) => PropertyGenerationValues.Set(this, attributeName, value);
+
+        public bool GenerateString(string attributeName, string value) => PropertyGenerationValues.Set(this, attributeName, value);
+
+        /// <summary>Writes the brush as its text; nothing is written for no brush.</summary>
+        public bool GenerateBrush(string attributeName, object brush) =>
+            brush != null && PropertyGenerationValues.Set(this, attributeName, PropertySerializerValues.Text(brush));
 
         public bool GenerateNumeric(string attributeName, object value, NIType valueType) =>
             PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.Numeric(value));
@@ -266,6 +288,30 @@ namespace NationalInstruments.SourceModel
     /// Writes the HTML (and JSON) of one kind of model. The base writes each set property through the
     /// <see cref="HtmlPropertyGenerator"/> / <see cref="JsonPropertyGenerator"/> services of its symbol.
     /// </summary>
+    /// <summary>One property an HTML generator writes: a model property, or a name the generator fills itself.</summary>
+    public sealed class HtmlPropertyToGenerate
+    {
+        public HtmlPropertyToGenerate(PropertySymbol propertySymbol, PropertyExpression propertyExpression)
+        {
+            PropertySymbol = propertySymbol;
+            PropertyName = propertySymbol.Name;
+            PropertyExpression = propertyExpression;
+        }
+
+        public HtmlPropertyToGenerate(string propertyName, PropertyExpression propertyExpression)
+        {
+            PropertyName = propertyName;
+            PropertyExpression = propertyExpression;
+        }
+
+        /// <summary>The model property; null for a name the generator fills itself.</summary>
+        public PropertySymbol PropertySymbol { get; }
+
+        public string PropertyName { get; }
+
+        public PropertyExpression PropertyExpression { get; }
+    }
+
     public abstract class HtmlGenerator
     {
         /// <summary>The tag of the element; null uses the model's element name.</summary>
@@ -307,11 +353,11 @@ namespace NationalInstruments.SourceModel
         {
         }
 
-        /// <summary>The properties written for the model: by default each set property, by name.</summary>
+        /// <summary>The properties written for <paramref name="model"/>: by default its set properties, by name.</summary>
         public virtual IEnumerable<HtmlPropertyToGenerate> GetPropertiesToGenerate(UIModel model) =>
-            OrderedSetProperties(model).Select(symbol => new HtmlPropertyToGenerate(symbol, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol))));
+            OrderedSetProperties(model).Select(symbol => new HtmlPropertyToGenerate(symbol, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)))).ToList();
 
-        /// <summary>Whether a model (a control or one of its components) is written at all.</summary>
+        /// <summary>Whether <paramref name="model"/> (a component of the generator's model) is written; all are by default.</summary>
         public virtual bool ShouldGenerateModel(UIModel model, IHtmlGenerationContext context) => true;
 
         public virtual void GenerateAdditionalNativeProxyData(VisualModel model, TypelessXamlElement proxyElement, XamlGenerationContext context)
@@ -330,7 +376,7 @@ namespace NationalInstruments.SourceModel
             foreach (var property in generator.GetPropertiesToGenerate(model))
             {
                 var propertyContext = new HtmlPropertyGenerationContext(model, context);
-                if (generator.TryGenerateHtmlProperty(property.Name, property.PropertyExpression, propertyContext))
+                if (generator.TryGenerateHtmlProperty(property.PropertyName, property.PropertyExpression, propertyContext))
                 {
                     foreach (var attribute in propertyContext.GeneratedAttributes)
                     {
@@ -355,7 +401,7 @@ namespace NationalInstruments.SourceModel
             foreach (var property in generator.GetPropertiesToGenerate(model))
             {
                 var propertyContext = new JsonPropertyGenerationContext(model, context);
-                if (generator.TryGenerateJsonProperty(property.Name, property.PropertyExpression, propertyContext))
+                if (generator.TryGenerateJsonProperty(property.PropertyName, property.PropertyExpression, propertyContext))
                 {
                     json.AddRange(propertyContext.GeneratedProperties);
                 }
@@ -378,29 +424,6 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>Where an HTML property generator writes its value.</summary>
-    /// <summary>A property the HTML generator writes: its name (and symbol, if it has one) and its value.</summary>
-    public sealed class HtmlPropertyToGenerate
-    {
-        public HtmlPropertyToGenerate(PropertySymbol propertySymbol, PropertyExpression propertyExpression)
-        {
-            PropertySymbol = propertySymbol;
-            Name = propertySymbol.Name;
-            PropertyExpression = propertyExpression;
-        }
-
-        public HtmlPropertyToGenerate(string name, PropertyExpression propertyExpression)
-        {
-            Name = name;
-            PropertyExpression = propertyExpression;
-        }
-
-        public string Name { get; }
-
-        public PropertySymbol PropertySymbol { get; }
-
-        public PropertyExpression PropertyExpression { get; }
-    }
-
     public enum HtmlAttributeLocation
     {
         Attribute,
@@ -458,6 +481,18 @@ namespace NationalInstruments.SourceModel
     {
         public static readonly HtmlPropertySerializer StringSerializer = value => PropertySerializerValues.Text(value);
 
+        public static readonly HtmlPropertySerializer StringEncodedAsHtmlSerializer = value => value == null ? null : WebUtility.HtmlEncode(PropertySerializerValues.Text(value));
+
+        /// <summary>A data type as its text.</summary>
+        public static readonly HtmlPropertySerializer DataTypeSerializer = value => PropertySerializerValues.Text(value);
+
+        public static readonly HtmlPropertySerializer DoubleSerializer = value => value == null ? null : (JsonValue)Convert.ToDouble(value, CultureInfo.InvariantCulture);
+
+        /// <summary>A stretch mode as its lowercase name.</summary>
+        public static readonly HtmlPropertySerializer StretchSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
+
+        public static readonly HtmlPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
+
         public static readonly HtmlPropertySerializer LowercaseStringSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
 
         public static readonly HtmlPropertySerializer OrientationSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
@@ -472,6 +507,18 @@ namespace NationalInstruments.SourceModel
     public static class JsonPropertySerializers
     {
         public static readonly JsonPropertySerializer StringSerializer = value => PropertySerializerValues.Text(value);
+
+        public static readonly JsonPropertySerializer StringEncodedAsHtmlSerializer = value => value == null ? null : WebUtility.HtmlEncode(PropertySerializerValues.Text(value));
+
+        /// <summary>A data type as its text.</summary>
+        public static readonly JsonPropertySerializer DataTypeSerializer = value => PropertySerializerValues.Text(value);
+
+        public static readonly JsonPropertySerializer DoubleSerializer = value => value == null ? null : (JsonValue)Convert.ToDouble(value, CultureInfo.InvariantCulture);
+
+        /// <summary>A stretch mode as its lowercase name.</summary>
+        public static readonly JsonPropertySerializer StretchSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
+
+        public static readonly JsonPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
 
         public static readonly JsonPropertySerializer LowercaseStringSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
 
@@ -535,6 +582,10 @@ namespace NationalInstruments.SourceModel
 
         public static JsonValue SerializeString(string value) => value;
 
+        /// <summary>A colour as "rgba(r,g,b,a)" with the alpha from 0 to 1.</summary>
+        public static JsonValue SerializeColorAsRgbaString(NationalInstruments.Core.SMColor color) =>
+            string.Format(CultureInfo.InvariantCulture, "rgba({0},{1},{2},{3})", color.Red, color.Green, color.Blue, Math.Round(color.Alpha / 255.0, 3));
+
         /// <summary>A time stamp as its invariant text.</summary>
         public static JsonValue SerializePrecisionDateTime(object value) => PropertySerializerValues.Text(value);
     }
@@ -563,6 +614,36 @@ namespace NationalInstruments.PanelCommon.SourceModel
         public static JsonValue SerializeDouble(double value) => value;
 
         public static JsonValue SerializeString(this string value) => value;
+
+        /// <summary>A value of <paramref name="valueType"/> as JSON: numbers, booleans and text as themselves, arrays element by element.</summary>
+        public static JsonValue SerializeValue(object value, NIType valueType)
+        {
+            switch (value)
+            {
+                case null:
+                    return null;
+                case bool flag:
+                    return flag;
+                case string text:
+                    return text;
+                case System.Collections.IEnumerable items:
+                    return new JsonArray(items.Cast<object>().Select(item => SerializeValue(item, valueType.GetElementType())));
+                case IConvertible number:
+                    return Convert.ToDouble(number, CultureInfo.InvariantCulture);
+                default:
+                    return value.ToString();
+            }
+        }
+
+        public static JsonValue SerializeNumericValue(object value, NIType valueType, NationalInstruments.SourceModel.JsonModelSerializerSettings settings) =>
+            SerializeValue(value, valueType);
+
+        /// <summary>A selection (an index or an array of indexes) as JSON.</summary>
+        public static JsonValue SerializeSelectorValue(object value, NIType valueType) => SerializeValue(value, valueType);
+
+        /// <summary>The items of a selector as the array of their display values.</summary>
+        public static JsonValue SerializeSelectorInfos(IEnumerable<NationalInstruments.Controls.ISelectorInfoModel> infos) =>
+            new JsonArray(infos.Select(info => (JsonValue)Convert.ToString(info.DisplayValue, CultureInfo.InvariantCulture)));
 
         /// <summary>Whether a visibility is Visible.</summary>
         public static JsonValue SerializeSMVisibility(this Enum visibility) => NationalInstruments.SourceModel.PropertyGenerationValues.IsVisible(visibility);

@@ -130,13 +130,22 @@ namespace NationalInstruments.SourceModel
         }
 
         public XamlGeneratingHints Hints { get; }
+
+        /// <summary>Writes data types for the runtime; none unless the host sets one.</summary>
+        public object TypeSerializer { get; set; }
     }
 
     /// <summary>
     /// A XAML element known by name only: attributes, property elements (name to element, elements
     /// or text) and content. ToString prints it as XAML.
     /// </summary>
-    public class TypelessXamlElement
+    /// <summary>A generated UI element: its content.</summary>
+    public class TypelessUIElement
+    {
+        public IList<object> ContentObjects { get; } = new List<object>();
+    }
+
+    public class TypelessXamlElement : TypelessUIElement
     {
         public TypelessXamlElement(NameWithNamespace parsedType)
         {
@@ -148,8 +157,6 @@ namespace NationalInstruments.SourceModel
         public IDictionary<NameWithNamespace, object> AttributePropertyValues { get; } = new Dictionary<NameWithNamespace, object>();
 
         public IDictionary<NameWithNamespace, object> ElementPropertyValues { get; } = new Dictionary<NameWithNamespace, object>();
-
-        public IList<object> ContentObjects { get; } = new List<object>();
 
         public bool HasNamedAttribute(string name) => AttributePropertyValues.Keys.Any(key => key.Name == name);
 
@@ -268,6 +275,15 @@ namespace NationalInstruments.SourceModel
             if (name != null)
             {
                 uiElement.AttributePropertyValues[name] = propertyValue.CurrentValue;
+            }
+        }
+
+        /// <summary>Writes a property the model holds no value of its own for, with the value given.</summary>
+        public void VisitUnsetProperty(UIModel model, PropertySymbol propertySymbol, object value, TypelessXamlElement uiElement, XamlGenerationContext context)
+        {
+            if (!model.IsPropertySet(propertySymbol))
+            {
+                VisitProperty(model, propertySymbol, new ValueExpression(value), uiElement, context);
             }
         }
 

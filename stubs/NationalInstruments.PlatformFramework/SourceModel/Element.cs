@@ -16,7 +16,10 @@ namespace NationalInstruments.SourceModel
     public enum PropertySymbolAttributes
     {
         None = 0,
-        CommonlyUsedSerializableProperty = 1
+        CommonlyUsedSerializableProperty = 1,
+        NoDesignBindings = 2,
+        Calculated = 4,
+        NoTracking = 8
     }
 
     public abstract class Element
@@ -25,7 +28,7 @@ namespace NationalInstruments.SourceModel
         private readonly List<Element> _children = new List<Element>();
 
         /// <summary>The name this element is saved under.</summary>
-        public abstract XName XmlElementName { get; }
+        public virtual XName XmlElementName => null;
 
         public Element Owner { get; private set; }
 
@@ -49,6 +52,13 @@ namespace NationalInstruments.SourceModel
             BasePropertySerializer serializer = null) =>
             new SerializablePropertySymbol(name, typeof(TOwner), new SerializablePropertySymbolMetadata(defaultValueCallback, serializer));
 
+        /// <summary>
+        /// An attached property: one any element may carry, saved with the element that holds a value
+        /// for it. Its owner is <see cref="Element"/>, so every element's symbols include it.
+        /// </summary>
+        public static PropertySymbol ExposeEnlistedAttachedProperty(XName name, BasePropertySerializer serializer, object defaultValue, Type valueType) =>
+            new SerializablePropertySymbol(name.LocalName, typeof(Element), new SerializablePropertySymbolMetadata(defaultValue, serializer));
+
         /// <summary>A property that is not saved with the element.</summary>
         public static PropertySymbol ExposeNonPersistedPropertySymbol<TOwner>(string name, object defaultValue = null) =>
             new PropertySymbol(name, typeof(TOwner), new PropertySymbolMetadata(defaultValue));
@@ -71,8 +81,26 @@ namespace NationalInstruments.SourceModel
 
         public virtual bool CanDelete => true;
 
+        /// <summary>True when the element sits on a web (HTML) panel.</summary>
+        public bool IsOnHtmlPanel() => ControlExtensions.IsOnHtmlPanel(this);
+
+        /// <summary>The domain an element's search type is named in: the namespace it is saved under.</summary>
+        public virtual string DomainName => XmlElementName?.NamespaceName ?? string.Empty;
+
+        /// <summary>The properties saved with the element: by default each set property that is saved, with its value.</summary>
+        public virtual IEnumerable<KeyValuePair<PropertySymbol, object>> PropertiesForGenerate(ElementGenerationOptions options) =>
+            PropertySymbol.GetSymbols(GetType()).OfType<SerializablePropertySymbol>().Where(IsPropertySet)
+                .Select(symbol => new KeyValuePair<PropertySymbol, object>(symbol, ImmediateValueOrDefault<object>(symbol))).ToList();
+
+        /// <summary>Called by the parser for each property it read; an element may register fixups that run once the element is parsed.</summary>
+        protected internal virtual void RegisterPropertyExpressionFixupForSymbol(IElementPropertyParser parser, PropertySymbol symbol)
+        {
+        }
+
         /// <summary>The help the editor shows for the element: by default its saved name.</summary>
         protected virtual IDocumentation CreateDocumentation() => new Documentation(null) { Name = XmlElementName.LocalName };
+
+        public object ImmediateValueOrDefault(PropertySymbol symbol) => ImmediateValueOrDefault<object>(symbol);
 
         public T ImmediateValueOrDefault<T>(PropertySymbol symbol) =>
             (T)(_values.TryGetValue(symbol, out var value) ? value : DefaultValue(symbol));
@@ -92,6 +120,18 @@ namespace NationalInstruments.SourceModel
         {
         }
 
+        /// <summary>Stores the value; the hints only matter to the host's undo, which is not rebuilt.</summary>
+        public void SetOrReplaceImmediateValue(PropertySymbol symbol, TransactionHints hints, object value)
+        {
+            _values[symbol] = value;
+        }
+
+        /// <summary>Stores the expression's current value as the property's own value.</summary>
+        public void SetPropertyExpression(PropertySymbol symbol, PropertyExpression expression)
+        {
+            _values[symbol] = expression?.CurrentValue;
+        }
+
         /// <summary>The symbols that hold a value of their own, in the order they were set.</summary>
         public IEnumerable<PropertySymbol> SetProperties => _values.Keys;
 
@@ -101,14 +141,15 @@ namespace NationalInstruments.SourceModel
             _values.Remove(symbol);
         }
 
+        /// <summary>The same as <see cref="ClearProperty"/>.</summary>
+        public void ClearPropertyValue(PropertySymbol symbol) => ClearProperty(symbol);
+
         /// <summary>The property's own value as an expression; null when it has none.</summary>
         public PropertyExpression GetPropertyExpression(PropertySymbol symbol) =>
             _values.TryGetValue(symbol, out var value) ? new ValueExpression(value) : null;
 
         public TransactionRecruiter TransactionRecruiter => TransactionRecruiter.Instance;
 
-        /// <summary>Opens the transactions that change this element (they run at once).</summary>
-        public TransactionManager TransactionManager => TransactionManager.Instance;
 
         public void AddChild(Element child)
         {
@@ -121,9 +162,8 @@ namespace NationalInstruments.SourceModel
         public void InsertChildBefore(Element child, Element before)
         {
             child.Owner?._children.Remove(child);
-            child.Owner = this;
             var index = before == null ? -1 : _children.IndexOf(before);
-            _children.Insert(index < 0 ? _children.Count : index, child);
+            InsertChild(index < 0 ? _children.Count : index, child);
         }
 
         /// <summary>Takes in a child the parser read for this element.</summary>
@@ -133,6 +173,14 @@ namespace NationalInstruments.SourceModel
         }
 
         internal void AddParsedChild(Element component) => AddParsedComponent(component);
+
+        /// <summary>Adds <paramref name="child"/> before the child now at <paramref name="index"/> (at the end when there is none).</summary>
+        public void InsertChild(int index, Element child)
+        {
+            child.Owner?._children.Remove(child);
+            child.Owner = this;
+            _children.Insert(Math.Min(Math.Max(index, 0), _children.Count), child);
+        }
 
         public void RemoveChild(Element child)
         {
@@ -172,6 +220,29 @@ namespace NationalInstruments.SourceModel
         public static readonly PropertySymbol BackgroundSymbol = ExposePropertySymbol<VisualModel>("Background", null, SMBrushPropertyExpressionSerializer.StaticInstance);
         public static readonly PropertySymbol BorderBrushSymbol = ExposePropertySymbol<VisualModel>("BorderBrush", null, SMBrushPropertyExpressionSerializer.StaticInstance);
         public static readonly PropertySymbol ForegroundSymbol = ExposePropertySymbol<VisualModel>("Foreground", null, SMBrushPropertyExpressionSerializer.StaticInstance);
+
+        public const string BorderBrushName = "BorderBrush";
+        public const string WidthName = "Width";
+        public const string HeightName = "Height";
+
+        /// <summary>Whether the element is drawn when the panel is captured as an image.</summary>
+        public static readonly PropertySymbol IncludeInCaptureSymbol = ExposePropertySymbol<VisualModel>("IncludeInCapture", true);
+
+        public static readonly PropertySymbol FontSymbol = ExposePropertySymbol<VisualModel>("Font", null);
+
+        /// <summary>The font of the text the element shows; null for the default font.</summary>
+        public virtual SMFont Font
+        {
+            get => ImmediateValueOrDefault<SMFont>(FontSymbol);
+            set => SetOrReplaceImmediateValue(FontSymbol, value);
+        }
+
+        /// <summary>The foreground colour; default(SMColor) when none is set.</summary>
+        public SMColor Foreground
+        {
+            get => ImmediateValueOrDefault<object>(ForegroundSymbol) is SMColor color ? color : default;
+            set => SetOrReplaceImmediateValue(ForegroundSymbol, value);
+        }
 
         /// <summary>The helper that writes the element's runtime XAML; none by default.</summary>
         public virtual XamlGenerationHelper XamlGenerationHelper => null;
@@ -233,9 +304,6 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>Whether the element is drawn as a child of its container (labels and the like are not).</summary>
         public virtual bool IsVisualChild => true;
-
-        /// <summary>The font of the element's text; none by default.</summary>
-        public virtual SMFont Font { get; set; }
 
         public int TabIndex { get; set; }
 
@@ -304,9 +372,9 @@ namespace NationalInstruments.SourceModel
         public IEnumerable<UIModel> Components => Children.OfType<UIModel>();
 
         /// <summary>The components as a list whose changes add and remove children.</summary>
-        public IList<UIModel> ComponentsForModify => new ComponentList(this);
+        public IList<Element> ComponentsForModify => new ComponentList(this);
 
-        public void RemoveComponent(UIModel component) => RemoveChild(component);
+        public void RemoveComponent(Element component) => RemoveChild(component);
 
         public void AddComponent(UIModel component) => AddChild(component);
 
@@ -320,6 +388,15 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>The kind of control proxy a control reference to this element has.</summary>
         public virtual string ControlProxyKind => null;
+
+
+        /// <summary>Moves the components that carry over to <paramref name="destination"/> when this element is replaced; none by default.</summary>
+        protected virtual void TransferComponents(Content destination)
+        {
+        }
+
+        /// <summary>Whether a component is shown in this element's tree view; all are by default.</summary>
+        public virtual bool FilterComponent(Element component) => true;
 
         /// <summary>The kind of the element that styles and parts are kept for.</summary>
         public virtual string SpecificKind => GetType().Name;
@@ -344,19 +421,21 @@ namespace NationalInstruments.SourceModel
         {
         }
 
-        private sealed class ComponentList : Collection<UIModel>
+        private sealed class ComponentList : Collection<Element>
         {
             private readonly UIModel _owner;
 
-            public ComponentList(UIModel owner) : base(owner.Components.ToList())
+            public ComponentList(UIModel owner) : base(owner.Components.Cast<Element>().ToList())
             {
                 _owner = owner;
             }
 
-            protected override void InsertItem(int index, UIModel item)
+            /// <summary>Inserts the component among the owner's children, before the component now at <paramref name="index"/>.</summary>
+            protected override void InsertItem(int index, Element item)
             {
+                var childIndex = index < Count ? _owner.Children.ToList().IndexOf(this[index]) : _owner.Children.Count;
                 base.InsertItem(index, item);
-                _owner.AddChild(item);
+                _owner.InsertChild(childIndex, item);
             }
 
             protected override void RemoveItem(int index)

@@ -147,18 +147,18 @@ namespace NationalInstruments.PanelCommon.SourceModel
             element.ContentObjects.Add(descriptor);
         }
 
-        /// <summary>
-        /// Writes the type descriptor of an attached proxy property: a property element
-        /// <c>Owner.DescriptorName</c> holding the type the resolver gives for <paramref name="typeId"/>.
-        /// </summary>
-        public static void GenerateProxyPropertyTypeDescriptors<TResolver>(TypelessXamlElement element, XamlGenerationContext context, string typeId, Type attachedPropertyOwner, string propertyName, string descriptorName)
-            where TResolver : NationalInstruments.Controls.ControlProxyPropertyTypeResolver, new()
+        /// <summary>Describes the data type of an attached property whose type <typeparamref name="TResolver"/> resolves from <paramref name="typeId"/>.</summary>
+        public static void GenerateProxyPropertyTypeDescriptors<TResolver>(TypelessXamlElement element, XamlGenerationContext context, string typeId, Type ownerType, string propertyName, string descriptorName)
+            where TResolver : IDiagramTypeIdResolver, new() =>
+            GenerateProxyPropertyTypeDescriptors(element, context, new TResolver().ResolveType(typeId), ownerType, propertyName, descriptorName);
+
+        /// <summary>Describes the data type of the attached property <paramref name="propertyName"/> of <paramref name="ownerType"/>.</summary>
+        public static void GenerateProxyPropertyTypeDescriptors(TypelessXamlElement element, XamlGenerationContext context, NIType type, Type ownerType, string propertyName, string descriptorName)
         {
-            var type = new TResolver().ResolveType(typeId);
-            var descriptor = new TypelessXamlElement(new NameWithNamespace("ProxyPropertyTypeDescriptor", string.Empty));
-            descriptor.AttributePropertyValues.Add(new NameWithNamespace("PropertyName", string.Empty), propertyName);
+            var descriptor = new TypelessXamlElement(new NameWithNamespace(descriptorName, string.Empty));
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("PropertyName", string.Empty), ownerType.Name + "." + propertyName);
             descriptor.AttributePropertyValues.Add(new NameWithNamespace("DataType", string.Empty), type.ToString());
-            element.ElementPropertyValues[new NameWithNamespace(attachedPropertyOwner.Name + "." + descriptorName, ReflectionHelpers.GetXmlnsFromType(attachedPropertyOwner))] = descriptor;
+            element.ContentObjects.Add(descriptor);
         }
     }
 

@@ -43,6 +43,9 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>The composition host the element is created in; null when none is given.</summary>
         NationalInstruments.Composition.ICompositionHost Host { get; }
+
+        /// <summary>Where fixups that run once the element is parsed are registered.</summary>
+        NationalInstruments.SourceModel.Persistence.ElementFixupRegistrar FixupRegistrar { get; }
     }
 
     public sealed class ElementCreateInfo : IElementCreateInfo
@@ -65,5 +68,8 @@ namespace NationalInstruments.SourceModel
         public NationalInstruments.Composition.ICompositionHost Host { get; }
 
         public bool ForParse { get; }
+
+        public NationalInstruments.SourceModel.Persistence.ElementFixupRegistrar FixupRegistrar { get; } =
+            new NationalInstruments.SourceModel.Persistence.ElementFixupRegistrar();
     }
 }

@@ -38,12 +38,14 @@ namespace NationalInstruments.SourceModel.Persistence
         /// <summary>Creates and fills the element saved as <paramref name="xml"/>; null when no factory is registered for its name.</summary>
         public static Element Parse(XElement xml, ParsedElementFactory factory)
         {
-            var element = factory.CreateElement(xml.Name, new ElementCreateInfo(true));
+            var createInfo = new ElementCreateInfo(true);
+            var element = factory.CreateElement(xml.Name, createInfo);
             if (element == null)
             {
                 return null;
             }
             var kept = _kept.GetOrCreateValue(element);
+            var fixups = createInfo.FixupRegistrar;
             var symbols = PropertySymbol.GetSymbols(element.GetType()).OfType<SerializablePropertySymbol>()
                 .GroupBy(symbol => symbol.Name).ToDictionary(group => group.Key, group => group.Last());
             foreach (var attribute in xml.Attributes())
@@ -59,6 +61,7 @@ namespace NationalInstruments.SourceModel.Persistence
                 else if (attribute.Name.Namespace == XNamespace.None && symbols.TryGetValue(attribute.Name.LocalName, out var symbol))
                 {
                     element.SetOrReplaceImmediateValue(symbol, ParseValue(element, symbol, attribute.Value));
+                    element.RegisterPropertyExpressionFixupForSymbol(new PropertyText { PropertyValue = attribute.Value, FixupRegistrar = fixups }, symbol);
                 }
                 else
                 {
@@ -77,6 +80,7 @@ namespace NationalInstruments.SourceModel.Persistence
                     kept.Elements.Add(new XElement(childXml));
                 }
             }
+            fixups.RunPostParseFixups(null);
             return element;
         }
 
@@ -89,11 +93,11 @@ namespace NationalInstruments.SourceModel.Persistence
             {
                 xml.Add(kept.Attributes.Select(attribute => new XAttribute(attribute)));
             }
-            foreach (var symbol in PropertySymbol.GetSymbols(element.GetType()).OfType<SerializablePropertySymbol>())
+            foreach (var (propertySymbol, value) in element.PropertiesForGenerate(ElementGenerationOptions.Default))
             {
-                if (element.IsPropertySet(symbol) && xml.Attribute(symbol.Name) == null)
+                if (propertySymbol is SerializablePropertySymbol symbol && xml.Attribute(symbol.Name) == null)
                 {
-                    var text = FormatValue(element, symbol, element.ImmediateValueOrDefault<object>(symbol));
+                    var text = FormatValue(element, symbol, value);
                     if (text != null)
                     {
                         xml.SetAttributeValue(symbol.Name, text);
@@ -111,6 +115,8 @@ namespace NationalInstruments.SourceModel.Persistence
         private sealed class PropertyText : IElementPropertyParser, IElementPropertyGenerator
         {
             public string PropertyValue { get; set; }
+
+            public ElementFixupRegistrar FixupRegistrar { get; set; } = new ElementFixupRegistrar();
 
             public void WriteValue(string value) => PropertyValue = value;
         }
