@@ -13,7 +13,6 @@ using NationalInstruments.Compiler;
 using NationalInstruments.Controls.Design.Resources;
 using NationalInstruments.Controls.Primitives;
 using NationalInstruments.Controls.Rendering;
-using NationalInstruments.Controls.Restricted;
 using NationalInstruments.Controls.Runtime;
 using NationalInstruments.Controls.SourceModel.Internal;
 using NationalInstruments.Core;

@@ -11,7 +11,6 @@ using NationalInstruments.DynamicProperties;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
-using ValueType = NationalInstruments.DynamicProperties.ValueType;
 using NationalInstruments.SourceModel.Envoys;
 using NationalInstruments.Controls.SourceModel.Internal;
 

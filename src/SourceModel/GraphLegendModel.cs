@@ -31,7 +31,7 @@ namespace NationalInstruments.Controls.SourceModel
         protected override void Initialize(IElementCreateInfo info)
         {
             base.Initialize(info);
-            _minMinHeight = base.MinimumMinimumSize.Height;
+            _minMinHeight = (float)base.MinimumMinimumSize.Height;
         }
 
         public double ItemHeight

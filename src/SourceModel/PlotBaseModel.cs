@@ -27,7 +27,6 @@ using NationalInstruments.Controls.Graphs;
 using NationalInstruments.Controls.Industry;
 using NationalInstruments.Controls.Numerics;
 using NationalInstruments.Controls.Primitives;
-using NationalInstruments.Controls.Renderers;
 using NationalInstruments.Controls.Runtime;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Core;

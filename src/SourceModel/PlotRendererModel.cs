@@ -310,14 +310,14 @@ namespace NationalInstruments.Controls.SourceModel
         }
 
         /// <inheritdoc />
-        public override XName XmlElementName => XName.Get(PlotRendererName, "http://www.vendor.example/Controls.LabVIEW.Design");
+        public override XName XmlElementName => XName.Get(PlotRendererName, "http://www.ni.com/Controls.LabVIEW.Design");
 
         /// <summary>
         /// Create a Plot Renderer model object.
         /// </summary>
         /// <param name="info">Information used to create the model object.</param>
         /// <returns>The newly-created model object.</returns>
-        [XmlParserFactoryMethod(PlotRendererName, "http://www.vendor.example/Controls.LabVIEW.Design")]
+        [XmlParserFactoryMethod(PlotRendererName, "http://www.ni.com/Controls.LabVIEW.Design")]
         public static PlotRendererModel Create(IElementCreateInfo info)
         {
             // The model is created first and only then initialized from the parse info.

@@ -451,7 +451,7 @@ namespace NationalInstruments.Controls.SourceModel
       return new PolarGraphPropertyTypeModerator(model);
     }
 
-    private PolarGraphPropertyTypeModerator(PolarGraphModel model) : base(model, PropertyTypeCompatibility.Incompatible)
+    private PolarGraphPropertyTypeModerator(PolarGraphModel model) : base(model, 2)
     {
     }
 

@@ -36,9 +36,9 @@ namespace NationalInstruments.Controls.SourceModel
         /// </summary>
         static ScaleLegendModel()
         {
-            ScaleLegendModel.VisualModel.MinWidthSymbol.OverrideHtmlDefaultValue<ScaleLegendModel>((float)160);
+            VisualModel.MinWidthSymbol.OverrideHtmlDefaultValue<ScaleLegendModel>((float)160);
 
-            ScaleLegendModel.VisualModel.MinHeightSymbol.OverrideMetadata(
+            VisualModel.MinHeightSymbol.OverrideMetadata(
                 new SerializablePropertySymbolMetadata((float)50), typeof(ScaleLegendModel));
         }
 

@@ -12,7 +12,6 @@ using NationalInstruments.DynamicProperties;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
-using SourceModelPropertyExpressionHelper = NationalInstruments.SourceModel.PropertyExpressionHelper;
 
 #pragma warning disable 618 // Suppressing obsolete warnings.
 namespace NationalInstruments.Controls.SourceModel

@@ -3,6 +3,7 @@
 // behaviour; only the members the models use.
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
@@ -147,6 +148,28 @@ namespace NationalInstruments.Controls
             LineStyle.LargeDash => new DoubleCollection { 8, 2 },
             _ => new DoubleCollection()
         };
+
+        /// <summary>The line style whose dash pattern is <paramref name="dashArray"/>; Solid for none or an unknown one.</summary>
+        public static LineStyle GetLineStyleFromStrokeDashArray(DoubleCollection dashArray)
+        {
+            if (dashArray == null || dashArray.Count == 0)
+            {
+                return default(LineStyle);
+            }
+            foreach (LineStyle style in Enum.GetValues(typeof(LineStyle)))
+            {
+                var pattern = GetDoubleCollection(style);
+                if (pattern.Count == dashArray.Count && pattern.Zip(dashArray, (a, b) => a == b).All(same => same))
+                {
+                    return style;
+                }
+            }
+            return default(LineStyle);
+        }
+
+        /// <summary>The dash pattern as XAML text ("4 2 1 2").</summary>
+        public static string GetXamlStringValue(LineStyle lineStyle) =>
+            string.Join(" ", GetDoubleCollection(lineStyle).Select(d => d.ToString(CultureInfo.InvariantCulture)));
     }
 
     /// <summary>True gives Visible, anything else Collapsed; back again.</summary>

@@ -35,6 +35,11 @@ namespace NationalInstruments.DataTypes
         ComplexNumber,
         Timestamp,
         UntypedReferenceCluster,
+        Void,
+        AnalogWaveform,
+        DigitalWaveform,
+        DigitalTable,
+        Color,
 
         /// <summary>The old name of <see cref="Int8"/>.</summary>
         Byte = Int8,
@@ -92,6 +97,12 @@ namespace NationalInstruments.DataTypes
 
         public NIType MakeArray() => new NIType(NITypeKind.Array, elementType: this);
 
+        /// <summary>An array of <paramref name="rank"/> dimensions of this type.</summary>
+        public NIType MakeArray(int rank) => rank <= 1 ? MakeArray() : new NIType(NITypeKind.Array, elementType: this) { Rank = rank };
+
+        /// <summary>The number of dimensions of an array type (1 unless made with more).</summary>
+        public int Rank { get; private set; } = 1;
+
         public NIType MakeEnumeration(params string[] items) => new NIType(NITypeKind.Enum, elementType: this, enumItems: items);
 
         public NIType MakeTypedef(string name, bool isStrict = false) => new NIType(NITypeKind.Typedef, name, this);
@@ -131,7 +142,7 @@ namespace NationalInstruments.DataTypes
             switch (Kind)
             {
                 case NITypeKind.Array:
-                    text = ElementType.ToString() + "[]";
+                    text = ElementType.ToString() + "[" + new string(',', Rank - 1) + "]";
                     break;
                 case NITypeKind.Cluster:
                     text = "Cluster{" + string.Join(", ", Fields.Select(f => f.WithName(null) + " " + f.Name)) + "}";

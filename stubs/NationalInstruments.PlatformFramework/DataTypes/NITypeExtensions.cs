@@ -122,6 +122,9 @@ namespace NationalInstruments.DataTypes
 
         public static bool IsIntegerOrFixedPoint(this NIType type) => type.IsInteger() || type.IsAnyFixedPoint();
 
+        /// <summary>Numeric types of a fixed size: integers, floating point and complex (not the arbitrary-size Number kinds).</summary>
+        public static bool IsFixedSizeNumeric(this NIType type) => type.IsInteger() || type.IsFloatingPoint() || type.IsComplex();
+
         /// <summary>Integers, floating point, complex and fixed point (an enumeration or a timestamp is not numeric).</summary>
         public static bool IsNumeric(this NIType type) =>
             type.IsInteger() || type.IsFloatingPoint() || type.IsComplex() || type.IsAnyFixedPoint();

@@ -21,6 +21,12 @@ namespace NationalInstruments.DataTypes
         public static readonly NIType ComplexDouble = new NIType(NITypeKind.ComplexDouble);
         public static readonly NIType Timestamp = new NIType(NITypeKind.Timestamp);
         public static readonly NIType StringArray1D = String.MakeArray();
+        public static readonly NIType Void = new NIType(NITypeKind.Void);
+        public static readonly NIType DoubleArray1D = Double.MakeArray();
+        public static readonly NIType DoubleArray2D = Double.MakeArray(2);
+        public static readonly NIType ComplexDoubleArray1D = ComplexDouble.MakeArray();
+        public static readonly NIType DigitalWaveform = new NIType(NITypeKind.DigitalWaveform);
+        public static readonly NIType DigitalTable = new NIType(NITypeKind.DigitalTable);
 
         public static readonly NITypeFactory Factory = new NITypeFactory();
     }
@@ -28,6 +34,13 @@ namespace NationalInstruments.DataTypes
     public sealed class NITypeFactory
     {
         public ClusterBuilder DefineCluster() => new ClusterBuilder();
+
+        public NIType Double => NITypes.Double;
+
+        public NIType Void => NITypes.Void;
+
+        /// <summary>An analog waveform whose samples are of <paramref name="sampleType"/>.</summary>
+        public NIType AnalogWaveformOf(NIType sampleType) => new NIType(NITypeKind.AnalogWaveform, elementType: sampleType);
 
         internal NIType DefineRefnum(string name) => new NIType(NITypeKind.Refnum, name);
     }
@@ -43,6 +56,23 @@ namespace NationalInstruments.DataTypes
         }
 
         public NIType CreateType() => new NIType(NITypeKind.Cluster, fields: _fields);
+
+        /// <summary>A builder whose type is an array (of <paramref name="rank"/> dimensions) of this cluster.</summary>
+        public ArrayBuilder DefineArray(int rank) => new ArrayBuilder(this, rank);
+    }
+
+    public sealed class ArrayBuilder
+    {
+        private readonly ClusterBuilder _element;
+        private readonly int _rank;
+
+        internal ArrayBuilder(ClusterBuilder element, int rank)
+        {
+            _element = element;
+            _rank = rank;
+        }
+
+        public NIType CreateType() => _element.CreateType().MakeArray(_rank);
     }
 
     /// <summary>Describes the types of a bound control's properties.</summary>

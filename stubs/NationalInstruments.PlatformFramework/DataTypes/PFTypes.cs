@@ -7,6 +7,12 @@ namespace NationalInstruments.DataTypes
 {
     public static class PFTypes
     {
+        /// <summary>The color type (a 32-bit ARGB value).</summary>
+        public static readonly NIType Color = new NIType(NITypeKind.Color);
+
+        /// <summary>The element type of an array type; the type itself for any other.</summary>
+        public static NIType GetElementTypeUsingEphemeral(NIType type) => type.IsArray() ? type.GetElementType() : type;
+
         private static readonly Dictionary<NITypeKind, Type> _runtimeTypes = new Dictionary<NITypeKind, Type>
         {
             { NITypeKind.Boolean, typeof(bool) },

@@ -36,12 +36,28 @@ namespace NationalInstruments.CommonModel
         Compatible,
         CompatibleWithWarning,
         NeedConversion,
-        ExplicitConversionRequired
+        ExplicitConversionRequired,
+        Full,
+        MustBeCoerced,
+        WrongWiringValueType,
+        PropertyWarningDescription,
+        NotASpecializedProperty,
+        ContextuallyCompatible
     }
 
     /// <summary>The answer of a type moderator about a proposed binding.</summary>
     public class PropertyTypeCompatibilityResult
     {
+        /// <summary>A binding that fits once its value is coerced to <paramref name="coercedType"/>.</summary>
+        public PropertyTypeCompatibilityResult(NIType coercedType)
+            : this(PropertyTypeCompatibility.MustBeCoerced)
+        {
+            CoercedType = coercedType;
+        }
+
+        /// <summary>The type the bound value is coerced to; null unless it must be.</summary>
+        public NIType CoercedType { get; }
+
         public PropertyTypeCompatibilityResult(PropertyTypeCompatibility compatibility)
         {
             Compatibility = compatibility;

@@ -27,6 +27,9 @@ namespace NationalInstruments.DynamicProperties
         }
 
         public object GetDefaultValue(object target) => _defaultValueCallback != null ? _defaultValueCallback(target) : _defaultValue;
+
+        /// <summary>The default value (for no particular element).</summary>
+        public object DefaultValue => GetDefaultValue(null);
     }
 
     /// <summary>Metadata of a property that is saved: its default, and the serializer that writes it, if any.</summary>
@@ -83,6 +86,9 @@ namespace NationalInstruments.DynamicProperties
         }
 
         /// <summary>The metadata for an element of <paramref name="type"/>: the nearest override up its base types.</summary>
+        /// <summary>The metadata the symbol was exposed with (for its owner type).</summary>
+        public PropertySymbolMetadata DefaultMetadata => GetMetadata(OwnerType);
+
         public PropertySymbolMetadata GetMetadata(Type type, bool onHtmlPanel = false)
         {
             for (var current = type; current != null; current = current.BaseType)

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Json;
+using NationalInstruments.Core;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -68,6 +69,9 @@ namespace NationalInstruments.SourceModel
         public IReadOnlyList<KeyValuePair<string, JsonValue>> Attributes => _attributes;
 
         /// <summary>Adds the attribute, replacing an attribute of the same name.</summary>
+        /// <summary>A property of the element's JSON model, written as a json-prefixed attribute.</summary>
+        public void AddJsonProperty(string name, JsonValue value) => AddHtmlAttribute("json-" + name, value);
+
         public void AddHtmlAttribute(string name, JsonValue value)
         {
             _attributes.RemoveAll(attribute => attribute.Key == name);
@@ -136,7 +140,10 @@ namespace NationalInstruments.SourceModel
             _contexts.Where(context => context.AttributeName != null)
                 .Select(context => new KeyValuePair<string, JsonValue>(context.AttributeName, context.AttributeValue));
 
-        public HtmlPropertyGenerationContext CreatePropertyContext() => new HtmlPropertyGenerationContext(ControlModel, GenerationContext, _contexts);
+        public HtmlPropertyGenerationContext CreatePropertyContext() => new HtmlPropertyGenerationContext(ControlModel, GenerationContext, _contexts) { PropertySymbol = PropertySymbol };
+
+        /// <summary>The property being generated.</summary>
+        public PropertySymbol PropertySymbol { get; set; }
 
         IHtmlPropertyGenerationContext IHtmlPropertyGenerationContext.CreatePropertyContext() => CreatePropertyContext();
 
@@ -183,7 +190,10 @@ namespace NationalInstruments.SourceModel
             _contexts.Where(context => context.AttributeName != null)
                 .Select(context => new KeyValuePair<string, JsonValue>(context.AttributeName, context.AttributeValue));
 
-        public JsonPropertyGenerationContext CreatePropertyContext() => new JsonPropertyGenerationContext(ControlModel, GenerationContext, _contexts);
+        public JsonPropertyGenerationContext CreatePropertyContext() => new JsonPropertyGenerationContext(ControlModel, GenerationContext, _contexts) { PropertySymbol = PropertySymbol };
+
+        /// <summary>The property being generated.</summary>
+        public PropertySymbol PropertySymbol { get; set; }
 
         IHtmlPropertyGenerationContext IHtmlPropertyGenerationContext.CreatePropertyContext() => CreatePropertyContext();
 
@@ -305,7 +315,7 @@ namespace NationalInstruments.SourceModel
             var element = new TypelessHtmlElement(generator.HtmlElementName ?? model.XmlElementName.LocalName);
             foreach (var symbol in OrderedSetProperties(model))
             {
-                var propertyContext = new HtmlPropertyGenerationContext(model, context);
+                var propertyContext = new HtmlPropertyGenerationContext(model, context) { PropertySymbol = symbol };
                 if (generator.TryGenerateHtmlProperty(symbol.Name, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)), propertyContext))
                 {
                     foreach (var attribute in propertyContext.GeneratedAttributes)
@@ -330,7 +340,7 @@ namespace NationalInstruments.SourceModel
             json["kind"] = generator.JsonModelKind ?? model.XmlElementName.LocalName;
             foreach (var symbol in OrderedSetProperties(model))
             {
-                var propertyContext = new JsonPropertyGenerationContext(model, context);
+                var propertyContext = new JsonPropertyGenerationContext(model, context) { PropertySymbol = symbol };
                 if (generator.TryGenerateJsonProperty(symbol.Name, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)), propertyContext))
                 {
                     json.AddRange(propertyContext.GeneratedProperties);
@@ -340,12 +350,12 @@ namespace NationalInstruments.SourceModel
         }
 
         private static IEnumerable<PropertySymbol> OrderedSetProperties(UIModel model) =>
-            model.SetProperties.OrderBy(symbol => symbol.Name, StringComparer.Ordinal).ToList();
+            model.SetProperties.Select(pair => pair.Key).OrderBy(symbol => symbol.Name, StringComparer.Ordinal).ToList();
 
         private static List<T> ServicesOf<T>(UIModel model, string propertyName) =>
             model == null
                 ? new List<T>()
-                : model.SetProperties.Where(symbol => symbol.Name == propertyName).SelectMany(symbol => symbol.GetServices<T>(model.GetType())).ToList();
+                : model.SetProperties.Select(pair => pair.Key).Where(symbol => symbol.Name == propertyName).SelectMany(symbol => symbol.GetServices<T>(model.GetType())).ToList();
     }
 
     /// <summary>The HTML generator of a component inside a control (a scale, an axis, ...).</summary>
@@ -417,6 +427,13 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>The brush as its text.</summary>
         public static readonly HtmlPropertySerializer BrushSerializer = value => PropertySerializerValues.Text(value);
+
+        public static readonly HtmlPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
+
+        public static readonly HtmlPropertySerializer DoubleSerializer = value => PropertyGenerationValues.Numeric(value);
+
+        /// <summary>A color as rgba(r, g, b, a) with alpha from 0 to 1.</summary>
+        public static readonly HtmlPropertySerializer ColorToRgbaSerializer = value => PropertySerializerValues.Rgba(value);
     }
 
     public static class JsonPropertySerializers
@@ -429,11 +446,22 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>The brush as its text.</summary>
         public static readonly JsonPropertySerializer BrushSerializer = value => PropertySerializerValues.Text(value);
+
+        public static readonly JsonPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
+
+        public static readonly JsonPropertySerializer DoubleSerializer = value => PropertyGenerationValues.Numeric(value);
+
+        public static readonly JsonPropertySerializer ColorSerializer = value => PropertySerializerValues.Rgba(value);
     }
 
     internal static class PropertySerializerValues
     {
         public static string Text(object value) => value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
+
+        /// <summary>A color as rgba(r, g, b, a) with alpha from 0 to 1; any other value as its text.</summary>
+        public static string Rgba(object value) => value is SMColor color
+            ? string.Format(CultureInfo.InvariantCulture, "rgba({0},{1},{2},{3})", color.Red, color.Green, color.Blue, Math.Round(color.Alpha / 255.0, 3))
+            : Text(value);
 
         /// <summary>A text alignment (Left, Center, Right, ...) as a flexbox alignment.</summary>
         public static JsonValue FlexboxAlignment(object value)
@@ -475,6 +503,10 @@ namespace NationalInstruments.SourceModel
     public static class JsonDataTypeSerializer
     {
         public static JsonValue SerializeBoolean(bool value) => value;
+
+        public static JsonValue SerializeInt(int value) => value;
+
+        public static JsonValue SerializeNIType(NIType type) => type?.ToString();
 
         public static JsonValue SerializeDouble(double value) => value;
 

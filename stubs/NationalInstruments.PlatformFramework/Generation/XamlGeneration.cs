@@ -130,6 +130,42 @@ namespace NationalInstruments.SourceModel
         }
 
         public XamlGeneratingHints Hints { get; }
+
+        private readonly List<object> _services = new List<object>();
+
+        /// <summary>Resources kept for the whole generated document.</summary>
+        public XamlResourceHelper ResourceHelper { get; } = new XamlResourceHelper();
+
+        /// <summary>Resources kept for the element being generated.</summary>
+        public XamlResourceHelper LocalResourceHelper { get; } = new XamlResourceHelper();
+
+        public void AddService(object service) => _services.Add(service);
+
+        public IEnumerable<T> QueryService<T>() => _services.OfType<T>();
+
+        /// <summary>The x:Name the element is given in the generated XAML.</summary>
+        public string ComputeElementName(Element model) => model == null ? null : "element" + model.Identifier.IdToString();
+    }
+
+    /// <summary>Keyed resources of a generated XAML document.</summary>
+    public sealed class XamlResourceHelper
+    {
+        private readonly Dictionary<string, object> _resources = new Dictionary<string, object>();
+
+        public IReadOnlyDictionary<string, object> Resources => _resources;
+
+        public void AddKeyedResource(string key, object resource) => _resources[key] = resource;
+
+        /// <summary>Adds an instance of <paramref name="resourceType"/> once and returns its key (the type's name).</summary>
+        public string AddKeyedResource(Type resourceType)
+        {
+            var key = resourceType.Name;
+            if (!_resources.ContainsKey(key))
+            {
+                _resources[key] = new TypelessXamlElement(new NameWithNamespace(resourceType.Name, resourceType.Namespace));
+            }
+            return key;
+        }
     }
 
     /// <summary>
@@ -245,6 +281,18 @@ namespace NationalInstruments.SourceModel
     {
         internal const string PresentationNamespace = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
 
+        /// <summary>Writes the font as FontFamily, FontSize and FontStyle attributes; nothing for no font.</summary>
+        public static void AddFontAttributesToXaml(TypelessXamlElement element, NationalInstruments.Core.SMFont font)
+        {
+            if (font == null)
+            {
+                return;
+            }
+            element.AttributePropertyValues[new NameWithNamespace("FontFamily", string.Empty)] = font.Family;
+            element.AttributePropertyValues[new NameWithNamespace("FontSize", string.Empty)] = font.Size;
+            element.AttributePropertyValues[new NameWithNamespace("FontStyle", string.Empty)] = font.Style.ToString();
+        }
+
         /// <summary>The control type written for the model.</summary>
         public virtual Type ControlType => null;
 
@@ -297,7 +345,7 @@ namespace NationalInstruments.SourceModel
             var element = helper.ControlType != null
                 ? CreateTypelessElementForType(helper.ControlType)
                 : new TypelessXamlElement(new NameWithNamespace(model.XmlElementName.LocalName, model.XmlElementName.NamespaceName));
-            foreach (var symbol in model.SetProperties.OrderBy(symbol => symbol.Name, StringComparer.Ordinal).ToList())
+            foreach (var symbol in model.SetProperties.Select(pair => pair.Key).OrderBy(symbol => symbol.Name, StringComparer.Ordinal).ToList())
             {
                 helper.VisitProperty(model, symbol, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)), element, context);
             }
@@ -362,6 +410,23 @@ namespace NationalInstruments.DynamicProperties
         public override object CurrentValue => Value;
 
         /// <summary>A label presenter element that formats values with <paramref name="valueFormatter"/>.</summary>
+        /// <summary>A gradient brush as a XAML element with its stops.</summary>
+        public static TypelessXamlElement GenerateISMGradientBrush(NationalInstruments.Core.ISMGradientBrush brush)
+        {
+            var element = new TypelessXamlElement(new NameWithNamespace(brush is NationalInstruments.Core.SMLinearGradientBrush ? "LinearGradientBrush" : "RadialGradientBrush", XamlGenerationHelper.PresentationNamespace));
+            foreach (var stop in brush.GradientStops)
+            {
+                var stopElement = new TypelessXamlElement(new NameWithNamespace("GradientStop", XamlGenerationHelper.PresentationNamespace));
+                stopElement.AttributePropertyValues.Add(new NameWithNamespace("Color", string.Empty), stop.Color.ToString());
+                stopElement.AttributePropertyValues.Add(new NameWithNamespace("Offset", string.Empty), stop.Offset);
+                element.ContentObjects.Add(stopElement);
+            }
+            return element;
+        }
+
+        public static TypelessXamlElement GenerateValueFormatter(UIModel model, NationalInstruments.Controls.ValueFormatter valueFormatter) =>
+            GenerateValueFormatter(model, valueFormatter?.ToString());
+
         public static TypelessXamlElement GenerateValueFormatter(UIModel model, string valueFormatter)
         {
             var element = new TypelessXamlElement(new NameWithNamespace("LabelPresenter", string.Empty));

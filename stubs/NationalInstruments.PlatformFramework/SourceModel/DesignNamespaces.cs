@@ -10,6 +10,8 @@ namespace NationalInstruments.SourceModel
         public const string ControlsNamespace = "http://www.ni.com/Controls.LabVIEW.Design";
 
         public const string Controls = ControlsNamespace;
+
+        public const string Controls_NamespaceURI = ControlsNamespace;
     }
 
     public static class PanelDataModel

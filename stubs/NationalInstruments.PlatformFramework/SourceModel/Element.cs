@@ -83,7 +83,7 @@ namespace NationalInstruments.SourceModel
         }
 
         /// <summary>The symbols that hold a value of their own, in the order they were set.</summary>
-        public IEnumerable<PropertySymbol> SetProperties => _values.Keys;
+        public IEnumerable<KeyValuePair<PropertySymbol, object>> SetProperties => _values.ToList();
 
         /// <summary>Drops the property's own value, so it reads as its default again.</summary>
         public void ClearProperty(PropertySymbol symbol)
@@ -96,6 +96,15 @@ namespace NationalInstruments.SourceModel
             _values.TryGetValue(symbol, out var value) ? new ValueExpression(value) : null;
 
         public TransactionRecruiter TransactionRecruiter => TransactionRecruiter.Instance;
+
+        /// <summary>Makes the element's transactions.</summary>
+        public TransactionManager TransactionManager => TransactionManager.Instance;
+
+        /// <summary>The host the element was made in; the stand-in has none.</summary>
+        public Composition.ICompositionHost Host => null;
+
+        /// <summary>True when the element sits on a web (HTML) panel.</summary>
+        public bool IsOnHtmlPanel() => ControlExtensions.IsOnHtmlPanel(this);
 
         public void AddChild(Element child)
         {
@@ -112,6 +121,53 @@ namespace NationalInstruments.SourceModel
             }
         }
 
+        /// <summary>Sets the property from an expression: the stand-in keeps the expression's current value.</summary>
+        public virtual void SetPropertyExpression(PropertySymbol symbol, PropertyExpression expression)
+        {
+            SetOrReplaceImmediateValue(symbol, expression?.CurrentValue);
+        }
+
+        /// <summary>Called for each property read from the document; fixups to run once the document is parsed are registered here.</summary>
+        protected virtual void RegisterPropertyExpressionFixupForSymbol(IElementPropertyParser parser, PropertySymbol symbol)
+        {
+        }
+
+        internal void RegisterParsedPropertyFixups(IElementPropertyParser parser, PropertySymbol symbol) =>
+            RegisterPropertyExpressionFixupForSymbol(parser, symbol);
+
+        /// <summary>Adds a component read from the document; by default it becomes a child.</summary>
+        protected internal virtual void AddParsedComponent(Element component)
+        {
+            AddChild(component);
+        }
+
+        /// <summary>The element the property refers to (saved as "[UIModel]id"); default when it refers to none.</summary>
+        public T ModelValueOrDefault<T>(PropertySymbol symbol) where T : Element
+        {
+            var value = ImmediateValueOrDefault<object>(symbol);
+            if (value is ModelReference reference)
+            {
+                return Root.DescendantsAndSelf().FirstOrDefault(e => e.Identifier.IdToString() == reference.Id) as T;
+            }
+            return value as T;
+        }
+
+        /// <summary>Makes the property refer to <paramref name="model"/> (null: to none).</summary>
+        public void SetModelValue(PropertySymbol symbol, Element model)
+        {
+            SetOrReplaceImmediateValue(symbol, model == null ? null : new ModelReference(model.Identifier.IdToString()));
+        }
+
+        /// <summary>The top of the tree the element is in.</summary>
+        public Element Root => Owner == null ? this : Owner.Root;
+
+        /// <summary>The element and every element below it.</summary>
+        public IEnumerable<Element> DescendantsAndSelf() => new[] { this }.Concat(_children.SelectMany(child => child.DescendantsAndSelf()));
+
+        /// <summary>The properties written when the element is generated: those set, with their values.</summary>
+        public virtual IEnumerable<KeyValuePair<PropertySymbol, object>> PropertiesForGenerate(ElementGenerationOptions options) =>
+            _values.Select(pair => new KeyValuePair<PropertySymbol, object>(pair.Key, pair.Value)).ToList();
+
         /// <summary>Fills a new element from what the parser hands over.</summary>
         protected virtual void Initialize(IElementCreateInfo info)
         {
@@ -121,7 +177,7 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>An element that is drawn: it has a place and a size.</summary>
-    public abstract class VisualModel : Element
+    public abstract class VisualModel : Element, IViewElement
     {
         public static readonly PropertySymbol LeftSymbol = ExposePropertySymbol<VisualModel>("Left", 0f);
         public static readonly PropertySymbol TopSymbol = ExposePropertySymbol<VisualModel>("Top", 0f);
@@ -157,7 +213,7 @@ namespace NationalInstruments.SourceModel
             set => SetOrReplaceImmediateValue(WidthSymbol, value);
         }
 
-        public float Height
+        public virtual float Height
         {
             get => ImmediateValueOrDefault<float>(HeightSymbol);
             set => SetOrReplaceImmediateValue(HeightSymbol, value);
@@ -174,6 +230,9 @@ namespace NationalInstruments.SourceModel
             get => ImmediateValueOrDefault<float>(MinHeightSymbol);
             set => SetOrReplaceImmediateValue(MinHeightSymbol, value);
         }
+
+        /// <summary>The smallest minimum size the element may be given.</summary>
+        public virtual SMSize MinimumMinimumSize => new SMSize(MinWidth, MinHeight);
     }
 
     /// <summary>What the editor shows as an element's help: its name and description.</summary>
@@ -207,11 +266,17 @@ namespace NationalInstruments.SourceModel
             get => _description ?? _baseDocumentation?.Description;
             set => _description = value;
         }
+
+        /// <summary>The name of this instance (a label), shown with the element's name.</summary>
+        public string InstanceName { get; set; }
     }
 
     /// <summary>An element the user works with on a panel; its components (scales, divisions, ...) are its children.</summary>
     public abstract class UIModel : VisualModel
     {
+        /// <summary>The XML namespace of the panel controls' documents.</summary>
+        public const string ControlsDesignNamespace = NamespaceConstants.ControlsNamespace;
+
         public IEnumerable<UIModel> Components => Children.OfType<UIModel>();
 
         /// <summary>The components as a list whose changes add and remove children.</summary>
@@ -233,6 +298,41 @@ namespace NationalInstruments.SourceModel
 
         protected virtual IList<IDiagramEvent> SetupDiagramEvents() => new List<IDiagramEvent>();
 
+        /// <summary>The font of the element; null until one is set.</summary>
+        public static readonly PropertySymbol FontSymbol = ExposePropertySymbol<UIModel>("Font", null);
+
+        public SMFont Font
+        {
+            get => ImmediateValueOrDefault<SMFont>(FontSymbol);
+            set => SetOrReplaceImmediateValue(FontSymbol, value);
+        }
+
+        /// <summary>True for a component the control keeps to itself (not shown among its parts).</summary>
+        public virtual bool FilterComponent(Element component) => false;
+
+        public virtual void SetFontSize(float fontSize)
+        {
+            var font = Font;
+            Font = new SMFont(font?.Family ?? SMFont.SystemFamily, fontSize, font?.Style ?? SMFontStyles.None);
+        }
+
+        public virtual void SetFontFamily(string fontFamily)
+        {
+            var font = Font;
+            Font = new SMFont(fontFamily, font?.Size ?? SMFont.SystemSize, font?.Style ?? SMFontStyles.None);
+        }
+
+        public virtual void SetFontStyle(SMFontStyles fontStyle, bool mergeUnderlineAndStrikeout)
+        {
+            var font = Font;
+            var style = fontStyle;
+            if (mergeUnderlineAndStrikeout && font != null)
+            {
+                style |= font.Style & (SMFontStyles.Underline | SMFontStyles.Strikeout);
+            }
+            Font = new SMFont(font?.Family ?? SMFont.SystemFamily, font?.Size ?? SMFont.SystemSize, style);
+        }
+
         public virtual void SetContentFontSize(float chosenFontSize)
         {
         }
@@ -243,6 +343,15 @@ namespace NationalInstruments.SourceModel
 
         public virtual void SetContentFontStyle(SMFontStyles newStyle, bool mergeUnderlineAndStrikeout)
         {
+        }
+
+        /// <summary>Moves the element's components to <paramref name="destination"/>.</summary>
+        protected virtual void TransferComponents(Content destination)
+        {
+            foreach (var component in Components.ToList())
+            {
+                destination.AddChild(component);
+            }
         }
 
         private sealed class ComponentList : Collection<UIModel>
@@ -271,6 +380,52 @@ namespace NationalInstruments.SourceModel
     /// <summary>A part of a control that is modelled on its own, such as a scale.</summary>
     public abstract class UIComponentModel : UIModel
     {
+        public static readonly PropertySymbol LabelSymbol = ExposePropertySymbol<UIComponentModel>("Label", string.Empty);
+        public static readonly PropertySymbol LabelVisibilitySymbol = ExposePropertySymbol<UIComponentModel>("LabelVisibility", SMVisibility.Visible);
+        public static readonly PropertySymbol ContentFontSymbol = ExposePropertySymbol<UIComponentModel>("ContentFont", null);
+
+        /// <summary>The component's label (an axis's name, a plot's name, ...).</summary>
+        public string Label
+        {
+            get => ImmediateValueOrDefault<string>(LabelSymbol);
+            set => SetOrReplaceImmediateValue(LabelSymbol, value);
+        }
+
+        public SMVisibility LabelVisibility
+        {
+            get => ImmediateValueOrDefault<SMVisibility>(LabelVisibilitySymbol);
+            set => SetOrReplaceImmediateValue(LabelVisibilitySymbol, value);
+        }
+
+        /// <summary>The font of the component's content (tick labels, values); null until one is set.</summary>
+        public SMFont ContentFont
+        {
+            get => ImmediateValueOrDefault<SMFont>(ContentFontSymbol);
+            set => SetOrReplaceImmediateValue(ContentFontSymbol, value);
+        }
+
+        public override void SetContentFontSize(float chosenFontSize)
+        {
+            var font = ContentFont;
+            ContentFont = new SMFont(font?.Family ?? SMFont.SystemFamily, chosenFontSize, font?.Style ?? SMFontStyles.None);
+        }
+
+        public override void SetContentFontFamily(string fontFamily)
+        {
+            var font = ContentFont;
+            ContentFont = new SMFont(fontFamily, font?.Size ?? SMFont.SystemSize, font?.Style ?? SMFontStyles.None);
+        }
+
+        public override void SetContentFontStyle(SMFontStyles newStyle, bool mergeUnderlineAndStrikeout)
+        {
+            var font = ContentFont;
+            var style = newStyle;
+            if (mergeUnderlineAndStrikeout && font != null)
+            {
+                style |= font.Style & (SMFontStyles.Underline | SMFontStyles.Strikeout);
+            }
+            ContentFont = new SMFont(font?.Family ?? SMFont.SystemFamily, font?.Size ?? SMFont.SystemSize, style);
+        }
     }
 
     /// <summary>What a property change touches.</summary>
@@ -278,7 +433,23 @@ namespace NationalInstruments.SourceModel
     public enum TransactionHints
     {
         None = 0,
-        Visual = 1
+        Visual = 1,
+        Semantic = 2
+    }
+
+    /// <summary>How a list changed.</summary>
+    public enum ListChangeType
+    {
+        Add,
+        Remove,
+        Replace
+    }
+
+    /// <summary>Why a transaction calls an item back (undo or redo).</summary>
+    public enum TransactionItemCallbackReason
+    {
+        Undo,
+        Redo
     }
 
     /// <summary>Transactions run at once in the stand-in, so a property change has nothing to be enlisted in.</summary>
@@ -287,6 +458,16 @@ namespace NationalInstruments.SourceModel
         internal static readonly TransactionRecruiter Instance = new TransactionRecruiter();
 
         public void EnlistPropertyChanged(Element element, string propertyName)
+        {
+        }
+
+        public void EnlistListItem<TItem>(Element element, string propertyName, Func<Element, IList<TItem>> getList, ListChangeType changeType,
+            TItem oldItem, TItem newItem, int index, TransactionHints hints)
+        {
+        }
+
+        public void EnlistNonPersistedElementChange<TValue>(Element element, string propertyName, TValue oldValue, TValue newValue,
+            Action<TValue, TransactionItemCallbackReason> setValue, TransactionHints hints)
         {
         }
     }

@@ -43,10 +43,19 @@ namespace NationalInstruments.SourceModel
         /// <summary>The diagram item bound to the default property; none without a diagram.</summary>
         public MocCommon.SourceModel.DataItem GetDefaultPropertyDataItem() => null;
 
+        /// <summary>The buffer size of a bound chart's history; the stand-in's elements are not bound, so none.</summary>
+        public BufferSizeProvider GetBufferSizeProvider() => null;
+
         /// <summary>Tells the bound data items that the property's data type changed; there are none without a diagram.</summary>
         public void UpdateDataTypeOfProperty(PropertySymbol symbol, NIType dataType)
         {
         }
+    }
+
+    /// <summary>Gives the buffer size a bound control keeps.</summary>
+    public sealed class BufferSizeProvider
+    {
+        public int BufferSize { get; set; }
     }
 
     public static class BindableElementExtensions
@@ -65,6 +74,9 @@ namespace NationalInstruments.SourceModel
     public sealed class DirectionalityBehavior : IDirectionalityBehavior
     {
         public static readonly DirectionalityBehavior IndicatorOnly = new DirectionalityBehavior(false, true);
+
+        /// <summary>Neither a control nor an indicator (a part that follows a control).</summary>
+        public static readonly DirectionalityBehavior None = new DirectionalityBehavior(false, false);
 
         private DirectionalityBehavior(bool canBeControl, bool canBeIndicator)
         {
@@ -86,12 +98,6 @@ namespace NationalInstruments.SourceModel
         }
 
         public Element Source { get; }
-    }
-
-    public static class ReflectionHelpers
-    {
-        /// <summary>The XAML namespace that names the CLR namespace and assembly of <paramref name="type"/>.</summary>
-        public static string GetXmlnsFromType(Type type) => "clr-namespace:" + type.Namespace + ";assembly=" + type.Assembly.GetName().Name;
     }
 
     public static class XamlConstants
@@ -137,6 +143,31 @@ namespace NationalInstruments.PanelCommon.SourceModel
     /// <summary>Describes, in a control's runtime XAML, the data type its value property has.</summary>
     public static class ProxyPropertyTypeDescriptorHelper
     {
+        /// <summary>Adds a descriptor of an attached property whose runtime type is given by the data type.</summary>
+        public static void GenerateProxyPropertyTypeDescriptors(TypelessXamlElement element, XamlGenerationContext context, NIType type,
+            Type attachedPropertyOwner, string propertyName, string descriptorName)
+        {
+            var descriptor = new TypelessXamlElement(new NameWithNamespace(descriptorName, string.Empty));
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("PropertyName", string.Empty), attachedPropertyOwner.Name + "." + propertyName);
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("DataType", string.Empty), type.ToString());
+            element.ContentObjects.Add(descriptor);
+        }
+
+        /// <summary>Adds a descriptor of an attached property whose runtime type the resolver <typeparamref name="TResolver"/> names by a type id.</summary>
+        public static void GenerateProxyPropertyTypeDescriptors<TResolver>(TypelessXamlElement element, XamlGenerationContext context, string typeId,
+            Type attachedPropertyOwner, string propertyName, string descriptorName)
+        {
+            var descriptor = new TypelessXamlElement(new NameWithNamespace(descriptorName, string.Empty));
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("PropertyName", string.Empty), attachedPropertyOwner.Name + "." + propertyName);
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("TypeId", string.Empty), typeId);
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("Resolver", string.Empty), typeof(TResolver).Name);
+            element.ContentObjects.Add(descriptor);
+        }
+
+        public static void GenerateProxyPropertyTypeDescriptors<TResolver>(this TypelessXamlElement element, XamlGenerationContext context, string typeId,
+            Type attachedPropertyOwner, string propertyName, string descriptorName, bool unused = false) =>
+            GenerateProxyPropertyTypeDescriptors<TResolver>(element, context, typeId, attachedPropertyOwner, propertyName, descriptorName);
+
         public static void GenerateProxyPropertyTypeDescriptorsOfValueProperty(TypelessXamlElement element, XamlGenerationContext context, NIType type)
         {
             var descriptor = new TypelessXamlElement(new NameWithNamespace("ProxyPropertyTypeDescriptor", string.Empty));

@@ -5,7 +5,7 @@ using System.Globalization;
 namespace NationalInstruments
 {
     /// <summary>An immutable range from Minimum to Maximum; value equality.</summary>
-    public readonly struct Range<T> : IEquatable<Range<T>>, IFormattable
+    public readonly struct Range<T> : IEquatable<Range<T>>, IFormattable, IRange
     {
         public Range(T minimum, T maximum)
         {
@@ -15,6 +15,10 @@ namespace NationalInstruments
 
         public T Minimum { get; }
         public T Maximum { get; }
+
+        public object GetMinimum() => Minimum;
+
+        public object GetMaximum() => Maximum;
 
         public bool Equals(Range<T> other) =>
             Equals(Minimum, other.Minimum) && Equals(Maximum, other.Maximum);
@@ -29,6 +33,14 @@ namespace NationalInstruments
         /// <summary>"minimum, maximum"; every format (including "S") gives this form.</summary>
         public string ToString(string format, IFormatProvider formatProvider) =>
             string.Format(formatProvider ?? CultureInfo.InvariantCulture, "{0}, {1}", Minimum, Maximum);
+    }
+
+    /// <summary>A range of any value type, read through its bounds.</summary>
+    public interface IRange
+    {
+        object GetMinimum();
+
+        object GetMaximum();
     }
 
     public static class Range

@@ -18,6 +18,12 @@ namespace NationalInstruments.DataTypes
 
 namespace NationalInstruments.PanelCommon.DataTypes
 {
+    /// <summary>Names of the property categories and the namespace their documents use.</summary>
+    public static class PropertyCategories
+    {
+        public const string LabVIEWNamespace = NationalInstruments.SourceModel.NamespaceConstants.ControlsNamespace;
+    }
+
     /// <summary>Describes no property types: no dependent types, and Unset for every property.</summary>
     public sealed class DefaultPropertyTypeDescriber : IDescribePropertyType
     {

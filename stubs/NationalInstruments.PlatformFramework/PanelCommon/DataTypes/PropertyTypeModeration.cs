@@ -109,6 +109,9 @@ namespace NationalInstruments.PanelCommon.SourceModel
 
         /// <summary>By default the kind does not depend on the data type: none.</summary>
         protected virtual string GetControlProxyKindBasedOnDataType(NIType type) => null;
+
+        /// <summary>True when values of <paramref name="managedType"/> can be wrapped for native code; none can by default.</summary>
+        public virtual bool SupportsNativeDataWrapper(Type managedType) => false;
     }
 
     /// <summary>A control that can be bound to data: it makes its type moderator.</summary>

@@ -1,4 +1,5 @@
 // Stand-in for the host: the base of every control placed on a front panel.
+using NationalInstruments.DynamicProperties;
 using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.PanelCommon.SourceModel
@@ -7,5 +8,11 @@ namespace NationalInstruments.PanelCommon.SourceModel
     {
         /// <summary>The XML namespace of the panel controls' elements.</summary>
         public const string XmlNamespace = NamespaceConstants.ControlsNamespace;
+
+        /// <summary>The domain the panel controls' search types are named in.</summary>
+        public const string DomainName = "Controls";
+
+        /// <summary>How the control may be resized on the panel.</summary>
+        public static readonly PropertySymbol ControlResizeModeSymbol = ExposePropertySymbol<PanelControlModel>("ControlResizeMode", ControlResizeMode.None);
     }
 }

@@ -14,6 +14,9 @@ namespace NationalInstruments.SourceModel.Persistence
     public interface IElementPropertyParser
     {
         string PropertyValue { get; }
+
+        /// <summary>Where fixups to run once the document is parsed are registered.</summary>
+        FixupRegistrar FixupRegistrar { get; }
     }
 
     public abstract class BasePropertySerializer

@@ -47,6 +47,15 @@ namespace NationalInstruments.SourceModel
         /// <summary>What a new element, not read from a document, is created with.</summary>
         public static readonly ElementCreateInfo ForNew = new ElementCreateInfo(false);
 
+        /// <summary>Information for a new element made in <paramref name="host"/>.</summary>
+        public ElementCreateInfo(Composition.ICompositionHost host)
+            : this(false)
+        {
+            Host = host;
+        }
+
+        public Composition.ICompositionHost Host { get; }
+
         public ElementCreateInfo(bool forParse)
         {
             ForParse = forParse;

@@ -14,6 +14,9 @@ namespace NationalInstruments.SourceModel
     {
         public static readonly PropertyExpressionSerializer StaticInstance = new PropertyExpressionSerializer();
 
+        /// <summary>The name of the fixup that resolves references to other elements once a document is parsed.</summary>
+        public const string ResolveModelExpressionFixupName = "ResolveModelExpression";
+
         public override void Generate(SerializablePropertySymbol symbol, IElementPropertyGenerator generator, object value)
         {
             var text = XmlPersistence.FormatTaggedValue((value as PropertyExpression)?.CurrentValue);

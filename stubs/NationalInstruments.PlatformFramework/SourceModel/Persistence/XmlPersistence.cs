@@ -112,6 +112,8 @@ namespace NationalInstruments.SourceModel.Persistence
         {
             public string PropertyValue { get; set; }
 
+            public FixupRegistrar FixupRegistrar { get; set; }
+
             public void WriteValue(string value) => PropertyValue = value;
         }
 

@@ -1,0 +1,44 @@
+// Stand-in for the host: a flag that is set for the life of a using block.
+using System;
+
+namespace NationalInstruments.Core
+{
+    public sealed class ScopedFlag
+    {
+        private int _count;
+
+        public ScopedFlag(string description)
+        {
+            Description = description;
+        }
+
+        public string Description { get; }
+
+        public bool IsSet => _count > 0;
+
+        public IDisposable SetFlag()
+        {
+            _count++;
+            return new Reset(this);
+        }
+
+        private sealed class Reset : IDisposable
+        {
+            private ScopedFlag _flag;
+
+            public Reset(ScopedFlag flag)
+            {
+                _flag = flag;
+            }
+
+            public void Dispose()
+            {
+                if (_flag != null)
+                {
+                    _flag._count--;
+                    _flag = null;
+                }
+            }
+        }
+    }
+}

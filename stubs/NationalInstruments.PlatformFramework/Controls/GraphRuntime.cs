@@ -1,0 +1,192 @@
+// Stand-in for the host: the runtime graph controls, plot renderers and their enums that the graph
+// models name when they generate XAML (by type, for the element name and XML namespace). Plain
+// classes, no WPF behaviour; only the members the models use.
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Media;
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>The ways a plot can be drawn; a renderer may combine them.</summary>
+    [Flags]
+    public enum Renderers
+    {
+        None = 0,
+        Line = 1,
+        Point = 2,
+        Bar = 4,
+        Area = 8
+    }
+
+    /// <summary>The shape drawn at each data point.</summary>
+    public enum PointShape
+    {
+        Ellipse,
+        Rectangle,
+        Diamond,
+        Cross,
+        Plus,
+        Triangle
+    }
+
+    /// <summary>The unit of an angular scale.</summary>
+    public enum AngularScaleKind
+    {
+        Degrees,
+        Radians
+    }
+
+    /// <summary>How a digital plot shows its signals.</summary>
+    public enum DigitalPlotDisplayMode
+    {
+        Bus,
+        Signals
+    }
+
+    public class PolarGraph { }
+    public class PolarPlot { }
+    public class PolarAngularAxis { }
+    public class PolarRadiusAxis { }
+    public class IntensityGraph { }
+    public class WaveformViewer { }
+    public class DigitalWaveformViewer { }
+    public class DigitalTable { }
+    public class ScaleLegend { }
+    public class Legend { }
+    public class Plot { }
+    public class LVGraphInteractionPalette { }
+
+    /// <summary>A digital plot: a bus and its signals, each drawn by a renderer.</summary>
+    public class DigitalPlot
+    {
+        public static readonly DependencyProperty GroupRendererProperty =
+            DependencyProperty.Register("GroupRenderer", typeof(object), typeof(DigitalPlot));
+
+        public static readonly DependencyProperty SignalRendererProperty =
+            DependencyProperty.Register("SignalRenderer", typeof(object), typeof(DigitalPlot));
+
+        public DigitalPlotDisplayMode DisplayMode { get; set; }
+
+        public bool IsExpanded { get; set; }
+    }
+}
+
+namespace NationalInstruments.Controls.Rendering
+{
+    using NationalInstruments.Controls;
+
+    /// <summary>How a graph re-renders when its elements change.</summary>
+    public enum RenderMode
+    {
+        Batched,
+        Immediate
+    }
+
+    /// <summary>How the points of a line are joined.</summary>
+    public enum SMInterpolation
+    {
+        None,
+        Horizontal,
+        Vertical,
+        CenteredHorizontal
+    }
+
+    /// <summary>How the runtime draws the steps between points.</summary>
+    public enum LineStep
+    {
+        None,
+        HorizontalStep,
+        VerticalStep,
+        CenteredHorizontalStep
+    }
+
+    /// <summary>How a digital signal is drawn.</summary>
+    public enum DigitalRenderMode
+    {
+        SquareAlwaysTall,
+        Square,
+        Sloped
+    }
+
+    /// <summary>Where a digital transition is drawn within its sample.</summary>
+    public enum DigitalTransitionLocation
+    {
+        Leading,
+        Center,
+        Trailing
+    }
+
+    /// <summary>The base of the plot renderers.</summary>
+    public class PlotRenderer
+    {
+        /// <summary>The renderers used for plots that have none of their own, in order.</summary>
+        public static IList<PlotRenderer> FallbackRenderers { get; } = new List<PlotRenderer>();
+
+        public T To<T>() where T : PlotRenderer => (T)this;
+    }
+
+    public class LinePlotRenderer : PlotRenderer
+    {
+        public Brush Stroke { get; set; }
+
+        public double StrokeThickness { get; set; }
+
+        public DoubleCollection StrokeDashArray { get; set; }
+
+        public LineStep LineStep { get; set; }
+    }
+
+    public class PointPlotRenderer : PlotRenderer
+    {
+        public Brush Fill { get; set; }
+
+        public PointShape Shape { get; set; }
+
+        public Size Size { get; set; }
+
+        public double StrokeThickness { get; set; }
+
+        public Brush Stroke { get; set; }
+    }
+
+    public class AreaPlotRenderer : PlotRenderer
+    {
+        public Brush Fill { get; set; }
+
+        public LineStep LineStep { get; set; }
+
+        public FillBaseline FillBaseline { get; set; }
+    }
+
+    public class BarPlotRenderer : PlotRenderer
+    {
+        public Brush Fill { get; set; }
+
+        public Brush Stroke { get; set; }
+
+        public double StrokeThickness { get; set; }
+
+        public FillBaseline FillBaseline { get; set; }
+
+        public double BarWidth { get; set; }
+    }
+
+    public class PlotRendererGroup : PlotRenderer
+    {
+        public IList<PlotRenderer> PlotRenderers { get; } = new List<PlotRenderer>();
+    }
+
+    public class DigitalPlotRenderer : PlotRenderer
+    {
+        public Brush Stroke { get; set; }
+
+        public double StrokeThickness { get; set; }
+
+        public object ValuePresenter { get; set; }
+
+        public DigitalRenderMode RenderMode { get; set; }
+
+        public DigitalTransitionLocation TransitionLocation { get; set; }
+    }
+}
