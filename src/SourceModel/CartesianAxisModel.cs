@@ -477,7 +477,7 @@ namespace NationalInstruments.Controls.SourceModel
             switch (identifier.Name)
             {
                 case ValueTypeName:
-                    return typeof(TypeCode);
+                    return typeof(NIType);
                 case RangeName:
                     // The reported Range type follows the current ValueType. A non-numeric value
                     // type makes this throw ArgumentException.

@@ -38,6 +38,7 @@ namespace NationalInstruments.Controls.SourceModel
             yield return new RemoveInteractionModesFromNumericTextBoxMutation(host, "5.5.0d0", new DateTime(2018, 1, 15));
             yield return new RemoveMinFlexibleHeightMutation("6.0.0d0", new DateTime(2018, 3, 1));
             yield return new NumericTextBoxDecimalRadixValueFormatterMutation();
+            yield return new RemoveTabIndexPropertyMutation(host, "6.2.0d0", new DateTime(2018, 9, 1));
         }
     }
 }

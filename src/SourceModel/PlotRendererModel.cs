@@ -339,7 +339,7 @@ namespace NationalInstruments.Controls.SourceModel
         {
             // This counts how many renderer flag values are set in the mask. For example, Point |
             // Line gives 2.
-            return EnumUtility.GetValues<Renderers>().Count(r => usedRenderers.HasFlag(r));
+            return EnumUtility.GetValues<Renderers>().Count(r => r != Renderers.None && usedRenderers.HasFlag(r));
         }
 
         /// <summary>

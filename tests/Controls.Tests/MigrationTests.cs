@@ -39,7 +39,7 @@ namespace NationalInstruments.Controls.Tests
             Assert.Null(numerics["6"].Attribute("RadixBase"));
             Assert.Equal("[string]Decimal, Uppercase", (string)numerics["11"].Attribute("ValueFormatter"));
             Assert.Equal("[MultipleSelectionModes]List, Range", (string)root.Descendants(C + "IONameControl").Single().Attribute("MultipleSelectionMode"));
-            var legend = root.Descendants(C + "ScaleLegend").First();
+            var legend = root.Descendants(C + "ScaleLegend").First(l => (string)l.Attribute("Graph") == "[UIModel]8");
             Assert.Equal(new[] { "[UIModel]8", "[float]400", "[float]170" },
                 new[] { "Graph", "Left", "Top" }.Select(name => (string)legend.Attribute(name)));
             Assert.Single(root.Descendants(C + "TabItem").Single().Elements(C + "LayoutPanel"));

@@ -77,8 +77,13 @@ namespace NationalInstruments.SourceModel
         public T ImmediateValueOrDefault<T>(PropertySymbol symbol) =>
             (T)(_values.TryGetValue(symbol, out var value) ? value : DefaultValue(symbol));
 
+        /// <summary>Sets the property's own value. A component the property held (a child of this element) is dropped when another value replaces it.</summary>
         public void SetOrReplaceImmediateValue(PropertySymbol symbol, object value)
         {
+            if (_values.TryGetValue(symbol, out var old) && old is Element component && component.Owner == this && !ReferenceEquals(old, value))
+            {
+                RemoveChild(component);
+            }
             _values[symbol] = value;
         }
 
@@ -141,7 +146,7 @@ namespace NationalInstruments.SourceModel
             AddChild(component);
         }
 
-        /// <summary>The element the property refers to (saved as "[UIModel]id"); default when it refers to none.</summary>
+        /// <summary>The element the property refers to (saved as "[UIModel]id"; a reference read from a document is looked up by id in the element's tree); default when it refers to none.</summary>
         public T ModelValueOrDefault<T>(PropertySymbol symbol) where T : Element
         {
             var value = ImmediateValueOrDefault<object>(symbol);
@@ -155,7 +160,7 @@ namespace NationalInstruments.SourceModel
         /// <summary>Makes the property refer to <paramref name="model"/> (null: to none).</summary>
         public void SetModelValue(PropertySymbol symbol, Element model)
         {
-            SetOrReplaceImmediateValue(symbol, model == null ? null : new ModelReference(model.Identifier.IdToString()));
+            SetOrReplaceImmediateValue(symbol, model);
         }
 
         /// <summary>The top of the tree the element is in.</summary>

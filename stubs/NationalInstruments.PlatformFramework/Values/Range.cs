@@ -16,6 +16,19 @@ namespace NationalInstruments
         public T Minimum { get; }
         public T Maximum { get; }
 
+        /// <summary>Reads "minimum, maximum" (invariant culture).</summary>
+        public static Range<T> Parse(string text)
+        {
+            var parts = text.Split(',');
+            if (parts.Length != 2)
+            {
+                throw new FormatException("A range is written as \"minimum, maximum\": " + text);
+            }
+            return new Range<T>(ParseBound(parts[0]), ParseBound(parts[1]));
+        }
+
+        private static T ParseBound(string text) => (T)Convert.ChangeType(text.Trim(), typeof(T), CultureInfo.InvariantCulture);
+
         public object GetMinimum() => Minimum;
 
         public object GetMaximum() => Maximum;

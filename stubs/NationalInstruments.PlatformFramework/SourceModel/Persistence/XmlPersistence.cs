@@ -28,6 +28,9 @@ namespace NationalInstruments.SourceModel.Persistence
 
         private static readonly ConditionalWeakTable<Element, KeptXml> _kept = new ConditionalWeakTable<Element, KeptXml>();
 
+        /// <summary>The tag of a value that refers to another element by its id.</summary>
+        private const string ModelReferenceTag = "UIModel";
+
         private static readonly Dictionary<Type, string> _tags = new Dictionary<Type, string>
         {
             { typeof(float), "float" }, { typeof(double), "double" }, { typeof(bool), "bool" }, { typeof(string), "string" },
@@ -37,6 +40,14 @@ namespace NationalInstruments.SourceModel.Persistence
 
         /// <summary>Creates and fills the element saved as <paramref name="xml"/>; null when no factory is registered for its name.</summary>
         public static Element Parse(XElement xml, ParsedElementFactory factory)
+        {
+            var fixups = new FixupRegistrar();
+            var element = Parse(xml, factory, fixups);
+            fixups.RunFixups();
+            return element;
+        }
+
+        private static Element Parse(XElement xml, ParsedElementFactory factory, FixupRegistrar fixups)
         {
             var element = factory.CreateElement(xml.Name, new ElementCreateInfo(true));
             if (element == null)
@@ -59,6 +70,7 @@ namespace NationalInstruments.SourceModel.Persistence
                 else if (attribute.Name.Namespace == XNamespace.None && symbols.TryGetValue(attribute.Name.LocalName, out var symbol))
                 {
                     element.SetOrReplaceImmediateValue(symbol, ParseValue(element, symbol, attribute.Value));
+                    element.RegisterParsedPropertyFixups(new PropertyText { PropertyValue = attribute.Value, FixupRegistrar = fixups }, symbol);
                 }
                 else
                 {
@@ -67,10 +79,10 @@ namespace NationalInstruments.SourceModel.Persistence
             }
             foreach (var childXml in xml.Elements())
             {
-                var child = Parse(childXml, factory);
+                var child = Parse(childXml, factory, fixups);
                 if (child != null)
                 {
-                    element.AddChild(child);
+                    element.AddParsedComponent(child);
                 }
                 else
                 {
@@ -133,6 +145,10 @@ namespace NationalInstruments.SourceModel.Persistence
             var match = Regex.Match(text, @"^\[([^\]]*)\](.*)$", RegexOptions.Singleline);
             string tag = match.Success ? match.Groups[1].Value : null;
             string value = match.Success ? match.Groups[2].Value : text;
+            if (tag == ModelReferenceTag)
+            {
+                return new ModelReference(value);
+            }
             if (type == typeof(object) && tag != null)
             {
                 type = _tags.FirstOrDefault(pair => pair.Value == tag).Key ?? typeof(string);
@@ -158,6 +174,14 @@ namespace NationalInstruments.SourceModel.Persistence
             if (value == null)
             {
                 return null;
+            }
+            if (value is Element element)
+            {
+                return "[" + ModelReferenceTag + "]" + element.Identifier.IdToString();
+            }
+            if (value is ModelReference reference)
+            {
+                return "[" + ModelReferenceTag + "]" + reference.Id;
             }
             var type = value.GetType();
             string tag = _tags.TryGetValue(type, out var known) ? known : type.Name;
