@@ -39,7 +39,6 @@ namespace NationalInstruments.Controls.SourceModel
         public static readonly PropertySymbol VerticalScaleSymbol = ExposePropertySymbol<CursorModel>("VerticalScale", -1);
 
         public static readonly PropertySymbol VisibilitySymbol = ExposePropertySymbol<CursorModel>("Visibility", SMVisibility.Visible);
-        public static readonly PropertySymbol LabelVisibilitySymbol = ExposePropertySymbol<CursorModel>("LabelVisibility", SMVisibility.Visible);
         public static readonly PropertySymbol ValueVisibilitySymbol = ExposePropertySymbol<CursorModel>("ValueVisibility", SMVisibility.Visible);
 
         /// <summary>Length of the horizontal crosshair; a length that is not greater than zero draws none.</summary>
@@ -165,12 +164,6 @@ namespace NationalInstruments.Controls.SourceModel
         {
             get => ImmediateValueOrDefault<SMVisibility>(VisibilitySymbol);
             set => SetOrReplaceImmediateValue(VisibilitySymbol, value);
-        }
-
-        public SMVisibility LabelVisibility
-        {
-            get => ImmediateValueOrDefault<SMVisibility>(LabelVisibilitySymbol);
-            set => SetOrReplaceImmediateValue(LabelVisibilitySymbol, value);
         }
 
         public SMVisibility ValueVisibility

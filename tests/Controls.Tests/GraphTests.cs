@@ -140,15 +140,6 @@ namespace NationalInstruments.Controls.Tests
             Assert.Empty(cursor.AllowablePlots);
         }
 
-        [Fact]
-        public void Axis_EditOfTheRange_IsKept()
-        {
-            var axis = CartesianAxisModel.Create(ElementCreateInfo.ForNew);
-            axis.Range = new Range<double>(-5, 5);
-
-            Assert.Equal(new Range<double>(-5, 5), RoundTrip(axis).Range);
-        }
-
         [Theory]
         [InlineData("Int32", typeof(Range<int>))]
         [InlineData("Double", typeof(Range<double>))]

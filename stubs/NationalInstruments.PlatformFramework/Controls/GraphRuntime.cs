@@ -143,7 +143,14 @@ namespace NationalInstruments.Controls.Rendering
 
         public PointShape Shape { get; set; }
 
-        public Size Size { get; set; }
+        // Boxed, so that the type loads where WPF's structs are absent.
+        private object _size;
+
+        public Size Size
+        {
+            get => _size is Size size ? size : default;
+            set => _size = value;
+        }
 
         public double StrokeThickness { get; set; }
 
