@@ -310,14 +310,14 @@ namespace NationalInstruments.Controls.SourceModel
         }
 
         /// <inheritdoc />
-        public override XName XmlElementName => XName.Get(PlotRendererName, "http://www.vendor.example/Controls.LabVIEW.Design");
+        public override XName XmlElementName => XName.Get(PlotRendererName, "http://www.ni.com/Controls.LabVIEW.Design");
 
         /// <summary>
         /// Create a Plot Renderer model object.
         /// </summary>
         /// <param name="info">Information used to create the model object.</param>
         /// <returns>The newly-created model object.</returns>
-        [XmlParserFactoryMethod(PlotRendererName, "http://www.vendor.example/Controls.LabVIEW.Design")]
+        [XmlParserFactoryMethod(PlotRendererName, "http://www.ni.com/Controls.LabVIEW.Design")]
         public static PlotRendererModel Create(IElementCreateInfo info)
         {
             // The model is created first and only then initialized from the parse info.
@@ -339,7 +339,7 @@ namespace NationalInstruments.Controls.SourceModel
         {
             // This counts how many renderer flag values are set in the mask. For example, Point |
             // Line gives 2.
-            return EnumUtility.GetValues<Renderers>().Count(r => usedRenderers.HasFlag(r));
+            return EnumUtility.GetValues<Renderers>().Count(r => r != Renderers.None && usedRenderers.HasFlag(r));
         }
 
         /// <summary>

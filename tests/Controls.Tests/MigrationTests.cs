@@ -41,7 +41,7 @@ namespace NationalInstruments.Controls.Tests
             Assert.Equal("[bool]True", (string)numerics["12"].Attribute("IsReadOnly"));
             Assert.Null(numerics["12"].Attribute("InteractionMode"));
             Assert.Equal("[MultipleSelectionModes]List, Range", (string)root.Descendants(C + "IONameControl").Single().Attribute("MultipleSelectionMode"));
-            var legend = root.Descendants(C + "ScaleLegend").First();
+            var legend = root.Descendants(C + "ScaleLegend").First(l => (string)l.Attribute("Graph") == "[UIModel]8");
             Assert.Equal(new[] { "[UIModel]8", "[float]400", "[float]170" },
                 new[] { "Graph", "Left", "Top" }.Select(name => (string)legend.Attribute(name)));
             Assert.All(root.Descendants(C + "TabItem"), tabItem => Assert.Single(tabItem.Elements(C + "LayoutPanel")));

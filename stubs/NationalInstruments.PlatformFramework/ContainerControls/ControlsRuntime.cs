@@ -41,6 +41,31 @@ namespace NationalInstruments.SourceModel
         {
             model.SetFontStyle(fontStyle, mergeUnderlineAndStrikeout);
         }
+
+        public static void SetFontSizeToUIComponentModel(this UIModel model, bool inheritExistingValue, float fontSize)
+        {
+            if (!inheritExistingValue || model.Font == null)
+            {
+                model.SetFontSize(fontSize);
+            }
+        }
+
+        public static void SetFontFamilyToUIComponentModel(this UIModel model, bool inheritExistingValue, string fontFamily)
+        {
+            if (!inheritExistingValue || model.Font == null)
+            {
+                model.SetFontFamily(fontFamily);
+            }
+        }
+
+        public static void SetFontStyleToUIComponentModel(this UIModel model, bool inheritExistingValue, NationalInstruments.Core.SMFontStyles fontStyle, bool mergeUnderlineAndStrikeout)
+        {
+            if (!inheritExistingValue || model.Font == null)
+            {
+                model.SetFontStyle(fontStyle, mergeUnderlineAndStrikeout);
+            }
+        }
+
     }
 }
 

@@ -89,6 +89,10 @@ namespace NationalInstruments.Controls
         public const string Namespace = "http://www.ni.com/Controls.LabVIEW.Design";
 
         public const string ControlsNamespace = "http://www.ni.com/Controls.LabVIEW.Design";
+
+        public const string LabVIEWDesignNamespace = ControlsNamespace;
+
+        public const string ControlsLabViewDesignNS = ControlsNamespace;
     }
 
     /// <summary>The aggregates a data grid column can show under its cells.</summary>

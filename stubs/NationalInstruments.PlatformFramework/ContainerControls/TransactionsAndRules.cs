@@ -22,11 +22,6 @@ using NationalInstruments.SourceModel.Rules;
 
 namespace NationalInstruments.SourceModel
 {
-    public enum TransactionPurpose
-    {
-        User,
-        NonUser
-    }
 
     /// <summary>One property change recorded in a transaction.</summary>
     public class TransactionItem
@@ -95,7 +90,7 @@ namespace NationalInstruments.SourceModel
     {
     }
 
-    public sealed class Transaction : IDisposable
+    public sealed class Transaction : IActiveTransaction
     {
         [ThreadStatic]
         private static Transaction _current;
@@ -188,7 +183,7 @@ namespace NationalInstruments.SourceModel
             for (int i = _items.Count - 1; i >= 0; i--)
             {
                 var item = _items[i];
-                var symbol = item.TargetElement.SetProperties.FirstOrDefault(s => s.Name == item.PropertyName);
+                var symbol = item.TargetElement.SetProperties.Select(pair => pair.Key).FirstOrDefault(s => s.Name == item.PropertyName);
                 if (symbol == null)
                 {
                     continue;
@@ -216,6 +211,10 @@ namespace NationalInstruments.SourceModel
         public object InteractiveTransactionOwner => null;
 
         public Transaction BeginTransaction(string name, TransactionPurpose purpose = TransactionPurpose.User) => new Transaction(this, name, purpose);
+
+        /// <summary>A new transaction when none is open; null when one is, as the change then joins it.</summary>
+        public Transaction BeginTransactionIfNecessary(string name, TransactionPurpose purpose = TransactionPurpose.User) =>
+            Transaction.Current == null ? BeginTransaction(name, purpose) : null;
 
         /// <summary>The rules the composition host exports, created fresh for one transaction.</summary>
         public IEnumerable<BatchRule> CreateRules()

@@ -42,7 +42,7 @@ namespace NationalInstruments.Design
                 return;
             }
 
-            foreach (var symbol in Model.SetProperties.ToList())
+            foreach (var symbol in Model.SetProperties.Select(pair => pair.Key).ToList())
             {
                 SetProperty(symbol, Model.ImmediateValueOrDefault<object>(symbol));
             }

@@ -359,7 +359,7 @@ namespace NationalInstruments.SourceModel
         /// <summary>Copies the properties the replacement takes over (those it accepts) from the replaced control.</summary>
         public static void TransferPropertiesForReplace(this UIModel replaced, UIModel replacement, NationalInstruments.Controls.IUIModelReplacementOptions options)
         {
-            foreach (var symbol in replaced.SetProperties.ToList())
+            foreach (var symbol in replaced.SetProperties.Select(pair => pair.Key).ToList())
             {
                 var value = replaced.ImmediateValueOrDefault<object>(symbol);
                 if (PropertySymbol.GetSymbols(replacement.GetType()).Contains(symbol) &&

@@ -195,10 +195,6 @@ namespace NationalInstruments.Core
 
 namespace NationalInstruments.PanelCommon.DataTypes
 {
-    public static class PropertyCategories
-    {
-        public const string LabVIEWNamespace = "http://www.ni.com/Controls.LabVIEW.Design";
-    }
 }
 
 namespace NationalInstruments.MocCommon.SourceModel
@@ -246,13 +242,6 @@ namespace NationalInstruments.Compatibility { public static class SimpleControls
 namespace NationalInstruments.Core.AnalysisModel { public static class SimpleControlsNamespaceMarker { } }
 namespace NationalInstruments.Core.ManagedMefHostingFramework { public static class SimpleControlsNamespaceMarker { } }
 
-namespace NationalInstruments.SourceModel
-{
-    /// <summary>The services handed to a parse fixup.</summary>
-    public interface IElementServices
-    {
-    }
-}
 
 namespace NationalInstruments.Controls
 {
@@ -420,10 +409,6 @@ namespace NationalInstruments.Controls
 
 namespace NationalInstruments.SourceModel
 {
-    /// <summary>An image placed on a panel or held as a control's content.</summary>
-    public class ImageModel : Element
-    {
-    }
 }
 
 namespace NationalInstruments.PanelCommon.SourceModel

@@ -105,9 +105,14 @@ namespace NationalInstruments.SourceModel
         public T ImmediateValueOrDefault<T>(PropertySymbol symbol) =>
             (T)(_values.TryGetValue(symbol, out var value) ? value : DefaultValue(symbol));
 
+        /// <summary>Sets the property's own value. A component the property held (a child of this element) is dropped when another value replaces it.</summary>
         public void SetOrReplaceImmediateValue(PropertySymbol symbol, object value)
         {
             var oldValue = _values.TryGetValue(symbol, out var previous) ? previous : null;
+            if (_values.TryGetValue(symbol, out var old) && old is Element component && component.Owner == this && !ReferenceEquals(old, value))
+            {
+                RemoveChild(component);
+            }
             _values[symbol] = value;
             Transaction.Current?.Record(this, symbol.Name, oldValue, value);
         }
@@ -126,14 +131,8 @@ namespace NationalInstruments.SourceModel
             _values[symbol] = value;
         }
 
-        /// <summary>Stores the expression's current value as the property's own value.</summary>
-        public void SetPropertyExpression(PropertySymbol symbol, PropertyExpression expression)
-        {
-            _values[symbol] = expression?.CurrentValue;
-        }
-
         /// <summary>The symbols that hold a value of their own, in the order they were set.</summary>
-        public IEnumerable<PropertySymbol> SetProperties => _values.Keys;
+        public IEnumerable<KeyValuePair<PropertySymbol, object>> SetProperties => _values.ToList();
 
         /// <summary>Drops the property's own value, so it reads as its default again.</summary>
         public void ClearProperty(PropertySymbol symbol)
@@ -150,6 +149,8 @@ namespace NationalInstruments.SourceModel
 
         public TransactionRecruiter TransactionRecruiter => TransactionRecruiter.Instance;
 
+        /// <summary>The host the element was made in; the stand-in has none.</summary>
+        public Composition.ICompositionHost Host => null;
 
         public void AddChild(Element child)
         {
@@ -165,14 +166,6 @@ namespace NationalInstruments.SourceModel
             var index = before == null ? -1 : _children.IndexOf(before);
             InsertChild(index < 0 ? _children.Count : index, child);
         }
-
-        /// <summary>Takes in a child the parser read for this element.</summary>
-        protected virtual void AddParsedComponent(Element component)
-        {
-            AddChild(component);
-        }
-
-        internal void AddParsedChild(Element component) => AddParsedComponent(component);
 
         /// <summary>Adds <paramref name="child"/> before the child now at <paramref name="index"/> (at the end when there is none).</summary>
         public void InsertChild(int index, Element child)
@@ -194,6 +187,44 @@ namespace NationalInstruments.SourceModel
         protected virtual void OnChildRemoved(Element child)
         {
         }
+
+        /// <summary>Sets the property from an expression: the stand-in keeps the expression's current value.</summary>
+        public virtual void SetPropertyExpression(PropertySymbol symbol, PropertyExpression expression)
+        {
+            SetOrReplaceImmediateValue(symbol, expression?.CurrentValue);
+        }
+
+        internal void RegisterParsedPropertyFixups(IElementPropertyParser parser, PropertySymbol symbol) =>
+            RegisterPropertyExpressionFixupForSymbol(parser, symbol);
+
+        /// <summary>Adds a component read from the document; by default it becomes a child.</summary>
+        protected internal virtual void AddParsedComponent(Element component)
+        {
+            AddChild(component);
+        }
+
+        /// <summary>The element the property refers to (saved as "[UIModel]id"; a reference read from a document is looked up by id in the element's tree); default when it refers to none.</summary>
+        public T ModelValueOrDefault<T>(PropertySymbol symbol) where T : Element
+        {
+            var value = ImmediateValueOrDefault<object>(symbol);
+            if (value is ModelReference reference)
+            {
+                return Root.DescendantsAndSelf().FirstOrDefault(e => e.Identifier.IdToString() == reference.Id) as T;
+            }
+            return value as T;
+        }
+
+        /// <summary>Makes the property refer to <paramref name="model"/> (null: to none).</summary>
+        public void SetModelValue(PropertySymbol symbol, Element model)
+        {
+            SetOrReplaceImmediateValue(symbol, model);
+        }
+
+        /// <summary>The top of the tree the element is in.</summary>
+        public Element Root => Owner == null ? this : Owner.Root;
+
+        /// <summary>The element and every element below it.</summary>
+        public IEnumerable<Element> DescendantsAndSelf() => new[] { this }.Concat(_children.SelectMany(child => child.DescendantsAndSelf()));
 
         /// <summary>Fills a new element from what the parser hands over.</summary>
         protected virtual void Initialize(IElementCreateInfo info)
@@ -265,7 +296,7 @@ namespace NationalInstruments.SourceModel
             set => SetOrReplaceImmediateValue(WidthSymbol, value);
         }
 
-        public float Height
+        public virtual float Height
         {
             get => ImmediateValueOrDefault<float>(HeightSymbol);
             set => SetOrReplaceImmediateValue(HeightSymbol, value);
@@ -313,18 +344,32 @@ namespace NationalInstruments.SourceModel
 
         public virtual void SetFontSize(float fontSize)
         {
+            var font = Font;
+            Font = new SMFont(font?.Family ?? SMFont.SystemFamily, fontSize, font?.Style ?? SMFontStyles.None);
         }
 
         public virtual void SetFontFamily(string fontFamily)
         {
+            var font = Font;
+            Font = new SMFont(fontFamily, font?.Size ?? SMFont.SystemSize, font?.Style ?? SMFontStyles.None);
         }
 
         public virtual void SetFontStyle(SMFontStyles fontStyle, bool mergeUnderlineAndStrikeout)
         {
+            var font = Font;
+            var style = fontStyle;
+            if (mergeUnderlineAndStrikeout && font != null)
+            {
+                style |= font.Style & (SMFontStyles.Underline | SMFontStyles.Strikeout);
+            }
+            Font = new SMFont(font?.Family ?? SMFont.SystemFamily, font?.Size ?? SMFont.SystemSize, style);
         }
+
 
         /// <summary>The control design (style) the element uses; none by default.</summary>
         public virtual ControlDesign FindControlDesign() => null;
+        /// <summary>The smallest minimum size the element may be given.</summary>
+        public virtual SMSize MinimumMinimumSize => new SMSize(MinWidth, MinHeight);
     }
 
     /// <summary>What the editor shows as an element's help: its name and description.</summary>
@@ -361,6 +406,7 @@ namespace NationalInstruments.SourceModel
             get => _description ?? _baseDocumentation?.Description;
             set => _description = value;
         }
+
     }
 
     /// <summary>An element the user works with on a panel; its components (scales, divisions, ...) are its children.</summary>
@@ -368,6 +414,8 @@ namespace NationalInstruments.SourceModel
     {
         /// <summary>The XML namespace of the panel models' elements.</summary>
         public const string XmlNamespaceURI = NamespaceConstants.ControlsNamespace;
+        /// <summary>The XML namespace of the panel controls' documents.</summary>
+        public const string ControlsDesignNamespace = NamespaceConstants.ControlsNamespace;
 
         public IEnumerable<UIModel> Components => Children.OfType<UIModel>();
 
@@ -449,6 +497,52 @@ namespace NationalInstruments.SourceModel
     /// <summary>A part of a control that is modelled on its own, such as a scale.</summary>
     public abstract class UIComponentModel : UIModel
     {
+        public static readonly PropertySymbol LabelSymbol = ExposePropertySymbol<UIComponentModel>("Label", string.Empty);
+        public static readonly PropertySymbol LabelVisibilitySymbol = ExposePropertySymbol<UIComponentModel>("LabelVisibility", SMVisibility.Visible);
+        public static readonly PropertySymbol ContentFontSymbol = ExposePropertySymbol<UIComponentModel>("ContentFont", null);
+
+        /// <summary>The component's label (an axis's name, a plot's name, ...).</summary>
+        public string Label
+        {
+            get => ImmediateValueOrDefault<string>(LabelSymbol);
+            set => SetOrReplaceImmediateValue(LabelSymbol, value);
+        }
+
+        public SMVisibility LabelVisibility
+        {
+            get => ImmediateValueOrDefault<SMVisibility>(LabelVisibilitySymbol);
+            set => SetOrReplaceImmediateValue(LabelVisibilitySymbol, value);
+        }
+
+        /// <summary>The font of the component's content (tick labels, values); null until one is set.</summary>
+        public SMFont ContentFont
+        {
+            get => ImmediateValueOrDefault<SMFont>(ContentFontSymbol);
+            set => SetOrReplaceImmediateValue(ContentFontSymbol, value);
+        }
+
+        public override void SetContentFontSize(float chosenFontSize)
+        {
+            var font = ContentFont;
+            ContentFont = new SMFont(font?.Family ?? SMFont.SystemFamily, chosenFontSize, font?.Style ?? SMFontStyles.None);
+        }
+
+        public override void SetContentFontFamily(string fontFamily)
+        {
+            var font = ContentFont;
+            ContentFont = new SMFont(fontFamily, font?.Size ?? SMFont.SystemSize, font?.Style ?? SMFontStyles.None);
+        }
+
+        public override void SetContentFontStyle(SMFontStyles newStyle, bool mergeUnderlineAndStrikeout)
+        {
+            var font = ContentFont;
+            var style = newStyle;
+            if (mergeUnderlineAndStrikeout && font != null)
+            {
+                style |= font.Style & (SMFontStyles.Underline | SMFontStyles.Strikeout);
+            }
+            ContentFont = new SMFont(font?.Family ?? SMFont.SystemFamily, font?.Size ?? SMFont.SystemSize, style);
+        }
     }
 
     /// <summary>What a property change touches.</summary>
@@ -456,7 +550,23 @@ namespace NationalInstruments.SourceModel
     public enum TransactionHints
     {
         None = 0,
-        Visual = 1
+        Visual = 1,
+        Semantic = 2
+    }
+
+    /// <summary>How a list changed.</summary>
+    public enum ListChangeType
+    {
+        Add,
+        Remove,
+        Replace
+    }
+
+    /// <summary>Why a transaction calls an item back (undo or redo).</summary>
+    public enum TransactionItemCallbackReason
+    {
+        Undo,
+        Redo
     }
 
     /// <summary>Transactions run at once in the stand-in, so a property change has nothing to be enlisted in.</summary>
@@ -465,6 +575,16 @@ namespace NationalInstruments.SourceModel
         internal static readonly TransactionRecruiter Instance = new TransactionRecruiter();
 
         public void EnlistPropertyChanged(Element element, string propertyName)
+        {
+        }
+
+        public void EnlistListItem<TItem>(Element element, string propertyName, Func<Element, IList<TItem>> getList, ListChangeType changeType,
+            TItem oldItem, TItem newItem, int index, TransactionHints hints)
+        {
+        }
+
+        public void EnlistNonPersistedElementChange<TValue>(Element element, string propertyName, TValue oldValue, TValue newValue,
+            Action<TValue, TransactionItemCallbackReason> setValue, TransactionHints hints)
         {
         }
     }

@@ -43,10 +43,19 @@ namespace NationalInstruments.SourceModel
         /// <summary>The diagram item bound to the default property; none without a diagram.</summary>
         public MocCommon.SourceModel.DataItem GetDefaultPropertyDataItem() => null;
 
+        /// <summary>The buffer size of a bound chart's history; the stand-in's elements are not bound, so none.</summary>
+        public BufferSizeProvider GetBufferSizeProvider() => null;
+
         /// <summary>Tells the bound data items that the property's data type changed; there are none without a diagram.</summary>
         public void UpdateDataTypeOfProperty(PropertySymbol symbol, NIType dataType)
         {
         }
+    }
+
+    /// <summary>Gives the buffer size a bound control keeps.</summary>
+    public sealed class BufferSizeProvider
+    {
+        public int BufferSize { get; set; }
     }
 
     public static class BindableElementExtensions
@@ -90,12 +99,6 @@ namespace NationalInstruments.SourceModel
         public Element Source { get; }
     }
 
-    public static class ReflectionHelpers
-    {
-        /// <summary>The XAML namespace that names the CLR namespace and assembly of <paramref name="type"/>.</summary>
-        public static string GetXmlnsFromType(this Type type) => "clr-namespace:" + type.Namespace + ";assembly=" + type.Assembly.GetName().Name;
-    }
-
     public static class XamlConstants
     {
         public const string PresentationNamespace = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
@@ -136,27 +139,27 @@ namespace NationalInstruments.PanelCommon.SourceModel
     {
     }
 
-    /// <summary>Describes, in a control's runtime XAML, the data type its value property has.</summary>
+    /// <summary>Describes, in a control's runtime XAML, the data types of its proxy properties.</summary>
     public static class ProxyPropertyTypeDescriptorHelper
     {
-        public static void GenerateProxyPropertyTypeDescriptorsOfValueProperty(TypelessXamlElement element, XamlGenerationContext context, NIType type)
-        {
-            var descriptor = new TypelessXamlElement(new NameWithNamespace("ProxyPropertyTypeDescriptor", string.Empty));
-            descriptor.AttributePropertyValues.Add(new NameWithNamespace("PropertyName", string.Empty), "Value");
-            descriptor.AttributePropertyValues.Add(new NameWithNamespace("DataType", string.Empty), type.ToString());
-            element.ContentObjects.Add(descriptor);
-        }
-
-        /// <summary>Describes the data type of an attached property whose type <typeparamref name="TResolver"/> resolves from <paramref name="typeId"/>.</summary>
-        public static void GenerateProxyPropertyTypeDescriptors<TResolver>(TypelessXamlElement element, XamlGenerationContext context, string typeId, Type ownerType, string propertyName, string descriptorName)
-            where TResolver : IDiagramTypeIdResolver, new() =>
-            GenerateProxyPropertyTypeDescriptors(element, context, new TResolver().ResolveType(typeId), ownerType, propertyName, descriptorName);
-
         /// <summary>Describes the data type of the attached property <paramref name="propertyName"/> of <paramref name="ownerType"/>.</summary>
         public static void GenerateProxyPropertyTypeDescriptors(TypelessXamlElement element, XamlGenerationContext context, NIType type, Type ownerType, string propertyName, string descriptorName)
         {
             var descriptor = new TypelessXamlElement(new NameWithNamespace(descriptorName, string.Empty));
             descriptor.AttributePropertyValues.Add(new NameWithNamespace("PropertyName", string.Empty), ownerType.Name + "." + propertyName);
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("DataType", string.Empty), type.ToString());
+            element.ContentObjects.Add(descriptor);
+        }
+
+        /// <summary>Describes the data type of an attached property whose type <typeparamref name="TResolver"/> resolves from <paramref name="typeId"/>.</summary>
+        public static void GenerateProxyPropertyTypeDescriptors<TResolver>(this TypelessXamlElement element, XamlGenerationContext context, string typeId, Type ownerType, string propertyName, string descriptorName)
+            where TResolver : IDiagramTypeIdResolver, new() =>
+            GenerateProxyPropertyTypeDescriptors(element, context, new TResolver().ResolveType(typeId), ownerType, propertyName, descriptorName);
+
+        public static void GenerateProxyPropertyTypeDescriptorsOfValueProperty(TypelessXamlElement element, XamlGenerationContext context, NIType type)
+        {
+            var descriptor = new TypelessXamlElement(new NameWithNamespace("ProxyPropertyTypeDescriptor", string.Empty));
+            descriptor.AttributePropertyValues.Add(new NameWithNamespace("PropertyName", string.Empty), "Value");
             descriptor.AttributePropertyValues.Add(new NameWithNamespace("DataType", string.Empty), type.ToString());
             element.ContentObjects.Add(descriptor);
         }

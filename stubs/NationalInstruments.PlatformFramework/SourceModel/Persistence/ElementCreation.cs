@@ -45,7 +45,7 @@ namespace NationalInstruments.SourceModel
         NationalInstruments.Composition.ICompositionHost Host { get; }
 
         /// <summary>Where fixups that run once the element is parsed are registered.</summary>
-        NationalInstruments.SourceModel.Persistence.ElementFixupRegistrar FixupRegistrar { get; }
+        NationalInstruments.SourceModel.FixupRegistrar FixupRegistrar { get; }
     }
 
     public sealed class ElementCreateInfo : IElementCreateInfo
@@ -69,7 +69,8 @@ namespace NationalInstruments.SourceModel
 
         public bool ForParse { get; }
 
-        public NationalInstruments.SourceModel.Persistence.ElementFixupRegistrar FixupRegistrar { get; } =
-            new NationalInstruments.SourceModel.Persistence.ElementFixupRegistrar();
+        /// <summary>The parse's fixups; a new element has a registrar of its own.</summary>
+        public NationalInstruments.SourceModel.FixupRegistrar FixupRegistrar { get; set; } =
+            new NationalInstruments.SourceModel.FixupRegistrar();
     }
 }

@@ -28,6 +28,9 @@ namespace NationalInstruments.SourceModel.Persistence
 
         private static readonly ConditionalWeakTable<Element, KeptXml> _kept = new ConditionalWeakTable<Element, KeptXml>();
 
+        /// <summary>The tag of a value that refers to another element by its id.</summary>
+        private const string ModelReferenceTag = "UIModel";
+
         private static readonly Dictionary<Type, string> _tags = new Dictionary<Type, string>
         {
             { typeof(float), "float" }, { typeof(double), "double" }, { typeof(bool), "bool" }, { typeof(string), "string" },
@@ -38,14 +41,20 @@ namespace NationalInstruments.SourceModel.Persistence
         /// <summary>Creates and fills the element saved as <paramref name="xml"/>; null when no factory is registered for its name.</summary>
         public static Element Parse(XElement xml, ParsedElementFactory factory)
         {
-            var createInfo = new ElementCreateInfo(true);
-            var element = factory.CreateElement(xml.Name, createInfo);
+            var fixups = new FixupRegistrar();
+            var element = Parse(xml, factory, fixups);
+            fixups.RunFixups();
+            return element;
+        }
+
+        private static Element Parse(XElement xml, ParsedElementFactory factory, FixupRegistrar fixups)
+        {
+            var element = factory.CreateElement(xml.Name, new ElementCreateInfo(true) { FixupRegistrar = fixups });
             if (element == null)
             {
                 return null;
             }
             var kept = _kept.GetOrCreateValue(element);
-            var fixups = createInfo.FixupRegistrar;
             var symbols = PropertySymbol.GetSymbols(element.GetType()).OfType<SerializablePropertySymbol>()
                 .GroupBy(symbol => symbol.Name).ToDictionary(group => group.Key, group => group.Last());
             foreach (var attribute in xml.Attributes())
@@ -61,7 +70,7 @@ namespace NationalInstruments.SourceModel.Persistence
                 else if (attribute.Name.Namespace == XNamespace.None && symbols.TryGetValue(attribute.Name.LocalName, out var symbol))
                 {
                     element.SetOrReplaceImmediateValue(symbol, ParseValue(element, symbol, attribute.Value));
-                    element.RegisterPropertyExpressionFixupForSymbol(new PropertyText { PropertyValue = attribute.Value, FixupRegistrar = fixups }, symbol);
+                    element.RegisterParsedPropertyFixups(new PropertyText { PropertyValue = attribute.Value, FixupRegistrar = fixups }, symbol);
                 }
                 else
                 {
@@ -70,17 +79,16 @@ namespace NationalInstruments.SourceModel.Persistence
             }
             foreach (var childXml in xml.Elements())
             {
-                var child = Parse(childXml, factory);
+                var child = Parse(childXml, factory, fixups);
                 if (child != null)
                 {
-                    element.AddParsedChild(child);
+                    element.AddParsedComponent(child);
                 }
                 else
                 {
                     kept.Elements.Add(new XElement(childXml));
                 }
             }
-            fixups.RunPostParseFixups(null);
             return element;
         }
 
@@ -116,7 +124,7 @@ namespace NationalInstruments.SourceModel.Persistence
         {
             public string PropertyValue { get; set; }
 
-            public ElementFixupRegistrar FixupRegistrar { get; set; } = new ElementFixupRegistrar();
+            public FixupRegistrar FixupRegistrar { get; set; }
 
             public void WriteValue(string value) => PropertyValue = value;
         }
@@ -137,6 +145,10 @@ namespace NationalInstruments.SourceModel.Persistence
             var match = Regex.Match(text, @"^\[([^\]]*)\](.*)$", RegexOptions.Singleline);
             string tag = match.Success ? match.Groups[1].Value : null;
             string value = match.Success ? match.Groups[2].Value : text;
+            if (tag == ModelReferenceTag)
+            {
+                return new ModelReference(value);
+            }
             if (type == typeof(object) && tag != null)
             {
                 type = _tags.FirstOrDefault(pair => pair.Value == tag).Key ?? typeof(string);
@@ -162,6 +174,14 @@ namespace NationalInstruments.SourceModel.Persistence
             if (value == null)
             {
                 return null;
+            }
+            if (value is Element element)
+            {
+                return "[" + ModelReferenceTag + "]" + element.Identifier.IdToString();
+            }
+            if (value is ModelReference reference)
+            {
+                return "[" + ModelReferenceTag + "]" + reference.Id;
             }
             var type = value.GetType();
             string tag = _tags.TryGetValue(type, out var known) ? known : type.Name;
