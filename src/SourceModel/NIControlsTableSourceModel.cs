@@ -14,7 +14,6 @@ using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
 using NationalInstruments.UIControls.Modeling;
 using NationalInstruments.DataTypes;
-using NationalInstruments.Controls.SourceModel.Properties;
 using NationalInstruments.UIControls;
 using NationalInstruments.PanelCommon.SourceModel.Properties;
 

@@ -19,6 +19,7 @@ using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.Core.SourceModel;
 using NationalInstruments.CommonModel;
 using NationalInstruments.MocCommon.SourceModel;
+using MarkupExtension = NationalInstruments.SourceModel.MarkupExtension;
 
 namespace NationalInstruments.Controls.SourceModel
 {
@@ -30,7 +31,7 @@ namespace NationalInstruments.Controls.SourceModel
     {
         #region Names
         private const string TableName = "Table";
-        private const string DesignNamespace = "http://www.vendor.example/Controls.LabVIEW.Design";
+        private const string DesignNamespace = "http://www.ni.com/Controls.LabVIEW.Design";
         /// <summary>
         /// Value
         /// </summary>

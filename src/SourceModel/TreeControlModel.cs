@@ -369,7 +369,7 @@ namespace NationalInstruments.Controls.SourceModel
                 {
                     // On export, DataSource is written under the UnmanagedDataSource attribute;
                     // otherwise it keeps its own name.
-                    if (context.Hints.HasFlag(XamlGenerationHints.Export))
+                    if (context.Hints.HasFlag(XamlGeneratingHints.Export))
                     {
                         return new NameWithNamespace("UnmanagedDataSource", string.Empty);
                     }

@@ -5,6 +5,8 @@ using NationalInstruments.Controls.Design.Resources;
 using NationalInstruments.Controls.Runtime;
 using NationalInstruments.PanelCommon.CommonModel;
 using NationalInstruments.SourceModel;
+using NationalInstruments.PanelCommon.SourceModel;
+using NationalInstruments.CommonModel;
 
 namespace NationalInstruments.Controls.SourceModel
 {

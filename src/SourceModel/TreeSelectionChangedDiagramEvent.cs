@@ -4,6 +4,7 @@ using NationalInstruments.Controls.Runtime;
 using NationalInstruments.PanelCommon.CommonModel;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
+using NationalInstruments.CommonModel;
 using System.Collections.Generic;
 
 namespace NationalInstruments.Controls.SourceModel

@@ -13,7 +13,9 @@ namespace NationalInstruments.Composition
     {
         public CompositionHost(params Assembly[] pluginAssemblies)
         {
-            var catalogs = pluginAssemblies.Select(assembly => (ComposablePartCatalog)new AssemblyCatalog(assembly))
+            // A catalog over the types of each assembly that load here: a type built on a WPF type
+            // (a value converter, say) cannot load where WPF is absent, and is left out.
+            var catalogs = pluginAssemblies.Select(assembly => (ComposablePartCatalog)new TypeCatalog(LoadableTypes(assembly)))
                 .Append(new TypeCatalog(typeof(ParsedElementFactory)));
             Container = new CompositionContainer(new AggregateCatalog(catalogs));
             // Parts that import the composition host get this one.
@@ -23,6 +25,19 @@ namespace NationalInstruments.Composition
         }
 
         public CompositionContainer Container { get; }
+
+        /// <summary>The types of the assembly that load.</summary>
+        public static System.Collections.Generic.IEnumerable<System.Type> LoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException exception)
+            {
+                return exception.Types.Where(type => type != null).ToList();
+            }
+        }
 
         public T GetSharedExportedValue<T>() => Container.GetExportedValue<T>();
     }

@@ -6,7 +6,7 @@ namespace NationalInstruments.Controls
     /// <summary>A control that can be a control (input), an indicator (output) or both.</summary>
     public interface IDirectionalControl
     {
-        Directionality Directionality { get; }
+        Directionality Directionality { get; set; }
     }
 
     public static class IDirectionalControlConstants

@@ -44,6 +44,11 @@ namespace NationalInstruments.Controls
     /// <summary>A .NET numeric format, with a shorter one for tight spaces. Text: "format|shortFormat".</summary>
     public sealed class GeneralValueFormatter : ValueFormatter
     {
+        public GeneralValueFormatter(string format)
+            : this(format, null)
+        {
+        }
+
         public GeneralValueFormatter(string format, string shortFormat)
         {
             Format = format;

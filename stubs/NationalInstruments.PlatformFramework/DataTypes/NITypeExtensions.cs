@@ -19,6 +19,17 @@ namespace NationalInstruments.DataTypes
 
         public static NITypeKind GetKind(this NIType type) => Content(type).Kind;
 
+        /// <summary>The array of <paramref name="rank"/> dimensions of the type; the stand-in's arrays have one dimension, so a deeper array nests them.</summary>
+        public static NIType MakeArray(this NIType type, int rank)
+        {
+            var array = type;
+            for (int i = 0; i < rank; i++)
+            {
+                array = array.MakeArray();
+            }
+            return array;
+        }
+
         private static bool Is(NIType type, NITypeKind kind) => type.GetKind() == kind;
 
         public static bool IsUnknown(this NIType type) => Is(type, NITypeKind.Unset);

@@ -32,6 +32,8 @@ namespace NationalInstruments.DataTypes
     {
         public ClusterBuilder DefineCluster() => new ClusterBuilder();
 
+        public NIType UInt32 => NITypes.UInt32;
+
         internal NIType DefineRefnum(string name) => new NIType(NITypeKind.Refnum, name);
     }
 

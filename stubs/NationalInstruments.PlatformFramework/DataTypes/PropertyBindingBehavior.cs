@@ -39,7 +39,11 @@ namespace NationalInstruments.CommonModel
         ExplicitConversionRequired,
         Error,
         ExactMatch,
-        CoercionNeeded
+        CoercionNeeded,
+        Unexpected,
+        IncompatibleBehavior,
+        FullyCompatible,
+        IncompatibleProperty
     }
 
     /// <summary>The answer of a type moderator about a proposed binding.</summary>

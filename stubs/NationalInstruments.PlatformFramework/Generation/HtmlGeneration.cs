@@ -181,6 +181,10 @@ namespace NationalInstruments.SourceModel
         /// <summary>Writes whether <paramref name="visibility"/> is Visible.</summary>
         public bool GenerateVisibility(string attributeName, Enum visibility) =>
             PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.IsVisible(visibility));
+
+        /// <summary>Writes a 1D array of clusters of <paramref name="arrayType"/> as a JSON array.</summary>
+        public bool GenerateArray1DCluster(string attributeName, object value, NIType arrayType) =>
+            PropertyGenerationValues.Set(this, attributeName, NationalInstruments.PanelCommon.SourceModel.JsonModelDataTypeSerializer.SerializeValue(value, arrayType));
     }
 
     /// <summary>Collects the JSON properties written for one property of a control, like <see cref="HtmlPropertyGenerationContext"/>.</summary>
@@ -234,6 +238,10 @@ namespace NationalInstruments.SourceModel
         /// <summary>Writes whether <paramref name="visibility"/> is Visible.</summary>
         public bool GenerateVisibility(string attributeName, Enum visibility) =>
             PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.IsVisible(visibility));
+
+        /// <summary>Writes a 1D array of clusters of <paramref name="arrayType"/> as a JSON array.</summary>
+        public bool GenerateArray1DCluster(string attributeName, object value, NIType arrayType) =>
+            PropertyGenerationValues.Set(this, attributeName, NationalInstruments.PanelCommon.SourceModel.JsonModelDataTypeSerializer.SerializeValue(value, arrayType));
     }
 
     internal static class PropertyGenerationValues
@@ -502,6 +510,9 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>A color as a CSS rgba() color.</summary>
         public static readonly HtmlPropertySerializer ColorToRgbaSerializer = value => value is SMColor color ? color.ToCssColor() : PropertySerializerValues.Text(value);
+
+        /// <summary>Whether a visibility is Visible.</summary>
+        public static readonly HtmlPropertySerializer VisibilitySerializer = value => value is Enum visibility ? (JsonValue)PropertyGenerationValues.IsVisible(visibility) : null;
     }
 
     public static class JsonPropertySerializers
@@ -529,6 +540,13 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>A color as a CSS rgba() color.</summary>
         public static readonly JsonPropertySerializer ColorSerializer = value => value is SMColor color ? color.ToCssColor() : PropertySerializerValues.Text(value);
+
+        /// <summary>Whether a visibility is Visible.</summary>
+        public static readonly JsonPropertySerializer VisibilitySerializer = value => value is Enum visibility ? (JsonValue)PropertyGenerationValues.IsVisible(visibility) : null;
+
+        /// <summary>A sequence of strings as a JSON array of strings.</summary>
+        public static readonly JsonPropertySerializer StringEnumerableSerializer = value =>
+            value is IEnumerable<string> items ? new JsonArray(items.Select(item => (JsonValue)item)) : null;
     }
 
     internal static class PropertySerializerValues
@@ -588,6 +606,13 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>A time stamp as its invariant text.</summary>
         public static JsonValue SerializePrecisionDateTime(object value) => PropertySerializerValues.Text(value);
+
+        /// <summary>The elements of an array of <paramref name="arrayType"/> as a JSON array.</summary>
+        public static JsonValue SerializeArray(Array values, NIType arrayType) =>
+            NationalInstruments.PanelCommon.SourceModel.JsonModelDataTypeSerializer.SerializeValue(values, arrayType);
+
+        /// <summary>A data type as its text.</summary>
+        public static JsonValue SerializeNIType(NIType type) => type?.ToString();
     }
 }
 

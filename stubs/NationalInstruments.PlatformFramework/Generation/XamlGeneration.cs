@@ -119,6 +119,7 @@ namespace NationalInstruments.SourceModel
         Save = 1 << 21,
         SkipDataItems = 1 << 22,
         TypelessMode = 1 << 23,
+        Export = 1 << 24,
     }
 
     /// <summary>What a XAML generation run was asked for.</summary>
@@ -127,6 +128,46 @@ namespace NationalInstruments.SourceModel
         public XamlGenerationContext(XamlGeneratingHints hints)
         {
             Hints = hints;
+        }
+
+        /// <summary>A run with the hints and the runtime id generator of another run, and resources of its own.</summary>
+        public XamlGenerationContext(XamlGeneratingHints hints, object idGeneratorForRuntime)
+            : this(hints)
+        {
+            IdGeneratorForRuntime = idGeneratorForRuntime;
+        }
+
+        /// <summary>Gives runtime ids to generated elements; none unless the host sets one.</summary>
+        public object IdGeneratorForRuntime { get; }
+
+        /// <summary>The keyed resources of the run.</summary>
+        public XamlResourceHelper ResourceHelper { get; } = new XamlResourceHelper();
+
+        /// <summary>The helper adding resources to the element named by <see cref="CreateLocalResourceHelper"/>; null outside its scope.</summary>
+        public XamlLocalResourceHelper LocalResourceHelper { get; private set; }
+
+        /// <summary>Makes <see cref="LocalResourceHelper"/> add to <paramref name="owner"/>'s resources until the result is disposed.</summary>
+        public IDisposable CreateLocalResourceHelper(TypelessXamlElement owner, bool inheritResources)
+        {
+            var previous = LocalResourceHelper;
+            LocalResourceHelper = new XamlLocalResourceHelper(owner);
+            return new LocalResourceScope(() => LocalResourceHelper = previous);
+        }
+
+        private sealed class LocalResourceScope : IDisposable
+        {
+            private Action _end;
+
+            public LocalResourceScope(Action end)
+            {
+                _end = end;
+            }
+
+            public void Dispose()
+            {
+                _end?.Invoke();
+                _end = null;
+            }
         }
 
         public XamlGeneratingHints Hints { get; }
@@ -261,6 +302,10 @@ namespace NationalInstruments.SourceModel
         public virtual NameWithNamespace AttributeName(UIModel model, PropertySymbol propertyName) => DefaultAttributeName(propertyName);
 
         /// <summary>The plain attribute named after the property.</summary>
+        /// <summary>The attribute name of a property of an element that may not be a panel model: the model's own name when it is one.</summary>
+        public NameWithNamespace AttributeName(VisualModel model, PropertySymbol propertySymbol) =>
+            model is UIModel uiModel ? AttributeName(uiModel, propertySymbol) : DefaultAttributeName(propertySymbol);
+
         public NameWithNamespace DefaultAttributeName(PropertySymbol propertySymbol) => new NameWithNamespace(propertySymbol.Name, string.Empty);
 
         /// <summary>The attribute a property is written to in this generation run; by default as without a context.</summary>

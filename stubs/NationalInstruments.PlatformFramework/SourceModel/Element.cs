@@ -48,6 +48,9 @@ namespace NationalInstruments.SourceModel
             PropertySymbolAttributes symbolAttributes = PropertySymbolAttributes.None) =>
             new SerializablePropertySymbol(name, typeof(TOwner), new SerializablePropertySymbolMetadata(defaultValue, serializer));
 
+        public static PropertySymbol ExposePropertySymbol<TOwner>(string name, BasePropertySerializer persistenceInfo) =>
+            ExposePropertySymbol<TOwner>(name, null, persistenceInfo);
+
         public static PropertySymbol ExposePropertySymbol<TOwner>(string name, GetDefaultValueCallback defaultValueCallback,
             BasePropertySerializer serializer = null) =>
             new SerializablePropertySymbol(name, typeof(TOwner), new SerializablePropertySymbolMetadata(defaultValueCallback, serializer));
@@ -58,6 +61,11 @@ namespace NationalInstruments.SourceModel
         /// </summary>
         public static PropertySymbol ExposeEnlistedAttachedProperty(XName name, BasePropertySerializer serializer, object defaultValue, Type valueType) =>
             new SerializablePropertySymbol(name.LocalName, typeof(Element), new SerializablePropertySymbolMetadata(defaultValue, serializer));
+
+        /// <summary>A saved property that the owner also offers as a plain property; its value is stored like any other (the accessors are the owner's).</summary>
+        public static PropertySymbol ExposeStaticProperty<TOwner>(string name, Func<TOwner, object> getter, Action<TOwner, object> setter,
+            BasePropertySerializer serializer, object defaultValue, PropertySymbolAttributes symbolAttributes = PropertySymbolAttributes.None) =>
+            ExposePropertySymbol<TOwner>(name, defaultValue, serializer, symbolAttributes);
 
         /// <summary>A property that is not saved with the element.</summary>
         public static PropertySymbol ExposeNonPersistedPropertySymbol<TOwner>(string name, object defaultValue = null) =>
@@ -378,6 +386,8 @@ namespace NationalInstruments.SourceModel
 
         public void AddComponent(UIModel component) => AddChild(component);
 
+        public void AddComponent(VisualModel component) => AddChild(component);
+
         /// <summary>Moves the component to <paramref name="index"/> among the components.</summary>
         public void MoveComponent(int index, UIModel component)
         {
@@ -473,5 +483,13 @@ namespace NationalInstruments.SourceModel
     {
         /// <summary>True when the element sits on a web (HTML) panel. The stand-in's panels are desktop panels.</summary>
         public static bool IsOnHtmlPanel(this Element element) => false;
+
+        /// <summary>The describer of the model's properties for the data type it owns, made by the model's describer provider; a describer of Value alone when it has none.</summary>
+        public static NationalInstruments.DataTypes.IDescribePropertyType GetPropertyTypeDescriber(this UIModel model, string propertyName = null)
+        {
+            var boundType = (model as IDataTypeReferenceOwner)?.GetOwnedDataType(null) ?? NationalInstruments.DataTypes.NIType.Unset;
+            var provider = model.QueryService<NationalInstruments.DataTypes.IDescribePropertyTypeProvider>().FirstOrDefault();
+            return provider != null ? provider.CreateDescriber(boundType) : new NationalInstruments.DataTypes.BoundPropertyTypeDescriber("Value", boundType);
+        }
     }
 }

@@ -2,6 +2,7 @@
 // identity, its data binding (none in the stand-in), its directionality behaviour, the XML namespace
 // of a runtime type, and the diagram event of a value change.
 using System;
+using System.Linq;
 using System.Threading;
 using NationalInstruments.DataTypes;
 using NationalInstruments.DynamicProperties;
@@ -39,6 +40,26 @@ namespace NationalInstruments.SourceModel
         }
 
         public string Name => _element.Identifier.IdToString();
+
+        /// <summary>The property the element is bound by as a whole: the one the exported model property info of its type (or nearest base type) names; null when none is exported.</summary>
+        public PropertySymbol DefaultBindableProperty
+        {
+            get
+            {
+                for (var type = _element.GetType(); type != null; type = type.BaseType)
+                {
+                    var infoType = NationalInstruments.Composition.CompositionHost.LoadableTypes(type.Assembly).FirstOrDefault(candidate =>
+                        candidate.GetCustomAttributes(typeof(NationalInstruments.PanelCommon.SourceModel.ExportModelPropertyInfoAttribute), false)
+                            .Cast<NationalInstruments.PanelCommon.SourceModel.ExportModelPropertyInfoAttribute>()
+                            .Any(attribute => attribute.ModelType == type));
+                    if (infoType != null)
+                    {
+                        return ((NationalInstruments.PanelCommon.SourceModel.IModelPropertyInfo)System.Activator.CreateInstance(infoType)).DefaultBindableProperty;
+                    }
+                }
+                return null;
+            }
+        }
 
         /// <summary>The diagram item bound to the default property; none without a diagram.</summary>
         public MocCommon.SourceModel.DataItem GetDefaultPropertyDataItem() => null;
