@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using NationalInstruments.CommonModel;
 using NationalInstruments.Composition;
 using NationalInstruments.Controls.Example;
 using NationalInstruments.Controls.SourceModel;
@@ -14,8 +15,8 @@ using Xunit;
 
 namespace NationalInstruments.Controls.Tests
 {
-    // The tab control itself, the data grid, the table and the tree cannot be run here: the tab
-    // control's static initialiser touches WPF (Dock), and the others are not built yet.
+    // The tab control itself and the table cannot be run here: their static initialisers touch WPF
+    // (Dock; the table's cell template). The data grid is not built yet. The tree is run here.
     public class ContainerControlsTests
     {
         private const string C = "http://www.ni.com/Controls.LabVIEW.Design";
@@ -156,6 +157,89 @@ namespace NationalInstruments.Controls.Tests
             last.InitializeToFirstUnusedAggregateType(aggregates);
             Assert.Equal(LVDataGridColumnAggregateType.None, last.AggregateType);
             Assert.Equal(string.Empty, last.Label);
+        }
+
+        [Fact]
+        public void Tree_LoadedWithItsColumns_TakesAColumnThroughItsDataSourceType_AndSavesThem()
+        {
+            var host = Program.CreateHost();
+            var tree = (TreeControlModel)XmlPersistence.Parse(XElement.Parse($@"<c:TreeControl xmlns:c='{C}' Id='350' AllowSelection='[bool]True'>
+                <c:TabularControlColumn Id='351' /><c:TabularControlColumn Id='352' /></c:TreeControl>"), Factory(host));
+            Assert.Equal(2, tree.Columns.Count);
+
+            tree.DataSourceType = ClusterOf("Path", "Data").MakeArray();
+            tree.SetColumnCount(3);
+
+            Assert.Equal(3, tree.Columns.Count);
+            var names = tree.GetTreeElementFieldNames().ToList();
+            Assert.Equal(new[] { "Path", "Data" }, names.Take(2));
+            Assert.Equal(3, names.Distinct().Count());
+            var saved = XmlPersistence.Generate(tree);
+            Assert.Equal(3, saved.Elements(XName.Get("TabularControlColumn", C)).Count());
+            var reloaded = (TreeControlModel)XmlPersistence.Parse(saved, Factory(host));
+            Assert.Equal(3, reloaded.Columns.Count);
+            Assert.True(reloaded.AllowSelection);
+        }
+
+        [Fact]
+        public void Tree_ShrinkingTheColumnCount_KeepsTheFirstFieldsAndDropsTheLastColumns()
+        {
+            Program.CreateHost();
+            var tree = TreeControlModel.Create(ElementCreateInfo.ForNew);
+            tree.DataSourceType = ClusterOf("Path", "Size", "Owner").MakeArray();
+            Assert.Equal(3, tree.Columns.Count);
+
+            tree.SetColumnCount(1);
+
+            Assert.Equal(new[] { "Path" }, tree.GetTreeElementFieldNames());
+            Assert.Single(tree.Columns);
+        }
+
+        [Theory]
+        [InlineData(SMTreeSelectionMode.One, false)]
+        [InlineData(SMTreeSelectionMode.ZeroOrOne, false)]
+        [InlineData(SMTreeSelectionMode.ZeroOrMore, true)]
+        [InlineData(SMTreeSelectionMode.OneOrMore, true)]
+        public void TreeSelectionEvent_DataIsOldAndNewSelectionAndSelectedData_ScalarOrArrayByMode(SMTreeSelectionMode mode, bool multiple)
+        {
+            Program.CreateHost();
+            var tree = TreeControlModel.Create(ElementCreateInfo.ForNew);
+            tree.SelectionMode = mode;
+            var rowType = ClusterOf("Path", "Data");
+            var selectionEvent = new TreeSelectionChangedDiagramEvent(tree);
+
+            var data = selectionEvent.GetEventDataFactory(null).CreateEventDataType(new PropertyBindingBehavior(rowType.MakeArray()));
+
+            var selectionType = multiple ? NITypes.StringArray1D : NITypes.String;
+            Assert.Equal(new[] { "OldSelection", "NewSelection", "SelectedData" }, data.Fields.Select(field => field.Name));
+            Assert.Equal(new[] { selectionType, selectionType, multiple ? rowType.MakeArray() : rowType },
+                data.Fields.Select(field => field.GetDataType()));
+            Assert.Equal(new[] { "OldSelection", "NewSelection" }, selectionEvent.DefaultEventDataNodeProperties);
+        }
+
+        [Theory]
+        [InlineData(false, PropertyTypeCompatibility.Compatible)]
+        [InlineData(true, PropertyTypeCompatibility.Incompatible)]
+        public void TreeModerator_DataSourceTakesOnlyA1DArrayOfClusters(bool twoDimensions, PropertyTypeCompatibility expected)
+        {
+            Program.CreateHost();
+            var tree = TreeControlModel.Create(ElementCreateInfo.ForNew);
+            var array = ClusterOf("Path", "Data").MakeArray();
+            var type = twoDimensions ? array.MakeArray() : array;
+
+            var result = tree.CreateModerator().IsCompatibleBehavior("DataSource", new PropertyBindingBehavior(type));
+
+            Assert.Equal(expected, result.Compatibility);
+        }
+
+        private static NIType ClusterOf(params string[] fieldNames)
+        {
+            var builder = NITypes.Factory.DefineCluster();
+            foreach (var name in fieldNames)
+            {
+                builder.DefineField(NITypes.String, name);
+            }
+            return builder.CreateType();
         }
     }
 }

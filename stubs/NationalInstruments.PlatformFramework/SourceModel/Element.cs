@@ -110,8 +110,17 @@ namespace NationalInstruments.SourceModel
 
         public object ImmediateValueOrDefault(PropertySymbol symbol) => ImmediateValueOrDefault<object>(symbol);
 
-        public T ImmediateValueOrDefault<T>(PropertySymbol symbol) =>
-            (T)(_values.TryGetValue(symbol, out var value) ? value : DefaultValue(symbol));
+        public T ImmediateValueOrDefault<T>(PropertySymbol symbol)
+        {
+            var value = _values.TryGetValue(symbol, out var stored) ? stored : DefaultValue(symbol);
+            // The host's data type is a value whose default is Unset; the stand-in's is a class, so
+            // an absent type (default(NIType)) reads as Unset.
+            if (value == null && typeof(T) == typeof(NationalInstruments.DataTypes.NIType))
+            {
+                value = NationalInstruments.DataTypes.NIType.Unset;
+            }
+            return (T)value;
+        }
 
         public void SetOrReplaceImmediateValue(PropertySymbol symbol, object value)
         {
