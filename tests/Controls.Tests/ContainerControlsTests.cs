@@ -232,6 +232,14 @@ namespace NationalInstruments.Controls.Tests
             Assert.Equal(expected, result.Compatibility);
         }
 
+        [Fact]
+        public void Table_IsRegisteredUnderTheControlsNamespace()
+        {
+            // The table's model cannot be created here (its base touches WPF), but its factory must
+            // be found under the name the sample and saved documents use.
+            Assert.Equal(typeof(TableModel), Factory(Program.CreateHost()).GetElementType(XName.Get("Table", C)));
+        }
+
         private static NIType ClusterOf(params string[] fieldNames)
         {
             var builder = NITypes.Factory.DefineCluster();
