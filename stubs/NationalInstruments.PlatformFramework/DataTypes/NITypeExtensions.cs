@@ -19,6 +19,9 @@ namespace NationalInstruments.DataTypes
 
         public static NITypeKind GetKind(this NIType type) => Content(type).Kind;
 
+        /// <summary>The array of <paramref name="rank"/> dimensions of the type.</summary>
+        public static NIType MakeArray(NIType type, int rank) => type.MakeArray(rank);
+
         private static bool Is(NIType type, NITypeKind kind) => type.GetKind() == kind;
 
         public static bool IsUnknown(this NIType type) => Is(type, NITypeKind.Unset);

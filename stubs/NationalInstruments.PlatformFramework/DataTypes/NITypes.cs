@@ -44,6 +44,8 @@ namespace NationalInstruments.DataTypes
         /// <summary>An analog waveform whose samples are of <paramref name="sampleType"/>.</summary>
         public NIType AnalogWaveformOf(NIType sampleType) => new NIType(NITypeKind.AnalogWaveform, elementType: sampleType);
 
+        public NIType UInt32 => NITypes.UInt32;
+
         internal NIType DefineRefnum(string name) => new NIType(NITypeKind.Refnum, name);
     }
 

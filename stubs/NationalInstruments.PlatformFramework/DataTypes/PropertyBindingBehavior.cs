@@ -45,7 +45,11 @@ namespace NationalInstruments.CommonModel
         WrongWiringValueType,
         PropertyWarningDescription,
         NotASpecializedProperty,
-        ContextuallyCompatible
+        ContextuallyCompatible,
+        Unexpected,
+        IncompatibleBehavior,
+        FullyCompatible,
+        IncompatibleProperty
     }
 
     /// <summary>The answer of a type moderator about a proposed binding.</summary>

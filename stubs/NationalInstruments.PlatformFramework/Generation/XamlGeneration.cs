@@ -119,6 +119,7 @@ namespace NationalInstruments.SourceModel
         Save = 1 << 21,
         SkipDataItems = 1 << 22,
         TypelessMode = 1 << 23,
+        Export = 1 << 24,
     }
 
     /// <summary>What a XAML generation run was asked for.</summary>
@@ -129,18 +130,52 @@ namespace NationalInstruments.SourceModel
             Hints = hints;
         }
 
+        /// <summary>A run with the hints and the runtime id generator of another run, and resources of its own.</summary>
+        public XamlGenerationContext(XamlGeneratingHints hints, object idGeneratorForRuntime)
+            : this(hints)
+        {
+            IdGeneratorForRuntime = idGeneratorForRuntime;
+        }
+
+        /// <summary>Gives runtime ids to generated elements; none unless the host sets one.</summary>
+        public object IdGeneratorForRuntime { get; }
+
+        /// <summary>The keyed resources of the run.</summary>
+        public XamlResourceHelper ResourceHelper { get; } = new XamlResourceHelper();
+
+        /// <summary>The helper adding resources to the element named by <see cref="CreateLocalResourceHelper"/>; null outside its scope.</summary>
+        public XamlLocalResourceHelper LocalResourceHelper { get; private set; }
+
+        /// <summary>Makes <see cref="LocalResourceHelper"/> add to <paramref name="owner"/>'s resources until the result is disposed.</summary>
+        public IDisposable CreateLocalResourceHelper(TypelessXamlElement owner, bool inheritResources)
+        {
+            var previous = LocalResourceHelper;
+            LocalResourceHelper = new XamlLocalResourceHelper(owner);
+            return new LocalResourceScope(() => LocalResourceHelper = previous);
+        }
+
+        private sealed class LocalResourceScope : IDisposable
+        {
+            private Action _end;
+
+            public LocalResourceScope(Action end)
+            {
+                _end = end;
+            }
+
+            public void Dispose()
+            {
+                _end?.Invoke();
+                _end = null;
+            }
+        }
+
         public XamlGeneratingHints Hints { get; }
 
         /// <summary>Writes data types for the runtime; none unless the host sets one.</summary>
         public object TypeSerializer { get; set; }
 
         private readonly List<object> _services = new List<object>();
-
-        /// <summary>Resources kept for the whole generated document.</summary>
-        public XamlResourceHelper ResourceHelper { get; } = new XamlResourceHelper();
-
-        /// <summary>Resources kept for the element being generated.</summary>
-        public XamlResourceHelper LocalResourceHelper { get; } = new XamlResourceHelper();
 
         public void AddService(object service) => _services.Add(service);
 
@@ -150,37 +185,16 @@ namespace NationalInstruments.SourceModel
         public string ComputeElementName(Element model) => model == null ? null : "element" + model.Identifier.IdToString();
     }
 
-    /// <summary>Keyed resources of a generated XAML document.</summary>
-    public sealed class XamlResourceHelper
-    {
-        private readonly Dictionary<string, object> _resources = new Dictionary<string, object>();
-
-        public IReadOnlyDictionary<string, object> Resources => _resources;
-
-        public void AddKeyedResource(string key, object resource) => _resources[key] = resource;
-
-        /// <summary>Adds an instance of <paramref name="resourceType"/> once and returns its key (the type's name).</summary>
-        public string AddKeyedResource(Type resourceType)
-        {
-            var key = resourceType.Name;
-            if (!_resources.ContainsKey(key))
-            {
-                _resources[key] = new TypelessXamlElement(new NameWithNamespace(resourceType.Name, resourceType.Namespace));
-            }
-            return key;
-        }
-    }
-
-    /// <summary>
-    /// A XAML element known by name only: attributes, property elements (name to element, elements
-    /// or text) and content. ToString prints it as XAML.
-    /// </summary>
     /// <summary>A generated UI element: its content.</summary>
     public class TypelessUIElement
     {
         public IList<object> ContentObjects { get; } = new List<object>();
     }
 
+    /// <summary>
+    /// A XAML element known by name only: attributes, property elements (name to element, elements
+    /// or text) and content. ToString prints it as XAML.
+    /// </summary>
     public class TypelessXamlElement : TypelessUIElement
     {
         public TypelessXamlElement(NameWithNamespace parsedType)
@@ -309,6 +323,10 @@ namespace NationalInstruments.SourceModel
         public virtual NameWithNamespace AttributeName(UIModel model, PropertySymbol propertyName) => DefaultAttributeName(propertyName);
 
         /// <summary>The plain attribute named after the property.</summary>
+        /// <summary>The attribute name of a property of an element that may not be a panel model: the model's own name when it is one.</summary>
+        public NameWithNamespace AttributeName(VisualModel model, PropertySymbol propertySymbol) =>
+            model is UIModel uiModel ? AttributeName(uiModel, propertySymbol) : DefaultAttributeName(propertySymbol);
+
         public NameWithNamespace DefaultAttributeName(PropertySymbol propertySymbol) => new NameWithNamespace(propertySymbol.Name, string.Empty);
 
         /// <summary>The attribute a property is written to in this generation run; by default as without a context.</summary>

@@ -176,16 +176,9 @@ namespace NationalInstruments.DataTypes
         /// <summary>The analog waveform whose samples are of this type.</summary>
         public static NIType GetAnalogWaveformFromSample(this NIType sampleType) => NITypes.Factory.AnalogWaveformOf(sampleType);
 
-        public static NIType GetElementTypeIfArray(this NIType type) => type.IsArray() ? type.GetElementType() : type;
-
         public static NIType GetElementTypeUsingEphemeral(this NIType type) => PFTypes.GetElementTypeUsingEphemeral(type);
 
         public static int GetRank(this NIType type) => type.IsArray() ? type.Rank : 0;
-
-        public static IEnumerable<NIType> GetFields(this NIType type) => type.Fields;
-
-        /// <summary>The data type of a type or of a field (a field is its own type with a name).</summary>
-        public static NIType GetDataType(this NIType type) => type;
     }
 }
 
