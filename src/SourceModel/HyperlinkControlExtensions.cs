@@ -1,6 +1,8 @@
+using NationalInstruments.DynamicProperties;
 using NationalInstruments.ExecutionFramework;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
+using NationalInstruments.SourceModel.Rules;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;

@@ -5,7 +5,7 @@ namespace NationalInstruments.Controls.SourceModel
   /// stored on its own: Directionality is derived from InteractionMode, so setting either one
   /// changes the other.
   /// </summary>
-  public class PathSelectorModel : NationalInstruments.PanelCommon.SourceModel.PanelControlModel, NationalInstruments.SourceModel.IDirectionalControl, NationalInstruments.PanelCommon.SourceModel.IProvidePropertyBindingBehavior, IConfigurationPaneControl, NationalInstruments.SourceModel.ITextAlignmentModel, NationalInstruments.SourceModel.IHtmlGeneratorProvider
+  public class PathSelectorModel : NationalInstruments.PanelCommon.SourceModel.PanelControlModel, IDirectionalControl, NationalInstruments.PanelCommon.SourceModel.IProvidePropertyBindingBehavior, IConfigurationPaneControl, ITextAlignmentModel, NationalInstruments.SourceModel.IHtmlGeneratorProvider
   {
     private const string PathSelectorName = "PathSelector";
     public const string PathName = "Path";
@@ -162,11 +162,11 @@ namespace NationalInstruments.Controls.SourceModel
         // Capture the old value first, because Directionality is computed from InteractionMode. A
         // notification is enlisted only when the input/output side flips. For example, going from
         // EditPath to EditPath|BrowseButton stays Input and raises nothing.
-        NationalInstruments.SourceModel.Directionality oldDirectionality = Directionality;
+        Directionality oldDirectionality = Directionality;
         SetOrReplaceImmediateValue(InteractionModeSymbol, value);
         if (oldDirectionality != Directionality)
         {
-          NationalInstruments.SourceModel.TransactionRecruiterExtensions.EnlistPropertyChanged(TransactionRecruiter, this, NationalInstruments.SourceModel.IDirectionalControlConstants.DirectionalityName);
+          NationalInstruments.SourceModel.TransactionRecruiterExtensions.EnlistPropertyChanged(TransactionRecruiter, this, IDirectionalControlConstants.DirectionalityName);
         }
       }
     }
@@ -198,26 +198,26 @@ namespace NationalInstruments.Controls.SourceModel
     /// Only the exact value ReadOnly gives Output. Any other value, including ReadOnly combined
     /// with other flags, counts as Input.
     /// </summary>
-    public NationalInstruments.SourceModel.Directionality Directionality
+    public Directionality Directionality
     {
       get
       {
         if (InteractionMode != PathSelectorInteractionModes.ReadOnly)
         {
-          return NationalInstruments.SourceModel.Directionality.Input;
+          return Directionality.Input;
         }
-        return NationalInstruments.SourceModel.Directionality.Output;
+        return Directionality.Output;
       }
       // Values other than Input and Output are ignored. Assigning goes through InteractionMode, so
       // its change notification still fires.
       set
       {
-        if (value == NationalInstruments.SourceModel.Directionality.Input)
+        if (value == Directionality.Input)
         {
           InteractionMode = PathSelectorInteractionModes.EditPath | PathSelectorInteractionModes.BrowseButton | PathSelectorInteractionModes.NotAPathButton;
           return;
         }
-        if (value == NationalInstruments.SourceModel.Directionality.Output)
+        if (value == Directionality.Output)
         {
           InteractionMode = PathSelectorInteractionModes.ReadOnly;
         }
@@ -241,9 +241,9 @@ namespace NationalInstruments.Controls.SourceModel
         // Control and indicator get different kinds, so this follows every InteractionMode change.
         switch (Directionality)
         {
-          case NationalInstruments.SourceModel.Directionality.Input:
+          case Directionality.Input:
             return DomainName + ":PathControl";
-          case NationalInstruments.SourceModel.Directionality.Output:
+          case Directionality.Output:
             return DomainName + ":PathIndicator";
           default:
             return string.Empty;
@@ -256,12 +256,12 @@ namespace NationalInstruments.Controls.SourceModel
     /// </summary>
     public override NationalInstruments.Core.QueryResult<T> QueryService<T>()
     {
-      if (typeof(T) == typeof(NationalInstruments.SourceModel.ISearchable))
+      if (typeof(T) == typeof(ISearchable))
       {
-        NationalInstruments.SourceModel.ISearchable searchable = base.QueryService<NationalInstruments.SourceModel.ISearchable>().FirstOrDefault();
+        ISearchable searchable = base.QueryService<ISearchable>().FirstOrDefault();
         if (searchable == null)
         {
-          searchable = new NationalInstruments.SourceModel.DefaultSearchableService(this);
+          searchable = new DefaultSearchableService(this);
         }
         // A SearchType that is already set is kept. When unset, it becomes ":PathControl" even for
         // an indicator.
@@ -313,16 +313,16 @@ namespace NationalInstruments.Controls.SourceModel
     /// <summary>
     /// Design parts that can be restyled. Only the content placeholder is optional.
     /// </summary>
-    public override System.Collections.Generic.IEnumerable<NationalInstruments.SourceModel.PartInformation> ControlDesignParts
+    public override System.Collections.Generic.IEnumerable<PartInformation> ControlDesignParts
     {
       get
       {
-        return new NationalInstruments.SourceModel.PartInformation[]
+        return new PartInformation[]
         {
-          new NationalInstruments.SourceModel.PartInformation(StringRenderProperties.TextBoxBackgroundImageProperty, NationalInstruments.Controls.Design.Resources.LocalizedStrings.StringRenderProperties_TextBoxBackgroundImageName),
-          new NationalInstruments.SourceModel.PartInformation(StringRenderProperties.NotAPathButtonBackgroundImageProperty, NationalInstruments.Controls.Design.Resources.LocalizedStrings.StringRenderProperties_NoAPathButtonBackgroundImageNam),
-          new NationalInstruments.SourceModel.PartInformation(StringRenderProperties.BrowseButtonBackgroundImageProperty, NationalInstruments.Controls.Design.Resources.LocalizedStrings.StringRenderProperties_BrowseButtonBackgroundImageName),
-          new NationalInstruments.SourceModel.PartInformation(CommonRenderProperties.ContentPlaceholderImageProperty, NationalInstruments.Controls.Design.Resources.LocalizedStrings.CommonRenderProperties_ContentPlaceholderImageName, NationalInstruments.SourceModel.PartBehaviors.Optional | NationalInstruments.SourceModel.PartBehaviors.ContentPlaceholder)
+          new PartInformation(StringRenderProperties.TextBoxBackgroundImageProperty, NationalInstruments.Controls.Design.Resources.LocalizedStrings.StringRenderProperties_TextBoxBackgroundImageName),
+          new PartInformation(StringRenderProperties.NotAPathButtonBackgroundImageProperty, NationalInstruments.Controls.Design.Resources.LocalizedStrings.StringRenderProperties_NoAPathButtonBackgroundImageNam),
+          new PartInformation(StringRenderProperties.BrowseButtonBackgroundImageProperty, NationalInstruments.Controls.Design.Resources.LocalizedStrings.StringRenderProperties_BrowseButtonBackgroundImageName),
+          new PartInformation(CommonRenderProperties.ContentPlaceholderImageProperty, NationalInstruments.Controls.Design.Resources.LocalizedStrings.CommonRenderProperties_ContentPlaceholderImageName, PartBehaviors.Optional | PartBehaviors.ContentPlaceholder)
         };
       }
     }

@@ -6,7 +6,7 @@ namespace NationalInstruments.Controls.SourceModel
   /// </summary>
   [NationalInstruments.DataTypes.ExportDiagramTypeIdResolver("PathSelectorProxy_Value")]
   [NationalInstruments.DataTypes.ExportDiagramTypeIdResolver("PathSelectorProxy_StartPath")]
-  public class PathSelectorProxyTypeResolver : NationalInstruments.PanelCommon.DataTypes.ControlProxyPropertyTypeResolver
+  public class PathSelectorProxyTypeResolver : ControlProxyPropertyTypeResolver
   {
     public override NationalInstruments.DataTypes.NIType ResolveType(string typeId)
     {

@@ -24,6 +24,9 @@ namespace NationalInstruments.Core
 
         public bool IsEmpty => _items == null || _items.Length == 0;
 
+        /// <summary>The first service found; the default (null) when none was.</summary>
+        public T FirstOrDefault() => IsEmpty ? default(T) : _items[0];
+
         public IEnumerator<T> GetEnumerator() => ((IEnumerable<T>)(_items ?? new T[0])).GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -234,7 +234,7 @@ namespace NationalInstruments.SourceModel
                 .Select(rule => (Rule: rule, Levels: rule.InitializeForTransaction(new RuleContext(transaction, ModelBatchRuleExecuteLevels.None))))
                 .Where(entry => entry.Levels != ModelBatchRuleExecuteLevels.None)
                 .ToList();
-            foreach (var level in new[] { ModelBatchRuleExecuteLevels.Intermediate, ModelBatchRuleExecuteLevels.Final })
+            foreach (var level in new[] { ModelBatchRuleExecuteLevels.Intermediate, ModelBatchRuleExecuteLevels.Final, ModelBatchRuleExecuteLevels.RootElement })
             {
                 foreach (var entry in rules.Where(entry => (entry.Levels & level) != 0))
                 {
@@ -280,7 +280,9 @@ namespace NationalInstruments.SourceModel
         None = 0,
         Intermediate = 1,
         Final = 2,
-        FinalAndIntermediate = Intermediate | Final
+        FinalAndIntermediate = Intermediate | Final,
+        /// <summary>Once more after the final level, over the changes of the whole transaction at its root.</summary>
+        RootElement = 4
     }
 
     /// <summary>What a rule is told when it is asked whether it runs for a transaction.</summary>
@@ -311,7 +313,19 @@ namespace NationalInstruments.SourceModel
 
         public void Execute(TransactionItemCollection transactions, IRuleExecuteContext context) => ExecuteCore(transactions, context);
 
-        protected abstract void ExecuteCore(TransactionItemCollection transactions, IRuleExecuteContext context);
+        /// <summary>Runs the rule over the recorded changes; by default once per change, through Execute(item, context).</summary>
+        protected virtual void ExecuteCore(TransactionItemCollection transactions, IRuleExecuteContext context)
+        {
+            foreach (TransactionItem item in transactions.ToList())
+            {
+                Execute(item, context);
+            }
+        }
+
+        /// <summary>Runs the rule over one recorded change; does nothing by default.</summary>
+        protected virtual void Execute(TransactionItem item, IRuleExecuteContext context)
+        {
+        }
     }
 
     /// <summary>Marks the rules of clusters, whose changes the container rules leave alone.</summary>
@@ -321,7 +335,7 @@ namespace NationalInstruments.SourceModel
 
     public static class RootEditElementTagHelpers
     {
-        public static bool IsRootElementUnsetOrMatches<T>(IRuleInitializeContext context) => context.RootElement == null || context.RootElement is T;
+        public static bool IsRootElementUnsetOrMatches<T>(this IRuleInitializeContext context) => context.RootElement == null || context.RootElement is T;
     }
 
     public static class CoreBatchRule
@@ -356,6 +370,11 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>New minus old, component by component.</summary>
         public SMRect Difference => new SMRect(NewBounds.X - OldBounds.X, NewBounds.Y - OldBounds.Y, NewBounds.Width - OldBounds.Width, NewBounds.Height - OldBounds.Height);
+    }
+
+    /// <summary>A document (the root that batch rule factories are exported for).</summary>
+    public class Definition
+    {
     }
 
     public static class TypeDefinitionHelpers
@@ -402,12 +421,12 @@ namespace NationalInstruments.SourceModel.Rules
 namespace NationalInstruments.MocCommon.SourceModel
 {
     /// <summary>The document of a function (a VI): its panel and diagram.</summary>
-    public class FunctionDefinition
+    public class FunctionDefinition : NationalInstruments.SourceModel.Definition
     {
     }
 
     /// <summary>The document of a control type definition.</summary>
-    public class GTypeControlDefinition
+    public class GTypeControlDefinition : NationalInstruments.SourceModel.Definition
     {
     }
 }

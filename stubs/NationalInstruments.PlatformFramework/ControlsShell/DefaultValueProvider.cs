@@ -9,6 +9,11 @@ namespace NationalInstruments.Controls
     {
         object DefaultValue { get; set; }
     }
+}
+
+namespace NationalInstruments.PanelCommon.SourceModel
+{
+    using NationalInstruments.Controls;
 
     public static class CreateDefaultValueProviderExtensions
     {

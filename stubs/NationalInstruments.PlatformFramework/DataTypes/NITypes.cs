@@ -23,6 +23,9 @@ namespace NationalInstruments.DataTypes
         public static readonly NIType StringArray1D = String.MakeArray();
         public static readonly NIType Int32Array1D = Int32.MakeArray();
         public static readonly NIType Path = new NIType(NITypeKind.Path);
+
+        /// <summary>Whether the type is a path.</summary>
+        public static bool IsPath(NIType type) => type.GetKind() == NITypeKind.Path;
         public static readonly NIType Void = new NIType(NITypeKind.Void);
 
         public static readonly NITypeFactory Factory = new NITypeFactory();

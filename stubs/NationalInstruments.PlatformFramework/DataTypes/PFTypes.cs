@@ -26,6 +26,7 @@ namespace NationalInstruments.DataTypes
             { NITypeKind.FixedPoint, typeof(Number) },
             { NITypeKind.ComplexFixedPoint, typeof(ComplexNumber) },
             { NITypeKind.Timestamp, typeof(PrecisionDateTime) },
+            { NITypeKind.Path, typeof(NationalInstruments.DataValues.NIPath) },
         };
 
         /// <summary>

@@ -39,7 +39,9 @@ namespace NationalInstruments.CommonModel
         ExplicitConversionRequired,
         Error,
         ExactMatch,
-        CoercionNeeded
+        CoercionNeeded,
+        /// <summary>The rule asked does not decide for this property.</summary>
+        NotApplicable
     }
 
     /// <summary>The answer of a type moderator about a proposed binding.</summary>

@@ -586,6 +586,9 @@ namespace NationalInstruments.SourceModel
         public static JsonValue SerializeColorAsRgbaString(NationalInstruments.Core.SMColor color) =>
             string.Format(CultureInfo.InvariantCulture, "rgba({0},{1},{2},{3})", color.Red, color.Green, color.Blue, Math.Round(color.Alpha / 255.0, 3));
 
+        /// <summary>A path as its text; an empty text for no path.</summary>
+        public static JsonValue SerializePath(NationalInstruments.DataValues.NIPath path) => path?.ToString() ?? string.Empty;
+
         /// <summary>A time stamp as its invariant text.</summary>
         public static JsonValue SerializePrecisionDateTime(object value) => PropertySerializerValues.Text(value);
     }
@@ -614,6 +617,9 @@ namespace NationalInstruments.PanelCommon.SourceModel
         public static JsonValue SerializeDouble(double value) => value;
 
         public static JsonValue SerializeString(this string value) => value;
+
+        /// <summary>The path format of a target (its formatter's name), as the web control reads it.</summary>
+        public static JsonValue SerializePathFormat(NationalInstruments.Core.NIPathDisplayFormatter formatter) => formatter.Name;
 
         /// <summary>A value of <paramref name="valueType"/> as JSON: numbers, booleans and text as themselves, arrays element by element.</summary>
         public static JsonValue SerializeValue(object value, NIType valueType)

@@ -463,8 +463,12 @@ namespace NationalInstruments.SourceModel
     public sealed class TransactionRecruiter
     {
         internal static readonly TransactionRecruiter Instance = new TransactionRecruiter();
+    }
 
-        public void EnlistPropertyChanged(Element element, string propertyName)
+    public static class TransactionRecruiterExtensions
+    {
+        /// <summary>Enlists a computed property's change in the open transaction; nothing to do in the stand-in, where transactions run at once.</summary>
+        public static void EnlistPropertyChanged(this TransactionRecruiter recruiter, Element element, string propertyName)
         {
         }
     }

@@ -79,22 +79,6 @@ namespace NationalInstruments.SourceModel
         public bool CanBeIndicator { get; }
     }
 
-    /// <summary>The event a control raises on the diagram when its value changes.</summary>
-    public sealed class ValueChangedDiagramEvent : IDiagramEvent
-    {
-        public ValueChangedDiagramEvent(Element source)
-        {
-            Source = source;
-        }
-
-        public Element Source { get; }
-    }
-
-    public static class ReflectionHelpers
-    {
-        /// <summary>The XAML namespace that names the CLR namespace and assembly of <paramref name="type"/>.</summary>
-        public static string GetXmlnsFromType(this Type type) => "clr-namespace:" + type.Namespace + ";assembly=" + type.Assembly.GetName().Name;
-    }
 
     public static class XamlConstants
     {
@@ -130,6 +114,17 @@ namespace NationalInstruments.MocCommon.SourceModel
 namespace NationalInstruments.PanelCommon.SourceModel
 {
     using NationalInstruments.SourceModel;
+
+    /// <summary>The event a control raises on the diagram when its value changes.</summary>
+    public sealed class ValueChangedDiagramEvent : IDiagramEvent
+    {
+        public ValueChangedDiagramEvent(Element source)
+        {
+            Source = source;
+        }
+
+        public Element Source { get; }
+    }
 
     /// <summary>A model that groups other controls as one cluster of data.</summary>
     public interface IClusterModel

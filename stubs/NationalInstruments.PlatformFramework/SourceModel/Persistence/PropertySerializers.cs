@@ -33,6 +33,12 @@ namespace NationalInstruments.SourceModel
             symbol.GetMetadata(symbol.OwnerType).GetDefaultValue(null)?.GetType() ?? typeof(object);
     }
 
+    /// <summary>A value that is not a plain number or text (such as a path): written tagged with its type, read back as the type the tag names.</summary>
+    public sealed class NonValueExpressionSerializer : PropertyExpressionSerializer
+    {
+        public static new readonly NonValueExpressionSerializer StaticInstance = new NonValueExpressionSerializer();
+    }
+
     /// <summary>An enumeration value, read back as the enumeration of the symbol's default value.</summary>
     public sealed class EnumObjectPropertySerializer : PropertyExpressionSerializer
     {

@@ -33,6 +33,7 @@ namespace NationalInstruments.SourceModel.Persistence
             { typeof(float), "float" }, { typeof(double), "double" }, { typeof(bool), "bool" }, { typeof(string), "string" },
             { typeof(sbyte), "sbyte" }, { typeof(short), "short" }, { typeof(int), "int" }, { typeof(long), "long" },
             { typeof(byte), "byte" }, { typeof(ushort), "ushort" }, { typeof(uint), "uint" }, { typeof(ulong), "ulong" },
+            { typeof(NationalInstruments.DataValues.NIPath), "NIPath" },
         };
 
         /// <summary>Creates and fills the element saved as <paramref name="xml"/>; null when no factory is registered for its name.</summary>
