@@ -79,6 +79,12 @@ namespace NationalInstruments.DataTypes
 
         public QualifiedName NamespaceName { get; }
 
+        /// <summary>For a member of an enumeration: its value (the member's position).</summary>
+        internal ulong EnumValue { get; private set; }
+
+        /// <summary>A member of an enumeration over this type, named <paramref name="name"/> with the value <paramref name="value"/>.</summary>
+        internal NIType MakeEnumMember(string name, ulong value) => new NIType(Kind, name) { EnumValue = value };
+
         public bool IsUnset() => Kind == NITypeKind.Unset;
 
         public bool IsArray() => Kind == NITypeKind.Array;

@@ -2,6 +2,8 @@
 // is numeric, integer, floating point, complex, fixed point, signed ...). A typedef answers as the
 // type it names.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace NationalInstruments.DataTypes
 {
@@ -189,5 +191,55 @@ namespace NationalInstruments.DataTypes
             var runtimeType = type.NITypeToRuntimeType();
             return Convert.ToDouble(runtimeType.GetField(name).GetValue(null), System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        /// <summary>Starts an enumeration whose values are stored as <paramref name="underlyingType"/>.</summary>
+        public static EnumerationBuilder DefineEnumeration(this NIType underlyingType) => new EnumerationBuilder(underlyingType);
+
+        /// <summary>The members of an enumeration in value order, or the fields of a cluster; none for any other type.</summary>
+        public static IList<NIType> GetMembers(this NIType type)
+        {
+            var content = Content(type);
+            if (content.IsEnum())
+            {
+                return content.EnumItems.Select((item, index) => content.ElementType.MakeEnumMember(item, (ulong)index)).ToList();
+            }
+            return content.Fields.ToList();
+        }
+
+        /// <summary>The name of a member or field.</summary>
+        public static string GetName(this NIType type) => type.Name;
+
+        /// <summary>The value of an enumeration member, as <typeparamref name="T"/>.</summary>
+        public static T GetEnumerationValue<T>(this NIType member) => (T)Convert.ChangeType(member.EnumValue, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+
+        /// <summary>The type that holds the values: an enumeration's underlying type; any other type itself.</summary>
+        public static NIType GetDataType(this NIType type)
+        {
+            var content = Content(type);
+            return content.IsEnum() ? content.ElementType : type;
+        }
+
+        /// <summary>Whether two types are the same type; the stand-in's types carry no modifiers.</summary>
+        public static bool EqualsWithoutModifiers(this NIType type, NIType other) => type == other;
+    }
+
+    /// <summary>Builds an enumeration: members are added in value order (0, 1, 2 ...).</summary>
+    public sealed class EnumerationBuilder
+    {
+        private readonly NIType _underlyingType;
+        private readonly List<string> _members = new List<string>();
+
+        internal EnumerationBuilder(NIType underlyingType)
+        {
+            _underlyingType = underlyingType;
+        }
+
+        public EnumerationBuilder AddMember(string name)
+        {
+            _members.Add(name);
+            return this;
+        }
+
+        public NIType CreateType() => _underlyingType.MakeEnumeration(_members.ToArray());
     }
 }

@@ -41,7 +41,9 @@ namespace NationalInstruments.CommonModel
         ExactMatch,
         CoercionNeeded,
         /// <summary>The rule asked does not decide for this property.</summary>
-        NotApplicable
+        NotApplicable,
+        /// <summary>The rule asked cannot tell; the decision is left elsewhere.</summary>
+        Unknown
     }
 
     /// <summary>The answer of a type moderator about a proposed binding.</summary>

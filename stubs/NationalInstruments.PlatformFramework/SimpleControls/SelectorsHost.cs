@@ -205,6 +205,13 @@ namespace NationalInstruments.PanelCommon.SourceModel
             set => SetOrReplaceImmediateValue(DisplayValueOverrideSymbol, value);
         }
 
+        /// <summary>The item's display value as text (the interface's view of it).</summary>
+        string ISelectorInfoModel.DisplayValue
+        {
+            get => DisplayValue?.ToString();
+            set => DisplayValue = value;
+        }
+
         public override XamlGenerationHelper XamlGenerationHelper => new SelectorInfoXamlHelper();
 
         HtmlGenerator IHtmlGeneratorProvider.HtmlGenerator => new SelectorInfoHtmlGenerator();
@@ -232,6 +239,54 @@ namespace NationalInstruments.PanelCommon.SourceModel
     public static class SelectorHelpers
     {
         public const string InteractionModeName = "InteractionMode";
+
+        /// <summary>The types an enumeration's values may be stored as.</summary>
+        public static readonly IList<NIType> ValidEnumTypes = new[] { NITypes.UInt8, NITypes.UInt16, NITypes.UInt32 };
+
+        /// <summary>The enumeration the selector's items describe: over its value type, one member per item, named by the item's display value, in item order.</summary>
+        public static NIType RegenerateEnumType(ISelectorModel selector)
+        {
+            var builder = selector.ValueType.GetDataType().DefineEnumeration();
+            foreach (var info in selector.SelectorInfos)
+            {
+                builder.AddMember(info.DisplayValue ?? string.Empty);
+            }
+            return builder.CreateType();
+        }
+
+        /// <summary>The enumeration <paramref name="enumType"/> with its members kept and its values stored as <paramref name="newType"/> (or as its underlying type when it is an enumeration).</summary>
+        public static NIType ConvertEnumType(ISelectorModel selector, NIType enumType, NIType newType)
+        {
+            var builder = newType.GetDataType().DefineEnumeration();
+            foreach (var member in enumType.GetMembers())
+            {
+                builder.AddMember(member.GetName());
+            }
+            return builder.CreateType();
+        }
+
+        /// <summary>Removes from <paramref name="selector"/> the items of <paramref name="infos"/> whose value is above <paramref name="largestValue"/>.</summary>
+        public static void RemoveExtraInfoItems(IEnumerable<ISelectorInfoModel> infos, ISelectorModel selector, ulong largestValue)
+        {
+            var extra = infos.Where(info => Convert.ToUInt64(info.Value, CultureInfo.InvariantCulture) > largestValue).ToList();
+            selector.RemoveSelectorInfos(extra);
+        }
+
+        /// <summary>
+        /// <paramref name="displayValue"/> when no item shows it yet, else it followed by the first
+        /// number (1, 2 ...) that makes it unique. Items are compared by their override text when
+        /// <paramref name="compareOverrides"/>, else by their display value.
+        /// </summary>
+        public static string GetNextUniqueDisplayValue(IEnumerable<ISelectorInfoModel> infos, string displayValue, bool compareOverrides)
+        {
+            var taken = new HashSet<string>(infos.Select(info => compareOverrides ? info.DisplayValueOverride as string : info.DisplayValue).Where(text => text != null));
+            string candidate = displayValue;
+            for (int suffix = 1; taken.Contains(candidate); suffix++)
+            {
+                candidate = displayValue + suffix.ToString(CultureInfo.InvariantCulture);
+            }
+            return candidate;
+        }
 
         /// <summary>
         /// Gives every item of <paramref name="selector"/> the value type <paramref name="valueType"/>,

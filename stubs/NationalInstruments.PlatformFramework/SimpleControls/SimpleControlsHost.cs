@@ -147,7 +147,11 @@ namespace NationalInstruments.Controls
 
         object Value { get; set; }
 
-        object DisplayValue { get; set; }
+        /// <summary>The text shown for the item.</summary>
+        string DisplayValue { get; set; }
+
+        /// <summary>A text shown instead of DisplayValue (a radio button's caption); null when none.</summary>
+        object DisplayValueOverride { get; set; }
     }
 
     public interface IRingSelectorInfoModel : ISelectorInfoModel
@@ -700,5 +704,14 @@ namespace NationalInstruments.Controls.Runtime
         public static readonly RuntimeAttachedProperty DisabledIndexes = new RuntimeAttachedProperty(nameof(DisabledIndexes));
         public static readonly RuntimeAttachedProperty DisabledIndexesProxyTypeDescriptor = new RuntimeAttachedProperty(nameof(DisabledIndexesProxyTypeDescriptor));
         public static readonly RuntimeAttachedProperty IsArrayListValue = new RuntimeAttachedProperty(nameof(IsArrayListValue));
+
+        /// <summary>The name of this class as generated XAML writes it (the owner of the attached properties).</summary>
+        public const string RuntimeAttachedPropertiesDesignTimeName = "RuntimeAttachedProperties";
+
+        /// <summary>The attached property that tells a runtime selector the type of its values.</summary>
+        public const string SelectorSubTypeName = "SelectorSubType";
+
+        /// <summary>The selector subtype for values of <paramref name="valueType"/>: the name of its kind (UInt16, Int32 ...).</summary>
+        public static string GetSelectorSubTypeKind(NationalInstruments.DataTypes.NIType valueType) => NationalInstruments.DataTypes.NITypeExtensions.GetKind(valueType).ToString();
     }
 }

@@ -47,6 +47,11 @@ namespace NationalInstruments.SourceModel
         public void UpdateDataTypeOfProperty(PropertySymbol symbol, NIType dataType)
         {
         }
+
+        /// <summary>Tells the bound data items that the property's enumeration changed; there are none without a diagram.</summary>
+        public void UpdateEnumSelectorType(PropertySymbol symbol, NIType oldEnumType, NIType newEnumType)
+        {
+        }
     }
 
     public static class BindableElementExtensions

@@ -1,0 +1,30 @@
+// Stands in for the host: the runtime radio button group, and the names the web panel uses for it.
+namespace NationalInstruments.Controls
+{
+    /// <summary>The runtime radio button group (named in generated XAML).</summary>
+    public class RadioButtonGroup { }
+}
+
+namespace NationalInstruments.SourceModel
+{
+    /// <summary>The model kinds of the web controls' JSON models.</summary>
+    public static class NIJsonModelKinds
+    {
+        public const string RadioButtonGroup = "niRadioButtonGroup";
+    }
+
+    /// <summary>The HTML element names the web panel expects for the controls.</summary>
+    public static class HtmlElementVerifier
+    {
+        public static class ExpectedHtmlElement
+        {
+            public const string RadioButtonGroup = "ni-radio-button-group";
+        }
+    }
+
+    /// <summary>Names of the web panel's HTML model.</summary>
+    public static class HTMLModel
+    {
+        public const string TabIndexAttributeName = "tabindex";
+    }
+}
