@@ -96,5 +96,167 @@ namespace NationalInstruments.Controls.Tests
             Assert.Equal(model == (SMListBoxSelectionMode)42 ? SMListBoxSelectionMode.ZeroOrOne : model,
                 SMListBoxSelectionModeConverter.FromListBoxSelectionMode(runtime));
         }
+
+        [Fact]
+        public void PathSelector_LoadsEditsAndSavesItsPathAndFilterPatterns()
+        {
+            var pathSelector = Parse<PathSelectorModel>(new XElement(C + "PathSelector",
+                new XAttribute("Id", "105"), new XAttribute("Path", "[NIPath]C:\\data\\run.log"), new XAttribute("Filter", "[string]txt; *.csv")));
+
+            Assert.Equal(new DataValues.NIPath("C:\\data\\run.log"), pathSelector.Path);
+            // The legacy extension filter is read as patterns while it is set.
+            Assert.Equal("*.txt;*.csv", pathSelector.FilterPatterns);
+
+            pathSelector.FilterPatterns = "*.log";
+            var saved = XmlPersistence.Generate(pathSelector);
+            var reloaded = Parse<PathSelectorModel>(saved);
+
+            // Writing patterns drops the legacy filter, so the patterns written are the ones kept.
+            Assert.Null(saved.Attribute("Filter"));
+            Assert.Null(reloaded.Filter);
+            Assert.Equal("*.log", reloaded.FilterPatterns);
+            Assert.Equal(pathSelector.Path, reloaded.Path);
+        }
+
+        [Theory]
+        [InlineData("", "*.")]
+        [InlineData("txt", "*.txt")]
+        [InlineData(" txt ; *.csv;*.log ", "*.txt;*.csv;*.log")]
+        public void PathSelector_ReadsALegacyFilterAsPatterns(string filter, string expected)
+        {
+            var pathSelector = PathSelectorModel.Create(ElementCreateInfo.ForNew);
+            pathSelector.FilterPatterns = "*.kept";
+
+            pathSelector.Filter = filter;
+
+            // A set filter, even an empty one, wins over the stored patterns.
+            Assert.Equal(expected, pathSelector.FilterPatterns);
+        }
+
+        [Theory]
+        [InlineData(PathSelectorInteractionModes.ReadOnly, Directionality.Output)]
+        [InlineData(PathSelectorInteractionModes.ReadOnly | PathSelectorInteractionModes.BrowseButton, Directionality.Input)]
+        [InlineData(PathSelectorInteractionModes.EditPath, Directionality.Input)]
+        public void PathSelector_IsAnIndicatorOnlyWhenReadOnly(PathSelectorInteractionModes mode, Directionality expected)
+        {
+            var pathSelector = PathSelectorModel.Create(ElementCreateInfo.ForNew);
+
+            pathSelector.InteractionMode = mode;
+            Assert.Equal(expected, pathSelector.Directionality);
+
+            // Setting the direction sets the interaction mode back to the one of that direction.
+            pathSelector.Directionality = Directionality.Output;
+            Assert.Equal(PathSelectorInteractionModes.ReadOnly, pathSelector.InteractionMode);
+            pathSelector.Directionality = Directionality.Input;
+            Assert.Equal(PathSelectorInteractionModes.EditPath | PathSelectorInteractionModes.BrowseButton | PathSelectorInteractionModes.NotAPathButton, pathSelector.InteractionMode);
+        }
+
+        public static TheoryData<string, NIType, PropertyTypeCompatibility> PathBindings => new TheoryData<string, NIType, PropertyTypeCompatibility>
+        {
+            { "Path", NITypes.Path, PropertyTypeCompatibility.Compatible },
+            { "Path", NITypes.String, PropertyTypeCompatibility.Incompatible },
+            { "Visible", NITypes.Boolean, PropertyTypeCompatibility.NotApplicable },
+        };
+
+        [Theory]
+        [MemberData(nameof(PathBindings))]
+        public void PathSelector_BindsItsPathToAPathOnly(string property, NIType type, PropertyTypeCompatibility expected)
+        {
+            var pathSelector = PathSelectorModel.Create(ElementCreateInfo.ForNew);
+
+            var result = pathSelector.CreateModerator().IsCompatibleBehavior(property, new PropertyBindingBehavior(type));
+
+            Assert.Equal(expected, result.Compatibility);
+        }
+
+        private static NIType Enumeration(NIType underlying, params string[] names)
+        {
+            var builder = underlying.DefineEnumeration();
+            foreach (var name in names)
+            {
+                builder.AddMember(name);
+            }
+            return builder.CreateType();
+        }
+
+        [Fact]
+        public void RadioButtonGroup_FollowsItsEnumerationAndRebuildsItOnLoad()
+        {
+            var group = RadioButtonGroupModel.Create(ElementCreateInfo.ForNew);
+
+            group.RepresentationType = Enumeration(NITypes.UInt8, "Low", "Mid", "High");
+
+            // One option per member: valued as the member, in the underlying type, captioned by its name.
+            Assert.Equal(NITypes.UInt8, group.ValueType);
+            Assert.Equal(new object[] { (byte)0, (byte)1, (byte)2 }, group.SelectorInfos.Select(info => info.Value));
+            Assert.Equal(new[] { "Low", "Mid", "High" }, group.SelectorInfos.Select(info => info.DisplayValue));
+            Assert.Equal(new object[] { "Low", "Mid", "High" }, group.SelectorInfos.Select(info => info.DisplayValueOverride));
+
+            group.RepresentationType = Enumeration(NITypes.UInt8, "Off", "On");
+            Assert.Equal(new[] { "Off", "On" }, group.SelectorInfos.Select(info => info.DisplayValue));
+
+            // The enumeration is not saved: it is rebuilt from the saved options.
+            var reloaded = Parse<RadioButtonGroupModel>(XmlPersistence.Generate(group));
+            Assert.Equal(new[] { "Off", "On" }, reloaded.EnumType.GetMembers().Select(member => member.GetName()));
+            Assert.Equal(NITypes.UInt8, reloaded.EnumType.GetDataType());
+        }
+
+        [Fact]
+        public void RadioButtonGroup_KeepsADifferentCaptionOnlyWhenAllowed()
+        {
+            var group = RadioButtonGroupModel.Create(ElementCreateInfo.ForNew);
+            group.AllowDifferentText = true;
+            group.RepresentationType = Enumeration(NITypes.UInt16, "A", "B");
+            group.SelectorInfos.First().DisplayValueOverride = "First";
+
+            group.RepresentationType = Enumeration(NITypes.UInt16, "A2", "B2");
+            Assert.Equal(new object[] { "First", "B" }, group.SelectorInfos.Select(info => info.DisplayValueOverride));
+
+            group.AllowDifferentText = false;
+            group.RepresentationType = Enumeration(NITypes.UInt16, "A3", "B3");
+            Assert.Equal(new object[] { "A3", "B3" }, group.SelectorInfos.Select(info => info.DisplayValueOverride));
+        }
+
+        public static TheoryData<string, NIType, PropertyTypeCompatibility> EnumBindings => new TheoryData<string, NIType, PropertyTypeCompatibility>
+        {
+            { "Value", NITypes.UInt32.MakeEnumeration("a"), PropertyTypeCompatibility.Compatible },
+            { "Value", NITypes.UInt16, PropertyTypeCompatibility.Incompatible },
+            { "Visible", NITypes.UInt16.MakeEnumeration("a"), PropertyTypeCompatibility.Unknown },
+        };
+
+        [Theory]
+        [MemberData(nameof(EnumBindings))]
+        public void RadioButtonGroup_BindsItsValueToAnEnumerationOnly(string property, NIType type, PropertyTypeCompatibility expected)
+        {
+            var group = RadioButtonGroupModel.Create(ElementCreateInfo.ForNew);
+
+            var result = group.CreateModerator().IsCompatibleBehavior(property, new PropertyBindingBehavior(type));
+
+            Assert.Equal(expected, result.Compatibility);
+            Assert.Equal(new[] { NITypes.UInt8, NITypes.UInt16, NITypes.UInt32 }, group.GetValidValueTypes());
+        }
+
+        [Fact]
+        public void Hyperlink_RuleKeepsTheUrlAndTheTextTogetherWhenLinked()
+        {
+            Program.CreateHost();
+            var hyperlink = HyperlinkControlModel.Create(ElementCreateInfo.ForNew);
+            hyperlink.TargetUrl = "http://a";
+            hyperlink.Content = "b";
+
+            using (var transaction = hyperlink.TransactionManager.BeginTransaction("Link"))
+            {
+                hyperlink.IsUrlSameAsContent = true;
+                transaction.Commit();
+            }
+            Assert.Equal("http://a", hyperlink.Content);
+
+            using (var transaction = hyperlink.TransactionManager.BeginTransaction("Edit the text"))
+            {
+                hyperlink.Content = "http://c";
+                transaction.Commit();
+            }
+            Assert.Equal("http://c", hyperlink.TargetUrl);
+        }
     }
 }
