@@ -258,5 +258,22 @@ namespace NationalInstruments.Controls.Tests
             }
             Assert.Equal("http://c", hyperlink.TargetUrl);
         }
+
+        [Fact]
+        public void ColorBox_LoadsAndSavesItsColorAndIsAnIndicatorWhenReadOnly()
+        {
+            var colorBox = Parse<LVColorBoxModel>(new XElement(C + "LVColorBox", new XAttribute("Id", "111"), new XAttribute("Brush", "[uint]4294901760")));
+
+            Assert.Equal(0xFFFF0000u, colorBox.Brush);
+            Assert.Equal(Directionality.Control, colorBox.Directionality);
+            colorBox.IsReadOnly = true;
+            Assert.Equal(Directionality.Indicator, colorBox.Directionality);
+
+            var reloaded = Parse<LVColorBoxModel>(XmlPersistence.Generate(colorBox));
+            Assert.Equal(0xFFFF0000u, reloaded.Brush);
+            Assert.True(reloaded.IsReadOnly);
+            // A new colour box is opaque black.
+            Assert.Equal(0xFF000000u, LVColorBoxModel.Create(ElementCreateInfo.ForNew).Brush);
+        }
     }
 }

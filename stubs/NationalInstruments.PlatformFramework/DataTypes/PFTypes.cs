@@ -7,6 +7,9 @@ namespace NationalInstruments.DataTypes
 {
     public static class PFTypes
     {
+        /// <summary>The colour type: a UInt32 holding 0xAARRGGBB.</summary>
+        public static readonly NIType Color = NITypes.UInt32.MakeTypedef("Color");
+
         private static readonly Dictionary<NITypeKind, Type> _runtimeTypes = new Dictionary<NITypeKind, Type>
         {
             { NITypeKind.Boolean, typeof(bool) },

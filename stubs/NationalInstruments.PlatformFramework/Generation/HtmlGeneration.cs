@@ -502,6 +502,11 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>A color as a CSS rgba() color.</summary>
         public static readonly HtmlPropertySerializer ColorToRgbaSerializer = value => value is SMColor color ? color.ToCssColor() : PropertySerializerValues.Text(value);
+
+        /// <summary>A colour packed as 0xAARRGGBB in a uint, written as a CSS colour.</summary>
+        public static readonly HtmlPropertySerializer ColorUInt32ToRgbaSerializer = value => value is uint argb
+            ? new SMColor((byte)(argb >> 24), (byte)(argb >> 16), (byte)(argb >> 8), (byte)argb).ToCssColor()
+            : ColorToRgbaSerializer(value);
     }
 
     public static class JsonPropertySerializers
@@ -529,6 +534,8 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>A color as a CSS rgba() color.</summary>
         public static readonly JsonPropertySerializer ColorSerializer = value => value is SMColor color ? color.ToCssColor() : PropertySerializerValues.Text(value);
+
+        public static readonly JsonPropertySerializer UInt32Serializer = value => value == null ? null : (JsonValue)(long)Convert.ToUInt32(value, CultureInfo.InvariantCulture);
     }
 
     internal static class PropertySerializerValues

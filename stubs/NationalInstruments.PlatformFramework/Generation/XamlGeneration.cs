@@ -23,7 +23,7 @@ namespace NationalInstruments.SourceModel
 
         public string Name { get; }
 
-        public string Namespace { get; }
+        public string Namespace { get; set; }
 
         public static implicit operator NameWithNamespace(string name) => name == null ? null : new NameWithNamespace(name, string.Empty);
 
@@ -133,6 +133,24 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>Writes data types for the runtime; none unless the host sets one.</summary>
         public object TypeSerializer { get; set; }
+
+        /// <summary>The resources the generated XAML declares (converters and the like), by key.</summary>
+        public XamlResourceHelper ResourceHelper { get; } = new XamlResourceHelper();
+    }
+
+    /// <summary>Collects the keyed resources a XAML generation run declares.</summary>
+    public sealed class XamlResourceHelper
+    {
+        private readonly Dictionary<string, Type> _resources = new Dictionary<string, Type>();
+
+        public IReadOnlyDictionary<string, Type> Resources => _resources;
+
+        /// <summary>Declares one instance of <paramref name="type"/> (once per run) and returns its key, the type's name.</summary>
+        public string AddKeyedResource(Type type)
+        {
+            _resources[type.Name] = type;
+            return type.Name;
+        }
     }
 
     /// <summary>
@@ -386,6 +404,21 @@ namespace NationalInstruments.DynamicProperties
         public object Value { get; set; }
 
         public override object CurrentValue => Value;
+
+        /// <summary>A gradient brush as a XAML LinearGradientBrush element with one GradientStop per stop.</summary>
+        public static TypelessXamlElement GenerateISMGradientBrush(NationalInstruments.Core.ISMGradientBrush brush)
+        {
+            const string presentation = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+            var element = new TypelessXamlElement(new NameWithNamespace("LinearGradientBrush", presentation));
+            foreach (var stop in brush.GradientStops)
+            {
+                var stopElement = new TypelessXamlElement(new NameWithNamespace("GradientStop", presentation));
+                stopElement.AttributePropertyValues.Add(new NameWithNamespace("Color", string.Empty), stop.Color);
+                stopElement.AttributePropertyValues.Add(new NameWithNamespace("Offset", string.Empty), stop.Offset);
+                element.ContentObjects.Add(stopElement);
+            }
+            return element;
+        }
 
         /// <summary>A label presenter element that formats values with <paramref name="valueFormatter"/>.</summary>
         public static TypelessXamlElement GenerateValueFormatter(UIModel model, string valueFormatter)
