@@ -76,16 +76,10 @@ namespace NationalInstruments.DataTypes
         /// <summary>The number of dimensions of an array; 0 for any other type.</summary>
         public static int GetRankIfArray(this NIType type) => type.IsArray() ? type.Rank : 0;
 
-        /// <summary>The fields of a cluster (each a type that carries its field name); empty for any other type.</summary>
-        public static IReadOnlyList<NIType> GetMembers(this NIType type) => type.Fields;
 
         public static IEnumerable<NIType> GetFields(this NIType type) => type.Fields;
 
-        /// <summary>The name of a cluster field.</summary>
-        public static string GetName(this NIType field) => field.Name;
 
-        /// <summary>The type of a cluster field, without its name.</summary>
-        public static NIType GetDataType(this NIType field) => field.WithName(null);
     }
 
     public static class EnumerableAllExtensions

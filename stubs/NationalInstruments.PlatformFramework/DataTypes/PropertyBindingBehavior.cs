@@ -49,7 +49,11 @@ namespace NationalInstruments.CommonModel
         Unexpected,
         IncompatibleBehavior,
         FullyCompatible,
-        IncompatibleProperty
+        IncompatibleProperty,
+        /// <summary>The rule asked does not decide for this property.</summary>
+        NotApplicable,
+        /// <summary>The rule asked cannot tell; the decision is left elsewhere.</summary>
+        Unknown
     }
 
     /// <summary>The answer of a type moderator about a proposed binding.</summary>

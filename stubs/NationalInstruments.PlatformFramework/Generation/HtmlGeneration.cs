@@ -521,6 +521,11 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>Whether a visibility is Visible.</summary>
         public static readonly HtmlPropertySerializer VisibilitySerializer = value => value is Enum visibility ? (JsonValue)PropertyGenerationValues.IsVisible(visibility) : null;
+
+        /// <summary>A colour packed as 0xAARRGGBB in a uint, written as a CSS colour.</summary>
+        public static readonly HtmlPropertySerializer ColorUInt32ToRgbaSerializer = value => value is uint argb
+            ? new SMColor((byte)(argb >> 24), (byte)(argb >> 16), (byte)(argb >> 8), (byte)argb).ToCssColor()
+            : ColorToRgbaSerializer(value);
     }
 
     public static class JsonPropertySerializers
@@ -555,6 +560,8 @@ namespace NationalInstruments.SourceModel
         /// <summary>A sequence of strings as a JSON array of strings.</summary>
         public static readonly JsonPropertySerializer StringEnumerableSerializer = value =>
             value is IEnumerable<string> items ? new JsonArray(items.Select(item => (JsonValue)item)) : null;
+
+        public static readonly JsonPropertySerializer UInt32Serializer = value => value == null ? null : (JsonValue)(long)Convert.ToUInt32(value, CultureInfo.InvariantCulture);
     }
 
     internal static class PropertySerializerValues
@@ -619,6 +626,9 @@ namespace NationalInstruments.SourceModel
         public static JsonValue SerializeColorAsRgbaString(NationalInstruments.Core.SMColor color) =>
             string.Format(CultureInfo.InvariantCulture, "rgba({0},{1},{2},{3})", color.Red, color.Green, color.Blue, Math.Round(color.Alpha / 255.0, 3));
 
+        /// <summary>A path as its text; an empty text for no path.</summary>
+        public static JsonValue SerializePath(NationalInstruments.DataValues.NIPath path) => path?.ToString() ?? string.Empty;
+
         /// <summary>A time stamp as its invariant text.</summary>
         public static JsonValue SerializePrecisionDateTime(object value) => PropertySerializerValues.Text(value);
 
@@ -653,6 +663,9 @@ namespace NationalInstruments.PanelCommon.SourceModel
         public static JsonValue SerializeDouble(double value) => value;
 
         public static JsonValue SerializeString(this string value) => value;
+
+        /// <summary>The path format of a target (its formatter's name), as the web control reads it.</summary>
+        public static JsonValue SerializePathFormat(NationalInstruments.Core.NIPathDisplayFormatter formatter) => formatter.Name;
 
         /// <summary>A value of <paramref name="valueType"/> as JSON: numbers, booleans and text as themselves, arrays element by element.</summary>
         public static JsonValue SerializeValue(object value, NIType valueType)

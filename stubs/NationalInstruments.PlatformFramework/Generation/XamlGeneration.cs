@@ -23,7 +23,7 @@ namespace NationalInstruments.SourceModel
 
         public string Name { get; }
 
-        public string Namespace { get; }
+        public string Namespace { get; set; }
 
         public static implicit operator NameWithNamespace(string name) => name == null ? null : new NameWithNamespace(name, string.Empty);
 

@@ -593,10 +593,6 @@ namespace NationalInstruments.SourceModel
     {
         internal static readonly TransactionRecruiter Instance = new TransactionRecruiter();
 
-        public void EnlistPropertyChanged(Element element, string propertyName)
-        {
-        }
-
         public void EnlistListItem<TItem>(Element element, string propertyName, Func<Element, IList<TItem>> getList, ListChangeType changeType,
             TItem oldItem, TItem newItem, int index, TransactionHints hints)
         {
@@ -604,6 +600,14 @@ namespace NationalInstruments.SourceModel
 
         public void EnlistNonPersistedElementChange<TValue>(Element element, string propertyName, TValue oldValue, TValue newValue,
             Action<TValue, TransactionItemCallbackReason> setValue, TransactionHints hints)
+        {
+        }
+    }
+
+    public static class TransactionRecruiterExtensions
+    {
+        /// <summary>Enlists a computed property's change in the open transaction; nothing to do in the stand-in, where transactions run at once.</summary>
+        public static void EnlistPropertyChanged(this TransactionRecruiter recruiter, Element element, string propertyName)
         {
         }
     }

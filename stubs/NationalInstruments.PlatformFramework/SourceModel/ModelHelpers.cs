@@ -71,6 +71,11 @@ namespace NationalInstruments.SourceModel
         public void UpdateDataTypeOfProperty(PropertySymbol symbol, NIType dataType)
         {
         }
+
+        /// <summary>Tells the bound data items that the property's enumeration changed; there are none without a diagram.</summary>
+        public void UpdateEnumSelectorType(PropertySymbol symbol, NIType oldEnumType, NIType newEnumType)
+        {
+        }
     }
 
     /// <summary>Gives the buffer size a bound control keeps.</summary>
@@ -109,16 +114,6 @@ namespace NationalInstruments.SourceModel
         public bool CanBeIndicator { get; }
     }
 
-    /// <summary>The event a control raises on the diagram when its value changes.</summary>
-    public sealed class ValueChangedDiagramEvent : IDiagramEvent
-    {
-        public ValueChangedDiagramEvent(Element source)
-        {
-            Source = source;
-        }
-
-        public Element Source { get; }
-    }
 
     public static class XamlConstants
     {
@@ -154,6 +149,17 @@ namespace NationalInstruments.MocCommon.SourceModel
 namespace NationalInstruments.PanelCommon.SourceModel
 {
     using NationalInstruments.SourceModel;
+
+    /// <summary>The event a control raises on the diagram when its value changes.</summary>
+    public sealed class ValueChangedDiagramEvent : IDiagramEvent
+    {
+        public ValueChangedDiagramEvent(Element source)
+        {
+            Source = source;
+        }
+
+        public Element Source { get; }
+    }
 
     /// <summary>A model that groups other controls as one cluster of data.</summary>
     public interface IClusterModel
