@@ -9,6 +9,8 @@ using NationalInstruments.PanelCommon.SourceModel;
 
 namespace NationalInstruments.Controls.Design
 {
+    using DataTypes = NationalInstruments.DataTypes;
+
     /// <summary>
     /// Stateful: Convert records the displayed value and its NIType so that typed text can be
     /// parsed back into that type. As a StaticResource, one instance serves every cell, so the

@@ -1,3 +1,6 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Controls.Design
@@ -8,6 +11,8 @@ namespace NationalInstruments.Controls.Design
     /// </summary>
     public abstract class NumericPointerViewModel : NumericControlViewModel
     {
+        private ObservableCollection<CustomDivision> _backingCustomDivisions;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="NumericPointerViewModel"/> class.
         /// </summary>
@@ -16,5 +21,14 @@ namespace NationalInstruments.Controls.Design
             : base(model)
         {
         }
+
+        /// <summary>
+        /// Gets the custom divisions the view shows: one runtime division for each custom division
+        /// of the model, in the model's order, each made by its own view model. The collection is
+        /// made from the model when first read.
+        /// </summary>
+        public ObservableCollection<CustomDivision> BackingCustomDivisions =>
+            _backingCustomDivisions ??= new ObservableCollection<CustomDivision>(
+                ((NumericPointerModel)Model).CustomDivisions.Select(division => (CustomDivision)new CustomDivisionViewModel(division).CreateView()));
     }
 }

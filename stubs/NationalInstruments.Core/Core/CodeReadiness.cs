@@ -21,6 +21,8 @@ namespace NationalInstruments.Core
     public static class Log
     {
         /// <summary>Writes the message to the trace when <paramref name="condition"/> does not hold.</summary>
+        public static void Assert(uint id, bool condition) => Assert(id, condition, "assertion failed");
+
         public static void Assert(uint id, bool condition, string message)
         {
             if (!condition)

@@ -1,16 +1,27 @@
 // Stands in for the host's scale division: one mark of a scale with its value, tick and label.
-// WPF values are held boxed so that the type loads without WPF.
+// The value and the label presenter are dependency properties, so that an editor can listen to them;
+// the visibilities are held boxed.
 using System.Windows;
 
 namespace NationalInstruments.Core
 {
-    public abstract class ScaleDivision
+    public abstract class ScaleDivision : DependencyObject
     {
+        public static readonly DependencyProperty ValueProperty =
+            DependencyProperty.Register("Value", typeof(object), typeof(ScaleDivision));
+
+        /// <summary>The label presenter of a division (registered here, named by the runtime's labeled divisions).</summary>
+        public static readonly DependencyProperty LabelPresenterProperty =
+            DependencyProperty.Register("LabelPresenter", typeof(object), typeof(ScaleDivision));
+
         private object _labelVisibility;
         private object _tickVisibility;
-        private object _labelPresenter;
 
-        public object Value { get; set; }
+        public object Value
+        {
+            get => GetValue(ValueProperty);
+            set => SetValue(ValueProperty, value);
+        }
 
         public Visibility LabelVisibility
         {
@@ -27,8 +38,8 @@ namespace NationalInstruments.Core
         /// <summary>The presenter of the label (a WPF freezable of the runtime controls); null = the value's text.</summary>
         public object LabelPresenter
         {
-            get => _labelPresenter;
-            set => _labelPresenter = value;
+            get => GetValue(LabelPresenterProperty);
+            set => SetValue(LabelPresenterProperty, value);
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the host: the editor's composition host, a MEF container over the loaded plug-in
 // assemblies and the editor's own shared parts.
+using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.Primitives;
@@ -13,7 +14,9 @@ namespace NationalInstruments.Composition
     {
         public CompositionHost(params Assembly[] pluginAssemblies)
         {
-            var catalogs = pluginAssemblies.Select(assembly => (ComposablePartCatalog)new AssemblyCatalog(assembly))
+            // A plug-in's editor types (dialogs, WPF controls) cannot load where WPF is absent: the
+            // catalog takes the types that load.
+            var catalogs = pluginAssemblies.Select(assembly => (ComposablePartCatalog)new TypeCatalog(LoadableTypes(assembly)))
                 .Append(new TypeCatalog(typeof(ParsedElementFactory)));
             Container = new CompositionContainer(new AggregateCatalog(catalogs));
             // Parts that import the composition host get this one.
@@ -25,5 +28,17 @@ namespace NationalInstruments.Composition
         public CompositionContainer Container { get; }
 
         public T GetSharedExportedValue<T>() => Container.GetExportedValue<T>();
+
+        private static Type[] LoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException exception)
+            {
+                return exception.Types.Where(type => type != null).ToArray();
+            }
+        }
     }
 }

@@ -48,6 +48,9 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>The rule that made the change; null for a change made by the user or the program.</summary>
         public BatchRule InitiatingRule { get; }
+
+        /// <summary>Where the change stands: committed (there is no undo or redo here).</summary>
+        public TransactionState State { get; set; }
     }
 
     /// <summary>All the changes a transaction made to one property of one element, as one change.</summary>
@@ -209,6 +212,9 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>The owner of an interactive (drag) transaction in progress; the stand-in has none.</summary>
         public object InteractiveTransactionOwner => null;
+
+        /// <summary>Whether a transaction is open.</summary>
+        public bool IsTransacting => Transaction.Current != null;
 
         public Transaction BeginTransaction(string name, TransactionPurpose purpose = TransactionPurpose.User) => new Transaction(this, name, purpose);
 

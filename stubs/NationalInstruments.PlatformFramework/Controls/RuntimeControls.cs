@@ -194,5 +194,15 @@ namespace NationalInstruments.Controls
     public class GaugeSingle { }
     public class GaugeDouble { }
     public class FuelGauge { }
-    public class CustomDivision : NationalInstruments.Core.ScaleDivision { }
+    public class CustomDivision : NationalInstruments.Core.ScaleDivision
+    {
+        public CustomDivision()
+        {
+        }
+
+        public CustomDivision(object value)
+        {
+            Value = value;
+        }
+    }
 }

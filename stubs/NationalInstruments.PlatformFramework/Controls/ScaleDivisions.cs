@@ -21,6 +21,15 @@ namespace NationalInstruments.Controls
         public string Label { get; }
 
         protected override Freezable CreateInstanceCore() => new CustomDivisionLabelPresenter(Label);
+
+        /// <summary>The label text.</summary>
+        public override string ToString() => Label ?? string.Empty;
+    }
+
+    /// <summary>The labeled divisions of a runtime scale: the label presenter property of a division.</summary>
+    public static class ScaleLabeledDivisions
+    {
+        public static readonly DependencyProperty LabelPresenterProperty = ScaleDivision.LabelPresenterProperty;
     }
 
     public static class SMVisibilityConverter

@@ -37,3 +37,11 @@ namespace NationalInstruments.Controls.Shell
     {
     }
 }
+
+namespace NationalInstruments.Controls.Shell
+{
+    /// <summary>The shell's editor of a status indicator column's values (the configuration pane shows it).</summary>
+    public class StatusIndicatorValuesControl : System.Windows.Controls.UserControl
+    {
+    }
+}

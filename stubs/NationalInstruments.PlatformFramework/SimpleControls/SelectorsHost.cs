@@ -229,7 +229,7 @@ namespace NationalInstruments.PanelCommon.SourceModel
     }
 
     /// <summary>The rules the selectors share for their items.</summary>
-    public static class SelectorHelpers
+    public static partial class SelectorHelpers
     {
         public const string InteractionModeName = "InteractionMode";
 
