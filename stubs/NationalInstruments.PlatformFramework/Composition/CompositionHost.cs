@@ -1,5 +1,6 @@
 // Stand-in for the host: the editor's composition host, a MEF container over the loaded plug-in
 // assemblies and the editor's own shared parts.
+using System;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.ComponentModel.Composition.Primitives;
