@@ -126,24 +126,20 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>
-    /// Collects the HTML attributes written for one property of a control: its own name and value,
-    /// and those of the sibling contexts made with <see cref="CreatePropertyContext"/>.
+    /// Collects what is written for one property of a control: its own name and value, and those of
+    /// the sibling contexts made with <see cref="CreatePropertyContext"/>.
     /// </summary>
-    public class HtmlPropertyGenerationContext : IHtmlPropertyGenerationContext, IHtmlGenerationContext
+    public abstract class PropertyGenerationContext<TSelf> : IHtmlPropertyGenerationContext, IHtmlGenerationContext
+        where TSelf : PropertyGenerationContext<TSelf>
     {
-        private readonly List<HtmlPropertyGenerationContext> _contexts;
+        private readonly List<TSelf> _contexts;
 
-        public HtmlPropertyGenerationContext(UIModel controlModel, IHtmlGenerationContext generationContext)
-            : this(controlModel, generationContext, new List<HtmlPropertyGenerationContext>())
-        {
-        }
-
-        private HtmlPropertyGenerationContext(UIModel controlModel, IHtmlGenerationContext generationContext, List<HtmlPropertyGenerationContext> contexts)
+        protected PropertyGenerationContext(UIModel controlModel, IHtmlGenerationContext generationContext, List<TSelf> contexts)
         {
             ControlModel = controlModel;
             GenerationContext = generationContext;
-            _contexts = contexts;
-            _contexts.Add(this);
+            _contexts = contexts ?? new List<TSelf>();
+            _contexts.Add((TSelf)this);
         }
 
         public UIModel ControlModel { get; }
@@ -152,22 +148,26 @@ namespace NationalInstruments.SourceModel
 
         public HtmlGenerationHints Hints => GenerationContext?.Hints ?? HtmlGenerationHints.None;
 
-        /// <summary>Where the attribute goes (on the element, in its style, ...).</summary>
-        public HtmlAttributeLocation AttributeLocation { get; set; }
-
         public string AttributeName { get; set; }
 
         public JsonValue AttributeValue { get; set; }
 
-        /// <summary>The attributes written through this context and its siblings, in order.</summary>
-        public IEnumerable<KeyValuePair<string, JsonValue>> GeneratedAttributes =>
+        /// <summary>The property being generated.</summary>
+        public PropertySymbol PropertySymbol { get; set; }
+
+        /// <summary>The names and values written through this context and its siblings, in order.</summary>
+        protected IEnumerable<KeyValuePair<string, JsonValue>> Generated =>
             _contexts.Where(context => context.AttributeName != null)
                 .Select(context => new KeyValuePair<string, JsonValue>(context.AttributeName, context.AttributeValue));
 
-        public HtmlPropertyGenerationContext CreatePropertyContext() => new HtmlPropertyGenerationContext(ControlModel, GenerationContext, _contexts) { PropertySymbol = PropertySymbol };
+        public TSelf CreatePropertyContext()
+        {
+            var context = CreateSibling(_contexts);
+            context.PropertySymbol = PropertySymbol;
+            return context;
+        }
 
-        /// <summary>The property being generated.</summary>
-        public PropertySymbol PropertySymbol { get; set; }
+        protected abstract TSelf CreateSibling(List<TSelf> contexts);
 
         IHtmlPropertyGenerationContext IHtmlPropertyGenerationContext.CreatePropertyContext() => CreatePropertyContext();
 
@@ -191,64 +191,47 @@ namespace NationalInstruments.SourceModel
             PropertyGenerationValues.Set(this, attributeName, NationalInstruments.PanelCommon.SourceModel.JsonModelDataTypeSerializer.SerializeValue(value, arrayType));
     }
 
-    /// <summary>Collects the JSON properties written for one property of a control, like <see cref="HtmlPropertyGenerationContext"/>.</summary>
-    public class JsonPropertyGenerationContext : IHtmlPropertyGenerationContext, IHtmlGenerationContext
+    /// <summary>Collects the HTML attributes written for one property of a control.</summary>
+    public class HtmlPropertyGenerationContext : PropertyGenerationContext<HtmlPropertyGenerationContext>
     {
-        private readonly List<JsonPropertyGenerationContext> _contexts;
+        public HtmlPropertyGenerationContext(UIModel controlModel, IHtmlGenerationContext generationContext)
+            : base(controlModel, generationContext, null)
+        {
+        }
 
+        private HtmlPropertyGenerationContext(UIModel controlModel, IHtmlGenerationContext generationContext, List<HtmlPropertyGenerationContext> contexts)
+            : base(controlModel, generationContext, contexts)
+        {
+        }
+
+        /// <summary>Where the attribute goes (on the element, in its style, ...).</summary>
+        public HtmlAttributeLocation AttributeLocation { get; set; }
+
+        /// <summary>The attributes written through this context and its siblings, in order.</summary>
+        public IEnumerable<KeyValuePair<string, JsonValue>> GeneratedAttributes => Generated;
+
+        protected override HtmlPropertyGenerationContext CreateSibling(List<HtmlPropertyGenerationContext> contexts) =>
+            new HtmlPropertyGenerationContext(ControlModel, GenerationContext, contexts);
+    }
+
+    /// <summary>Collects the JSON properties written for one property of a control.</summary>
+    public class JsonPropertyGenerationContext : PropertyGenerationContext<JsonPropertyGenerationContext>
+    {
         public JsonPropertyGenerationContext(UIModel controlModel, IHtmlGenerationContext generationContext)
-            : this(controlModel, generationContext, new List<JsonPropertyGenerationContext>())
+            : base(controlModel, generationContext, null)
         {
         }
 
         private JsonPropertyGenerationContext(UIModel controlModel, IHtmlGenerationContext generationContext, List<JsonPropertyGenerationContext> contexts)
+            : base(controlModel, generationContext, contexts)
         {
-            ControlModel = controlModel;
-            GenerationContext = generationContext;
-            _contexts = contexts;
-            _contexts.Add(this);
         }
 
-        public UIModel ControlModel { get; }
-
-        public IHtmlGenerationContext GenerationContext { get; }
-
-        public HtmlGenerationHints Hints => GenerationContext?.Hints ?? HtmlGenerationHints.None;
-
-        public string AttributeName { get; set; }
-
-        public JsonValue AttributeValue { get; set; }
-
         /// <summary>The properties written through this context and its siblings, in order.</summary>
-        public IEnumerable<KeyValuePair<string, JsonValue>> GeneratedProperties =>
-            _contexts.Where(context => context.AttributeName != null)
-                .Select(context => new KeyValuePair<string, JsonValue>(context.AttributeName, context.AttributeValue));
+        public IEnumerable<KeyValuePair<string, JsonValue>> GeneratedProperties => Generated;
 
-        public JsonPropertyGenerationContext CreatePropertyContext() => new JsonPropertyGenerationContext(ControlModel, GenerationContext, _contexts) { PropertySymbol = PropertySymbol };
-
-        /// <summary>The property being generated.</summary>
-        public PropertySymbol PropertySymbol { get; set; }
-
-        IHtmlPropertyGenerationContext IHtmlPropertyGenerationContext.CreatePropertyContext() => CreatePropertyContext();
-
-        public bool GenerateBoolean(string attributeName, bool value) => PropertyGenerationValues.Set(this, attributeName, value);
-
-        public bool GenerateString(string attributeName, string value) => PropertyGenerationValues.Set(this, attributeName, value);
-
-        /// <summary>Writes the brush as its text; nothing is written for no brush.</summary>
-        public bool GenerateBrush(string attributeName, object brush) =>
-            brush != null && PropertyGenerationValues.Set(this, attributeName, PropertySerializerValues.Text(brush));
-
-        public bool GenerateNumeric(string attributeName, object value, NIType valueType) =>
-            PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.Numeric(value));
-
-        /// <summary>Writes whether <paramref name="visibility"/> is Visible.</summary>
-        public bool GenerateVisibility(string attributeName, Enum visibility) =>
-            PropertyGenerationValues.Set(this, attributeName, PropertyGenerationValues.IsVisible(visibility));
-
-        /// <summary>Writes a 1D array of clusters of <paramref name="arrayType"/> as a JSON array.</summary>
-        public bool GenerateArray1DCluster(string attributeName, object value, NIType arrayType) =>
-            PropertyGenerationValues.Set(this, attributeName, NationalInstruments.PanelCommon.SourceModel.JsonModelDataTypeSerializer.SerializeValue(value, arrayType));
+        protected override JsonPropertyGenerationContext CreateSibling(List<JsonPropertyGenerationContext> contexts) =>
+            new JsonPropertyGenerationContext(ControlModel, GenerationContext, contexts);
     }
 
     internal static class PropertyGenerationValues
