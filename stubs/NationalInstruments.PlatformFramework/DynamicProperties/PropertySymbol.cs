@@ -2,6 +2,7 @@
 // metadata (default value or default callback, serializer) may be overridden for a derived type,
 // and services (generators, ...) can be attached to it per owner type.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -53,8 +54,9 @@ namespace NationalInstruments.DynamicProperties
     {
         private static readonly List<PropertySymbol> _allSymbols = new List<PropertySymbol>();
 
-        private readonly Dictionary<Type, PropertySymbolMetadata> _metadata = new Dictionary<Type, PropertySymbolMetadata>();
-        private readonly Dictionary<Type, PropertySymbolMetadata> _htmlMetadata = new Dictionary<Type, PropertySymbolMetadata>();
+        // Static constructors of element types write these while elements of other types read them.
+        private readonly ConcurrentDictionary<Type, PropertySymbolMetadata> _metadata = new ConcurrentDictionary<Type, PropertySymbolMetadata>();
+        private readonly ConcurrentDictionary<Type, PropertySymbolMetadata> _htmlMetadata = new ConcurrentDictionary<Type, PropertySymbolMetadata>();
         private readonly List<KeyValuePair<Type, object>> _services = new List<KeyValuePair<Type, object>>();
 
         public PropertySymbol(string name, Type ownerType, PropertySymbolMetadata metadata)
@@ -137,7 +139,10 @@ namespace NationalInstruments.DynamicProperties
 
         public PropertySymbol WithService(object service, Type ownerType)
         {
-            _services.Add(new KeyValuePair<Type, object>(ownerType, service));
+            lock (_services)
+            {
+                _services.Add(new KeyValuePair<Type, object>(ownerType, service));
+            }
             return this;
         }
 
@@ -145,7 +150,15 @@ namespace NationalInstruments.DynamicProperties
 
         /// <summary>The services of type <typeparamref name="T"/> attached for an element of <paramref name="ownerType"/>.</summary>
         public IEnumerable<T> GetServices<T>(Type ownerType) =>
-            _services.Where(pair => pair.Key.IsAssignableFrom(ownerType)).Select(pair => pair.Value).OfType<T>();
+            ServicesSnapshot().Where(pair => pair.Key.IsAssignableFrom(ownerType)).Select(pair => pair.Value).OfType<T>();
+
+        private KeyValuePair<Type, object>[] ServicesSnapshot()
+        {
+            lock (_services)
+            {
+                return _services.ToArray();
+            }
+        }
 
         /// <summary>Marks a property whose differences are not shown to the user.</summary>
         public PropertySymbol WithDifferenceNotSupportedMetadata(string reason) => this;
