@@ -380,6 +380,17 @@ namespace NationalInstruments.Controls
     /// <summary>A set of images (a nine-grid) for a render property.</summary>
     public class RenderDataCollection
     {
+        public RenderDataCollection()
+        {
+        }
+
+        /// <summary>A collection of the given images, in order.</summary>
+        public RenderDataCollection(System.Collections.Generic.IEnumerable<RenderData> items)
+        {
+            Items = new System.Collections.Generic.List<RenderData>(items ?? System.Linq.Enumerable.Empty<RenderData>());
+        }
+
+        public System.Collections.Generic.IList<RenderData> Items { get; } = new System.Collections.Generic.List<RenderData>();
     }
 
     /// <summary>Parses the path of a nine-grid description.</summary>
