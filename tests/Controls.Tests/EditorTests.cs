@@ -8,6 +8,7 @@ using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Core;
 using NationalInstruments.FeatureToggles;
 using NationalInstruments.Restricted.FeatureToggles;
+using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
 using Xunit;
 
@@ -57,6 +58,26 @@ namespace NationalInstruments.Controls.Tests
             pane.Value = entered;
 
             Assert.Equal(new object[] { minimum, maximum, value }, new[] { model.Minimum, model.Maximum, model.Value });
+        }
+
+        [Theory]
+        [InlineData(XamlGeneratingHints.Runtime, "True", null, null)] // at run time the viewer is read-only and its samples take the mouse
+        [InlineData(XamlGeneratingHints.AsControlDesign, "False", "True", "False")] // on the design surface: editable, drawn as an indicator, samples leave the mouse to the surface
+        public void WaveformViewer_WritesItsSampleTemplateFromTheViewModel(XamlGeneratingHints hints, string isReadOnly, string renderIndicator, string sampleHitTest)
+        {
+            var C = FrontPanelNamespaceSchema.ParsableNamespaceName;
+            var model = (WaveformViewerModel)XmlPersistence.Parse(
+                XElement.Parse($"<Waveform xmlns='{C}' Id='7' WaveformDataType='[NIType]Double' IsReadOnly='[bool]True' />"),
+                Program.CreateHost().GetSharedExportedValue<ParsedElementFactory>());
+
+            var xaml = XElement.Parse(XamlGenerationHelper.GenerateXamlForModel(model, new XamlGenerationContext(hints)).ToString());
+            var sample = xaml.Elements().Single(e => e.Name.LocalName == "WaveformViewer.ArrayElementTemplate")
+                .Element(XName.Get("DataTemplate", "http://schemas.microsoft.com/winfx/2006/xaml/presentation")).Elements().Single();
+
+            Assert.Equal(isReadOnly, xaml.Attribute("IsReadOnly")?.Value);
+            Assert.Equal(renderIndicator, xaml.Attributes().SingleOrDefault(a => a.Name.LocalName == "ViewAppearance.RenderIndicator")?.Value);
+            Assert.Equal("{Binding}", sample.Attribute("Text")?.Value);
+            Assert.Equal(sampleHitTest, sample.Attribute("IsHitTestVisible")?.Value);
         }
     }
 }
