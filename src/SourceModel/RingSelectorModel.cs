@@ -19,6 +19,8 @@ using PropertyTypeModerator = NationalInstruments.PanelCommon.SourceModel.Proper
 
 namespace NationalInstruments.Controls.SourceModel
 {
+    using CommonModel = NationalInstruments.CommonModel;
+    using PropertyCategories = NationalInstruments.PanelCommon.DataTypes.PropertyCategories;
     /// <summary>
     /// The source model of the LabVIEW Ring control.
     /// </summary>

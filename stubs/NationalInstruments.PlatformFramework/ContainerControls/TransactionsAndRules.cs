@@ -51,6 +51,9 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>Where the change stands: committed (there is no undo or redo here).</summary>
         public TransactionState State { get; set; }
+
+        /// <summary>The transaction the change is part of (the outermost one once an inner one is committed).</summary>
+        public Transaction ParentTransaction { get; internal set; }
     }
 
     /// <summary>All the changes a transaction made to one property of one element, as one change.</summary>
@@ -132,7 +135,10 @@ namespace NationalInstruments.SourceModel
         public void AddTag(object tag) => _tags.Add(tag);
 
         internal void Record(Element element, string propertyName, object oldValue, object newValue) =>
-            _items.Add(new TransactionItem(element, propertyName, oldValue, newValue, RunningRule ?? _outer?.RunningRule));
+            _items.Add(new TransactionItem(element, propertyName, oldValue, newValue, RunningRule ?? _outer?.RunningRule) { ParentTransaction = this });
+
+        /// <summary>Whether the transaction carries a tag of type <paramref name="tagType"/>.</summary>
+        public bool HasTag(System.Type tagType) => _tags.Any(tagType.IsInstanceOfType);
 
         internal void Cancel(string reason) => CancelReason = CancelReason ?? reason;
 
@@ -146,6 +152,7 @@ namespace NationalInstruments.SourceModel
             if (_outer != null)
             {
                 End();
+                _items.ForEach(item => item.ParentTransaction = _outer);
                 _outer._items.AddRange(_items);
                 _outer._tags.AddRange(_tags);
                 return;
@@ -217,6 +224,20 @@ namespace NationalInstruments.SourceModel
         public bool IsTransacting => Transaction.Current != null;
 
         public Transaction BeginTransaction(string name, TransactionPurpose purpose = TransactionPurpose.User) => new Transaction(this, name, purpose);
+
+        /// <summary>Whether a transaction may begin now: yes when none is open; when one is, changes join it.</summary>
+        public BeginTransactionState ShouldBeginTransaction() =>
+            Transaction.Current == null ? BeginTransactionState.Allowed : BeginTransactionState.Disallowed;
+
+        /// <summary>Runs <paramref name="action"/> in a transaction of its own, committed at once.</summary>
+        public void TransactTopLevel(string name, TransactionPurpose purpose, System.Action action)
+        {
+            using (var transaction = BeginTransaction(name, purpose))
+            {
+                action();
+                transaction.Commit();
+            }
+        }
 
         /// <summary>A new transaction when none is open; null when one is, as the change then joins it.</summary>
         public Transaction BeginTransactionIfNecessary(string name, TransactionPurpose purpose = TransactionPurpose.User) =>

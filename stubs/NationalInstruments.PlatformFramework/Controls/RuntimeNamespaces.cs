@@ -16,7 +16,7 @@ namespace NationalInstruments.Controls
     }
 
     /// <summary>Attached-property owner named in XAML as ViewAppearance.RenderIndicator.</summary>
-    public static class ViewAppearance
+    public static partial class ViewAppearance
     {
     }
 

@@ -17,6 +17,12 @@ namespace NationalInstruments.Core
         /// <summary>The platform element (a WPF UIElement), or null for <see cref="NullVisual"/>.</summary>
         public object Visual => _visual;
 
+        /// <summary>The visual as a WPF framework element (null when it is none).</summary>
+        public System.Windows.FrameworkElement AsFrameworkElement => _visual as System.Windows.FrameworkElement;
+
+        /// <summary>Gives the visual the keyboard focus; false when it is none or cannot take it.</summary>
+        public bool Focus() => (_visual as System.Windows.UIElement)?.Focus() ?? false;
+
         public static implicit operator PlatformVisual(System.Windows.UIElement element) =>
             element == null ? NullVisual : new PlatformVisual(element);
 

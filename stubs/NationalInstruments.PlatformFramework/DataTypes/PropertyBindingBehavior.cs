@@ -41,6 +41,7 @@ namespace NationalInstruments.CommonModel
         ExactMatch,
         CoercionNeeded,
         Full,
+        EnumRequiresUpdate,
         MustBeCoerced,
         WrongWiringValueType,
         PropertyWarningDescription,

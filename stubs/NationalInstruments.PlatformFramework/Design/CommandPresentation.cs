@@ -17,6 +17,9 @@ namespace NationalInstruments.Design
         IDisposable AddGroup(ICommandEx groupCommand);
 
         IDisposable AddConfigurationPaneContent();
+
+        /// <summary>The view models the commands are shown for.</summary>
+        System.Collections.Generic.IEnumerable<IViewModel> Selection { get; }
     }
 
     /// <summary>The groups of the configuration pane.</summary>
@@ -29,6 +32,7 @@ namespace NationalInstruments.Design
         public static readonly ICommandEx ScaleGroupCommand = Group("Scale");
         public static readonly ICommandEx DefaultGroupCommand = Group("Default");
         public static readonly ICommandEx RepresentationGroupCommand = Group("Representation");
+        public static readonly ICommandEx ItemsGroupCommand = Group("Items");
 
         private static ICommandEx Group(string name) =>
             new ShellRelayCommand { UniqueId = "ConfigurationPane:" + name + "Group", LabelTitle = name };

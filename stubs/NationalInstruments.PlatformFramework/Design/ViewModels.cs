@@ -16,7 +16,7 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>Holds one model element and the view made for it.</summary>
-    public abstract class ElementViewModel : IUIViewModel
+    public abstract partial class ElementViewModel : IUIViewModel
     {
         protected ElementViewModel(Element model)
         {
@@ -79,7 +79,7 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>A view model of an element with a visual in the panel.</summary>
-    public abstract class VisualViewModel : ElementViewModel
+    public abstract partial class VisualViewModel : ElementViewModel
     {
         protected VisualViewModel(Element model)
             : base(model)
@@ -120,7 +120,7 @@ namespace NationalInstruments.Design
 namespace NationalInstruments.PanelCommon.Design
 {
     /// <summary>A view model of a control on a panel.</summary>
-    public abstract class PanelControlViewModel : NationalInstruments.Design.VisualViewModel
+    public abstract partial class PanelControlViewModel : NationalInstruments.Design.VisualViewModel
     {
         protected PanelControlViewModel(Element model)
             : base(model)

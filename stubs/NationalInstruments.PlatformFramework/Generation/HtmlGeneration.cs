@@ -486,6 +486,12 @@ namespace NationalInstruments.SourceModel
 
         public static readonly HtmlPropertySerializer DoubleSerializer = value => value == null ? null : (JsonValue)Convert.ToDouble(value, CultureInfo.InvariantCulture);
 
+        /// <summary>A length in pixels as CSS writes it ("12px"); nothing for no value or NaN.</summary>
+        public static readonly HtmlPropertySerializer PixelValueSerializer = value =>
+            value == null || double.IsNaN(Convert.ToDouble(value, CultureInfo.InvariantCulture))
+                ? null
+                : (JsonValue)(Convert.ToDouble(value, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture) + "px");
+
         /// <summary>A stretch mode as its lowercase name.</summary>
         public static readonly HtmlPropertySerializer StretchSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
 

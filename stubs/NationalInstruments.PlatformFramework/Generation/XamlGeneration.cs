@@ -374,6 +374,17 @@ namespace NationalInstruments.SourceModel
         {
         }
 
+        /// <summary>A Binding markup extension; a non-empty <paramref name="path"/> is its first (path) argument.</summary>
+        public static MarkupExtension CreateDataBindingExtension(string path)
+        {
+            var binding = new MarkupExtension { Name = new NameWithNamespace("Binding", PresentationNamespace) };
+            if (!string.IsNullOrEmpty(path))
+            {
+                binding.Properties.Add(new NameWithNamespace(path, string.Empty), null);
+            }
+            return binding;
+        }
+
         /// <summary>An empty element for <paramref name="type"/>, in its CLR XML namespace.</summary>
         public static TypelessXamlElement CreateTypelessElementForType(Type type) =>
             new TypelessXamlElement(new NameWithNamespace(type.Name, "clr-namespace:" + type.Namespace + ";assembly=" + type.Assembly.GetName().Name));

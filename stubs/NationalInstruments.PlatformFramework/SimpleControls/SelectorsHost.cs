@@ -105,7 +105,7 @@ namespace NationalInstruments.Controls
         void RemoveSelectorInfos(IEnumerable<ISelectorInfoModel> infosToRemove);
     }
 
-    public interface IRingSelectorModel : ISelectorModel
+    public interface IRingSelectorModel : ISelectorModel, NationalInstruments.PanelCommon.SourceModel.INumericModel
     {
     }
 
@@ -140,8 +140,8 @@ namespace NationalInstruments.Controls
     }
 
     // Runtime selector types the generated XAML names (only their types are used).
-    public class SelectorInfo { }
-    public class LVSelector { }
+    public partial class SelectorInfo { }
+    public partial class LVSelector { }
 
     public class ComboBoxSelectorProxy : NationalInstruments.PanelRuntime.ControlReferenceProxy
     {
@@ -180,6 +180,14 @@ namespace NationalInstruments.PanelCommon.SourceModel
         public static readonly PropertySymbol ValueSymbol = ExposePropertySymbol<SelectorInfoModel>(ValueName, string.Empty);
         public static readonly PropertySymbol DisplayValueSymbol = ExposePropertySymbol<SelectorInfoModel>(DisplayValueName, string.Empty);
         public static readonly PropertySymbol DisplayValueOverrideSymbol = ExposePropertySymbol<SelectorInfoModel>(DisplayValueOverrideName, null);
+        public static readonly PropertySymbol IsEnabledSymbol = ExposePropertySymbol<SelectorInfoModel>("IsEnabled", true);
+
+        /// <summary>Whether the item can be picked.</summary>
+        public bool IsEnabled
+        {
+            get => ImmediateValueOrDefault<bool>(IsEnabledSymbol);
+            set => SetOrReplaceImmediateValue(IsEnabledSymbol, value);
+        }
 
         public NIType ValueType
         {

@@ -682,7 +682,7 @@ namespace NationalInstruments.PanelCommon.ControlDesign { public static class Si
 namespace NationalInstruments.Controls.Runtime
 {
     /// <summary>The attached properties the runtime reads from generated XAML, by name.</summary>
-    public static class RuntimeAttachedProperties
+    public static partial class RuntimeAttachedProperties
     {
         public static readonly RuntimeAttachedProperty ActiveTabProperty = new RuntimeAttachedProperty("ActiveTab");
         public static readonly RuntimeAttachedProperty Text = new RuntimeAttachedProperty(nameof(Text));

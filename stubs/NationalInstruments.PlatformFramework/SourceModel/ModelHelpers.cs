@@ -41,6 +41,9 @@ namespace NationalInstruments.SourceModel
 
         public string Name => _element.Identifier.IdToString();
 
+        /// <summary>The element this is the bindable view of.</summary>
+        internal Element Element => _element;
+
         /// <summary>The property the element is bound by as a whole: the one the exported model property info of its type (or nearest base type) names; null when none is exported.</summary>
         public PropertySymbol DefaultBindableProperty
         {

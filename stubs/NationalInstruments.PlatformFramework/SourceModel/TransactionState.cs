@@ -7,5 +7,6 @@ namespace NationalInstruments.SourceModel
         Committed,
         PostUndo,
         PreRedo,
+        Undone,
     }
 }
