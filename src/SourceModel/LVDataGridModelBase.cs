@@ -15,7 +15,7 @@ using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
-using Directionality = NationalInstruments.SourceModel.Directionality;
+using Directionality = NationalInstruments.Controls.Directionality;
 
 // ReSharper disable once CheckNamespace
 namespace NationalInstruments.Controls.SourceModel
@@ -24,7 +24,7 @@ namespace NationalInstruments.Controls.SourceModel
     /// Shared base class for all the DataGrids
     /// </summary>
     public abstract class LVDataGridModelBase : TabularControlModel,
-        NationalInstruments.SourceModel.IDirectionalControl,
+        NationalInstruments.Controls.IDirectionalControl,
         NationalInstruments.SourceModel.IUIModelContext,
         IConfigurationPaneControl,
         NationalInstruments.SourceModel.IDataTypeReferenceOwner

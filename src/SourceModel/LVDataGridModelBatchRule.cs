@@ -1,5 +1,6 @@
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
+using NationalInstruments.SourceModel.Rules;
 using System;
 
 namespace NationalInstruments.Controls.SourceModel
