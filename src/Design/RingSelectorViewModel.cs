@@ -13,7 +13,6 @@ using NationalInstruments.Core;
 using NationalInstruments.DataTypes;
 using NationalInstruments.Design;
 using NationalInstruments.DynamicProperties;
-using NationalInstruments.Math;
 using NationalInstruments.MocCommon.Design;
 using NationalInstruments.Output;
 using NationalInstruments.PanelCommon.Design;

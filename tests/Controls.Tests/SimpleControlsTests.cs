@@ -275,5 +275,51 @@ namespace NationalInstruments.Controls.Tests
             // A new colour box is opaque black.
             Assert.Equal(0xFF000000u, LVColorBoxModel.Create(ElementCreateInfo.ForNew).Brush);
         }
+
+        [Fact]
+        public void Ring_KeepsItemsAddedThroughTheModelOnSave()
+        {
+            var ring = Parse<RingSelectorModel>(new XElement(C + "RingSelector", new XAttribute("Id", "106"),
+                new XElement(C + "RingSelectorInfo", new XAttribute("DisplayValue", "[string]Low"), new XAttribute("Value", "[int]0"))));
+
+            var item = ring.CreateInfoModel();
+            item.DisplayValue = "High";
+            item.Value = 1;
+            ring.AddSelectorInfo(item);
+            var reloaded = Parse<RingSelectorModel>(XmlPersistence.Generate(ring));
+
+            Assert.Equal(new object[] { "Low", "High" }, reloaded.SelectorInfos.Select(info => info.DisplayValue));
+        }
+
+        public static TheoryData<NIType, PropertyTypeCompatibility> RingBindings => new TheoryData<NIType, PropertyTypeCompatibility>
+        {
+            { NITypes.Int32, PropertyTypeCompatibility.Compatible },
+            { NITypes.Double, PropertyTypeCompatibility.Compatible },
+            { NITypes.UInt16.MakeEnumeration("A", "B"), PropertyTypeCompatibility.EnumRequiresUpdate },
+            { NITypes.Int32.MakeArray(), PropertyTypeCompatibility.Incompatible },
+            { NITypes.String, PropertyTypeCompatibility.Incompatible },
+        };
+
+        [Theory]
+        [MemberData(nameof(RingBindings))]
+        public void Ring_BindsItsValueToANumberAndAsksToUpdateForAnEnum(NIType type, PropertyTypeCompatibility expected)
+        {
+            var ring = RingSelectorModel.Create(ElementCreateInfo.ForNew);
+
+            var result = ring.CreateModerator().IsCompatibleBehavior("Value", new PropertyBindingBehavior(type));
+
+            Assert.Equal(expected, result.Compatibility);
+        }
+
+        [Fact]
+        public void Enum_BindsItsValueToAnEnumerationOnly()
+        {
+            var moderator = EnumSelectorModel.Create(ElementCreateInfo.ForNew).CreateModerator();
+
+            Assert.Equal(PropertyTypeCompatibility.Compatible,
+                moderator.IsCompatibleBehavior("Value", new PropertyBindingBehavior(NITypes.UInt16.MakeEnumeration("A", "B"))).Compatibility);
+            Assert.NotEqual(PropertyTypeCompatibility.Compatible,
+                moderator.IsCompatibleBehavior("Value", new PropertyBindingBehavior(NITypes.UInt16)).Compatibility);
+        }
     }
 }

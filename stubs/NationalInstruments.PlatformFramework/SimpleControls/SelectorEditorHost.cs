@@ -121,8 +121,11 @@ namespace NationalInstruments.Controls
         public string DisplayValue { get; set; }
     }
 
-    /// <summary>The runtime selector: its items, value and behaviour.</summary>
-    public partial class LVSelector
+    /// <summary>
+    /// The runtime selector: its items, value and behaviour. It is a WPF control, as the editor's
+    /// selector view models show it; a model that names it by type in its XAML needs WPF there.
+    /// </summary>
+    public partial class LVSelector : System.Windows.Controls.Control
     {
         /// <summary>The property holding the indexes of the disabled items.</summary>
         public static readonly RuntimeAttachedProperty DisabledIndexesProperty = new RuntimeAttachedProperty("DisabledIndexes");
