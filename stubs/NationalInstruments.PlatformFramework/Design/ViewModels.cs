@@ -79,7 +79,7 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>A view model of an element with a visual in the panel.</summary>
-    public abstract class VisualViewModel : ElementViewModel
+    public abstract partial class VisualViewModel : ElementViewModel
     {
         protected VisualViewModel(Element model)
             : base(model)

@@ -48,7 +48,7 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
     }
 
     /// <summary>Converts values of one type to another.</summary>
-    public interface IDataTypeConverter<TFrom, TTo>
+    public interface IOpConversion<TFrom, TTo>
     {
         bool TryConvert(TFrom value, out TTo result);
     }

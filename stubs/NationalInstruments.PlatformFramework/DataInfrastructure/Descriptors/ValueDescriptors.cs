@@ -36,7 +36,7 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
         }
 
         /// <summary>A converter between two value types; none are registered, so callers fall back to a plain conversion.</summary>
-        public static IDataTypeConverter<TFrom, TTo> GetConverter<TFrom, TTo>() => null;
+        public static IOpConversion<TFrom, TTo> GetConverter<TFrom, TTo>() => null;
     }
 
     public struct UnsignedIntegerDescriptor<T> : IDataTypeDescriptor<T>, IOpComparison<T>, IOpNumeric<T>, IOpBounded<T>
