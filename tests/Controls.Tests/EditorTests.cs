@@ -58,5 +58,23 @@ namespace NationalInstruments.Controls.Tests
 
             Assert.Equal(new object[] { minimum, maximum, value }, new[] { model.Minimum, model.Maximum, model.Value });
         }
+
+        [Theory]
+        [InlineData("Minimum", 99.0, 99.0, 100.0)] // a minimum below the maximum is taken
+        [InlineData("Minimum", 100.0, 0.0, 100.0)] // a minimum meeting the maximum is refused
+        [InlineData("Maximum", 1.0, 0.0, 1.0)] // a maximum above the minimum is taken
+        [InlineData("Maximum", 0.0, 0.0, 100.0)] // a maximum meeting the minimum is refused
+        public void ProgressBarMinMaxPane_TakesOnlyAStrictlyOrderedRange(string bound, double entered, double minimum, double maximum)
+        {
+            var model = (LVLinearProgressBarModel)XmlPersistence.Parse(
+                XElement.Parse($"<LVLinearProgressBar xmlns='{ControlsLabViewNamespaces.DesignLangFrag}' Id='7' Minimum='[double]0' Maximum='[double]100' />"),
+                Program.CreateHost().GetSharedExportedValue<ParsedElementFactory>());
+            var symbol = bound == "Maximum" ? LVProgressBarModel.MaximumSymbol : LVProgressBarModel.MinimumSymbol;
+
+            var pane = ProgressBarMinMaxPropertySymbolDataModel.GetCreator().AttemptToCreate(new[] { model }, symbol, null, true);
+            pane.Value = entered;
+
+            Assert.Equal(new[] { minimum, maximum }, new[] { model.Minimum, model.Maximum });
+        }
     }
 }
