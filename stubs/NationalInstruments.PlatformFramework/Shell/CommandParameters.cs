@@ -19,7 +19,7 @@ namespace NationalInstruments.Shell
     }
 
     /// <summary>The parameter of a check box command: the checked state (null = mixed).</summary>
-    public class CheckableCommandParameter : CommandParameter
+    public class CheckableCommandParameter : CommandParameter, ICheckableCommandParameter
     {
         public bool? IsChecked { get; set; }
 
@@ -34,7 +34,7 @@ namespace NationalInstruments.Shell
     }
 
     /// <summary>The parameter of a value command (a number box, a text box): the value shown or entered.</summary>
-    public class ValueCommandParameter : CommandParameter
+    public class ValueCommandParameter : CommandParameter, IValueCommandParameter
     {
         public object Value { get; set; }
     }

@@ -31,6 +31,21 @@ namespace NationalInstruments.Shell
         }
 
         /// <summary>Runs the action on every element inside one transaction, committed at the end.</summary>
+        /// <summary>The value every model has (compared by <paramref name="comparer"/>, the default when null); null when they differ or there are none.</summary>
+        public static TValue? GetSelectedValue<TModel, TValue>(this IEnumerable<TModel> models, IEqualityComparer<TValue> comparer, Func<TModel, TValue> getValue)
+            where TValue : struct
+        {
+            var values = models.Select(getValue).Distinct(comparer ?? EqualityComparer<TValue>.Default).Take(2).ToList();
+            return values.Count == 1 ? values[0] : null;
+        }
+
+        /// <summary>Runs a function that sets a value on each element (its result is not used), in one transaction.</summary>
+        public static void TransactOnElements<T, TResult>(this IEnumerable<T> elements, string transactionName, Func<T, TResult> setValue)
+            where T : Element
+        {
+            elements.TransactOnElements(transactionName, (Action<T>)(element => setValue(element)));
+        }
+
         public static void TransactOnElements<T>(this IEnumerable<T> elements, string transactionName, Action<T> action)
             where T : Element
         {

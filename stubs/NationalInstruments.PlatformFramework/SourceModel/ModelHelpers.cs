@@ -61,6 +61,14 @@ namespace NationalInstruments.SourceModel
             }
         }
 
+        /// <summary>Whether the diagram type of the property adapts to what is wired to it; without a diagram nothing is wired, so false.</summary>
+        public bool GetAdaptToDiagramType(PropertySymbol symbol) => false;
+
+        /// <summary>Sets whether the diagram type of the element's root property adapts to what is wired to it; there is no diagram to tell.</summary>
+        public void SetAdaptToDiagramTypeOnRoot(bool adaptToDiagramType)
+        {
+        }
+
         /// <summary>The diagram item bound to the default property; none without a diagram.</summary>
         public MocCommon.SourceModel.DataItem GetDefaultPropertyDataItem() => null;
 

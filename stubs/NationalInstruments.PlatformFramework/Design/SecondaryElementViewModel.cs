@@ -1,0 +1,42 @@
+// Stands in for the host's secondary view models: a view model that adds to what the primary view
+// model of an element shows (for instance the commands of a control kind that several primary
+// view models share).
+using NationalInstruments.SourceModel;
+
+namespace NationalInstruments.Design
+{
+    /// <summary>A view model made for one element.</summary>
+    public interface IElementViewModel : IUIViewModel
+    {
+    }
+
+    /// <summary>Adds to the primary view model of the same element.</summary>
+    public abstract class SecondaryElementViewModel : IElementViewModel
+    {
+        protected SecondaryElementViewModel(Element model, IElementViewModel primaryViewModel)
+        {
+            Model = model;
+            PrimaryViewModel = primaryViewModel;
+        }
+
+        public Element Model { get; }
+
+        public Element Element => Model;
+
+        /// <summary>The view model this one adds to.</summary>
+        public IElementViewModel PrimaryViewModel { get; }
+
+        /// <summary>Adds this view model's commands to the context; the base adds none.</summary>
+        public virtual void CreateCommandContent(ICommandPresentationContext context)
+        {
+        }
+    }
+}
+
+namespace NationalInstruments.Compiler.Options
+{
+    /// <summary>Stand-in for the host: a namespace the plug-in imports but takes no type from (yet).</summary>
+    internal static class NamespaceMarker
+    {
+    }
+}
