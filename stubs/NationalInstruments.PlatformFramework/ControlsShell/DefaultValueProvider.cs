@@ -8,6 +8,12 @@ namespace NationalInstruments.Controls
     public interface IDefaultValueProvider
     {
         object DefaultValue { get; set; }
+
+        /// <summary>Sets the control's current value to the default.</summary>
+        void ResetToDefault();
+
+        /// <summary>Tells the observer of each later change of the default value.</summary>
+        void RegisterForDefaultValueChanges(NationalInstruments.SourceModel.IModelObserver observer);
     }
 }
 

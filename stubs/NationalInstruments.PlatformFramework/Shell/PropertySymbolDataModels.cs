@@ -10,8 +10,10 @@ using NationalInstruments.SourceModel;
 namespace NationalInstruments.Shell
 {
     /// <summary>The value of one property over the selected elements.</summary>
-    public abstract class PropertySymbolDataModel : INotifyPropertyChanged
+    public abstract class PropertySymbolDataModel : INotifyPropertyChanged, IModelObserver
     {
+        private readonly HashSet<string> _observedProperties = new HashSet<string>();
+
         protected PropertySymbolDataModel(IEnumerable<Element> models, PropertySymbol property)
         {
             Models = models.ToList();
@@ -53,6 +55,12 @@ namespace NationalInstruments.Shell
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Value)));
             }
         }
+
+        /// <summary>The names of the other properties whose changes this data model observes.</summary>
+        public IReadOnlyCollection<string> ObservedProperties => _observedProperties;
+
+        /// <summary>Observes the changes of one more property (besides <see cref="Identifier"/>).</summary>
+        protected void AddObservedProperty(string propertyName) => _observedProperties.Add(propertyName);
 
         protected virtual bool CanSetValueOnElements(object value) => true;
 

@@ -33,18 +33,18 @@ namespace NationalInstruments.Core
     }
 
     /// <summary>A width and height; value equality; text form "width,height".</summary>
-    public readonly struct SMSize : IEquatable<SMSize>
+    public struct SMSize : IEquatable<SMSize>
     {
         public SMSize(double width, double height)
         {
-            Width = width;
-            Height = height;
+            Width = (float)width;
+            Height = (float)height;
         }
 
         public static SMSize Empty { get; } = new SMSize(0, 0);
 
-        public double Width { get; }
-        public double Height { get; }
+        public float Width { get; set; }
+        public float Height { get; set; }
 
         /// <summary>The smallest size holding both sizes.</summary>
         public static SMSize Union(SMSize first, SMSize second) =>
