@@ -76,5 +76,31 @@ namespace NationalInstruments.Controls.Tests
 
             Assert.Equal(new[] { minimum, maximum }, new[] { model.Minimum, model.Maximum });
         }
+            private sealed class ProgressBarWithDefaultValue : LVLinearProgressBarModel, IDefaultValueProvider
+        {
+            public object DefaultValue { get; set; } = 0.0;
+
+            public object CurrentValue { get; set; } = 5.0;
+
+            public void ResetToDefault() => CurrentValue = DefaultValue;
+
+            public void RegisterForDefaultValueChanges(NationalInstruments.SourceModel.IModelObserver observer)
+            {
+            }
+        }
+
+        [Theory]
+        [InlineData(true, 42.0)] // the current-and-default pane also resets the current value to the new default
+        [InlineData(false, 5.0)] // the default pane leaves the current value
+        public void DefaultValuePane_SetsTheDefaultAndResetsTheCurrentValueOnlyWhenAskedTo(bool currentAndDefault, double current)
+        {
+            var model = new ProgressBarWithDefaultValue();
+            var creator = currentAndDefault ? PropertySymbolDataItemModel.GetCurrentAndDefaultCreator() : PropertySymbolDataItemModel.GetCreator();
+
+            var pane = creator.AttemptToCreate(new[] { model }, LVProgressBarModel.MaximumSymbol, null, true);
+            pane.Value = 42.0;
+
+            Assert.Equal(new object[] { 42.0, current, 42.0 }, new[] { model.DefaultValue, model.CurrentValue, pane.Value });
+        }
     }
 }
