@@ -76,7 +76,8 @@ namespace NationalInstruments.Controls.Tests
 
             Assert.Equal(new[] { minimum, maximum }, new[] { model.Minimum, model.Maximum });
         }
-            private sealed class ProgressBarWithDefaultValue : LVLinearProgressBarModel, IDefaultValueProvider
+
+        private sealed class ProgressBarWithDefaultValue : LVLinearProgressBarModel, IDefaultValueProvider
         {
             public object DefaultValue { get; set; } = 0.0;
 
