@@ -216,6 +216,12 @@ namespace NationalInstruments.SourceModel
         /// <summary>Whether a transaction is open.</summary>
         public bool IsTransacting => Transaction.Current != null;
 
+        /// <summary>Whether a redo is replaying a transaction; undo and redo are not rebuilt, so never.</summary>
+        public bool IsInRecommit => false;
+
+        /// <summary>Whether an undo is rolling a transaction back; undo and redo are not rebuilt, so never.</summary>
+        public bool IsInRollback => false;
+
         public Transaction BeginTransaction(string name, TransactionPurpose purpose = TransactionPurpose.User) => new Transaction(this, name, purpose);
 
         /// <summary>A new transaction when none is open; null when one is, as the change then joins it.</summary>

@@ -23,6 +23,19 @@ namespace NationalInstruments.Design
         public ResourceUri ImageUri { get; set; }
     }
 
+    /// <summary>An image of a view model, drawn from an image resource.</summary>
+    public class ViewModelImageData : RenderData
+    {
+        public ViewModelImageData(IViewModel viewModel)
+        {
+            ViewModel = viewModel;
+        }
+
+        public IViewModel ViewModel { get; }
+
+        public ResourceUri ImageUri { get; set; }
+    }
+
     /// <summary>A view model whose control may be put inside a cluster.</summary>
     public interface IClusterable
     {

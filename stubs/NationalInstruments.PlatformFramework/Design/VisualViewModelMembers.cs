@@ -1,5 +1,6 @@
 // Stands in for the host's visual view model: the members the panel controls' view models
-// override or call (what the editor draws for them, their minimum size, their commands).
+// override or call (the model as a visual model, its minimum size, what is drawn for it, its
+// commands, the services attached to it, its entry in the editor, the end of a run).
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.Core;
@@ -7,24 +8,59 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Design
 {
-    public abstract partial class VisualViewModel
+    public abstract partial class VisualViewModel : IElementViewModel
     {
+        private readonly List<object> _services = new List<object>();
+
+        /// <summary>The model, as the visual model it is (null when it is none).</summary>
+        public new VisualModel Model => base.Model as VisualModel;
+
         /// <summary>What the editor draws for this view model; nothing by default (the live view is drawn).</summary>
         public virtual IEnumerable<RenderData> RenderData => Enumerable.Empty<RenderData>();
 
-        /// <summary>The smallest size the view may take: the model's minimum width and height when it is a visual model.</summary>
+        /// <summary>The smallest size the view may take: the model's minimum width and height.</summary>
         public virtual SMSize ViewMinimumSize =>
-            Model is VisualModel visual ? new SMSize(visual.MinWidth, visual.MinHeight) : new SMSize(0, 0);
+            Model != null ? new SMSize(Model.MinWidth, Model.MinHeight) : new SMSize(0, 0);
 
         /// <summary>Whether the user may resize the control.</summary>
         public virtual bool Resizable => true;
 
         /// <summary>The transaction manager of the model.</summary>
-        public TransactionManager TransactionManager => Model.TransactionManager;
+        public TransactionManager TransactionManager => base.Model.TransactionManager;
+
+        /// <summary>This view model's entry in the editor.</summary>
+        public ViewModelEntry Entry { get; } = new ViewModelEntry();
+
+        /// <summary>The services attached to this view model, in the order they were attached.</summary>
+        public IReadOnlyList<object> Services => _services;
+
+        /// <summary>Attaches a service (for instance a secondary view model) to this view model.</summary>
+        public void AttachService(object service) => _services.Add(service);
 
         /// <summary>Adds this view model's commands to the context; the base adds none.</summary>
         public virtual void CreateCommandContent(ICommandPresentationContext context)
         {
         }
+
+        /// <summary>A run ended; the runtime visual holds the state the run left. The base takes nothing from it.</summary>
+        public virtual void OnRunFinished(PlatformVisual runtimeVisual)
+        {
+        }
+
+        /// <summary>The image shown in place of the control's content while it is placed; none by default.</summary>
+        public virtual PlatformImage GetContentPlaceholderImage(string name, SMRect bounds) => null;
+    }
+
+    /// <summary>The entry of a view model in the editor.</summary>
+    public sealed class ViewModelEntry
+    {
+        /// <summary>Whether something other than the view model manages the entry (and so the model's values).</summary>
+        public bool IsExternallyManaged { get; set; }
+    }
+
+    /// <summary>A view model that shows an image in place of its control's content while the control is placed.</summary>
+    public interface IControlEditInitialize
+    {
+        PlatformImage GetContentPlaceholderImage(string name, SMRect bounds);
     }
 }

@@ -24,7 +24,8 @@ namespace NationalInstruments
         User,
         NonUser,
         PropertyChange,
-        StateChange
+        StateChange,
+        DataEdit
     }
 
     /// <summary>Converts between the model's visibility and WPF's.</summary>

@@ -7,5 +7,7 @@ namespace NationalInstruments.SourceModel
         Committed,
         PostUndo,
         PreRedo,
+        Started,
+        Continued,
     }
 }
