@@ -1,6 +1,6 @@
 // Stands in for the host's visual view model: the members the panel controls' view models
-// override or call (the model as a visual model, its minimum size, what is drawn for it, its
-// commands, the services attached to it, its entry in the editor, the end of a run).
+// override or call (the model as a visual model, its minimum size, what is drawn for it, the
+// services attached to it, its entry in the editor, the end of a run, its placeholder image).
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.Core;
@@ -22,9 +22,6 @@ namespace NationalInstruments.Design
         public virtual SMSize ViewMinimumSize =>
             Model != null ? new SMSize(Model.MinWidth, Model.MinHeight) : new SMSize(0, 0);
 
-        /// <summary>Whether the user may resize the control.</summary>
-        public virtual bool Resizable => true;
-
         /// <summary>The transaction manager of the model.</summary>
         public TransactionManager TransactionManager => base.Model.TransactionManager;
 
@@ -36,11 +33,6 @@ namespace NationalInstruments.Design
 
         /// <summary>Attaches a service (for instance a secondary view model) to this view model.</summary>
         public void AttachService(object service) => _services.Add(service);
-
-        /// <summary>Adds this view model's commands to the context; the base adds none.</summary>
-        public virtual void CreateCommandContent(ICommandPresentationContext context)
-        {
-        }
 
         /// <summary>A run ended; the runtime visual holds the state the run left. The base takes nothing from it.</summary>
         public virtual void OnRunFinished(PlatformVisual runtimeVisual)
