@@ -103,19 +103,6 @@ namespace NationalInstruments.Controls
 
     public class ByteViewer
     {
-        /// <summary>The bytes shown.</summary>
-        public byte[] Value { get; set; }
-
-        /// <summary>How many bytes are shown together.</summary>
-        public int GroupSize { get; set; }
-
-        public TextEditMode TextEditMode { get; set; }
-
-        public event System.Windows.Input.MouseButtonEventHandler PreviewMouseDown;
-
-        public event System.Windows.Input.KeyEventHandler PreviewKeyDown;
-
-        public event System.Windows.RoutedEventHandler LostFocus;
     }
 
     /// <summary>How a byte viewer shows and edits its bytes.</summary>
@@ -125,10 +112,7 @@ namespace NationalInstruments.Controls
         Decimal,
         Octal,
         Binary,
-        Ascii,
-        None,
-        Insert,
-        Overwrite
+        Ascii
     }
 }
 

@@ -1,5 +1,5 @@
 // Stands in for the host's visual factories of the configuration pane: a number box (of a data
-// type, within a range), a text box and a radio group of a choice command.
+// type, within a range).
 using NationalInstruments.Controls.Shell;
 using NationalInstruments.Core;
 using NationalInstruments.DataTypes;
@@ -19,34 +19,6 @@ namespace NationalInstruments.Design
 
         public IRange Range { get; }
 
-        /// <summary>Whether the range follows the value's data type rather than <see cref="Range"/>.</summary>
-        public bool UseDynamicRange { get; set; }
-
         protected override PlatformVisual CreateVisual() => new System.Windows.Controls.TextBox();
-    }
-
-    /// <summary>Makes a text box for a text command.</summary>
-    public class TextBoxFactory : VisualFactory
-    {
-        public double Height { get; set; } = double.NaN;
-
-        /// <summary>Where the label goes (a WPF orientation, boxed); horizontal when not set.</summary>
-        public System.Windows.Controls.Orientation LabelOrientation
-        {
-            get => _labelOrientation is System.Windows.Controls.Orientation orientation ? orientation : System.Windows.Controls.Orientation.Horizontal;
-            set => _labelOrientation = value;
-        }
-
-        private object _labelOrientation;
-
-        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.TextBox { Height = Height };
-    }
-
-    /// <summary>Makes a group of radio buttons for a choice command.</summary>
-    public class ChoiceRadioGroupFactory : VisualFactory
-    {
-        public static ChoiceRadioGroupFactory ForConfigurationPane { get; } = new ChoiceRadioGroupFactory();
-
-        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.StackPanel();
     }
 }

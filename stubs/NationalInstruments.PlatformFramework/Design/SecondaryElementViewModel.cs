@@ -30,23 +30,10 @@ namespace NationalInstruments.Design
         public virtual void CreateCommandContent(ICommandPresentationContext context)
         {
         }
-
-        /// <summary>A property of the model (or of an element it watches) changed; the base does nothing.</summary>
-        public virtual void ModelPropertyChanged(Element modelElement, string propertyName, TransactionItem transactionItem)
-        {
-        }
     }
 }
 
 namespace NationalInstruments.Compiler.Options
-{
-    /// <summary>Stand-in for the host: a namespace the plug-in imports but takes no type from (yet).</summary>
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace NationalInstruments.Controls.ModelInterfaces
 {
     /// <summary>Stand-in for the host: a namespace the plug-in imports but takes no type from (yet).</summary>
     internal static class NamespaceMarker

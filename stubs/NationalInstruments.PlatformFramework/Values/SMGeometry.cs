@@ -33,7 +33,7 @@ namespace NationalInstruments.Core
     }
 
     /// <summary>A width and height; value equality; text form "width,height".</summary>
-    public struct SMSize : IEquatable<SMSize>
+    public readonly struct SMSize : IEquatable<SMSize>
     {
         public SMSize(double width, double height)
         {
@@ -43,8 +43,8 @@ namespace NationalInstruments.Core
 
         public static SMSize Empty { get; } = new SMSize(0, 0);
 
-        public float Width { get; set; }
-        public float Height { get; set; }
+        public float Width { get; }
+        public float Height { get; }
 
         /// <summary>The smallest size holding both sizes.</summary>
         public static SMSize Union(SMSize first, SMSize second) =>
