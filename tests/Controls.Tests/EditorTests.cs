@@ -8,6 +8,7 @@ using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Core;
 using NationalInstruments.FeatureToggles;
 using NationalInstruments.Restricted.FeatureToggles;
+using NationalInstruments.Shell;
 using NationalInstruments.SourceModel.Persistence;
 using Xunit;
 
@@ -102,6 +103,49 @@ namespace NationalInstruments.Controls.Tests
             pane.Value = 42.0;
 
             Assert.Equal(new object[] { 42.0, current, 42.0 }, new[] { model.DefaultValue, model.CurrentValue, pane.Value });
+        }
+
+        private sealed class SelectedModel : IViewModel
+        {
+            public SelectedModel(NationalInstruments.SourceModel.Element model)
+            {
+                Model = model;
+            }
+
+            public NationalInstruments.SourceModel.Element Model { get; }
+        }
+
+        [Theory]
+        [InlineData(true, true)]
+        [InlineData(false, false)]
+        [InlineData(null, false)] // a mixed check state turns selection off
+        public void TreeAllowSelectionCommand_SetsSelectionFromTheCheckState(bool? isChecked, bool allowSelection)
+        {
+            var tree = TreeControlModel.Create(NationalInstruments.SourceModel.ElementCreateInfo.ForNew);
+            tree.AllowSelection = !allowSelection;
+
+            TreeControlCommands.AllowSelectionCommand.Execute(new CheckableCommandParameter { IsChecked = isChecked }, new[] { new SelectedModel(tree) }, null, null);
+
+            Assert.Equal(allowSelection, tree.AllowSelection);
+        }
+
+        [Theory]
+        [InlineData(true, true, true)]
+        [InlineData(false, false, false)]
+        [InlineData(true, false, false)] // one tree without selection is enough to withhold the mode
+        public void TreeSelectionModeCommand_IsOfferedOnlyWhenEverySelectedTreeAllowsSelection(bool first, bool second, bool offered)
+        {
+            var trees = new[] { first, second }.Select(allow =>
+            {
+                var tree = TreeControlModel.Create(NationalInstruments.SourceModel.ElementCreateInfo.ForNew);
+                tree.AllowSelection = allow;
+                tree.SelectionMode = SMTreeSelectionMode.ZeroOrMore;
+                return new SelectedModel(tree);
+            }).ToList();
+            var parameter = new ChoiceCommandParameter();
+
+            Assert.Equal(offered, TreeControlCommands.SelectionModeCommand.CanExecute(parameter, trees, null, null));
+            Assert.Equal(SMTreeSelectionMode.ZeroOrMore, parameter.Chosen);
         }
     }
 }
