@@ -9,6 +9,7 @@ using NationalInstruments.Core;
 using NationalInstruments.FeatureToggles;
 using NationalInstruments.Restricted.FeatureToggles;
 using NationalInstruments.SourceModel;
+using NationalInstruments.Shell;
 using NationalInstruments.SourceModel.Persistence;
 using Xunit;
 
@@ -78,6 +79,94 @@ namespace NationalInstruments.Controls.Tests
             Assert.Equal(renderIndicator, xaml.Attributes().SingleOrDefault(a => a.Name.LocalName == "ViewAppearance.RenderIndicator")?.Value);
             Assert.Equal("{Binding}", sample.Attribute("Text")?.Value);
             Assert.Equal(sampleHitTest, sample.Attribute("IsHitTestVisible")?.Value);
+        }
+
+        [Theory]
+        [InlineData("Minimum", 99.0, 99.0, 100.0)] // a minimum below the maximum is taken
+        [InlineData("Minimum", 100.0, 0.0, 100.0)] // a minimum meeting the maximum is refused
+        [InlineData("Maximum", 1.0, 0.0, 1.0)] // a maximum above the minimum is taken
+        [InlineData("Maximum", 0.0, 0.0, 100.0)] // a maximum meeting the minimum is refused
+        public void ProgressBarMinMaxPane_TakesOnlyAStrictlyOrderedRange(string bound, double entered, double minimum, double maximum)
+        {
+            var model = (LVLinearProgressBarModel)XmlPersistence.Parse(
+                XElement.Parse($"<LVLinearProgressBar xmlns='{ControlsLabViewNamespaces.DesignLangFrag}' Id='7' Minimum='[double]0' Maximum='[double]100' />"),
+                Program.CreateHost().GetSharedExportedValue<ParsedElementFactory>());
+            var symbol = bound == "Maximum" ? LVProgressBarModel.MaximumSymbol : LVProgressBarModel.MinimumSymbol;
+
+            var pane = ProgressBarMinMaxPropertySymbolDataModel.GetCreator().AttemptToCreate(new[] { model }, symbol, null, true);
+            pane.Value = entered;
+
+            Assert.Equal(new[] { minimum, maximum }, new[] { model.Minimum, model.Maximum });
+        }
+
+        private sealed class ProgressBarWithDefaultValue : LVLinearProgressBarModel, IDefaultValueProvider
+        {
+            public object DefaultValue { get; set; } = 0.0;
+
+            public object CurrentValue { get; set; } = 5.0;
+
+            public void ResetToDefault() => CurrentValue = DefaultValue;
+
+            public void RegisterForDefaultValueChanges(NationalInstruments.SourceModel.IModelObserver observer)
+            {
+            }
+        }
+
+        [Theory]
+        [InlineData(true, 42.0)] // the current-and-default pane also resets the current value to the new default
+        [InlineData(false, 5.0)] // the default pane leaves the current value
+        public void DefaultValuePane_SetsTheDefaultAndResetsTheCurrentValueOnlyWhenAskedTo(bool currentAndDefault, double current)
+        {
+            var model = new ProgressBarWithDefaultValue();
+            var creator = currentAndDefault ? PropertySymbolDataItemModel.GetCurrentAndDefaultCreator() : PropertySymbolDataItemModel.GetCreator();
+
+            var pane = creator.AttemptToCreate(new[] { model }, LVProgressBarModel.MaximumSymbol, null, true);
+            pane.Value = 42.0;
+
+            Assert.Equal(new object[] { 42.0, current, 42.0 }, new[] { model.DefaultValue, model.CurrentValue, pane.Value });
+        }
+
+        private sealed class SelectedModel : IViewModel
+        {
+            public SelectedModel(NationalInstruments.SourceModel.Element model)
+            {
+                Model = model;
+            }
+
+            public NationalInstruments.SourceModel.Element Model { get; }
+        }
+
+        [Theory]
+        [InlineData(true, true)]
+        [InlineData(false, false)]
+        [InlineData(null, false)] // a mixed check state turns selection off
+        public void TreeAllowSelectionCommand_SetsSelectionFromTheCheckState(bool? isChecked, bool allowSelection)
+        {
+            var tree = TreeControlModel.Create(NationalInstruments.SourceModel.ElementCreateInfo.ForNew);
+            tree.AllowSelection = !allowSelection;
+
+            TreeControlCommands.AllowSelectionCommand.Execute(new CheckableCommandParameter { IsChecked = isChecked }, new[] { new SelectedModel(tree) }, null, null);
+
+            Assert.Equal(allowSelection, tree.AllowSelection);
+        }
+
+        [Theory]
+        [InlineData(true, true, true)]
+        [InlineData(false, false, false)]
+        [InlineData(true, false, false)] // one tree without selection is enough to withhold the mode
+        public void TreeSelectionModeCommand_IsOfferedOnlyWhenEverySelectedTreeAllowsSelection(bool first, bool second, bool offered)
+        {
+            var trees = new[] { first, second }.Select(allow =>
+            {
+                var tree = TreeControlModel.Create(NationalInstruments.SourceModel.ElementCreateInfo.ForNew);
+                tree.AllowSelection = allow;
+                tree.SelectionMode = SMTreeSelectionMode.ZeroOrMore;
+                return new SelectedModel(tree);
+            }).ToList();
+            var parameter = new ChoiceCommandParameter();
+
+            Assert.Equal(offered, TreeControlCommands.SelectionModeCommand.CanExecute(parameter, trees, null, null));
+            Assert.Equal(SMTreeSelectionMode.ZeroOrMore, parameter.Chosen);
         }
     }
 }

@@ -10,11 +10,6 @@ namespace NationalInstruments.Controls
     {
     }
 
-    /// <summary>One image of a control's icon (its source and where it goes).</summary>
-    public class RenderData
-    {
-    }
-
     /// <summary>Something that gives the icon data of an editor item.</summary>
     public interface IProvideIconData
     {

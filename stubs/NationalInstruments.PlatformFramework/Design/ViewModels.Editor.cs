@@ -56,17 +56,6 @@ namespace NationalInstruments.Design
     {
     }
 
-    /// <summary>The image an element shows in place of its content.</summary>
-    public sealed class PlatformImage
-    {
-        public PlatformImage(object image)
-        {
-            Image = image;
-        }
-
-        public object Image { get; }
-    }
-
     public abstract partial class ElementViewModel
     {
         /// <summary>The editor this view model lives in; null outside an editor.</summary>

@@ -340,13 +340,6 @@ namespace NationalInstruments.Design
         }
     }
 
-    /// <summary>Makes the images elements show in place of their content.</summary>
-    public static class ControlEditInitializeHelpers
-    {
-        /// <summary>An image of <paramref name="text"/> in the bounds, font and brush given; here a record of them.</summary>
-        public static PlatformImage CreateImageFromContent(Element model, SMRect bounds, string text, SMFont font, SMBrush brush) =>
-            new PlatformImage(Tuple.Create(bounds, text, font, brush));
-    }
 }
 
 namespace NationalInstruments.PanelCommon.Design
@@ -479,19 +472,4 @@ namespace NationalInstruments.PanelCommon.Design
 
 namespace NationalInstruments.Design
 {
-    /// <summary>Makes a numeric text box of one type and range for a numeric command.</summary>
-    public class NumericTextBoxFactory : NationalInstruments.Controls.Shell.VisualFactory
-    {
-        public NumericTextBoxFactory(NIType dataType, Range<double> range)
-        {
-            DataType = dataType;
-            Range = range;
-        }
-
-        public NIType DataType { get; }
-
-        public Range<double> Range { get; }
-
-        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.TextBox();
-    }
 }

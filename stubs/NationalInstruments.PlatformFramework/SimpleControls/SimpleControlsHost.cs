@@ -385,12 +385,12 @@ namespace NationalInstruments.Controls
         }
 
         /// <summary>A collection of the given images, in order.</summary>
-        public RenderDataCollection(System.Collections.Generic.IEnumerable<RenderData> items)
+        public RenderDataCollection(System.Collections.Generic.IEnumerable<NationalInstruments.Design.RenderData> items)
         {
-            Items = new System.Collections.Generic.List<RenderData>(items ?? System.Linq.Enumerable.Empty<RenderData>());
+            Items = new System.Collections.Generic.List<NationalInstruments.Design.RenderData>(items ?? System.Linq.Enumerable.Empty<NationalInstruments.Design.RenderData>());
         }
 
-        public System.Collections.Generic.IList<RenderData> Items { get; } = new System.Collections.Generic.List<RenderData>();
+        public System.Collections.Generic.IList<NationalInstruments.Design.RenderData> Items { get; } = new System.Collections.Generic.List<NationalInstruments.Design.RenderData>();
     }
 
     /// <summary>Parses the path of a nine-grid description.</summary>

@@ -25,7 +25,8 @@ namespace NationalInstruments
         NonUser,
         PropertyChange,
         StateChange,
-        Compensating
+        Compensating,
+        DataEdit
     }
 
     /// <summary>Converts between the model's visibility and WPF's.</summary>

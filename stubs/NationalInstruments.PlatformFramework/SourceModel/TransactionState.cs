@@ -8,5 +8,7 @@ namespace NationalInstruments.SourceModel
         PostUndo,
         PreRedo,
         Undone,
+        Started,
+        Continued,
     }
 }

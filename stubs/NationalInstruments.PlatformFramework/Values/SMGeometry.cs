@@ -37,14 +37,14 @@ namespace NationalInstruments.Core
     {
         public SMSize(double width, double height)
         {
-            Width = width;
-            Height = height;
+            Width = (float)width;
+            Height = (float)height;
         }
 
         public static SMSize Empty { get; } = new SMSize(0, 0);
 
-        public double Width { get; }
-        public double Height { get; }
+        public float Width { get; }
+        public float Height { get; }
 
         /// <summary>The smallest size holding both sizes.</summary>
         public static SMSize Union(SMSize first, SMSize second) =>

@@ -1,0 +1,24 @@
+// Stands in for the host's visual factories of the configuration pane: a number box (of a data
+// type, within a range).
+using NationalInstruments.Controls.Shell;
+using NationalInstruments.Core;
+using NationalInstruments.DataTypes;
+
+namespace NationalInstruments.Design
+{
+    /// <summary>Makes a number box for a value command: the values it takes are of a data type, within a range (none = any).</summary>
+    public class NumericTextBoxFactory : VisualFactory
+    {
+        public NumericTextBoxFactory(NIType dataType, IRange range = null)
+        {
+            DataType = dataType;
+            Range = range;
+        }
+
+        public NIType DataType { get; }
+
+        public IRange Range { get; }
+
+        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.TextBox();
+    }
+}
