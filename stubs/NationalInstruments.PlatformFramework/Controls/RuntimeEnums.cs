@@ -139,12 +139,6 @@ namespace NationalInstruments.Controls
         KeyboardInteractions = 2
     }
 
-    public enum RangeDivisionsMode
-    {
-        Auto,
-        CreateCountMode
-    }
-
     public enum RangeScaleKind
     {
         Linear

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using NationalInstruments.DynamicProperties;
+using NationalInstruments.Shell;
+using NationalInstruments.SourceModel;
+
+namespace NationalInstruments.Controls.Design
+{
+    /// <summary>
+    /// The property-pane data model of a numeric control's interval (increment) property over the selected elements.
+    /// </summary>
+    public class IntervalPropertySymbolDataModel : PropertySymbolDataModel
+    {
+        /// <summary>
+        /// Constructs the data model for the given elements and property symbol.
+        /// </summary>
+        /// <param name="models">The elements.</param>
+        /// <param name="property">The property symbol.</param>
+        public IntervalPropertySymbolDataModel(IEnumerable<Element> models, PropertySymbol property)
+            : base(models, property)
+        {
+        }
+    }
+}
