@@ -2,10 +2,48 @@
 // limits and divisions, scales, numeric text) take from the host. A namespace they only import
 // holds one empty marker class so that the using directive resolves.
 using System;
+using NationalInstruments.Core;
+using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Controls.Properties
 {
     public static class NamespaceMarker
     {
+    }
+}
+
+namespace NationalInstruments.Design
+{
+    /// <summary>The view model of the editor's designer surface, which resize adorners belong to.</summary>
+    public class DesignerEditControlViewModel
+    {
+    }
+
+    /// <summary>
+    /// Turns the rectangle a resize handle is dragged to into the control's new bounds; by default
+    /// the dragged rectangle is taken as it is.
+    /// </summary>
+    public class ResizeAdornerHelper
+    {
+        public ResizeAdornerHelper(DesignerEditControlViewModel designer, VisualViewModel viewModel)
+        {
+            Designer = designer;
+            ViewModel = viewModel;
+        }
+
+        public DesignerEditControlViewModel Designer { get; }
+
+        public VisualViewModel ViewModel { get; }
+
+        public virtual SMRect ConvertBounds(SMRect rect, ResizeDirections direction) => rect;
+    }
+
+    public abstract partial class VisualViewModel
+    {
+        /// <summary>The bounds of the model in the panel.</summary>
+        public SMRect Bounds => Model?.Bounds ?? default(SMRect);
+
+        /// <summary>The smallest size the control may be resized to.</summary>
+        public SMSize MinimumSize => ViewMinimumSize;
     }
 }
