@@ -1,16 +1,7 @@
-// Stand-in for the host: the types the numeric editor view models (gauge, meter, tank, range
-// limits and divisions, scales, numeric text) take from the host. A namespace they only import
-// holds one empty marker class so that the using directive resolves.
-using System;
+// Stand-in for the host: what the numeric editor side takes from the host's designer (the meter's
+// resize adorner helper: the helper base, the designer, and a view model's bounds and minimum size).
 using NationalInstruments.Core;
 using NationalInstruments.SourceModel;
-
-namespace NationalInstruments.Controls.Properties
-{
-    public static class NamespaceMarker
-    {
-    }
-}
 
 namespace NationalInstruments.Design
 {
