@@ -518,7 +518,7 @@ namespace NationalInstruments.Controls
     public class BooleanContentButton { }
     public class LVLinearProgressBar { }
     public class LVRadialProgressBar { }
-    public class LVPasswordBox { }
+    public partial class LVPasswordBox { }
     public class PictureControl { }
     public class OpaqueRefnum { }
     public class LVHyperlinkControl { }
