@@ -26,11 +26,6 @@ namespace NationalInstruments.Design
         /// <summary>The view model this one adds to.</summary>
         public IElementViewModel PrimaryViewModel { get; }
 
-        /// <summary>A property of the model changed; the base does nothing with it.</summary>
-        public virtual void ModelPropertyChanged(Element modelElement, string propertyName, TransactionItem transactionItem)
-        {
-        }
-
         /// <summary>Adds this view model's commands to the context; the base adds none.</summary>
         public virtual void CreateCommandContent(ICommandPresentationContext context)
         {
