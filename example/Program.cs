@@ -72,6 +72,10 @@ namespace NationalInstruments.Controls.Example
         public static (XElement Xml, Element Model, string MissingAssembly)[] Load(XElement root, CompositionHost host)
         {
             var factory = host.GetSharedExportedValue<ParsedElementFactory>();
+            foreach (var id in root.DescendantsAndSelf().Attributes("Id"))
+            {
+                ElementIdentifier.Reserve(id.Value);
+            }
             bool IsControl(XElement xml) => factory.GetElementType(xml.Name) != null;
             var controls = root.Descendants().Where(xml => IsControl(xml) && !xml.Ancestors().Any(IsControl)).ToList();
             return controls.Select(xml =>

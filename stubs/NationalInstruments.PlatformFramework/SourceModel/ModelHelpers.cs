@@ -24,6 +24,18 @@ namespace NationalInstruments.SourceModel
         /// <summary>A new identifier, unique in this run.</summary>
         public static ElementIdentifier CreateNew() => new ElementIdentifier(Interlocked.Increment(ref _lastId).ToString(System.Globalization.CultureInfo.InvariantCulture));
 
+        /// <summary>Keeps new identifiers above a document's own numeric id, so that none is given twice in it.</summary>
+        public static void Reserve(string id)
+        {
+            if (int.TryParse(id, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out int value))
+            {
+                int last;
+                while ((last = Volatile.Read(ref _lastId)) < value && Interlocked.CompareExchange(ref _lastId, value, last) != last)
+                {
+                }
+            }
+        }
+
         public string IdToString() => Id;
 
         public override string ToString() => Id;
