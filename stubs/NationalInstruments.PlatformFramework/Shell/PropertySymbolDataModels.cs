@@ -10,7 +10,7 @@ using NationalInstruments.SourceModel;
 namespace NationalInstruments.Shell
 {
     /// <summary>The value of one property over the selected elements.</summary>
-    public abstract class PropertySymbolDataModel : INotifyPropertyChanged, IModelObserver
+    public abstract partial class PropertySymbolDataModel : INotifyPropertyChanged, IModelObserver
     {
         private readonly HashSet<string> _observedProperties = new HashSet<string>();
 
@@ -70,7 +70,7 @@ namespace NationalInstruments.Shell
     }
 
     /// <summary>The data model of a property of UI models.</summary>
-    public class UIModelPropertySymbolDataModel : PropertySymbolDataModel
+    public partial class UIModelPropertySymbolDataModel : PropertySymbolDataModel
     {
         private static readonly PropertySymbolDataModelCreator _creator = new UIModelPropertySymbolDataModelCreator();
 
