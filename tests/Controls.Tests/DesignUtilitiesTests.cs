@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.Core;
 using NationalInstruments.DataTypes;
 using NationalInstruments.Restricted.Controls.Design;
 using NationalInstruments.DynamicProperties;
@@ -31,13 +33,13 @@ namespace NationalInstruments.Controls.Tests
         }
 
         /// <summary>
-        /// A control with a scale arc: the pointer models that carry one need WPF at run time.
+        /// A control with a scale arc and a font: the pointer models that carry an arc need WPF at run time.
         /// </summary>
-        private sealed class TestArcModel : UIModel
+        private sealed class TestControl : UIModel
         {
-            public static readonly PropertySymbol ScaleArcSymbol = ExposePropertySymbol<TestArcModel>("ScaleArc", new ArcSweep(0, 90));
+            public static readonly PropertySymbol ScaleArcSymbol = ExposePropertySymbol<TestControl>("ScaleArc", new ArcSweep(0, 90));
 
-            public override XName XmlElementName => C + "TestArc";
+            public override XName XmlElementName => C + "TestControl";
 
             public ArcSweep ScaleArc
             {
@@ -49,10 +51,10 @@ namespace NationalInstruments.Controls.Tests
         [Fact]
         public void ArcSweepDataModel_ReadsAnAngleOnlyWhenTheArcsAgreeAndSetsItKeepingEachOtherAngle()
         {
-            TestArcModel Knob(double start, double sweep) => new TestArcModel { ScaleArc = new ArcSweep(start, sweep) };
+            TestControl Knob(double start, double sweep) => new TestControl { ScaleArc = new ArcSweep(start, sweep) };
 
             var knobs = new[] { Knob(0, 180), Knob(30, 180) };
-            var dataModel = (ArcSweepDataModel)ArcSweepDataModel.GetCreator().AttemptToCreate(knobs, TestArcModel.ScaleArcSymbol, null, true);
+            var dataModel = (ArcSweepDataModel)ArcSweepDataModel.GetCreator().AttemptToCreate(knobs, TestControl.ScaleArcSymbol, null, true);
 
             Assert.Null(dataModel.StartAngle);
             Assert.Equal(180, dataModel.SweepAngle);
@@ -66,6 +68,36 @@ namespace NationalInstruments.Controls.Tests
             dataModel.SweepAngle = 270;
 
             Assert.Equal(new[] { (90.0, 270.0), (90.0, 270.0) }, knobs.Select(k => (k.ScaleArc.StartAngle, k.ScaleArc.SweepAngle)));
+        }
+
+        [Fact]
+        public void FontDataModels_ChangeOnlyTheirPartOfTheFontAndPassOnOnlyChangesOfThatPart()
+        {
+            var controls = new[]
+            {
+                new TestControl { Font = new SMFont("Arial", 10, SMFontStyles.Italic) },
+                new TestControl { Font = new SMFont("Arial", 12, SMFontStyles.None) },
+            };
+            var fontModel = new SMFontPropertySymbolDataModel(controls, VisualModel.FontSymbol);
+            var bold = fontModel.GetDataModelForBold();
+            Assert.Same(bold, fontModel.GetDataModelForBold());
+
+            bold.Value = true;
+            fontModel.GetDataModelForFamily().Value = "Courier";
+
+            Assert.Equal(new[] { new SMFont("Courier", 10, SMFontStyles.Bold | SMFontStyles.Italic), new SMFont("Courier", 12, SMFontStyles.Bold) }, controls.Select(c => c.Font));
+            Assert.Equal(true, bold.Value);
+            Assert.Null(fontModel.GetDataModelForSize().Value);
+
+            var changes = new List<string>();
+            bold.PropertyChanged += (sender, e) => changes.Add(e.PropertyName);
+            PropertyExpressionTransactionItem Change(SMFontStyles oldStyle, SMFontStyles newStyle) =>
+                new PropertyExpressionTransactionItem(controls[0], "Font", new SMFont("Arial", 10, oldStyle), new SMFont("Arial", 10, newStyle), null);
+
+            bold.ModelPropertyChanged(controls[0], "Font", Change(SMFontStyles.Bold, SMFontStyles.Bold | SMFontStyles.Italic));
+            Assert.Empty(changes);
+            bold.ModelPropertyChanged(controls[0], "Font", Change(SMFontStyles.Bold | SMFontStyles.Italic, SMFontStyles.Italic));
+            Assert.Equal(new[] { "Value" }, changes);
         }
     }
 }

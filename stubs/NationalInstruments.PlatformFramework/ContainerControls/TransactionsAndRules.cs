@@ -135,7 +135,7 @@ namespace NationalInstruments.SourceModel
         public void AddTag(object tag) => _tags.Add(tag);
 
         internal void Record(Element element, string propertyName, object oldValue, object newValue) =>
-            _items.Add(new TransactionItem(element, propertyName, oldValue, newValue, RunningRule ?? _outer?.RunningRule) { ParentTransaction = this });
+            _items.Add(new PropertyExpressionTransactionItem(element, propertyName, oldValue, newValue, RunningRule ?? _outer?.RunningRule) { ParentTransaction = this });
 
         /// <summary>Whether the transaction carries a tag of type <paramref name="tagType"/>.</summary>
         public bool HasTag(System.Type tagType) => _tags.Any(tagType.IsInstanceOfType);

@@ -1,5 +1,6 @@
 // Stands in for the host: the data model members that derived data models use to tell of derived
-// properties (mixed values, notification of named properties, setting a value on all elements).
+// properties (mixed values, notification of named properties and of model changes, setting a value
+// on all elements).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -22,6 +23,9 @@ namespace NationalInstruments.Shell
 
         /// <summary>Raises the change of <see cref="Value"/>; derived data models add their own properties.</summary>
         protected virtual void RaisePropertiesChangedCore() => RaisePropertyChanged(nameof(Value));
+
+        /// <summary>Called when a property of one of the elements changed; tells the listeners.</summary>
+        public virtual void ModelPropertyChanged(Element modelElement, string propertyName, TransactionItem transactionItem) => RaisePropertiesChanged();
 
         protected void RaisePropertyChanged(string propertyName) =>
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
