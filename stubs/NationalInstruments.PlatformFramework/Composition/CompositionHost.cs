@@ -18,7 +18,7 @@ namespace NationalInstruments.Composition
             // (a value converter, say) cannot load where WPF is absent, and is left out.
             var catalogs = pluginAssemblies.Select(assembly => (ComposablePartCatalog)new TypeCatalog(LoadableTypes(assembly)))
                 .Append(new TypeCatalog(typeof(ParsedElementFactory)));
-            Container = new CompositionContainer(new AggregateCatalog(catalogs));
+            Container = new CompositionContainer(new AggregateCatalog(catalogs), isThreadSafe: true);
             // Parts that import the composition host get this one.
             Container.ComposeExportedValue<ICompositionHost>(this);
             // The editor has one composition host: its transactions run the batch rules it exports.
