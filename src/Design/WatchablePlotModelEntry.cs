@@ -42,7 +42,7 @@ namespace NationalInstruments.Controls.Design
             {
                 // Setting true appends the plot even if it is already listed, so it can appear
                 // twice. Setting false removes every occurrence.
-                var plots = _cursor.AllowablePlots;
+                System.Collections.Generic.IEnumerable<PlotBaseModel> plots = _cursor.AllowablePlots;
                 if (value)
                 {
                     plots = plots.Append(_plot);
@@ -173,7 +173,7 @@ namespace NationalInstruments.Controls.Design
                 }
 
                 // With no allowable plots yet, every plot still in the graph can be chosen.
-                if (_cursor.AllowablePlots.Count == 0)
+                if (_cursor.AllowablePlots.Length == 0)
                 {
                     return true;
                 }

@@ -80,6 +80,13 @@ namespace NationalInstruments.SourceModel
     /// <summary>Something told of the changes of the models it observes.</summary>
     public interface IModelObserver
     {
+        void ModelPropertyChanged(Element modelElement, string propertyName, TransactionItem transactionItem);
+
+        void ComponentAdded(Element owner, Element newComponent, int insertedAtIndex, TransactionItem transactionItem);
+
+        void ComponentRemoved(Element owner, Element oldComponent, TransactionItem transactionItem);
+
+        bool ModelDetached(Element modelElement);
     }
 
     /// <summary>Keeps, for each model, the observers registered for it.</summary>

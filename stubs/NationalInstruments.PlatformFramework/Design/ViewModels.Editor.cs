@@ -187,7 +187,12 @@ namespace NationalInstruments.SourceModel
     {
         Allowed,
         Disallowed,
-        Failed
+        Failed,
+
+        // The same three states under the names the cursor editor's callers use.
+        Required = Allowed,
+        Better = Disallowed,
+        Forbidden = Failed
     }
 
     /// <summary>A diagram terminal (the editor's data type picker may configure one).</summary>

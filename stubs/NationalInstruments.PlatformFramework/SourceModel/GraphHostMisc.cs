@@ -26,7 +26,8 @@ namespace NationalInstruments
         PropertyChange,
         StateChange,
         Compensating,
-        DataEdit
+        DataEdit,
+        Common
     }
 
     /// <summary>Converts between the model's visibility and WPF's.</summary>
