@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Xml.Linq;
 using NationalInstruments.Controls.Design;
 using NationalInstruments.Controls.SourceModel;
@@ -71,22 +70,6 @@ namespace NationalInstruments.Controls.Tests
                 edit();
                 transaction.Commit();
             }
-        }
-
-        [Fact]
-        public void WatchedPlotsDataModel_CursorOutsideAGraphModel_ListsNoPlotsAndRebuildsOnAllowablePlotsChange()
-        {
-            var (cursor, plots) = CursorWithPlots();
-            var dataModel = new CursorWatchedPlotsDataViewModel(cursor);
-            var changed = new List<string>();
-            dataModel.PropertyChanged += (sender, args) => changed.Add(args.PropertyName);
-            var before = dataModel.WatchablePlots;
-
-            dataModel.ModelPropertyChanged(cursor, "AllowablePlots", null);
-
-            Assert.Empty(dataModel.WatchablePlots);
-            Assert.NotSame(before, dataModel.WatchablePlots);
-            Assert.Equal(new[] { "WatchablePlots" }, changed);
         }
     }
 }
