@@ -187,7 +187,8 @@ namespace NationalInstruments.SourceModel
     {
         Allowed,
         Disallowed,
-        Failed
+        Failed,
+        Forbidden
     }
 
     /// <summary>A diagram terminal (the editor's data type picker may configure one).</summary>

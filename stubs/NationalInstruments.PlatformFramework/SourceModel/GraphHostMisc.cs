@@ -26,7 +26,10 @@ namespace NationalInstruments
         PropertyChange,
         StateChange,
         Compensating,
-        DataEdit
+        DataEdit,
+        Common,
+        /// <summary>A change the running panel feeds back to the model; the least important purpose.</summary>
+        RuntimeFeedback
     }
 
     /// <summary>Converts between the model's visibility and WPF's.</summary>
