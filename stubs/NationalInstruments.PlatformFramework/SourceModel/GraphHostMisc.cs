@@ -27,7 +27,9 @@ namespace NationalInstruments
         StateChange,
         Compensating,
         DataEdit,
-        Common
+        Common,
+        /// <summary>A change the running panel feeds back to the model; the least important purpose.</summary>
+        RuntimeFeedback
     }
 
     /// <summary>Converts between the model's visibility and WPF's.</summary>
