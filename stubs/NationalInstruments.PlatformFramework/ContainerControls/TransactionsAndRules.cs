@@ -49,6 +49,9 @@ namespace NationalInstruments.SourceModel
         /// <summary>The rule that made the change; null for a change made by the user or the program.</summary>
         public BatchRule InitiatingRule { get; }
 
+        /// <summary>True when the change is already made and the rule is only told of it (the pass of the rules that run once).</summary>
+        public bool IsNotificationOnly { get; internal set; }
+
         /// <summary>Where the change stands: committed (there is no undo or redo here).</summary>
         public TransactionState State { get; set; }
 
@@ -275,6 +278,25 @@ namespace NationalInstruments.SourceModel
                     }
                 }
             }
+            var onceRules = rules.Where(entry => (entry.Levels & ModelBatchRuleExecuteLevels.ExecuteOnce) != 0).ToList();
+            if (onceRules.Count == 0)
+            {
+                return;
+            }
+            var notifications = transaction.Items.ToList();
+            notifications.ForEach(item => item.IsNotificationOnly = true);
+            foreach (var entry in onceRules)
+            {
+                transaction.RunningRule = entry.Rule;
+                try
+                {
+                    entry.Rule.Execute(new TransactionItemCollection(notifications), new RuleContext(transaction, ModelBatchRuleExecuteLevels.ExecuteOnce));
+                }
+                finally
+                {
+                    transaction.RunningRule = null;
+                }
+            }
         }
 
         private sealed class RuleContext : IRuleInitializeContext, IRuleExecuteContext
@@ -308,7 +330,11 @@ namespace NationalInstruments.SourceModel
         Final = 2,
         FinalAndIntermediate = Intermediate | Final,
         /// <summary>Once more after the final level, over the changes of the whole transaction at its root.</summary>
-        RootElement = 4
+        RootElement = 4,
+        /// <summary>Once per transaction, after the other levels, told of the changes made (notification only).</summary>
+        ExecuteOnce = 8,
+        /// <summary>Not at all for this transaction.</summary>
+        NeverExecute = None
     }
 
     /// <summary>What a rule is told when it is asked whether it runs for a transaction.</summary>

@@ -16,7 +16,7 @@ namespace NationalInstruments.SourceModel
     public static class UniqueNameHelpers
     {
         /// <summary><paramref name="baseName"/> when no name in <paramref name="names"/> equals it; else the base name followed by the first free number from 1.</summary>
-        public static string CreateUniqueName(IEnumerable<string> names, string baseName)
+        public static string CreateUniqueName(this IEnumerable<string> names, string baseName)
         {
             var taken = new HashSet<string>(names.Where(name => name != null));
             if (!taken.Contains(baseName))

@@ -114,16 +114,21 @@ namespace NationalInstruments.DataValues
         IReadOnlyList<object> FieldValues { get; }
         int Count { get; }
         object this[string fieldName] { get; }
-        object this[int index] { get; }
+
+        /// <summary>The value of the field at <paramref name="index"/>; a field's value can be replaced.</summary>
+        object this[int index] { get; set; }
     }
 
-    /// <summary>An immutable cluster built at run time; value equality (field names and values).</summary>
-    public sealed class DynamicCluster : ICluster, IEquatable<DynamicCluster>
+    /// <summary>A cluster built at run time: fixed field names, replaceable field values; value equality (field names and values).</summary>
+    public sealed class DynamicCluster : ICluster, IEquatable<DynamicCluster>, IDeepCopyData
     {
+        private readonly object[] _values;
+
         public DynamicCluster(IEnumerable<string> fieldNames, IEnumerable<object> fieldValues)
         {
             FieldNames = fieldNames.ToArray();
-            FieldValues = fieldValues.ToArray();
+            _values = fieldValues.ToArray();
+            FieldValues = _values;
             if (FieldNames.Count != FieldValues.Count)
                 throw new ArgumentException("Each field needs one value.", nameof(fieldValues));
         }
@@ -144,7 +149,15 @@ namespace NationalInstruments.DataValues
             }
         }
 
-        public object this[int index] => FieldValues[index];
+        public object this[int index]
+        {
+            get => _values[index];
+            set => _values[index] = value;
+        }
+
+        /// <summary>A new cluster with the same names and values (values that are data are copied deeply too).</summary>
+        public object DeepCopy() =>
+            new DynamicCluster(FieldNames, _values.Select(value => value is IDeepCopyData data ? data.DeepCopy() : value));
 
         public bool Equals(DynamicCluster other) =>
             other is not null && FieldNames.SequenceEqual(other.FieldNames) && FieldValues.SequenceEqual(other.FieldValues);

@@ -8,6 +8,9 @@ namespace NationalInstruments.Controls
     public interface IDefaultValueProvider
     {
         object DefaultValue { get; set; }
+
+        /// <summary>Whether the default value may be replaced (reset to a new default).</summary>
+        bool CanResetToDefault { get; }
     }
 }
 

@@ -34,6 +34,17 @@ namespace NationalInstruments.DataTypes
 
         public static bool IsString(this NIType type) => Is(type, NITypeKind.String);
 
+        public static bool IsBoolean(this NIType type) => Is(type, NITypeKind.Boolean);
+
+        /// <summary>True for a cluster with no fields.</summary>
+        public static bool IsEmptyCluster(this NIType type) => Is(type, NITypeKind.Cluster) && Content(type).Fields.Count == 0;
+
+        /// <summary>The name the user gave the type (a cluster field's name); null when it has none.</summary>
+        public static string GetUserDefinedName(this NIType type) => type.Name;
+
+        /// <summary>The name of the type definition a typedef is; null for any other type.</summary>
+        public static string GetTypeDefinitionQualifiedName(this NIType type) => type.IsTypedef() ? type.Name : null;
+
         /// <summary>True for a reference (a refnum or a reference cluster).</summary>
         public static bool IsReferenceType(this NIType type) => Is(type, NITypeKind.Refnum) || Is(type, NITypeKind.UntypedReferenceCluster);
 

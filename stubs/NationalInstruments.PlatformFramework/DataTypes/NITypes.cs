@@ -53,7 +53,13 @@ namespace NationalInstruments.DataTypes
     }
 
     /// <summary>Collects named fields, in order, and makes the cluster type.</summary>
-    public sealed class ClusterBuilder
+    /// <summary>Builds a type.</summary>
+    public abstract class NITypeBuilder
+    {
+        public abstract NIType CreateType();
+    }
+
+    public sealed class ClusterBuilder : NITypeBuilder
     {
         private readonly List<NIType> _fields = new List<NIType>();
 
@@ -62,7 +68,7 @@ namespace NationalInstruments.DataTypes
             _fields.Add(type.WithName(name));
         }
 
-        public NIType CreateType() => new NIType(NITypeKind.Cluster, fields: _fields);
+        public override NIType CreateType() => new NIType(NITypeKind.Cluster, fields: _fields);
 
         /// <summary>A builder whose type is an array (of <paramref name="rank"/> dimensions) of this cluster.</summary>
         public ArrayBuilder DefineArray(int rank) => new ArrayBuilder(this, rank);

@@ -43,6 +43,7 @@ namespace NationalInstruments.CommonModel
         Full,
         EnumRequiresUpdate,
         MustBeCoerced,
+        InvalidDefaultProperty,
         WrongWiringValueType,
         PropertyWarningDescription,
         NotASpecializedProperty,

@@ -74,6 +74,9 @@ namespace NationalInstruments.DynamicProperties
 
         public Type OwnerType { get; }
 
+        /// <summary>The type of the property's values: that of its default value; object when the default is null.</summary>
+        public Type ValueType => DefaultMetadata.DefaultValue?.GetType() ?? typeof(object);
+
         /// <summary>The symbols an element of <paramref name="elementType"/> has: those of the type and of its base types.</summary>
         public static IReadOnlyList<PropertySymbol> GetSymbols(Type elementType)
         {

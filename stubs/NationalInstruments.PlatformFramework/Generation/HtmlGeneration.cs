@@ -123,6 +123,9 @@ namespace NationalInstruments.SourceModel
         bool GenerateBoolean(string attributeName, bool value);
 
         bool GenerateString(string attributeName, string value);
+
+        /// <summary>Writes a length in pixels ("12px").</summary>
+        bool GeneratePixelValue(string attributeName, object value);
     }
 
     /// <summary>
@@ -174,6 +177,9 @@ namespace NationalInstruments.SourceModel
         public bool GenerateBoolean(string attributeName, bool value) => PropertyGenerationValues.Set(this, attributeName, value);
 
         public bool GenerateString(string attributeName, string value) => PropertyGenerationValues.Set(this, attributeName, value);
+
+        public bool GeneratePixelValue(string attributeName, object value) =>
+            PropertyGenerationValues.Set(this, attributeName, HtmlPropertySerializers.PixelValueSerializer(value));
 
         /// <summary>Writes the brush as its text; nothing is written for no brush.</summary>
         public bool GenerateBrush(string attributeName, object brush) =>
@@ -407,6 +413,28 @@ namespace NationalInstruments.SourceModel
             return json;
         }
 
+        /// <summary>The JSON that <paramref name="model"/>'s generator writes for the property <paramref name="symbol"/> (its current value).</summary>
+        public static bool TryGeneratePropertyJson(UIModel model, PropertySymbol symbol, IHtmlGenerationContext context, out JsonObject json) =>
+            TryGeneratePropertyJson(model, symbol.Name, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)), context, out json);
+
+        /// <summary>The JSON that <paramref name="model"/>'s generator writes for the property named <paramref name="propertyName"/>; false (and an empty object) when it writes none.</summary>
+        public static bool TryGeneratePropertyJson(UIModel model, string propertyName, PropertyExpression propertyExpression, IHtmlGenerationContext context, out JsonObject json)
+        {
+            json = new JsonObject();
+            var generator = (model as IHtmlGeneratorProvider)?.HtmlGenerator;
+            if (generator == null)
+            {
+                return false;
+            }
+            var propertyContext = new JsonPropertyGenerationContext(model, context);
+            if (!generator.TryGenerateJsonProperty(propertyName, propertyExpression, propertyContext))
+            {
+                return false;
+            }
+            json.AddRange(propertyContext.GeneratedProperties);
+            return true;
+        }
+
         private static IEnumerable<PropertySymbol> OrderedSetProperties(UIModel model) =>
             model.SetProperties.Select(pair => pair.Key).OrderBy(symbol => symbol.Name, StringComparer.Ordinal).ToList();
 
@@ -495,6 +523,8 @@ namespace NationalInstruments.SourceModel
         /// <summary>A stretch mode as its lowercase name.</summary>
         public static readonly HtmlPropertySerializer StretchSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
 
+        public static readonly HtmlPropertySerializer Int32Serializer = value => value == null ? null : (JsonValue)Convert.ToInt32(value, CultureInfo.InvariantCulture);
+
         public static readonly HtmlPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
 
         public static readonly HtmlPropertySerializer LowercaseStringSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
@@ -530,6 +560,8 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>A stretch mode as its lowercase name.</summary>
         public static readonly JsonPropertySerializer StretchSerializer = value => PropertySerializerValues.Text(value)?.ToLowerInvariant();
+
+        public static readonly JsonPropertySerializer Int32Serializer = value => value == null ? null : (JsonValue)Convert.ToInt32(value, CultureInfo.InvariantCulture);
 
         public static readonly JsonPropertySerializer BooleanSerializer = value => value is bool flag ? (JsonValue)flag : null;
 

@@ -8,6 +8,15 @@ namespace NationalInstruments.SourceModel
             Hints = hints;
         }
 
+        /// <summary>A run with <paramref name="hints"/> that names runtime elements through <paramref name="runtimeIdentifierProvider"/>.</summary>
+        public HtmlGenerationContext(HtmlGenerationHints hints, IRuntimeIdentifierProvider runtimeIdentifierProvider)
+            : this(hints)
+        {
+            RuntimeIdentifierProvider = runtimeIdentifierProvider;
+        }
+
         public HtmlGenerationHints Hints { get; }
+
+        public IRuntimeIdentifierProvider RuntimeIdentifierProvider { get; }
     }
 }

@@ -314,6 +314,28 @@ namespace NationalInstruments.SourceModel
             element.AttributePropertyValues[new NameWithNamespace("FontStyle", string.Empty)] = font.Style.ToString();
         }
 
+        /// <summary>Writes the font's underline and strikeout as a TextDecorations attribute; nothing for no font or neither.</summary>
+        public static void GenerateTextDecorationsToXaml(TypelessXamlElement element, NationalInstruments.Core.SMFont font)
+        {
+            if (font == null)
+            {
+                return;
+            }
+            var decorations = new System.Collections.Generic.List<string>();
+            if ((font.Style & NationalInstruments.Core.SMFontStyles.Underline) != 0)
+            {
+                decorations.Add("Underline");
+            }
+            if ((font.Style & NationalInstruments.Core.SMFontStyles.Strikeout) != 0)
+            {
+                decorations.Add("Strikethrough");
+            }
+            if (decorations.Count > 0)
+            {
+                element.AttributePropertyValues[new NameWithNamespace("TextDecorations", string.Empty)] = string.Join(",", decorations);
+            }
+        }
+
         /// <summary>The control type written for the model.</summary>
         public virtual Type ControlType => null;
 

@@ -433,6 +433,10 @@ namespace NationalInstruments.PanelCommon.SourceModel
         /// <summary>Gives <paramref name="symbol"/> another default on <typeparamref name="TOwner"/> and the types derived from it.</summary>
         public static void OverrideDefaultValue<TOwner>(NationalInstruments.DynamicProperties.PropertySymbol symbol, object defaultValue) =>
             symbol.OverrideDefaultValue<TOwner>(defaultValue);
+
+        /// <summary>Gives <paramref name="symbol"/> another default on <typeparamref name="TOwner"/> on an HTML panel.</summary>
+        public static void OverrideHtmlDefaultValue<TOwner>(NationalInstruments.DynamicProperties.PropertySymbol symbol, object defaultValue) =>
+            symbol.OverrideHtmlDefaultValue<TOwner>(defaultValue);
     }
 }
 

@@ -359,6 +359,9 @@ namespace NationalInstruments.SourceModel
 
         public virtual bool IncludeInCapture { get; set; } = true;
 
+        /// <summary>Sets the font size given as a double (a font's size).</summary>
+        public void SetFontSize(double fontSize) => SetFontSize((float)fontSize);
+
         public virtual void SetFontSize(float fontSize)
         {
             var font = Font;
@@ -445,6 +448,8 @@ namespace NationalInstruments.SourceModel
 
         public void AddComponent(VisualModel component) => AddChild(component);
 
+        public void AddComponent(Element component) => AddChild(component);
+
         /// <summary>Moves the component to <paramref name="index"/> among the components.</summary>
         public void MoveComponent(int index, UIModel component)
         {
@@ -517,6 +522,8 @@ namespace NationalInstruments.SourceModel
     public abstract class UIComponentModel : UIModel
     {
         public static readonly PropertySymbol LabelSymbol = ExposePropertySymbol<UIComponentModel>("Label", string.Empty);
+        public static readonly PropertySymbol VisibilitySymbol = ExposePropertySymbol<UIComponentModel>("Visibility", SMVisibility.Visible);
+
         public static readonly PropertySymbol LabelVisibilitySymbol = ExposePropertySymbol<UIComponentModel>("LabelVisibility", SMVisibility.Visible);
         public static readonly PropertySymbol ContentFontSymbol = ExposePropertySymbol<UIComponentModel>("ContentFont", null);
 
@@ -539,6 +546,9 @@ namespace NationalInstruments.SourceModel
             get => ImmediateValueOrDefault<SMFont>(ContentFontSymbol);
             set => SetOrReplaceImmediateValue(ContentFontSymbol, value);
         }
+
+        /// <summary>The content font set on the component itself; null when none is set.</summary>
+        public SMFont ContentFontSetting => ImmediateValueOrDefault<SMFont>(ContentFontSymbol);
 
         public override void SetContentFontSize(float chosenFontSize)
         {
@@ -599,10 +609,13 @@ namespace NationalInstruments.SourceModel
         }
 
         public void EnlistNonPersistedElementChange<TValue>(Element element, string propertyName, TValue oldValue, TValue newValue,
-            Action<TValue, TransactionItemCallbackReason> setValue, TransactionHints hints)
+            PropertySetter<TValue> setValue, TransactionHints hints)
         {
         }
     }
+
+    /// <summary>Puts back (undo) or again (redo) a change that is not saved with the document.</summary>
+    public delegate void PropertySetter<TValue>(TValue value, TransactionItemCallbackReason reason);
 
     public static class TransactionRecruiterExtensions
     {

@@ -30,7 +30,7 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>An element as the diagram sees it: data items bound to its properties. The stand-in has no diagram.</summary>
-    public sealed class BindableElement
+    public class BindableElement
     {
         private readonly Element _element;
 
@@ -75,8 +75,22 @@ namespace NationalInstruments.SourceModel
         {
         }
 
+        /// <summary>Sets the data type the element owns for the property on the bound data items; there are none without a diagram.</summary>
+        public void SetOwnedDataType(PropertySymbol symbol, NIType dataType)
+        {
+        }
+
         /// <summary>Tells the bound data items that the property's enumeration changed; there are none without a diagram.</summary>
         public void UpdateEnumSelectorType(PropertySymbol symbol, NIType oldEnumType, NIType newEnumType)
+        {
+        }
+    }
+
+    /// <summary>A panel element as the diagram sees it.</summary>
+    public sealed class PanelBindable : BindableElement
+    {
+        internal PanelBindable(Element element)
+            : base(element)
         {
         }
     }
@@ -89,7 +103,8 @@ namespace NationalInstruments.SourceModel
 
     public static class BindableElementExtensions
     {
-        public static BindableElement ToBindable(this Element element) => new BindableElement(element);
+        /// <summary>The element as the diagram sees it; every stand-in element sits on a panel.</summary>
+        public static BindableElement ToBindable(this Element element) => new PanelBindable(element);
     }
 
     /// <summary>Whether a control may be used as an input, an output, or both.</summary>

@@ -46,6 +46,9 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>Where fixups that run once the element is parsed are registered.</summary>
         NationalInstruments.SourceModel.FixupRegistrar FixupRegistrar { get; }
+
+        /// <summary>The element the new element is created for (its owner-to-be); null when none is given.</summary>
+        Element NewOwner { get; }
     }
 
     public sealed class ElementCreateInfo : IElementCreateInfo
@@ -65,7 +68,16 @@ namespace NationalInstruments.SourceModel
             Host = host;
         }
 
+        /// <summary>Information for a new element made in <paramref name="host"/> for <paramref name="newOwner"/>.</summary>
+        public ElementCreateInfo(NationalInstruments.Composition.ICompositionHost host, Element newOwner)
+            : this(host)
+        {
+            NewOwner = newOwner;
+        }
+
         public NationalInstruments.Composition.ICompositionHost Host { get; }
+
+        public Element NewOwner { get; }
 
         public bool ForParse { get; }
 
