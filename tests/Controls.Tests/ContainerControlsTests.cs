@@ -16,7 +16,8 @@ using Xunit;
 namespace NationalInstruments.Controls.Tests
 {
     // The tab control itself and the table cannot be run here: their static initialisers touch WPF
-    // (Dock; the table's cell template). The data grid is not built yet. The tree is run here.
+    // (Dock; the table's cell template). The data grid model derives from the table's model
+    // (TabularControlModel), so it cannot be run here either. The tree is run here.
     public class ContainerControlsTests
     {
         private const string C = "http://www.ni.com/Controls.LabVIEW.Design";
