@@ -250,5 +250,48 @@ namespace NationalInstruments.Controls.Tests
             }
             return builder.CreateType();
         }
+
+        [Fact]
+        public void DataGridColumn_LoadedWithItsEditor_IsSavedWithIt()
+        {
+            var host = Program.CreateHost();
+            var xml = XElement.Parse($@"<c:LVDataGridColumn xmlns:c='{C}' Id='331' Header='[string]Name' Index='[int]1' IsReadOnly='[bool]True' ColumnElement='[UIModel]334'>
+                <c:NumericText Id='334' /></c:LVDataGridColumn>");
+
+            var column = (LVDataGridColumnModel)XmlPersistence.Parse(xml, Factory(host));
+            Assert.Equal(("Name", 1, true), (column.Header, column.Index, column.IsReadOnly));
+            Assert.Equal("334", Assert.IsType<NumericTextBoxModel>(column.ColumnElement).Identifier.IdToString());
+
+            var saved = XmlPersistence.Generate(column);
+            Assert.Equal("[UIModel]334", (string)saved.Attribute("ColumnElement"));
+            var reloaded = (LVDataGridColumnModel)XmlPersistence.Parse(saved, Factory(host));
+            Assert.Equal(("Name", 1, true), (reloaded.Header, reloaded.Index, reloaded.IsReadOnly));
+            Assert.IsType<NumericTextBoxModel>(reloaded.ColumnElement);
+        }
+
+        [Fact]
+        public void DataGridRule_PushesAColumnsContentFontToItsEditor_AndNothingForOtherChanges()
+        {
+            Program.CreateHost();
+            var column = LVDataGridColumnModel.Create(ElementCreateInfo.ForNew);
+            // Any visual model can edit a column's cells; the numeric text box cannot be set here, as
+            // it refuses the Disabled/NotDisabled direction the column gives its editor.
+            var editor = new ClusterModel();
+            column.ColumnElement = editor;
+
+            using (var transaction = column.TransactionManager.BeginTransaction("Column header"))
+            {
+                column.Header = "Other";
+                transaction.Commit();
+            }
+            Assert.Null(editor.Font);
+
+            using (var transaction = column.TransactionManager.BeginTransaction("Column font"))
+            {
+                column.ContentFont = new Core.SMFont("Arial", 20, Core.SMFontStyles.Bold);
+                transaction.Commit();
+            }
+            Assert.Equal(new Core.SMFont("Arial", 20, Core.SMFontStyles.Bold), editor.Font);
+        }
     }
 }

@@ -119,9 +119,13 @@ namespace NationalInstruments.SourceModel
         public static NIType GetControlType(this VisualModel model) =>
             (model as NationalInstruments.PanelCommon.SourceModel.IAdaptToType)?.RepresentationType ?? NIType.Unset;
 
-        /// <summary>Makes the control take <paramref name="type"/> as its data type.</summary>
+        /// <summary>Makes the control take <paramref name="type"/> as its data type; false (nothing changed) when there is no type to take (Void or Unset).</summary>
         public static bool TryAdaptToType(this NationalInstruments.PanelCommon.SourceModel.IAdaptToType model, NIType type, NationalInstruments.DynamicProperties.PropertySymbol property)
         {
+            if (type == null || type.IsUnknown() || type.GetKind() == NITypeKind.Void)
+            {
+                return false;
+            }
             model.RepresentationType = type;
             return true;
         }

@@ -160,9 +160,19 @@ namespace NationalInstruments.SourceModel
         /// <summary>The same as <see cref="ClearProperty"/>.</summary>
         public void ClearPropertyValue(PropertySymbol symbol) => ClearProperty(symbol);
 
-        /// <summary>The property's own value as an expression; null when it has none.</summary>
-        public PropertyExpression GetPropertyExpression(PropertySymbol symbol) =>
-            _values.TryGetValue(symbol, out var value) ? new ValueExpression(value) : null;
+        /// <summary>
+        /// The property's own value as an expression; null when it has none. An element, or a reference
+        /// read from a document that names an element of the tree, gives a model expression.
+        /// </summary>
+        public PropertyExpression GetPropertyExpression(PropertySymbol symbol)
+        {
+            if (!_values.TryGetValue(symbol, out var value))
+            {
+                return null;
+            }
+            var model = value as Element ?? (value is ModelReference ? ModelValueOrDefault<Element>(symbol) : null);
+            return model != null ? new ModelExpression(model) : new ValueExpression(value);
+        }
 
         public TransactionRecruiter TransactionRecruiter => TransactionRecruiter.Instance;
 
