@@ -154,7 +154,7 @@ namespace NationalInstruments.Controls.Design
                     // Index 2 must name the same column as the GetCell call below.
                     _dataGrid.CurrentCell = new DataGridCellInfo(_dataGrid.SelectedItem, _dataGrid.Columns[2]);
                     var row = _dataGrid.ItemContainerGenerator.ContainerFromItem(_dataGrid.SelectedItem) as DataGridRow;
-                    var cell = DataGrid.GetCell(_dataGrid, row, 2);
+                    var cell = NationalInstruments.Controls.Shell.DataGrid.GetCell(_dataGrid, row, 2);
                     cell?.Focus();
                 }).IgnoreAwait();
         }

@@ -99,7 +99,7 @@ namespace NationalInstruments.SourceModel
     {
     }
 
-    public sealed class Transaction : IActiveTransaction
+    public sealed class Transaction : IActiveTransaction, ICompletedTransaction
     {
         [ThreadStatic]
         private static Transaction _current;
@@ -146,11 +146,11 @@ namespace NationalInstruments.SourceModel
         internal void Cancel(string reason) => CancelReason = CancelReason ?? reason;
 
         /// <summary>Ends the transaction. The outermost one runs the batch rules over its changes, then tells each changed element.</summary>
-        public void Commit()
+        public ICompletedTransaction Commit()
         {
             if (_ended)
             {
-                return;
+                return this;
             }
             if (_outer != null)
             {
@@ -158,7 +158,7 @@ namespace NationalInstruments.SourceModel
                 _items.ForEach(item => item.ParentTransaction = _outer);
                 _outer._items.AddRange(_items);
                 _outer._tags.AddRange(_tags);
-                return;
+                return this;
             }
             try
             {
@@ -166,7 +166,7 @@ namespace NationalInstruments.SourceModel
                 if (CancelReason != null)
                 {
                     RollBack();
-                    return;
+                    return this;
                 }
                 foreach (var item in _items.ToList())
                 {
@@ -177,7 +177,11 @@ namespace NationalInstruments.SourceModel
             {
                 End();
             }
+            return this;
         }
+
+        /// <summary>Puts back every change the committed transaction made, the last first.</summary>
+        public void RevertCommittedNestedTransaction() => RollBack();
 
         public void Dispose() => End();
 
@@ -213,15 +217,61 @@ namespace NationalInstruments.SourceModel
         }
     }
 
-    public sealed class TransactionManager
+    /// <summary>Begins transactions on a document.</summary>
+    public interface ITransactionManager
     {
+        Transaction BeginTransaction(string name, TransactionPurpose purpose = TransactionPurpose.User);
+
+        Transaction BeginTransactionIfNecessary(string name, TransactionPurpose purpose = TransactionPurpose.User);
+
+        /// <summary>Begins an interactive (drag) transaction owned by <paramref name="owner"/>.</summary>
+        void BeginInteractiveTransaction(string name, InteractiveTransactionHelper owner);
+
+        /// <summary>Ends the interactive transaction of <paramref name="owner"/>.</summary>
+        void EndInteractiveTransaction(InteractiveTransactionHelper owner, bool cancel);
+
+        /// <summary>Groups what is done until the result is disposed into one action.</summary>
+        IDisposable BeginAtomicAction();
+    }
+
+    /// <summary>The owner of an interactive transaction.</summary>
+    public class InteractiveTransactionHelper
+    {
+    }
+
+    public sealed class TransactionManager : ITransactionManager
+    {
+        private object _interactiveTransactionOwner;
+
+        /// <summary>Marks the interactive transaction of <paramref name="owner"/> as in progress; transactions begun meanwhile run as usual.</summary>
+        public void BeginInteractiveTransaction(string name, InteractiveTransactionHelper owner) => _interactiveTransactionOwner = owner;
+
+        /// <summary>Ends the interactive transaction of <paramref name="owner"/> (when it is the one in progress).</summary>
+        public void EndInteractiveTransaction(InteractiveTransactionHelper owner, bool cancel)
+        {
+            if (ReferenceEquals(_interactiveTransactionOwner, owner))
+            {
+                _interactiveTransactionOwner = null;
+            }
+        }
+
+        /// <summary>An atomic action: transactions run at once here, so there is nothing to group; disposing it does nothing.</summary>
+        public IDisposable BeginAtomicAction() => new AtomicAction();
+
+        private sealed class AtomicAction : IDisposable
+        {
+            public void Dispose()
+            {
+            }
+        }
+
         public static readonly TransactionManager Instance = new TransactionManager();
 
         /// <summary>The composition host whose exported batch rule factories run when a transaction commits.</summary>
         public ICompositionHost Host { get; set; }
 
-        /// <summary>The owner of an interactive (drag) transaction in progress; the stand-in has none.</summary>
-        public object InteractiveTransactionOwner => null;
+        /// <summary>The owner of the interactive (drag) transaction in progress; null when none is.</summary>
+        public object InteractiveTransactionOwner => _interactiveTransactionOwner;
 
         /// <summary>Whether a transaction is open.</summary>
         public bool IsTransacting => Transaction.Current != null;

@@ -20,6 +20,11 @@ namespace NationalInstruments.Controls.Shell
         public PlatformVisual CreateCommandVisual() => CreateVisual();
 
         protected abstract PlatformVisual CreateVisual();
+
+        /// <summary>Attaches the visual to the command it presents; nothing more to do by default.</summary>
+        public virtual void Attach(ICommandEx command, PlatformVisual visual, ICommandAttachContext context)
+        {
+        }
     }
 
     /// <summary>A content control of the shell (the host of an editor control in the pane).</summary>

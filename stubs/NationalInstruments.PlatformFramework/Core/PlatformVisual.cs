@@ -17,6 +17,9 @@ namespace NationalInstruments.Core
         /// <summary>The platform element (a WPF UIElement), or null for <see cref="NullVisual"/>.</summary>
         public object Visual => _visual;
 
+        /// <summary>The platform element itself (a WPF element here).</summary>
+        public object AsPlatformSpecificView => _visual;
+
         /// <summary>The visual as a WPF framework element (null when it is none).</summary>
         public System.Windows.FrameworkElement AsFrameworkElement => _visual as System.Windows.FrameworkElement;
 

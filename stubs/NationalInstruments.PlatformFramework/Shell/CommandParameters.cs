@@ -10,6 +10,12 @@ namespace NationalInstruments.Shell
         public bool IsReadOnly { get; set; }
     }
 
+    /// <summary>A command parameter that carries a list of items (choices a visual offers).</summary>
+    public interface IItemsEnumerableCommandParameter : ICommandParameter
+    {
+        System.Collections.Generic.IEnumerable<object> Items { get; }
+    }
+
     /// <summary>A plain command parameter: visible and enabled unless told otherwise.</summary>
     public class CommandParameter : ICommandParameter
     {

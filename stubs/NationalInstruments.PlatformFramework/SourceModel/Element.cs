@@ -264,6 +264,12 @@ namespace NationalInstruments.SourceModel
     /// <summary>An element that is drawn: it has a place and a size.</summary>
     public abstract class VisualModel : Element, IXamlGeneratorProvider, IViewElement
     {
+        /// <summary>
+        /// The model's type. Its name is the one a change of a control's data type is reported under
+        /// ("Type"); a System.Type, so that "Type.X" in the models still names System.Type's members.
+        /// </summary>
+        public System.Type Type => GetType();
+
         public static readonly PropertySymbol LeftSymbol = ExposePropertySymbol<VisualModel>("Left", 0f);
         public static readonly PropertySymbol TopSymbol = ExposePropertySymbol<VisualModel>("Top", 0f);
         public static readonly PropertySymbol WidthSymbol = ExposePropertySymbol<VisualModel>("Width", 0f);

@@ -21,6 +21,8 @@ namespace NationalInstruments
     public enum TransactionPurpose
     {
         None,
+        /// <summary>A change that belongs with the user's last change (undone and redone with it).</summary>
+        UndoRedo,
         User,
         NonUser,
         PropertyChange,
@@ -194,7 +196,15 @@ namespace NationalInstruments.SourceModel
     /// <summary>A transaction in progress.</summary>
     public interface IActiveTransaction : IDisposable
     {
-        void Commit();
+        /// <summary>Ends the transaction; gives it back as a committed one.</summary>
+        ICompletedTransaction Commit();
+    }
+
+    /// <summary>A committed transaction, whose changes can be put back.</summary>
+    public interface ICompletedTransaction
+    {
+        /// <summary>Puts back every change the transaction made.</summary>
+        void RevertCommittedNestedTransaction();
     }
 
 

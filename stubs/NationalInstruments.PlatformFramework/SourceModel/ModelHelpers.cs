@@ -30,7 +30,7 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>An element as the diagram sees it: data items bound to its properties. The stand-in has no diagram.</summary>
-    public class BindableElement
+    public class BindableElement : IPanelBindable
     {
         private readonly Element _element;
 
@@ -84,6 +84,23 @@ namespace NationalInstruments.SourceModel
         public void UpdateEnumSelectorType(PropertySymbol symbol, NIType oldEnumType, NIType newEnumType)
         {
         }
+    }
+
+    /// <summary>A panel element as the diagram sees it, by its default bindable property.</summary>
+    public interface IPanelBindable
+    {
+        PropertySymbol DefaultBindableProperty { get; }
+    }
+
+    public static class PanelBindableExtensions
+    {
+        /// <summary>See the same method on a bindable element.</summary>
+        public static bool GetAdaptToDiagramType(this IPanelBindable bindable, PropertySymbol property) =>
+            ((BindableElement)bindable).GetAdaptToDiagramType(property);
+
+        /// <summary>See the same method on a bindable element.</summary>
+        public static void SetAdaptToDiagramTypeOnRoot(this IPanelBindable bindable, bool adapt) =>
+            ((BindableElement)bindable).SetAdaptToDiagramTypeOnRoot(adapt);
     }
 
     /// <summary>A panel element as the diagram sees it.</summary>
