@@ -57,7 +57,7 @@ namespace NationalInstruments.SourceModel.Persistence
             }
             var kept = _kept.GetOrCreateValue(element);
             var symbols = PropertySymbol.GetSymbols(element.GetType()).OfType<SerializablePropertySymbol>()
-                .GroupBy(symbol => symbol.Name).ToDictionary(group => group.Key, group => group.Last());
+                .GroupBy(symbol => symbol.Name).ToDictionary(group => group.Key, group => group.OrderBy(symbol => Depth(symbol.OwnerType)).Last());
             foreach (var attribute in xml.Attributes())
             {
                 if (attribute.IsNamespaceDeclaration)
@@ -91,6 +91,17 @@ namespace NationalInstruments.SourceModel.Persistence
                 }
             }
             return element;
+        }
+
+        /// <summary>How many base types <paramref name="type"/> has: a symbol of a derived type hides a base type's symbol of the same name.</summary>
+        private static int Depth(Type type)
+        {
+            int depth = 0;
+            for (var current = type; current != null; current = current.BaseType)
+            {
+                depth++;
+            }
+            return depth;
         }
 
         /// <summary>Writes the element, its set properties and its children.</summary>
