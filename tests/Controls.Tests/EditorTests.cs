@@ -105,6 +105,8 @@ namespace NationalInstruments.Controls.Tests
 
             public object CurrentValue { get; set; } = 5.0;
 
+            public bool CanResetToDefault => true;
+
             public void ResetToDefault() => CurrentValue = DefaultValue;
 
             public void RegisterForDefaultValueChanges(NationalInstruments.SourceModel.IModelObserver observer)

@@ -49,6 +49,9 @@ namespace NationalInstruments.SourceModel
         /// <summary>The rule that made the change; null for a change made by the user or the program.</summary>
         public BatchRule InitiatingRule { get; }
 
+        /// <summary>True when the change is already made and the rule is only told of it (the pass of the rules that run once).</summary>
+        public bool IsNotificationOnly { get; internal set; }
+
         /// <summary>Where the change stands: committed (there is no undo or redo here).</summary>
         public TransactionState State { get; set; }
 
@@ -96,7 +99,7 @@ namespace NationalInstruments.SourceModel
     {
     }
 
-    public sealed class Transaction : IActiveTransaction
+    public sealed class Transaction : IActiveTransaction, ICompletedTransaction
     {
         [ThreadStatic]
         private static Transaction _current;
@@ -143,11 +146,11 @@ namespace NationalInstruments.SourceModel
         internal void Cancel(string reason) => CancelReason = CancelReason ?? reason;
 
         /// <summary>Ends the transaction. The outermost one runs the batch rules over its changes, then tells each changed element.</summary>
-        public void Commit()
+        public ICompletedTransaction Commit()
         {
             if (_ended)
             {
-                return;
+                return this;
             }
             if (_outer != null)
             {
@@ -155,7 +158,7 @@ namespace NationalInstruments.SourceModel
                 _items.ForEach(item => item.ParentTransaction = _outer);
                 _outer._items.AddRange(_items);
                 _outer._tags.AddRange(_tags);
-                return;
+                return this;
             }
             try
             {
@@ -163,7 +166,7 @@ namespace NationalInstruments.SourceModel
                 if (CancelReason != null)
                 {
                     RollBack();
-                    return;
+                    return this;
                 }
                 foreach (var item in _items.ToList())
                 {
@@ -174,7 +177,11 @@ namespace NationalInstruments.SourceModel
             {
                 End();
             }
+            return this;
         }
+
+        /// <summary>Puts back every change the committed transaction made, the last first.</summary>
+        public void RevertCommittedNestedTransaction() => RollBack();
 
         public void Dispose() => End();
 
@@ -210,15 +217,61 @@ namespace NationalInstruments.SourceModel
         }
     }
 
-    public sealed class TransactionManager
+    /// <summary>Begins transactions on a document.</summary>
+    public interface ITransactionManager
     {
+        Transaction BeginTransaction(string name, TransactionPurpose purpose = TransactionPurpose.User);
+
+        Transaction BeginTransactionIfNecessary(string name, TransactionPurpose purpose = TransactionPurpose.User);
+
+        /// <summary>Begins an interactive (drag) transaction owned by <paramref name="owner"/>.</summary>
+        void BeginInteractiveTransaction(string name, InteractiveTransactionHelper owner);
+
+        /// <summary>Ends the interactive transaction of <paramref name="owner"/>.</summary>
+        void EndInteractiveTransaction(InteractiveTransactionHelper owner, bool cancel);
+
+        /// <summary>Groups what is done until the result is disposed into one action.</summary>
+        IDisposable BeginAtomicAction();
+    }
+
+    /// <summary>The owner of an interactive transaction.</summary>
+    public class InteractiveTransactionHelper
+    {
+    }
+
+    public sealed class TransactionManager : ITransactionManager
+    {
+        private object _interactiveTransactionOwner;
+
+        /// <summary>Marks the interactive transaction of <paramref name="owner"/> as in progress; transactions begun meanwhile run as usual.</summary>
+        public void BeginInteractiveTransaction(string name, InteractiveTransactionHelper owner) => _interactiveTransactionOwner = owner;
+
+        /// <summary>Ends the interactive transaction of <paramref name="owner"/> (when it is the one in progress).</summary>
+        public void EndInteractiveTransaction(InteractiveTransactionHelper owner, bool cancel)
+        {
+            if (ReferenceEquals(_interactiveTransactionOwner, owner))
+            {
+                _interactiveTransactionOwner = null;
+            }
+        }
+
+        /// <summary>An atomic action: transactions run at once here, so there is nothing to group; disposing it does nothing.</summary>
+        public IDisposable BeginAtomicAction() => new AtomicAction();
+
+        private sealed class AtomicAction : IDisposable
+        {
+            public void Dispose()
+            {
+            }
+        }
+
         public static readonly TransactionManager Instance = new TransactionManager();
 
         /// <summary>The composition host whose exported batch rule factories run when a transaction commits.</summary>
         public ICompositionHost Host { get; set; }
 
-        /// <summary>The owner of an interactive (drag) transaction in progress; the stand-in has none.</summary>
-        public object InteractiveTransactionOwner => null;
+        /// <summary>The owner of the interactive (drag) transaction in progress; null when none is.</summary>
+        public object InteractiveTransactionOwner => _interactiveTransactionOwner;
 
         /// <summary>Whether a transaction is open.</summary>
         public bool IsTransacting => Transaction.Current != null;
@@ -281,6 +334,25 @@ namespace NationalInstruments.SourceModel
                     }
                 }
             }
+            var onceRules = rules.Where(entry => (entry.Levels & ModelBatchRuleExecuteLevels.ExecuteOnce) != 0).ToList();
+            if (onceRules.Count == 0)
+            {
+                return;
+            }
+            var notifications = transaction.Items.ToList();
+            notifications.ForEach(item => item.IsNotificationOnly = true);
+            foreach (var entry in onceRules)
+            {
+                transaction.RunningRule = entry.Rule;
+                try
+                {
+                    entry.Rule.Execute(new TransactionItemCollection(notifications), new RuleContext(transaction, ModelBatchRuleExecuteLevels.ExecuteOnce));
+                }
+                finally
+                {
+                    transaction.RunningRule = null;
+                }
+            }
         }
 
         private sealed class RuleContext : IRuleInitializeContext, IRuleExecuteContext
@@ -314,7 +386,11 @@ namespace NationalInstruments.SourceModel
         Final = 2,
         FinalAndIntermediate = Intermediate | Final,
         /// <summary>Once more after the final level, over the changes of the whole transaction at its root.</summary>
-        RootElement = 4
+        RootElement = 4,
+        /// <summary>Once per transaction, after the other levels, told of the changes made (notification only).</summary>
+        ExecuteOnce = 8,
+        /// <summary>Not at all for this transaction.</summary>
+        NeverExecute = None
     }
 
     /// <summary>What a rule is told when it is asked whether it runs for a transaction.</summary>

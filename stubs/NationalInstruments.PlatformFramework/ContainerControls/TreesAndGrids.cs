@@ -16,7 +16,7 @@ namespace NationalInstruments.SourceModel
     public static class UniqueNameHelpers
     {
         /// <summary><paramref name="baseName"/> when no name in <paramref name="names"/> equals it; else the base name followed by the first free number from 1.</summary>
-        public static string CreateUniqueName(IEnumerable<string> names, string baseName)
+        public static string CreateUniqueName(this IEnumerable<string> names, string baseName)
         {
             var taken = new HashSet<string>(names.Where(name => name != null));
             if (!taken.Contains(baseName))
@@ -119,9 +119,13 @@ namespace NationalInstruments.SourceModel
         public static NIType GetControlType(this VisualModel model) =>
             (model as NationalInstruments.PanelCommon.SourceModel.IAdaptToType)?.RepresentationType ?? NIType.Unset;
 
-        /// <summary>Makes the control take <paramref name="type"/> as its data type.</summary>
+        /// <summary>Makes the control take <paramref name="type"/> as its data type; false (nothing changed) when there is no type to take (Void or Unset).</summary>
         public static bool TryAdaptToType(this NationalInstruments.PanelCommon.SourceModel.IAdaptToType model, NIType type, NationalInstruments.DynamicProperties.PropertySymbol property)
         {
+            if (type == null || type.IsUnknown() || type.GetKind() == NITypeKind.Void)
+            {
+                return false;
+            }
             model.RepresentationType = type;
             return true;
         }

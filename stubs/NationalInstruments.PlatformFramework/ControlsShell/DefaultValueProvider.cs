@@ -14,6 +14,9 @@ namespace NationalInstruments.Controls
 
         /// <summary>Tells the observer of each later change of the default value.</summary>
         void RegisterForDefaultValueChanges(NationalInstruments.SourceModel.IModelObserver observer);
+
+        /// <summary>Whether the default value may be replaced (reset to a new default).</summary>
+        bool CanResetToDefault { get; }
     }
 }
 

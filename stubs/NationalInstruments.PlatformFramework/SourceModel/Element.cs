@@ -160,9 +160,19 @@ namespace NationalInstruments.SourceModel
         /// <summary>The same as <see cref="ClearProperty"/>.</summary>
         public void ClearPropertyValue(PropertySymbol symbol) => ClearProperty(symbol);
 
-        /// <summary>The property's own value as an expression; null when it has none.</summary>
-        public PropertyExpression GetPropertyExpression(PropertySymbol symbol) =>
-            _values.TryGetValue(symbol, out var value) ? new ValueExpression(value) : null;
+        /// <summary>
+        /// The property's own value as an expression; null when it has none. An element, or a reference
+        /// read from a document that names an element of the tree, gives a model expression.
+        /// </summary>
+        public PropertyExpression GetPropertyExpression(PropertySymbol symbol)
+        {
+            if (!_values.TryGetValue(symbol, out var value))
+            {
+                return null;
+            }
+            var model = value as Element ?? (value is ModelReference ? ModelValueOrDefault<Element>(symbol) : null);
+            return model != null ? new ModelExpression(model) : new ValueExpression(value);
+        }
 
         public TransactionRecruiter TransactionRecruiter => TransactionRecruiter.Instance;
 
@@ -254,6 +264,12 @@ namespace NationalInstruments.SourceModel
     /// <summary>An element that is drawn: it has a place and a size.</summary>
     public abstract class VisualModel : Element, IXamlGeneratorProvider, IViewElement
     {
+        /// <summary>
+        /// The model's type. Its name is the one a change of a control's data type is reported under
+        /// ("Type"); a System.Type, so that "Type.X" in the models still names System.Type's members.
+        /// </summary>
+        public System.Type Type => GetType();
+
         public static readonly PropertySymbol LeftSymbol = ExposePropertySymbol<VisualModel>("Left", 0f);
         public static readonly PropertySymbol TopSymbol = ExposePropertySymbol<VisualModel>("Top", 0f);
         public static readonly PropertySymbol WidthSymbol = ExposePropertySymbol<VisualModel>("Width", 0f);
@@ -359,6 +375,9 @@ namespace NationalInstruments.SourceModel
 
         public virtual bool IncludeInCapture { get; set; } = true;
 
+        /// <summary>Sets the font size given as a double (a font's size).</summary>
+        public void SetFontSize(double fontSize) => SetFontSize((float)fontSize);
+
         public virtual void SetFontSize(float fontSize)
         {
             var font = Font;
@@ -445,6 +464,8 @@ namespace NationalInstruments.SourceModel
 
         public void AddComponent(VisualModel component) => AddChild(component);
 
+        public void AddComponent(Element component) => AddChild(component);
+
         /// <summary>Moves the component to <paramref name="index"/> among the components.</summary>
         public void MoveComponent(int index, UIModel component)
         {
@@ -517,6 +538,8 @@ namespace NationalInstruments.SourceModel
     public abstract class UIComponentModel : UIModel
     {
         public static readonly PropertySymbol LabelSymbol = ExposePropertySymbol<UIComponentModel>("Label", string.Empty);
+        public static readonly PropertySymbol VisibilitySymbol = ExposePropertySymbol<UIComponentModel>("Visibility", SMVisibility.Visible);
+
         public static readonly PropertySymbol LabelVisibilitySymbol = ExposePropertySymbol<UIComponentModel>("LabelVisibility", SMVisibility.Visible);
         public static readonly PropertySymbol ContentFontSymbol = ExposePropertySymbol<UIComponentModel>("ContentFont", null);
 
@@ -539,6 +562,9 @@ namespace NationalInstruments.SourceModel
             get => ImmediateValueOrDefault<SMFont>(ContentFontSymbol);
             set => SetOrReplaceImmediateValue(ContentFontSymbol, value);
         }
+
+        /// <summary>The content font set on the component itself; null when none is set.</summary>
+        public SMFont ContentFontSetting => ImmediateValueOrDefault<SMFont>(ContentFontSymbol);
 
         public override void SetContentFontSize(float chosenFontSize)
         {
@@ -599,10 +625,13 @@ namespace NationalInstruments.SourceModel
         }
 
         public void EnlistNonPersistedElementChange<TValue>(Element element, string propertyName, TValue oldValue, TValue newValue,
-            Action<TValue, TransactionItemCallbackReason> setValue, TransactionHints hints)
+            PropertySetter<TValue> setValue, TransactionHints hints)
         {
         }
     }
+
+    /// <summary>Puts back (undo) or again (redo) a change that is not saved with the document.</summary>
+    public delegate void PropertySetter<TValue>(TValue value, TransactionItemCallbackReason reason);
 
     public static class TransactionRecruiterExtensions
     {

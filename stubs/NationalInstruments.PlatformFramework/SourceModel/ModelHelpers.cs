@@ -42,7 +42,7 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>An element as the diagram sees it: data items bound to its properties. The stand-in has no diagram.</summary>
-    public sealed class BindableElement
+    public class BindableElement : IPanelBindable
     {
         private readonly Element _element;
 
@@ -95,8 +95,39 @@ namespace NationalInstruments.SourceModel
         {
         }
 
+        /// <summary>Sets the data type the element owns for the property on the bound data items; there are none without a diagram.</summary>
+        public void SetOwnedDataType(PropertySymbol symbol, NIType dataType)
+        {
+        }
+
         /// <summary>Tells the bound data items that the property's enumeration changed; there are none without a diagram.</summary>
         public void UpdateEnumSelectorType(PropertySymbol symbol, NIType oldEnumType, NIType newEnumType)
+        {
+        }
+    }
+
+    /// <summary>A panel element as the diagram sees it, by its default bindable property.</summary>
+    public interface IPanelBindable
+    {
+        PropertySymbol DefaultBindableProperty { get; }
+    }
+
+    public static class PanelBindableExtensions
+    {
+        /// <summary>See the same method on a bindable element.</summary>
+        public static bool GetAdaptToDiagramType(this IPanelBindable bindable, PropertySymbol property) =>
+            ((BindableElement)bindable).GetAdaptToDiagramType(property);
+
+        /// <summary>See the same method on a bindable element.</summary>
+        public static void SetAdaptToDiagramTypeOnRoot(this IPanelBindable bindable, bool adapt) =>
+            ((BindableElement)bindable).SetAdaptToDiagramTypeOnRoot(adapt);
+    }
+
+    /// <summary>A panel element as the diagram sees it.</summary>
+    public sealed class PanelBindable : BindableElement
+    {
+        internal PanelBindable(Element element)
+            : base(element)
         {
         }
     }
@@ -109,7 +140,8 @@ namespace NationalInstruments.SourceModel
 
     public static class BindableElementExtensions
     {
-        public static BindableElement ToBindable(this Element element) => new BindableElement(element);
+        /// <summary>The element as the diagram sees it; every stand-in element sits on a panel.</summary>
+        public static BindableElement ToBindable(this Element element) => new PanelBindable(element);
     }
 
     /// <summary>Whether a control may be used as an input, an output, or both.</summary>
