@@ -51,6 +51,20 @@ namespace NationalInstruments.Controls.Tests
         }
 
         [Fact]
+        public void GraphLegend_NamesItsGraphInHtmlAndJson()
+        {
+            var legend = Parse("PlotLegend", "Graph='[UIModel]200'");
+            var context = new HtmlGenerationContext(HtmlGenerationHints.ForWeb);
+
+            var html = HtmlGenerator.GenerateHtmlForModel(legend, context);
+            var json = HtmlGenerator.GenerateJsonForModel(legend, context);
+
+            Assert.Equal("ni-plot-legend", html.Name);
+            Assert.Equal("200", (string)html.Attributes.Single(a => a.Key == "graph-ref").Value);
+            Assert.Equal("200", (string)json["graphRef"]);
+        }
+
+        [Fact]
         public void TestVariant_AddsItsAutomationName()
         {
             var xaml = Xaml(Parse("NumericTextForTest", "Value='[double]1'"), XamlGeneratingHints.Runtime);
