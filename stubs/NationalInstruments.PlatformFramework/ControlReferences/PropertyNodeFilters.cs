@@ -1,6 +1,6 @@
 // Stand-in for the host: property nodes on control references. A property node lists the properties of
 // the referenced control; filters, exported through MEF for one proxy type each, decide which of them the
-// node offers for the target the diagram runs on.
+// node offers for the target the diagram runs on (the plug-in's own export attribute names the proxy type).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -74,7 +74,7 @@ namespace NationalInstruments.Dfir
     }
 
     /// <summary>Changes the options of the properties a node offers.</summary>
-    public abstract class PropertyNodeFilter
+    public abstract class PropertyNodeFilter : IPropertyNodeFilter
     {
         protected PropertyNodeFilter(string name)
         {
@@ -84,18 +84,5 @@ namespace NationalInstruments.Dfir
         public string Name { get; }
 
         public abstract void FilterProperties(PropertyNodeInstance instance, PropertyItem[] properties);
-    }
-
-    /// <summary>Exports a property-node filter for the control references of one proxy type.</summary>
-    [MetadataAttribute]
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
-    public sealed class ExportControlReferencePropertyNodeFilterAttribute : ExportAttribute
-    {
-        public ExportControlReferencePropertyNodeFilterAttribute(Type proxyType) : base(typeof(PropertyNodeFilter))
-        {
-            ProxyType = proxyType;
-        }
-
-        public Type ProxyType { get; }
     }
 }

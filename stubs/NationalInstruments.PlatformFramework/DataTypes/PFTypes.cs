@@ -40,6 +40,12 @@ namespace NationalInstruments.DataTypes
         /// </summary>
         public static Type NITypeToRuntimeType(NIType type)
         {
+            // A control reference holds its control's proxy.
+            var proxyType = NationalInstruments.DataTypes.ControlReferenceNITypes.GetProxyType(type);
+            if (proxyType != null)
+            {
+                return proxyType;
+            }
             if (_runtimeTypes.TryGetValue(type.GetKind(), out var runtimeType))
             {
                 return runtimeType;

@@ -11,6 +11,16 @@ namespace NationalInstruments
             yield return item;
         }
 
+        /// <summary>The items followed by <paramref name="item"/>.</summary>
+        public static IEnumerable<T> Append<T>(IEnumerable<T> items, T item)
+        {
+            foreach (var each in items)
+            {
+                yield return each;
+            }
+            yield return item;
+        }
+
         /// <summary>The items of both sequences paired in order (first as Key, second as Value), as many pairs as the shorter sequence has items.</summary>
         public static IEnumerable<KeyValuePair<TFirst, TSecond>> Zip<TFirst, TSecond>(IEnumerable<TFirst> first, IEnumerable<TSecond> second)
         {

@@ -12,7 +12,7 @@ namespace NationalInstruments.DataTypes
     {
         /// <summary>A reference type named after <paramref name="proxyType"/>: equal for the same proxy type.</summary>
         public static NIType CreateControlReferenceNITypeForDotNetType(Type proxyType, IDescribePropertyType describer, ICompositionHost host) =>
-            NITypes.Factory.DefineRefnum(proxyType.FullName);
+            ControlReferenceNITypes.Register(NITypes.Factory.DefineRefnum(proxyType.FullName), proxyType);
     }
 }
 
