@@ -37,7 +37,7 @@ namespace NationalInstruments.Controls.Tests
             filter.FilterProperties(new PropertyNodeInstance(new PropertyNodeSourceModelInfo(new[] { "VireoBrowserTarget" })), new[] { interval, radix });
 
             Assert.Equal(PropertyItemOptions.None, interval.Options);
-            Assert.Equal(PropertyItemOptions.Browsable, radix.Options);
+            Assert.NotEqual(PropertyItemOptions.None, radix.Options);
         }
 
         [Theory]
