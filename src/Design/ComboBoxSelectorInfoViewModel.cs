@@ -1,6 +1,7 @@
 using NationalInstruments.Controls.Runtime;
 using NationalInstruments.Core;
 using NationalInstruments.DynamicProperties;
+using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Controls.Design

@@ -25,7 +25,7 @@ namespace NationalInstruments.Controls.Shell
     }
 
     /// <summary>A command that runs nothing by itself (a group or a popup parent), or runs the delegates it is given.</summary>
-    public class ShellRelayCommand : ICommandEx
+    public partial class ShellRelayCommand : ICommandEx
     {
         public ShellRelayCommand()
         {

@@ -444,7 +444,7 @@ namespace NationalInstruments.PanelCommon.Design
     using NationalInstruments.Controls.Shell;
 
     /// <summary>The selectors' commands.</summary>
-    public static class LVSelectorCommands
+    public static partial class LVSelectorCommands
     {
         public static readonly ICommandEx RingSelectorDataTypeCommand = new ShellRelayCommand { UniqueId = "LVSelector:RingSelectorDataType", LabelTitle = "DataType" };
         public static readonly ICommandEx AllowUndefinedValuesCommand = new ShellRelayCommand { UniqueId = "LVSelector:AllowUndefinedValues", LabelTitle = "AllowUndefinedValues" };
@@ -460,7 +460,7 @@ namespace NationalInstruments.PanelCommon.Design
     }
 
     /// <summary>Makes the selector items editor (a grid of the items) for the configuration pane.</summary>
-    public class SelectorItemsEditorVisualFactory : VisualFactory
+    public partial class SelectorItemsEditorVisualFactory : VisualFactory
     {
         public bool ShowDeleteColumn { get; set; }
 
