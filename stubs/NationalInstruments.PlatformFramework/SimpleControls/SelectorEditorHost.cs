@@ -118,7 +118,7 @@ namespace NationalInstruments.Controls
     {
         public object Value { get; set; }
 
-        public string DisplayValue { get; set; }
+        public object DisplayValue { get; set; }
     }
 
     /// <summary>
