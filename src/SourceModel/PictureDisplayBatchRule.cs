@@ -1,6 +1,8 @@
 using NationalInstruments.Dfir;
 using NationalInstruments.Dfir.ReferenceExpressions;
 using NationalInstruments.SourceModel;
+using NationalInstruments.SourceModel.Rules;
+using NationalInstruments.Core;
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.PanelCommon.SourceModel;

@@ -137,6 +137,12 @@ namespace NationalInstruments.SourceModel
 
         public void AddTag(object tag) => _tags.Add(tag);
 
+        /// <summary>Records that <paramref name="component"/> left <paramref name="oldOwner"/> (at <paramref name="oldIndex"/>) for <paramref name="newOwner"/> (at <paramref name="newIndex"/>); either owner may be null.</summary>
+        internal void RecordOwnerChange(Element component, Element oldOwner, int oldIndex, Element newOwner, int newIndex) =>
+            _items.Add(new OwnerComponentTransactionItem(component,
+                newOwner == null ? OwnerComponentChangeType.Remove : ReferenceEquals(oldOwner, newOwner) ? OwnerComponentChangeType.Reorder : OwnerComponentChangeType.Add,
+                oldOwner, newOwner, oldIndex, newIndex) { ParentTransaction = this });
+
         internal void Record(Element element, string propertyName, object oldValue, object newValue) =>
             _items.Add(new PropertyExpressionTransactionItem(element, propertyName, oldValue, newValue, RunningRule ?? _outer?.RunningRule) { ParentTransaction = this });
 
@@ -319,7 +325,7 @@ namespace NationalInstruments.SourceModel
                 .Select(rule => (Rule: rule, Levels: rule.InitializeForTransaction(new RuleContext(transaction, ModelBatchRuleExecuteLevels.None))))
                 .Where(entry => entry.Levels != ModelBatchRuleExecuteLevels.None)
                 .ToList();
-            foreach (var level in new[] { ModelBatchRuleExecuteLevels.Intermediate, ModelBatchRuleExecuteLevels.Final, ModelBatchRuleExecuteLevels.RootElement })
+            foreach (var level in new[] { ModelBatchRuleExecuteLevels.Intermediate, ModelBatchRuleExecuteLevels.Final, ModelBatchRuleExecuteLevels.RootElement, ModelBatchRuleExecuteLevels.ModelsInDefinition })
             {
                 foreach (var entry in rules.Where(entry => (entry.Levels & level) != 0))
                 {
@@ -389,6 +395,8 @@ namespace NationalInstruments.SourceModel
         RootElement = 4,
         /// <summary>Once per transaction, after the other levels, told of the changes made (notification only).</summary>
         ExecuteOnce = 8,
+        /// <summary>Once more after the root element level, over the changes to the models anywhere in the document.</summary>
+        ModelsInDefinition = 16,
         /// <summary>Not at all for this transaction.</summary>
         NeverExecute = None
     }
@@ -419,7 +427,16 @@ namespace NationalInstruments.SourceModel
         /// <summary>The levels the rule runs at for this transaction; all levels by default.</summary>
         public virtual ModelBatchRuleExecuteLevels InitializeForTransaction(IRuleInitializeContext context) => ModelBatchRuleExecuteLevels.FinalAndIntermediate;
 
-        public void Execute(TransactionItemCollection transactions, IRuleExecuteContext context) => ExecuteCore(transactions, context);
+        public void Execute(TransactionItemCollection transactions, IRuleExecuteContext context)
+        {
+            ExecuteCore(transactions, context);
+            OnEndExecuteTransactionItems(context);
+        }
+
+        /// <summary>Called once the rule has run over all the items of one pass; does nothing by default.</summary>
+        protected virtual void OnEndExecuteTransactionItems(IRuleExecuteContext context)
+        {
+        }
 
         /// <summary>Runs the rule over the recorded changes; by default once per change, through Execute(item, context).</summary>
         protected virtual void ExecuteCore(TransactionItemCollection transactions, IRuleExecuteContext context)
@@ -509,6 +526,9 @@ namespace NationalInstruments.SourceModel.Rules
     public class BatchRuleFactory<T> : IBatchRuleFactory where T : BatchRule, new()
     {
         public BatchRule CreateRule() => new T();
+
+        /// <summary>Whether the rule is made for <paramref name="definition"/>; for every document by default.</summary>
+        protected virtual bool CanBind(Definition definition) => true;
     }
 
     /// <summary>Exports a batch rule factory to MEF for the document types named (the rule's roots).</summary>

@@ -181,9 +181,12 @@ namespace NationalInstruments.SourceModel
 
         public void AddChild(Element child)
         {
+            var oldOwner = child.Owner;
+            var oldIndex = oldOwner?._children.IndexOf(child) ?? -1;
             child.Owner?._children.Remove(child);
             child.Owner = this;
             _children.Add(child);
+            Transaction.Current?.RecordOwnerChange(child, oldOwner, oldIndex, this, _children.Count - 1);
         }
 
         /// <summary>Adds the child before <paramref name="before"/> (at the end when that is null or not a child).</summary>
@@ -197,16 +200,21 @@ namespace NationalInstruments.SourceModel
         /// <summary>Adds <paramref name="child"/> before the child now at <paramref name="index"/> (at the end when there is none).</summary>
         public void InsertChild(int index, Element child)
         {
+            var oldOwner = child.Owner;
+            var oldIndex = oldOwner?._children.IndexOf(child) ?? -1;
             child.Owner?._children.Remove(child);
             child.Owner = this;
             _children.Insert(Math.Min(Math.Max(index, 0), _children.Count), child);
+            Transaction.Current?.RecordOwnerChange(child, oldOwner, oldIndex, this, _children.IndexOf(child));
         }
 
         public void RemoveChild(Element child)
         {
+            var oldIndex = _children.IndexOf(child);
             if (_children.Remove(child))
             {
                 child.Owner = null;
+                Transaction.Current?.RecordOwnerChange(child, this, oldIndex, null, -1);
                 OnChildRemoved(child);
             }
         }

@@ -44,7 +44,8 @@ namespace NationalInstruments.SourceModel.Persistence
 
         private static IEnumerable<Type> LoadableTypes(Assembly assembly)
         {
-            if (assembly.IsDynamic || !assembly.GetReferencedAssemblies().Any(name => name.Name == typeof(Element).Assembly.GetName().Name))
+            // The host's own elements (its assembly) are registered too, beside those of the plug-ins that reference it.
+            if (assembly.IsDynamic || (assembly != typeof(Element).Assembly && !assembly.GetReferencedAssemblies().Any(name => name.Name == typeof(Element).Assembly.GetName().Name)))
             {
                 return Enumerable.Empty<Type>();
             }
