@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
-using System.Linq;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.SourceModel;
 
@@ -58,10 +57,10 @@ namespace NationalInstruments.Controls.Design
         /// <summary>
         /// Initializes a new instance of the <see cref="CursorWatchedPlotsDataViewModel"/> class.
         /// </summary>
-        /// <param name="cursorModel">The <see cref="CursorModel"/> this view model targets.</param>
-        public CursorWatchedPlotsDataViewModel(CursorModel cursorModel)
+        /// <param name="cursorViewModel">The <see cref="CursorViewModel"/> whose model this view model targets.</param>
+        public CursorWatchedPlotsDataViewModel(CursorViewModel cursorViewModel)
         {
-            _cursorModel = cursorModel;
+            _cursorModel = cursorViewModel.CursorModel;
             // Registers for the cursor's property changes, so changes to AllowablePlots and the
             // snap settings reach ModelPropertyChanged.
             _cursorModel.GetModelNotificationManager().AddObserver(_cursorModel, this);

@@ -44,9 +44,9 @@ namespace NationalInstruments.Controls.Design
         /// <param name="site">The document edit site for the active document.</param>
         public void Attach(IEnumerable<IViewModel> selectedItems, ICompositionHost host, DocumentEditSite site)
         {
-            // First throws if the selection holds no cursor's view model, so this control must only be
+            // First throws if the selection holds no CursorViewModel, so this control must only be
             // attached while a cursor is selected.
-            ViewModel = new CursorWatchedPlotsDataViewModel(selectedItems.Select(item => item.Model).OfType<NationalInstruments.Controls.SourceModel.CursorModel>().First());
+            ViewModel = new CursorWatchedPlotsDataViewModel(selectedItems.OfType<CursorViewModel>().First());
             DataContext = ViewModel;
         }
 
