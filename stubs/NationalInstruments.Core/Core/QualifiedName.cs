@@ -22,5 +22,14 @@ namespace NationalInstruments.Core
         public override int GetHashCode() => ToString().GetHashCode();
 
         public override string ToString() => string.Join("::", Names);
+
+        /// <summary>The parts joined by <paramref name="separator"/>.</summary>
+        public string ToString(string separator) => string.Join(separator, Names);
+
+        /// <summary>The last part; null for an empty name.</summary>
+        public string Last => Names.Count > 0 ? Names[Names.Count - 1] : null;
+
+        /// <summary>The name without its first part (empty for a name of one part or none).</summary>
+        public QualifiedName EndingSegment => new QualifiedName(Names.Skip(1).ToArray());
     }
 }

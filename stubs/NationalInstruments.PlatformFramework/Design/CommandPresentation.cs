@@ -7,21 +7,6 @@ using NationalInstruments.Core;
 
 namespace NationalInstruments.Design
 {
-    /// <summary>Where a view model adds the commands it shows; a group lasts until disposed.</summary>
-    public interface ICommandPresentationContext
-    {
-        void Add(ICommandEx command);
-
-        void Add(ICommandEx command, ICommandVisualFactory visualFactory);
-
-        IDisposable AddGroup(ICommandEx groupCommand);
-
-        IDisposable AddConfigurationPaneContent();
-
-        /// <summary>The view models the commands are shown for.</summary>
-        System.Collections.Generic.IEnumerable<IViewModel> Selection { get; }
-    }
-
     /// <summary>The groups of the configuration pane.</summary>
     public static class ConfigurationPaneCommands
     {

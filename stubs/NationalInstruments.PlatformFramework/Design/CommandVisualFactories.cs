@@ -15,7 +15,17 @@ namespace NationalInstruments.Design
             Range = range;
         }
 
+        /// <summary>A number box for values of a data type, any value, with or without spin buttons.</summary>
+        public NumericTextBoxFactory(NIType dataType, bool showSpinButtons)
+            : this(dataType)
+        {
+            ShowSpinButtons = showSpinButtons;
+        }
+
         public NIType DataType { get; }
+
+        /// <summary>Whether the box shows buttons that step the value up and down.</summary>
+        public bool ShowSpinButtons { get; } = true;
 
         public IRange Range { get; }
 

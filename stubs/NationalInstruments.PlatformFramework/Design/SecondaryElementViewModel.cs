@@ -1,6 +1,7 @@
 // Stands in for the host's secondary view models: a view model that adds to what the primary view
 // model of an element shows (for instance the commands of a control kind that several primary
 // view models share).
+using NationalInstruments.Core;
 using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Design

@@ -523,7 +523,7 @@ namespace NationalInstruments.Controls
     public class LVLinearProgressBar { }
     public class LVRadialProgressBar { }
     public partial class LVPasswordBox { }
-    public class PictureControl { }
+    public partial class PictureControl { }
     public class OpaqueRefnum { }
     public class LVHyperlinkControl { }
 }
