@@ -17,6 +17,9 @@ namespace NationalInstruments.Core
         /// <summary>The platform element (a WPF UIElement), or null for <see cref="NullVisual"/>.</summary>
         public object Visual => _visual;
 
+        /// <summary>Whether this is the visual that stands for "no visual".</summary>
+        public bool IsEmpty => _visual == null;
+
         /// <summary>The platform element itself (a WPF element here).</summary>
         public object AsPlatformSpecificView => _visual;
 

@@ -12,9 +12,9 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>Adds to the primary view model of the same element.</summary>
-    public abstract class SecondaryElementViewModel : IElementViewModel
+    public abstract partial class SecondaryElementViewModel : IElementViewModel
     {
-        protected SecondaryElementViewModel(Element model, IElementViewModel primaryViewModel)
+        protected SecondaryElementViewModel(Element model, IUIViewModel primaryViewModel)
         {
             Model = model;
             PrimaryViewModel = primaryViewModel;
@@ -25,7 +25,7 @@ namespace NationalInstruments.Design
         public Element Element => Model;
 
         /// <summary>The view model this one adds to.</summary>
-        public IElementViewModel PrimaryViewModel { get; }
+        public IUIViewModel PrimaryViewModel { get; }
 
         /// <summary>Adds this view model's commands to the context; the base adds none.</summary>
         public virtual void CreateCommandContent(ICommandPresentationContext context)

@@ -13,6 +13,18 @@ namespace NationalInstruments.Design
     public interface IUIViewModel : IViewModel
     {
         Element Element { get; }
+
+        /// <summary>The editor the view model lives in; null outside an editor.</summary>
+        IEditControl EditControl { get; }
+
+        /// <summary>The view model's view was added to the editor's visual tree.</summary>
+        event EventHandler AddedToVisualTree;
+
+        /// <summary>The view model was selected.</summary>
+        event EventHandler<UIViewModelSelectEventArgs> Selected;
+
+        /// <summary>The view model was deselected.</summary>
+        event EventHandler<UIViewModelDeselectEventArgs> Deselected;
     }
 
     /// <summary>Holds one model element and the view made for it.</summary>

@@ -170,11 +170,6 @@ namespace NationalInstruments.SourceModel
 namespace NationalInstruments.SourceModel
 {
     // The panel's drawing models (labels, text, images, shapes, guidelines, the canvas).
-    public class LabelModel : UIModel
-    {
-        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Label", NamespaceConstants.ControlsNamespace);
-    }
-
     public class TextModel : UIModel
     {
         public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Text", NamespaceConstants.ControlsNamespace);
