@@ -123,7 +123,7 @@ namespace NationalInstruments.MocCommon.SourceModel
 namespace NationalInstruments.Controls
 {
     /// <summary>The runtime data grid (named by its type in the generated XAML).</summary>
-    public class LVDataGrid
+    public partial class LVDataGrid
     {
     }
 
