@@ -18,12 +18,12 @@ namespace NationalInstruments.Controls.Shell
         /// selection; with <paramref name="disableUnknownShellCommands"/> it is disabled when that
         /// selection is empty.
         /// </summary>
-        ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableUnknownShellCommands);
+        ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableUnknownShellCommands = false);
     }
 
     public partial class ShellRelayCommand : ISelectionCommand
     {
-        public ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableUnknownShellCommands) =>
+        public ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableUnknownShellCommands = false) =>
             new TransformedSelectionCommand(this, transform, disableUnknownShellCommands);
     }
 
@@ -34,7 +34,7 @@ namespace NationalInstruments.Controls.Shell
         private readonly Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> _transform;
         private readonly bool _disableWhenEmpty;
 
-        public TransformedSelectionCommand(ICommandEx command, Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableWhenEmpty)
+        public TransformedSelectionCommand(ICommandEx command, Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableWhenEmpty = false)
         {
             _command = command;
             _transform = transform;
@@ -54,7 +54,7 @@ namespace NationalInstruments.Controls.Shell
         public void Execute(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
             _command.Execute(parameter, _transform(selection).ToList(), host, site);
 
-        public ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableUnknownShellCommands) =>
+        public ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableUnknownShellCommands = false) =>
             new TransformedSelectionCommand(this, transform, disableUnknownShellCommands);
     }
 }

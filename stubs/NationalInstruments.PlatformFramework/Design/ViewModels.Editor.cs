@@ -21,8 +21,8 @@ namespace NationalInstruments.Design
         /// <summary>Records <paramref name="designerItem"/> as the editor's item of <paramref name="model"/> (null forgets it).</summary>
         void RegisterDesignerItem(object designerItem, Element model);
 
-        /// <summary>The view model of <paramref name="model"/> when the editor has one; null otherwise (none is made).</summary>
-        IViewModel TryGetViewModelForModel(Element model);
+        /// <summary>The view model the editor has for <paramref name="model"/>; an editor without its own lookup answers through <see cref="FindOrCreateViewModelForModel"/>.</summary>
+        IViewModel TryGetViewModelForModel(Element model) => FindOrCreateViewModelForModel(null, model);
     }
 
     /// <summary>The site the editor edits in (what context menu commands act on).</summary>
