@@ -6,6 +6,7 @@ using NationalInstruments.Controls.Design;
 using NationalInstruments.Controls.Example;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Core;
+using NationalInstruments.Design;
 using NationalInstruments.FeatureToggles;
 using NationalInstruments.Restricted.FeatureToggles;
 using NationalInstruments.SourceModel;
@@ -29,6 +30,16 @@ namespace NationalInstruments.Controls.Tests
             var providers = Program.CreateHost().Container.GetExportedValues<FeatureTogglesProvider>();
 
             Assert.Single(providers.OfType<ControlsDesignFeatureToggles>());
+        }
+
+        [Fact]
+        public void Composition_ExportsTheViewModelProviders_EachMappingItsModels()
+        {
+            var providers = Program.CreateHost().Container.GetExports<ViewModelProvider, IDictionary<string, object>>()
+                .ToDictionary(export => (string)export.Metadata["ModelNamespace"], export => export.Value);
+
+            Assert.IsType<EllipseViewModel>(providers["NationalInstruments.SourceModel"].CreateViewModel(new EllipseModel()));
+            Assert.IsType<ValueClassViewModel>(providers["NationalInstruments.MocCommon.SourceModel"].CreateViewModel(new MocCommon.SourceModel.ValueClassModel()));
         }
 
         [Theory]

@@ -190,6 +190,27 @@ namespace NationalInstruments.SourceModel
         public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Shape", NamespaceConstants.ControlsNamespace);
     }
 
+    // The shapes, each drawn by its own view model.
+    public class EllipseModel : ShapeModel
+    {
+    }
+
+    public class PathModel : ShapeModel
+    {
+    }
+
+    public class LineModel : ShapeModel
+    {
+    }
+
+    public class RoundedRectModel : ShapeModel
+    {
+    }
+
+    public class LVArcModel : ShapeModel
+    {
+    }
+
     public class GuidelineModel : UIModel
     {
         public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Guideline", NamespaceConstants.ControlsNamespace);
