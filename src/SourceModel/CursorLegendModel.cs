@@ -7,7 +7,7 @@ namespace NationalInstruments.Controls.SourceModel
     /// <summary>
     /// The legend that lists a graph's cursors; it follows the graph on the panel.
     /// </summary>
-    public class CursorLegendModel : GraphFollowerModel, ICursorLegendModel
+    public class CursorLegendModel : GraphLegendModel, ICursorLegendModel
     {
         private const string CursorLegendName = "CursorLegend";
 

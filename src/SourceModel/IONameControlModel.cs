@@ -21,6 +21,8 @@ using NationalInstruments.Controls.Design.Resources;
 
 namespace NationalInstruments.Controls.SourceModel
 {
+    using FeatureToggles = NationalInstruments.Restricted.FeatureToggles;
+
     /// <summary>
     /// Provides a model representation of a name control.
     /// </summary>

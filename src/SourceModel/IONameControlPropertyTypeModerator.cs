@@ -3,6 +3,7 @@ using System.Linq;
 using NationalInstruments.CommonModel;
 using NationalInstruments.DataTypes;
 using NationalInstruments.Design;
+using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.Utility.ExceptionHandling;
 
 namespace NationalInstruments.Controls.SourceModel

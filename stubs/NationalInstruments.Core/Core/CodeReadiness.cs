@@ -30,5 +30,8 @@ namespace NationalInstruments.Core
                 Trace.WriteLine("Assert " + id + ": " + message);
             }
         }
+
+        /// <summary>Writes the message to the trace when <paramref name="value"/> is null.</summary>
+        public static void AssertIsNotNull(uint id, object value, string message) => Assert(id, value != null, message);
     }
 }

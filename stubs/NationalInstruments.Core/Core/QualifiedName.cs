@@ -15,6 +15,9 @@ namespace NationalInstruments.Core
 
         public IReadOnlyList<string> Names { get; }
 
+        /// <summary>True for a name of no parts.</summary>
+        public bool IsEmpty => Names.Count == 0;
+
         public bool Equals(QualifiedName other) => other != null && Names.SequenceEqual(other.Names);
 
         public override bool Equals(object obj) => Equals(obj as QualifiedName);

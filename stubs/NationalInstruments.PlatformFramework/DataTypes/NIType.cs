@@ -115,6 +115,18 @@ namespace NationalInstruments.DataTypes
         /// <summary>The number of dimensions of an array type (1 unless made with more).</summary>
         public int Rank { get; private set; } = 1;
 
+        /// <summary>The named attributes the type carries (a refnum's resource class and namespace, ...), in the order they were added.</summary>
+        public IReadOnlyList<KeyValuePair<string, object>> Attributes { get; private set; } = new KeyValuePair<string, object>[0];
+
+        /// <summary>This type with the attribute <paramref name="name"/> set to <paramref name="value"/> (replacing a value it had).</summary>
+        public NIType AddAttribute(string name, object value) =>
+            new NIType(Kind, Name, ElementType, Fields, EnumItems, NamespaceName, IsSignedFixedPointEncoding)
+            {
+                Rank = Rank,
+                EnumValue = EnumValue,
+                Attributes = Attributes.Where(a => a.Key != name).Append(new KeyValuePair<string, object>(name, value)).ToList()
+            };
+
         public NIType MakeEnumeration(params string[] items) => new NIType(NITypeKind.Enum, elementType: this, enumItems: items);
 
         public NIType MakeTypedef(string name, bool isStrict = false) => new NIType(NITypeKind.Typedef, name, this);
@@ -181,6 +193,10 @@ namespace NationalInstruments.DataTypes
                 default:
                     text = Kind.ToString();
                     break;
+            }
+            if (Attributes.Count > 0)
+            {
+                text += " [" + string.Join(", ", Attributes.Select(a => a.Key + "=" + a.Value)) + "]";
             }
             return NamespaceName == null ? text : NamespaceName + "::" + text;
         }

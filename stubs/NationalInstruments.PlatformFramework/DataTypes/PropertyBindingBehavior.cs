@@ -52,6 +52,10 @@ namespace NationalInstruments.CommonModel
         IncompatibleBehavior,
         FullyCompatible,
         IncompatibleProperty,
+        /// <summary>The binding is refused.</summary>
+        Denied,
+        /// <summary>The binding is decided when the document is checked in.</summary>
+        RequiredOnCheckIn,
         /// <summary>The rule asked does not decide for this property.</summary>
         NotApplicable,
         /// <summary>The rule asked cannot tell; the decision is left elsewhere.</summary>

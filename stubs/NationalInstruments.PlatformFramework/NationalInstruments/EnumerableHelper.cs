@@ -22,7 +22,7 @@ namespace NationalInstruments
         }
 
         /// <summary>The items of both sequences paired in order (first as Key, second as Value), as many pairs as the shorter sequence has items.</summary>
-        public static IEnumerable<KeyValuePair<TFirst, TSecond>> Zip<TFirst, TSecond>(IEnumerable<TFirst> first, IEnumerable<TSecond> second)
+        public static IEnumerable<KeyValuePair<TFirst, TSecond>> Zip<TFirst, TSecond>(this IEnumerable<TFirst> first, IEnumerable<TSecond> second)
         {
             using (var firstItems = first.GetEnumerator())
             using (var secondItems = second.GetEnumerator())

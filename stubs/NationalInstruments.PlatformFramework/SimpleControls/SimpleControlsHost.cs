@@ -372,6 +372,9 @@ namespace NationalInstruments.SourceModel
     public static class PropertySerializers
     {
         public static readonly PropertyExpressionSerializer BooleanSerializer = PropertyExpressionSerializer.StaticInstance;
+
+        /// <summary>Saves nothing and reads nothing: for a property that is not kept in the document.</summary>
+        public static readonly NationalInstruments.SourceModel.Persistence.BasePropertySerializer NullSerializer = new NationalInstruments.SourceModel.Persistence.NullPropertySerializer();
     }
 }
 

@@ -30,7 +30,27 @@ namespace NationalInstruments.SourceModel
         /// <summary>The name this element is saved under.</summary>
         public virtual XName XmlElementName => null;
 
-        public Element Owner { get; private set; }
+        private Element _owner;
+
+        /// <summary>The element this one is a child of; a change made inside a transaction is told to <see cref="OnOwnerChangedFromNewTransaction"/>.</summary>
+        public Element Owner
+        {
+            get => _owner;
+            private set
+            {
+                var oldOwner = _owner;
+                _owner = value;
+                if (oldOwner != value && Transaction.Current != null)
+                {
+                    OnOwnerChangedFromNewTransaction(oldOwner);
+                }
+            }
+        }
+
+        /// <summary>Called when a transaction gives the element another owner.</summary>
+        protected virtual void OnOwnerChangedFromNewTransaction(Element oldOwner)
+        {
+        }
 
         /// <summary>The element's identity in its document: read from and saved as its Id attribute.</summary>
         public ElementIdentifier Identifier { get; set; } = ElementIdentifier.CreateNew();
@@ -66,6 +86,21 @@ namespace NationalInstruments.SourceModel
         public static PropertySymbol ExposeStaticProperty<TOwner>(string name, Func<TOwner, object> getter, Action<TOwner, object> setter,
             BasePropertySerializer serializer, object defaultValue, PropertySymbolAttributes symbolAttributes = PropertySymbolAttributes.None) =>
             ExposePropertySymbol<TOwner>(name, defaultValue, serializer, symbolAttributes);
+
+        /// <summary>A saved property whose value the owner keeps in a field; the stand-in stores it like any other (the accessors are the owner's).</summary>
+        public static PropertySymbol ExposeFieldPropertySymbol<TOwner>(string name, object defaultValue, Func<Element, object> getter, Action<Element, object> setter) =>
+            ExposePropertySymbol<TOwner>(name, defaultValue);
+
+        /// <summary>Where the element is in its life; the stand-in's elements have no unparenting or disposal phases, so it is always the default state.</summary>
+        public ElementState State => ElementState.Default;
+
+        /// <summary>Whether the element sits in a root panel (or is one).</summary>
+        public bool Rooted => this is IRootPanel || this.GetAncestors(StopAtAncestor.Root).Any(owner => owner is IRootPanel);
+
+        private Definition _definition;
+
+        /// <summary>The document the element is in: each tree of elements is one document, kept by its root.</summary>
+        public Definition Definition => Root._definition ??= new Definition();
 
         /// <summary>A property that is not saved with the element.</summary>
         public static PropertySymbol ExposeNonPersistedPropertySymbol<TOwner>(string name, object defaultValue = null) =>

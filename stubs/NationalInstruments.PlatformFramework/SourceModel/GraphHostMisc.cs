@@ -24,6 +24,8 @@ namespace NationalInstruments
         /// <summary>A change that belongs with the user's last change (undone and redone with it).</summary>
         UndoRedo,
         User,
+        /// <summary>A change made for the user, as part of what the user did.</summary>
+        UserChange,
         NonUser,
         PropertyChange,
         StateChange,

@@ -10,7 +10,7 @@ namespace NationalInstruments.PanelCommon.SourceModel
         public const string XmlNamespace = NamespaceConstants.ControlsNamespace;
 
         /// <summary>The domain the panel controls' search types are named in.</summary>
-        public const string DomainName = "Controls";
+        public override string DomainName => "Controls";
 
         /// <summary>How the control may be resized on the panel.</summary>
         public static readonly PropertySymbol ControlResizeModeSymbol = ExposePropertySymbol<PanelControlModel>("ControlResizeMode", ControlResizeMode.None);
