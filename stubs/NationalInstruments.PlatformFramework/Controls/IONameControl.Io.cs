@@ -48,8 +48,6 @@ namespace NationalInstruments.Controls
             }
         }
 
-        public bool ContainsKey(string key) => _entries.ContainsKey(key);
-
         /// <summary>Drops the entry; false when there was none.</summary>
         public bool Remove(string key)
         {

@@ -85,13 +85,15 @@ namespace NationalInstruments.MocCommon.SourceModel
         /// </summary>
         public static void SynchronizeInstanceDataDictionaryChangesIfNecessary(this UIModel element, NotifyCollectionChangedEventArgs change)
         {
-            foreach (var removed in (change.OldItems?.OfType<KeyValuePair<string, object>>() ?? Enumerable.Empty<KeyValuePair<string, object>>())
-                .Where(old => change.Action == NotifyCollectionChangedAction.Remove))
+            if (change.Action == NotifyCollectionChangedAction.Remove)
             {
-                var entry = element.Components.OfType<InstanceDataEntryModel>().FirstOrDefault(e => e.Key == removed.Key);
-                if (entry != null)
+                foreach (var removed in change.OldItems.OfType<KeyValuePair<string, object>>())
                 {
-                    element.RemoveComponent(entry);
+                    var entry = element.Components.OfType<InstanceDataEntryModel>().FirstOrDefault(e => e.Key == removed.Key);
+                    if (entry != null)
+                    {
+                        element.RemoveComponent(entry);
+                    }
                 }
             }
             foreach (var added in change.NewItems?.OfType<KeyValuePair<string, object>>() ?? Enumerable.Empty<KeyValuePair<string, object>>())
