@@ -37,6 +37,7 @@ namespace NationalInstruments.Controls.SourceModel
             yield return new MoveExtrasToHtmlBehaviorMutation("5.4.0d0", new DateTime(2017, 11, 1));
             yield return new RemoveInteractionModesFromNumericTextBoxMutation(host, "5.5.0d0", new DateTime(2018, 1, 15));
             yield return new RemoveMinFlexibleHeightMutation("6.0.0d0", new DateTime(2018, 3, 1));
+            yield return new ResetMinimumSizeMutation(host, "6.1.0d0", new DateTime(2018, 5, 1));
             yield return new NumericTextBoxDecimalRadixValueFormatterMutation();
             yield return new RemoveTabIndexPropertyMutation(host, "6.2.0d0", new DateTime(2018, 9, 1));
         }
