@@ -5,6 +5,7 @@ using System.Windows.Data;
 using NationalInstruments.Controls.Primitives.Tables;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Design;
+using NationalInstruments.DynamicProperties;
 using NationalInstruments.PanelCommon.Design;
 using NationalInstruments.SourceModel;
 

@@ -9,7 +9,8 @@ namespace NationalInstruments.Core
     {
         Low,
         Normal,
-        High
+        High,
+        Background
     }
 
     /// <summary>Runs activities on the UI thread.</summary>

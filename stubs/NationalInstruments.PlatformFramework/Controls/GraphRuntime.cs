@@ -51,7 +51,7 @@ namespace NationalInstruments.Controls
     public class IntensityGraph { }
     public class WaveformViewer { }
     public class DigitalWaveformViewer { }
-    public class DigitalTable { }
+    // DigitalTable: a WPF control, in Graph/GraphRuntime.Graph.cs.
     public class ScaleLegend { }
     public class Legend { }
     public class Plot { }

@@ -111,6 +111,9 @@ namespace NationalInstruments.Controls
         public T OldValue { get; }
 
         public T NewValue { get; }
+
+        /// <summary>Where the change came from.</summary>
+        public PropertyChangeSource Source { get; set; }
     }
 
     /// <summary>One item of a runtime selector: its value and the text shown for it.</summary>

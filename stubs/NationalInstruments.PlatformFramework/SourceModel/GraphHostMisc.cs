@@ -31,7 +31,9 @@ namespace NationalInstruments
         DataEdit,
         Common,
         /// <summary>A change the running panel feeds back to the model; the least important purpose.</summary>
-        RuntimeFeedback
+        RuntimeFeedback,
+        /// <summary>An edit the user makes in a control's view (its data).</summary>
+        TransactionPurposeEditing
     }
 
     /// <summary>Converts between the model's visibility and WPF's.</summary>
@@ -263,7 +265,7 @@ namespace NationalInstruments.SourceModel
 namespace NationalInstruments.Controls
 {
     // Axes of each value type, and the other runtime graph parts named by type.
-    public class Axis<T> { }
+    public partial class Axis<T> { }
     public class AxisInt8 : Axis<sbyte> { }
     public class AxisUInt8 : Axis<byte> { }
     public class AxisInt16 : Axis<short> { }

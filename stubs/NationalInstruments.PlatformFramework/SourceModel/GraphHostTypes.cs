@@ -200,7 +200,7 @@ namespace NationalInstruments.SourceModel
 namespace NationalInstruments
 {
     /// <summary>The runtime cartesian graph control (named by type in generated XAML).</summary>
-    public class Graph
+    public partial class Graph
     {
     }
 }

@@ -133,9 +133,8 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>Gives the buffer size a bound control keeps.</summary>
-    public sealed class BufferSizeProvider
+    public sealed partial class BufferSizeProvider
     {
-        public int BufferSize { get; set; }
     }
 
     public static class BindableElementExtensions
