@@ -1,12 +1,5 @@
 // Stands in for the host: namespaces the graph family's editor side imports without taking a type
 // from them; each holds one marker.
-namespace NationalInstruments.VI.DesignModel.Properties
-{
-    public static class NamespaceMarker
-    {
-    }
-}
-
 namespace NationalInstruments.AutomationInterfaces
 {
     public static class NamespaceMarker
@@ -15,20 +8,6 @@ namespace NationalInstruments.AutomationInterfaces
 }
 
 namespace NationalInstruments.Internal.Controls
-{
-    public static class NamespaceMarker
-    {
-    }
-}
-
-namespace NationalInstruments.Controls.Properties
-{
-    public static class NamespaceMarker
-    {
-    }
-}
-
-namespace NationalInstruments.PropertiesPanel
 {
     public static class NamespaceMarker
     {
