@@ -350,7 +350,7 @@ namespace NationalInstruments.Controls.Design
         }
 
         /// <inheritdoc/>
-        public override void CreateCommandContent(NationalInstruments.Core.ICommandPresentationContext context)
+        public override void CreateCommandContent(ICommandPresentationContext context)
         {
             base.CreateCommandContent(context);
 

@@ -16,7 +16,7 @@ namespace NationalInstruments.Controls.SourceModel
     /// This class represents the model for a Switch control.
     /// </summary>
     [Foundation.Preserve(AllMembers = true)]
-    public class BooleanSwitchModel : BooleanContentButtonModel, IHtmlGeneratorProvider
+    public partial class BooleanSwitchModel : BooleanContentButtonModel, IHtmlGeneratorProvider
     {
         #region Symbols
 

@@ -25,7 +25,7 @@ namespace NationalInstruments.SourceModel
         string GetKeyName(Element element);
     }
 
-    public static class FontSettingHelpers
+    public static partial class FontSettingHelpers
     {
         public static void RecursiveSetFontSizeToVisualModel(VisualModel model, float fontSize)
         {

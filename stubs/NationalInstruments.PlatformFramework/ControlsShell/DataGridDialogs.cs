@@ -105,7 +105,7 @@ namespace NationalInstruments.Controls
     /// <summary>A command as it is shown: the command and the parameter its visual works with.</summary>
     public class ShellCommandInstance : ICommandEx
     {
-        public ShellCommandInstance(ICommandEx command, ICommandParameter commandParameter)
+        public ShellCommandInstance(ICommandEx command, ICommandParameter commandParameter = null)
         {
             Command = command;
             CommandParameter = commandParameter;
@@ -114,6 +114,9 @@ namespace NationalInstruments.Controls
         public ICommandEx Command { get; }
 
         public ICommandParameter CommandParameter { get; }
+
+        /// <summary>The place of the command among its neighbours.</summary>
+        public double Weight { get; set; }
 
         public string UniqueId => Command.UniqueId;
 

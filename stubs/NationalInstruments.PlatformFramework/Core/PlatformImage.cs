@@ -3,7 +3,7 @@
 // loads and can be read without WPF.
 namespace NationalInstruments.Core
 {
-    public sealed class PlatformImage
+    public sealed partial class PlatformImage
     {
         public PlatformImage(SMRect bounds, string content, SMFont font, SMBrush brush)
         {

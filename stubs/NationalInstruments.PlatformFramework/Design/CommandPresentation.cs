@@ -23,7 +23,7 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>The groups of the configuration pane.</summary>
-    public static class ConfigurationPaneCommands
+    public static partial class ConfigurationPaneCommands
     {
         public static readonly ICommandEx VisualStyleGroupCommand = Group("VisualStyle");
         public static readonly ICommandEx FormatGroupCommand = Group("Format");

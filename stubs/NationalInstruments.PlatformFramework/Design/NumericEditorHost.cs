@@ -6,8 +6,13 @@ using NationalInstruments.SourceModel;
 namespace NationalInstruments.Design
 {
     /// <summary>The view model of the editor's designer surface, which resize adorners belong to.</summary>
-    public class DesignerEditControlViewModel
+    public abstract class DesignerEditControlViewModel : IEditControl
     {
+        public abstract PlatformVisual EditPanel { get; }
+
+        public abstract IViewModel FindOrCreateViewModelForModel(IViewModel parent, Element model);
+
+        public abstract void RegisterDesignerItem(object designerItem, Element model);
     }
 
     /// <summary>

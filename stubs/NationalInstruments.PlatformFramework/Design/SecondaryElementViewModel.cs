@@ -23,6 +23,9 @@ namespace NationalInstruments.Design
 
         public Element Element => Model;
 
+        /// <summary>The view of the primary view model (a secondary view model has none of its own).</summary>
+        public NationalInstruments.Core.PlatformVisual View => PrimaryViewModel.View;
+
         /// <summary>The view model this one adds to.</summary>
         public IElementViewModel PrimaryViewModel { get; }
 

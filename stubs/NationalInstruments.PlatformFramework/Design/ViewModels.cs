@@ -13,6 +13,9 @@ namespace NationalInstruments.Design
     public interface IUIViewModel : IViewModel
     {
         Element Element { get; }
+
+        /// <summary>The view the view model shows its element in.</summary>
+        PlatformVisual View { get; }
     }
 
     /// <summary>Holds one model element and the view made for it.</summary>

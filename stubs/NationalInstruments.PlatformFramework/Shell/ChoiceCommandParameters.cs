@@ -91,7 +91,7 @@ namespace NationalInstruments.Core
     }
 
     /// <summary>Helpers of commands over a selection: the checked state of a set of models, their common value.</summary>
-    public static class CommandHelpers
+    public static partial class CommandHelpers
     {
         /// <summary>True when the predicate holds for every model, false when for none, null when mixed (or no models).</summary>
         public static bool? GetCheckedState<T>(this IEnumerable<T> models, System.Func<T, bool> predicate)

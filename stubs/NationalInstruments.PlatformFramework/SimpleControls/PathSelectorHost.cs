@@ -28,7 +28,7 @@ namespace NationalInstruments.MocCommon.Core
 namespace NationalInstruments.PlatformFramework.Resources
 {
     /// <summary>The host's localized strings; each value is its key (the plainest working form).</summary>
-    public static class LocalizedStrings
+    public static partial class LocalizedStrings
     {
         public static string NativeFileDialog_AllFilesPatternLabel => "NativeFileDialog_AllFilesPatternLabel";
     }

@@ -293,9 +293,12 @@ namespace NationalInstruments.SourceModel
 
     public static class BooleanMechanicalActionExtensions
     {
-        /// <summary>Without a diagram a boolean does not latch.</summary>
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Element, BooleanMechanicalActionProvider> _providers =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<Element, BooleanMechanicalActionProvider>();
+
+        /// <summary>The element's mechanical action provider (one per element); a new one does not latch.</summary>
         public static BooleanMechanicalActionProvider GetBooleanMechanicalActionProvider(this BindableElement element) =>
-            new BooleanMechanicalActionProvider();
+            _providers.GetValue(element.Element, _ => new BooleanMechanicalActionProvider());
     }
 }
 
@@ -325,12 +328,7 @@ namespace NationalInstruments.Controls
             RenderPropertyValues.Set(visual, IndeterminateImageProperty, images);
     }
 
-    // The runtime boolean controls the generated XAML names (only their types are used).
-    public class RoundLED { }
-    public class SquareLED { }
-    public class SliderSwitch { }
-    public class RoundSwitch { }
-    public class PowerButton { }
+    // The runtime boolean controls (LEDs, switches) are in Controls/BooleanRuntime.Bool.cs.
 }
 
 namespace NationalInstruments.SourceModel
@@ -514,12 +512,7 @@ namespace NationalInstruments.Controls
     }
 
     // More runtime controls the generated XAML names (only their types are used).
-    public class LVCheckBox { }
-    public class BooleanButton { }
-    public class RoundButton { }
-    public class ArrowButton { }
     public class StringControl { }
-    public class BooleanContentButton { }
     public class LVLinearProgressBar { }
     public class LVRadialProgressBar { }
     public partial class LVPasswordBox { }

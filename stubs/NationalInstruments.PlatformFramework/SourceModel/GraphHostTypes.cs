@@ -180,7 +180,7 @@ namespace NationalInstruments.SourceModel
         public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Text", NamespaceConstants.ControlsNamespace);
     }
 
-    public class ImageModel : UIModel
+    public partial class ImageModel : UIModel
     {
         public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Image", NamespaceConstants.ControlsNamespace);
     }

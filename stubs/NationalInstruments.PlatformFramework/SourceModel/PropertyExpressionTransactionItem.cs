@@ -8,5 +8,10 @@ namespace NationalInstruments.SourceModel
             : base(targetElement, propertyName, oldValue, newValue, initiatingRule)
         {
         }
+
+        /// <summary>The property whose value changed (null when the element has no property of that name).</summary>
+        public NationalInstruments.DynamicProperties.PropertySymbol Property =>
+            TargetElement == null ? null : System.Linq.Enumerable.FirstOrDefault(
+                NationalInstruments.DynamicProperties.PropertySymbol.GetSymbols(TargetElement.GetType()), symbol => symbol.Name == PropertyName);
     }
 }

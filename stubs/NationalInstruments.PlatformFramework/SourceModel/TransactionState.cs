@@ -10,5 +10,14 @@ namespace NationalInstruments.SourceModel
         Undone,
         Started,
         Continued,
+        Updating,
+        Undo,
+        Redo,
+        Redone,
+        Preview,
+        ResumePreviewing,
+
+        // The committed state under the name the boolean view models use.
+        AfterCommit = Committed,
     }
 }

@@ -33,7 +33,7 @@ namespace NationalInstruments.Core
     }
 
     /// <summary>A width and height; value equality; text form "width,height".</summary>
-    public readonly struct SMSize : IEquatable<SMSize>
+    public struct SMSize : IEquatable<SMSize>
     {
         public SMSize(double width, double height)
         {
@@ -43,14 +43,18 @@ namespace NationalInstruments.Core
 
         public static SMSize Empty { get; } = new SMSize(0, 0);
 
-        public float Width { get; }
-        public float Height { get; }
+        public float Width { get; set; }
+        public float Height { get; set; }
 
         /// <summary>The smallest size holding both sizes.</summary>
         public static SMSize Union(SMSize first, SMSize second) =>
             new SMSize(Math.Max(first.Width, second.Width), Math.Max(first.Height, second.Height));
 
         public static SMSize operator -(SMSize left, SMSize right) => new SMSize(left.Width - right.Width, left.Height - right.Height);
+
+        public static SMSize operator +(SMSize left, SMSize right) => new SMSize(left.Width + right.Width, left.Height + right.Height);
+
+        public static explicit operator SMSize(System.Windows.Size size) => new SMSize(size.Width, size.Height);
 
         public static explicit operator System.Windows.Size(SMSize size) => new System.Windows.Size(Math.Max(0, size.Width), Math.Max(0, size.Height));
 
