@@ -370,14 +370,16 @@ namespace NationalInstruments.Core
         public static readonly NationalInstruments.Controls.Shell.ICommandEx SeparatorItem =
             new NationalInstruments.Controls.Shell.ShellRelayCommand { UniqueId = "CommandHelpers:Separator", UIType = "separator" };
 
-        /// <summary>A separator placed next to <paramref name="command"/> (before it, or after it when it shows before short commands).</summary>
+        /// <summary>
+        /// A separator placed next to <paramref name="command"/> (it takes the command's weight).
+        /// Whether it also shows before short commands is a ribbon layout matter the stand-in does not lay out.
+        /// </summary>
         public static NationalInstruments.Controls.Shell.ICommandEx CreateAdjacentSeparator(this NationalInstruments.Controls.Shell.ICommandEx command, bool showBeforeShortCommands) =>
             new NationalInstruments.Controls.Shell.ShellRelayCommand
             {
                 UniqueId = command.UniqueId + ":AdjacentSeparator",
                 UIType = "separator",
                 Weight = (command as NationalInstruments.Controls.Shell.ShellRelayCommand)?.Weight ?? 0,
-                PopupMenuParent = showBeforeShortCommands ? null : command,
             };
     }
 
