@@ -56,6 +56,12 @@ namespace NationalInstruments.Controls.Design
         /// </summary>
         public override SMSize ViewMinimumSize
             => SMSize.Union(new SMSize(13, 13), base.ViewMinimumSize);
+
+        /// <summary>
+        /// Image buttons show no text, so new text content keeps the model's size.
+        /// </summary>
+        protected override SizeWithMinimums CalculateSizeForUpdatedTextContent(string content)
+            => new SizeWithMinimums(Model.Width, Model.Height, ViewMinimumSize.Width, ViewMinimumSize.Height);
         
         #region IUIViewModel
 
