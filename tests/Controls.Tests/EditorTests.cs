@@ -39,7 +39,7 @@ namespace NationalInstruments.Controls.Tests
                 .ToDictionary(export => (string)export.Metadata["ModelNamespace"], export => export.Value);
 
             Assert.IsType<EllipseViewModel>(providers["NationalInstruments.SourceModel"].CreateViewModel(new EllipseModel()));
-            Assert.IsType<ValueClassViewModel>(providers["NationalInstruments.MocCommon.SourceModel"].CreateViewModel(new MocCommon.SourceModel.ValueClassModel()));
+            Assert.IsType<MocCommon.Design.ValueClassViewModel>(providers["NationalInstruments.MocCommon.SourceModel"].CreateViewModel(new MocCommon.SourceModel.ValueClassModel()));
         }
 
         [Theory]

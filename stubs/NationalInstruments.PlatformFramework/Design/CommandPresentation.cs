@@ -5,7 +5,7 @@ using System;
 using NationalInstruments.Controls.Shell;
 using NationalInstruments.Core;
 
-namespace NationalInstruments.Design
+namespace NationalInstruments.Core
 {
     /// <summary>Where a view model adds the commands it shows; a group lasts until disposed.</summary>
     public interface ICommandPresentationContext
@@ -21,9 +21,12 @@ namespace NationalInstruments.Design
         /// <summary>The view models the commands are shown for.</summary>
         System.Collections.Generic.IEnumerable<IViewModel> Selection { get; }
     }
+}
 
+namespace NationalInstruments.Design
+{
     /// <summary>The groups of the configuration pane.</summary>
-    public static class ConfigurationPaneCommands
+    public static partial class ConfigurationPaneCommands
     {
         public static readonly ICommandEx VisualStyleGroupCommand = Group("VisualStyle");
         public static readonly ICommandEx FormatGroupCommand = Group("Format");

@@ -1,6 +1,7 @@
 // Stands in for the host's secondary view models: a view model that adds to what the primary view
 // model of an element shows (for instance the commands of a control kind that several primary
 // view models share).
+using NationalInstruments.Core;
 using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Design
@@ -22,6 +23,9 @@ namespace NationalInstruments.Design
         public Element Model { get; }
 
         public Element Element => Model;
+
+        /// <summary>The view of the primary view model (a secondary view model has none of its own).</summary>
+        public NationalInstruments.Core.PlatformVisual View => PrimaryViewModel.View;
 
         /// <summary>The view model this one adds to.</summary>
         public IElementViewModel PrimaryViewModel { get; }
