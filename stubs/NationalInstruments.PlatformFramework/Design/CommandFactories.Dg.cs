@@ -1,6 +1,5 @@
-// Stands in for the host's configuration pane factories and commands that the data grid and
-// picture editors use: a combo box laying out a group's commands, a radio group for a choice
-// command, a command shown under another label, and the image stretch commands.
+// Stands in for the host's configuration pane commands that the picture editors use: a command
+// shown under another label, and the image stretch commands.
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.Composition;
@@ -11,22 +10,6 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Design
 {
-    /// <summary>Lays the commands of a group out as the items of one combo box.</summary>
-    public class ComboBoxLayoutFactory : VisualFactory
-    {
-        public static ComboBoxLayoutFactory ForConfigurationPane { get; } = new ComboBoxLayoutFactory();
-
-        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.ComboBox();
-    }
-
-    /// <summary>Shows the choices of a choice command as a group of radio buttons.</summary>
-    public class ChoiceRadioGroupFactory : VisualFactory
-    {
-        public static ChoiceRadioGroupFactory ForConfigurationPane { get; } = new ChoiceRadioGroupFactory();
-
-        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.StackPanel();
-    }
-
     /// <summary>A command shown under another label; it runs as the command it wraps.</summary>
     public sealed class RelabeledCommand : ICommandEx
     {
@@ -56,12 +39,10 @@ namespace NationalInstruments.Design
     }
 }
 
-namespace NationalInstruments.PanelCommon.Design
+namespace NationalInstruments.Design
 {
-    using NationalInstruments.Design;
-
     /// <summary>The stretch commands of image controls: each sets the Stretch property of the selected models that have one.</summary>
-    public static class ImageCommands
+    public static partial class ImageCommands
     {
         private const string StretchPropertyName = "Stretch";
 

@@ -5,10 +5,28 @@ using System;
 using NationalInstruments.Controls.Shell;
 using NationalInstruments.Core;
 
+namespace NationalInstruments.Core
+{
+    /// <summary>Where a view model adds the commands it shows; a group lasts until disposed.</summary>
+    public interface ICommandPresentationContext
+    {
+        void Add(ICommandEx command);
+
+        void Add(ICommandEx command, ICommandVisualFactory visualFactory);
+
+        IDisposable AddGroup(ICommandEx groupCommand);
+
+        IDisposable AddConfigurationPaneContent();
+
+        /// <summary>The view models the commands are shown for.</summary>
+        System.Collections.Generic.IEnumerable<IViewModel> Selection { get; }
+    }
+}
+
 namespace NationalInstruments.Design
 {
     /// <summary>The groups of the configuration pane.</summary>
-    public static class ConfigurationPaneCommands
+    public static partial class ConfigurationPaneCommands
     {
         public static readonly ICommandEx VisualStyleGroupCommand = Group("VisualStyle");
         public static readonly ICommandEx FormatGroupCommand = Group("Format");

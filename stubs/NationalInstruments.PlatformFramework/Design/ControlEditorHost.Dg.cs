@@ -75,6 +75,8 @@ namespace NationalInstruments.Design
 
     public abstract partial class ElementViewModel
     {
+        IEditControl IUIViewModel.EditControl => EditControl;
+
         public event EventHandler AddedToVisualTree;
 
         public event EventHandler<UIViewModelSelectEventArgs> Selected;
@@ -146,9 +148,6 @@ namespace NationalInstruments.Design
             : base(model)
         {
         }
-
-        /// <summary>The view the label is shown in.</summary>
-        public PlatformVisual View => BoundView;
     }
 
     /// <summary>Prepares a view to be moved interactively.</summary>
@@ -189,20 +188,15 @@ namespace NationalInstruments.PanelCommon.SourceModel
     {
     }
 
-    /// <summary>The skins a control's view needs in the editor.</summary>
+    /// <summary>The skins of the controls: the default one, and the ones a control's view needs in the editor.</summary>
     public static class SkinHelpers
     {
+        /// <summary>The name of the skin the controls have by default.</summary>
+        public const string DefaultSkinName = "Default";
+
         /// <summary>Adds the skins of the view model's control to the editor; the stand-in's editor has no skin resources (nothing to add).</summary>
         public static void AddRequiredSkins(ViewElementViewModel viewModel)
         {
         }
-    }
-}
-
-namespace NationalInstruments.MocCommon.SourceModel
-{
-    /// <summary>A control that shows a value of a class type.</summary>
-    public abstract class ValueClassModel : UIModel
-    {
     }
 }

@@ -21,8 +21,8 @@ namespace NationalInstruments.Design
         /// <summary>Records <paramref name="designerItem"/> as the editor's item of <paramref name="model"/> (null forgets it).</summary>
         void RegisterDesignerItem(object designerItem, Element model);
 
-        /// <summary>The view model the editor has for <paramref name="model"/>; an editor without its own lookup answers through <see cref="FindOrCreateViewModelForModel"/>.</summary>
-        IViewModel TryGetViewModelForModel(Element model) => FindOrCreateViewModelForModel(null, model);
+        /// <summary>The view model of <paramref name="model"/> when the editor has one; null otherwise (none is made).</summary>
+        IViewModel TryGetViewModelForModel(Element model);
     }
 
     /// <summary>The site the editor edits in (what context menu commands act on).</summary>
@@ -62,7 +62,7 @@ namespace NationalInstruments.Design
     public abstract partial class ElementViewModel
     {
         /// <summary>The editor this view model lives in; null outside an editor.</summary>
-        public IEditControl EditControl { get; set; }
+        public DesignerEditControlViewModel EditControl { get; set; }
 
         /// <summary>The entry binding this view model to its view; null before binding.</summary>
         public ViewEntry Entry { get; set; }

@@ -25,6 +25,9 @@ namespace NationalInstruments.Design
 
         /// <summary>The view model was deselected.</summary>
         event EventHandler<UIViewModelDeselectEventArgs> Deselected;
+
+        /// <summary>The view the view model shows its element in.</summary>
+        PlatformVisual View { get; }
     }
 
     /// <summary>Holds one model element and the view made for it.</summary>

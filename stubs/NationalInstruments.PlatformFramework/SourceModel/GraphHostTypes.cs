@@ -175,7 +175,7 @@ namespace NationalInstruments.SourceModel
         public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Text", NamespaceConstants.ControlsNamespace);
     }
 
-    public class ImageModel : UIModel
+    public partial class ImageModel : UIModel
     {
         public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Image", NamespaceConstants.ControlsNamespace);
     }
@@ -183,6 +183,27 @@ namespace NationalInstruments.SourceModel
     public class ShapeModel : UIModel
     {
         public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Shape", NamespaceConstants.ControlsNamespace);
+    }
+
+    // The shapes, each drawn by its own view model.
+    public class EllipseModel : ShapeModel
+    {
+    }
+
+    public class PathModel : ShapeModel
+    {
+    }
+
+    public class LineModel : ShapeModel
+    {
+    }
+
+    public class RoundedRectModel : ShapeModel
+    {
+    }
+
+    public class LVArcModel : ShapeModel
+    {
     }
 
     public class GuidelineModel : UIModel
@@ -195,7 +216,7 @@ namespace NationalInstruments.SourceModel
 namespace NationalInstruments
 {
     /// <summary>The runtime cartesian graph control (named by type in generated XAML).</summary>
-    public class Graph
+    public partial class Graph
     {
     }
 }
