@@ -26,6 +26,7 @@ using NationalInstruments.PanelCommon.Design;
 
 namespace NationalInstruments.Controls.Design
 {
+    using FeatureToggles = NationalInstruments.Restricted.FeatureToggles;
     /// <summary>
     /// Design-time commands specific to gauge-type controls.
     /// </summary>

@@ -1,5 +1,10 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows;
+using System.Windows.Threading;
+using NationalInstruments.Controls.Converters;
+using NationalInstruments.Controls.Primitives;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.SourceModel;
 
@@ -30,5 +35,87 @@ namespace NationalInstruments.Controls.Design
         public ObservableCollection<CustomDivision> BackingCustomDivisions =>
             _backingCustomDivisions ??= new ObservableCollection<CustomDivision>(
                 ((NumericPointerModel)Model).CustomDivisions.Select(division => (CustomDivision)new CustomDivisionViewModel(division).CreateView()));
+
+        /// <summary>
+        /// Gets or sets the scale inversion that a view monitor queued on the dispatcher because the
+        /// view inverted its scale; null when none was queued.
+        /// </summary>
+        internal DispatcherOperation InvertScaleDispatcher { get; set; }
+
+        /// <summary>
+        /// Inverts the scale of <paramref name="numericPointerModel"/> (each kind of pointer keeps
+        /// the direction of its scale in its own way).
+        /// </summary>
+        /// <param name="numericPointerModel">The model whose scale is inverted.</param>
+        protected abstract void InvertScale(NumericPointerModel numericPointerModel);
+
+        /// <summary>
+        /// Applies a scale inversion the view queued and that has not run yet, now, inside the
+        /// caller's transaction: the queued operation is aborted and the model's scale inverted
+        /// instead, so both changes commit together. The queued value differed from the model's
+        /// when it was queued, so inverting gives that value. Nothing happens when no inversion is
+        /// pending.
+        /// </summary>
+        /// <param name="numericPointerModel">The model whose scale the view inverted.</param>
+        /// <returns>Whether a pending inversion was applied.</returns>
+        internal bool TryToInvertScale(NumericPointerModel numericPointerModel)
+        {
+            if (InvertScaleDispatcher != null && InvertScaleDispatcher.Status == DispatcherOperationStatus.Pending)
+            {
+                InvertScaleDispatcher.Abort();
+                InvertScaleDispatcher = null;
+                InvertScale(numericPointerModel);
+                return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// The helper of a pointer control whose values and steps are of type <typeparamref name="T"/>:
+        /// the view is a <see cref="NumericPointer{TValue, TOffset}"/>.
+        /// </summary>
+        /// <typeparam name="T">The value type of the view.</typeparam>
+        protected class NumericPointerViewHelper<T> : NumericControlViewHelper<T, T>
+        {
+            private readonly NumericPointer<T, T> _view;
+
+            /// <summary>
+            /// Initializes a new instance of the <see cref="NumericPointerViewHelper{T}"/> class.
+            /// </summary>
+            /// <param name="viewModel">The view model the helper works for.</param>
+            /// <param name="view">The pointer control; anything else makes the cast throw.</param>
+            public NumericPointerViewHelper(NumericPointerViewModel viewModel, FrameworkElement view)
+                : base(viewModel, view)
+            {
+                _view = (NumericPointer<T, T>)view;
+            }
+
+            /// <inheritdoc />
+            public override void SetInterval(object interval)
+            {
+                _view.Interval = ToOffset(interval);
+            }
+
+            /// <summary>
+            /// Shows the scale's labels with the presenter that <paramref name="presenter"/> names
+            /// (see <see cref="CreateLabelPresenter"/>).
+            /// </summary>
+            /// <param name="presenter">The model's label presenter text.</param>
+            protected void SetLabelPresenter(string presenter)
+            {
+                _view.Scale.MajorDivisions.LabelPresenter = CreateLabelPresenter(presenter);
+            }
+
+            /// <summary>
+            /// Makes the presenter of the scale's labels from its text; null (the view's own
+            /// labels) for no text.
+            /// </summary>
+            /// <param name="presenter">The presenter text, as the model stores it.</param>
+            protected virtual ValuePresenter CreateLabelPresenter(string presenter)
+            {
+                return ValueFormatterConverter.FromInvariantString(presenter);
+            }
+        }
     }
 }

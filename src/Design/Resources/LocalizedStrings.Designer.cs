@@ -3438,6 +3438,12 @@ namespace NationalInstruments.Controls.Design.Resources {
             }
         }
         
+        internal static string SliderCommands_ShowThumbTooltip {
+            get {
+                return ResourceManager.GetString("SliderCommands_ShowThumbTooltip", resourceCulture);
+            }
+        }
+        
         internal static string SquareLEDBaseName {
             get {
                 return ResourceManager.GetString("SquareLEDBaseName", resourceCulture);

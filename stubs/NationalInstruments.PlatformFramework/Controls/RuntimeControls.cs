@@ -35,52 +35,53 @@ namespace NationalInstruments.Controls
     public class RadixNumericTextBoxUInt64 { }
     public class RadixNumericTextBoxNumber { }
 
-    // Numeric pointer controls, one per data type.
-    public class KnobInt8 { }
-    public class KnobInt16 { }
-    public class KnobInt32 { }
-    public class KnobInt64 { }
-    public class KnobUInt8 { }
-    public class KnobUInt16 { }
-    public class KnobUInt32 { }
-    public class KnobUInt64 { }
-    public class KnobSingle { }
-    public class KnobDouble { }
-    public class MeterInt8 { }
-    public class MeterInt16 { }
-    public class MeterInt32 { }
-    public class MeterInt64 { }
-    public class MeterUInt8 { }
-    public class MeterUInt16 { }
-    public class MeterUInt32 { }
-    public class MeterUInt64 { }
-    public class MeterSingle { }
-    public class MeterDouble { }
-    public class SliderInt8 { }
-    public class SliderInt16 { }
-    public class SliderInt32 { }
-    public class SliderInt64 { }
-    public class SliderUInt8 { }
-    public class SliderUInt16 { }
-    public class SliderUInt32 { }
-    public class SliderUInt64 { }
-    public class SliderSingle { }
-    public class SliderDouble { }
-    public class TankInt8 { }
-    public class TankInt16 { }
-    public class TankInt32 { }
-    public class TankInt64 { }
-    public class TankUInt8 { }
-    public class TankUInt16 { }
-    public class TankUInt32 { }
-    public class TankUInt64 { }
-    public class TankSingle { }
-    public class TankDouble { }
+    // Numeric pointer controls, one per data type: WPF controls (their models need WPF to load
+    // anyway; the editor makes them as views), see NumericPointers.Num.cs.
+    public class KnobInt8 : Knob<sbyte> { }
+    public class KnobInt16 : Knob<short> { }
+    public class KnobInt32 : Knob<int> { }
+    public class KnobInt64 : Knob<long> { }
+    public class KnobUInt8 : Knob<byte> { }
+    public class KnobUInt16 : Knob<ushort> { }
+    public class KnobUInt32 : Knob<uint> { }
+    public class KnobUInt64 : Knob<ulong> { }
+    public class KnobSingle : Knob<float> { }
+    public class KnobDouble : Knob<double> { }
+    public class MeterInt8 : Meter<sbyte> { }
+    public class MeterInt16 : Meter<short> { }
+    public class MeterInt32 : Meter<int> { }
+    public class MeterInt64 : Meter<long> { }
+    public class MeterUInt8 : Meter<byte> { }
+    public class MeterUInt16 : Meter<ushort> { }
+    public class MeterUInt32 : Meter<uint> { }
+    public class MeterUInt64 : Meter<ulong> { }
+    public class MeterSingle : Meter<float> { }
+    public class MeterDouble : Meter<double> { }
+    public class SliderInt8 : Slider<sbyte> { }
+    public class SliderInt16 : Slider<short> { }
+    public class SliderInt32 : Slider<int> { }
+    public class SliderInt64 : Slider<long> { }
+    public class SliderUInt8 : Slider<byte> { }
+    public class SliderUInt16 : Slider<ushort> { }
+    public class SliderUInt32 : Slider<uint> { }
+    public class SliderUInt64 : Slider<ulong> { }
+    public class SliderSingle : Slider<float> { }
+    public class SliderDouble : Slider<double> { }
+    public class TankInt8 : Tank<sbyte> { }
+    public class TankInt16 : Tank<short> { }
+    public class TankInt32 : Tank<int> { }
+    public class TankInt64 : Tank<long> { }
+    public class TankUInt8 : Tank<byte> { }
+    public class TankUInt16 : Tank<ushort> { }
+    public class TankUInt32 : Tank<uint> { }
+    public class TankUInt64 : Tank<ulong> { }
+    public class TankSingle : Tank<float> { }
+    public class TankDouble : Tank<double> { }
 
     // Vehicle gauges and other single-type controls.
     // Tachometer, Speedometer and Compass are WPF controls: VehicleControls.cs.
     public class Odometer { }
-    public class AttitudeIndicator
+    public partial class AttitudeIndicator
     {
         public NumericPointerInteractionModes InteractionMode { get; set; }
     }
@@ -88,9 +89,9 @@ namespace NationalInstruments.Controls
     public class TimeStampTextBoxPrecisionDateTime { }
 
     // Scales, divisions and annotations.
-    public class NumericScale { }
+    public partial class NumericScale { }
     public class RangeDivisions { }
-    public class RangeLabeledDivisions { }
+    public partial class RangeLabeledDivisions { }
     public class AngularRangeLabeledDivisions { }
     public class RangeAnnotation { }
 
@@ -183,16 +184,16 @@ namespace NationalInstruments.Controls
 
 namespace NationalInstruments.Controls
 {
-    public class GaugeInt8 { }
-    public class GaugeInt16 { }
-    public class GaugeInt32 { }
-    public class GaugeInt64 { }
-    public class GaugeUInt8 { }
-    public class GaugeUInt16 { }
-    public class GaugeUInt32 { }
-    public class GaugeUInt64 { }
-    public class GaugeSingle { }
-    public class GaugeDouble { }
+    public class GaugeInt8 : Gauge<sbyte> { }
+    public class GaugeInt16 : Gauge<short> { }
+    public class GaugeInt32 : Gauge<int> { }
+    public class GaugeInt64 : Gauge<long> { }
+    public class GaugeUInt8 : Gauge<byte> { }
+    public class GaugeUInt16 : Gauge<ushort> { }
+    public class GaugeUInt32 : Gauge<uint> { }
+    public class GaugeUInt64 : Gauge<ulong> { }
+    public class GaugeSingle : Gauge<float> { }
+    public class GaugeDouble : Gauge<double> { }
     public class FuelGauge { }
     public class CustomDivision : NationalInstruments.Core.ScaleDivision
     {

@@ -12,7 +12,7 @@ namespace NationalInstruments.Controls
     /// Base of the runtime formatters; ToString gives the invariant text. The WPF values are kept
     /// boxed, so that a formatter can be made where WPF is not loaded.
     /// </summary>
-    public abstract class ValueFormatter
+    public abstract partial class ValueFormatter
     {
         private object _padding;
         private object _fontStyle;

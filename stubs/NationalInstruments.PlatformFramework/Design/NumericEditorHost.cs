@@ -5,8 +5,12 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Design
 {
-    /// <summary>The view model of the editor's designer surface, which resize adorners belong to.</summary>
-    public class DesignerEditControlViewModel
+    /// <summary>
+    /// The view model of the editor's designer surface, which resize adorners belong to: the edit
+    /// control a view model lives in (<see cref="ElementViewModel.EditControl"/>). An interface here,
+    /// as the editor that implements it is not here.
+    /// </summary>
+    public interface DesignerEditControlViewModel : IEditControl
     {
     }
 

@@ -59,7 +59,7 @@ namespace NationalInstruments.Design
     public abstract partial class ElementViewModel
     {
         /// <summary>The editor this view model lives in; null outside an editor.</summary>
-        public IEditControl EditControl { get; set; }
+        public DesignerEditControlViewModel EditControl { get; set; }
 
         /// <summary>The entry binding this view model to its view; null before binding.</summary>
         public ViewEntry Entry { get; set; }

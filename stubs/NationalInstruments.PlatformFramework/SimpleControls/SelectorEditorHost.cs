@@ -100,7 +100,7 @@ namespace NationalInstruments.RuntimeSerialization
 namespace NationalInstruments.Controls
 {
     /// <summary>The value of a runtime control changed.</summary>
-    public class ValueChangedEventArgs<T> : EventArgs
+    public partial class ValueChangedEventArgs<T> : EventArgs
     {
         public ValueChangedEventArgs(T oldValue, T newValue)
         {

@@ -39,7 +39,7 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
         public static IOpConversion<TFrom, TTo> GetConverter<TFrom, TTo>() => null;
     }
 
-    public struct UnsignedIntegerDescriptor<T> : IDataTypeDescriptor<T>, IOpComparison<T>, IOpNumeric<T>, IOpBounded<T>
+    public partial struct UnsignedIntegerDescriptor<T> : IDataTypeDescriptor<T>, IOpComparison<T>, IOpNumeric<T>, IOpBounded<T>
         where T : struct, IBinaryInteger<T>, IMinMaxValue<T>
     {
         public int Compare(T left, T right) => left.CompareTo(right);
@@ -57,7 +57,7 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
         public T MinValue => T.MinValue;
     }
 
-    public struct SignedIntegerDescriptor<T> : IDataTypeDescriptor<T>, IOpComparison<T>, IOpNumeric<T>, IOpBounded<T>, IOpSigned<T>
+    public partial struct SignedIntegerDescriptor<T> : IDataTypeDescriptor<T>, IOpComparison<T>, IOpNumeric<T>, IOpBounded<T>, IOpSigned<T>
         where T : struct, IBinaryInteger<T>, ISignedNumber<T>, IMinMaxValue<T>
     {
         public int Compare(T left, T right) => left.CompareTo(right);
@@ -79,7 +79,7 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
         public T AbsoluteValue(T value) => T.Abs(value);
     }
 
-    public struct FloatingPointDescriptor<T> : IDataTypeDescriptor<T>, IOpComparison<T>, IOpNumeric<T>, IOpBounded<T>, IOpSigned<T>,
+    public partial struct FloatingPointDescriptor<T> : IDataTypeDescriptor<T>, IOpComparison<T>, IOpNumeric<T>, IOpBounded<T>, IOpSigned<T>,
         IOpInfinity<T>, IOpContinuous<T>
         where T : struct, IFloatingPointIeee754<T>, IMinMaxValue<T>
     {
