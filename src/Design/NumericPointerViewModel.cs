@@ -38,7 +38,8 @@ namespace NationalInstruments.Controls.Design
 
         /// <summary>
         /// Gets or sets the scale inversion that a view monitor queued on the dispatcher because the
-        /// view inverted its scale; null when none was queued.
+        /// view inverted its scale (it writes the model only if the monitor still allows it when it
+        /// runs); null when none was queued.
         /// </summary>
         internal DispatcherOperation InvertScaleDispatcher { get; set; }
 
@@ -48,28 +49,6 @@ namespace NationalInstruments.Controls.Design
         /// </summary>
         /// <param name="numericPointerModel">The model whose scale is inverted.</param>
         protected abstract void InvertScale(NumericPointerModel numericPointerModel);
-
-        /// <summary>
-        /// Applies a scale inversion the view queued and that has not run yet, now, inside the
-        /// caller's transaction: the queued operation is aborted and the model's scale inverted
-        /// instead, so both changes commit together. The queued value differed from the model's
-        /// when it was queued, so inverting gives that value. Nothing happens when no inversion is
-        /// pending.
-        /// </summary>
-        /// <param name="numericPointerModel">The model whose scale the view inverted.</param>
-        /// <returns>Whether a pending inversion was applied.</returns>
-        internal bool TryToInvertScale(NumericPointerModel numericPointerModel)
-        {
-            if (InvertScaleDispatcher != null && InvertScaleDispatcher.Status == DispatcherOperationStatus.Pending)
-            {
-                InvertScaleDispatcher.Abort();
-                InvertScaleDispatcher = null;
-                InvertScale(numericPointerModel);
-                return true;
-            }
-
-            return false;
-        }
 
         /// <summary>
         /// The helper of a pointer control whose values and steps are of type <typeparamref name="T"/>:
