@@ -83,13 +83,21 @@ namespace NationalInstruments.Controls
     {
     }
 
-    /// <summary>Where a change of a runtime control's value came from.</summary>
+    /// <summary>
+    /// Where a change of a runtime control's value came from. (The graph stand-ins declare the
+    /// first three as well: one of the two declarations goes when both are merged.)
+    /// </summary>
     public enum PropertyChangeSource
     {
-        /// <summary>Set by code (for instance by the editor showing the model's value).</summary>
-        Programmatic,
+        Unknown,
 
-        /// <summary>Made by the user on the control.</summary>
+        /// <summary>Made on the view.</summary>
+        View,
+
+        /// <summary>Set from the model (for instance by the editor showing the model's value).</summary>
+        Model,
+
+        /// <summary>Made by the user interacting with the control.</summary>
         Interactive
     }
 
@@ -104,14 +112,14 @@ namespace NationalInstruments.Controls
         /// <summary>Raised when <see cref="Pitch"/> changes.</summary>
         public event EventHandler<ValueChangedEventArgs<double>> PitchChanged;
 
-        /// <summary>The roll angle; setting a new one raises <see cref="RollChanged"/> as a programmatic change.</summary>
+        /// <summary>The roll angle; setting a new one raises <see cref="RollChanged"/> as a change from the model.</summary>
         public double Roll
         {
             get => _roll;
             set => SetAngle(ref _roll, value, RollChanged);
         }
 
-        /// <summary>The pitch angle; setting a new one raises <see cref="PitchChanged"/> as a programmatic change.</summary>
+        /// <summary>The pitch angle; setting a new one raises <see cref="PitchChanged"/> as a change from the model.</summary>
         public double Pitch
         {
             get => _pitch;
@@ -135,7 +143,7 @@ namespace NationalInstruments.Controls
             }
 
             field = value;
-            changed?.Invoke(this, new ValueChangedEventArgs<double>(oldValue, value, PropertyChangeSource.Programmatic));
+            changed?.Invoke(this, new ValueChangedEventArgs<double>(oldValue, value) { Source = PropertyChangeSource.Model });
         }
     }
 
@@ -149,18 +157,6 @@ namespace NationalInstruments.Controls
     {
         /// <summary>Presents the divisions' labels; null shows the values as they are.</summary>
         public ValuePresenter LabelPresenter { get; set; }
-    }
-
-    public partial class ValueChangedEventArgs<T>
-    {
-        public ValueChangedEventArgs(T oldValue, T newValue, PropertyChangeSource source)
-            : this(oldValue, newValue)
-        {
-            Source = source;
-        }
-
-        /// <summary>Where the change came from (programmatic unless given).</summary>
-        public PropertyChangeSource Source { get; }
     }
 
     /// <summary>Shows a value formatter's labels where a presenter is asked for.</summary>

@@ -24,43 +24,46 @@ namespace NationalInstruments.Design
         public ICompositionHost Host { get; set; }
     }
 
-    /// <summary>Makes a group of radio buttons for a choice command (one button per choice).</summary>
+    /// <summary>How the resize adorner of a selected control behaves.</summary>
+    public class ResizeAdornerOptions
+    {
+        /// <summary>Turns the dragged rectangle into the new bounds; null keeps the dragged rectangle.</summary>
+        public ResizeAdornerHelper ResizeAdornerHelper { get; set; }
+
+        /// <summary>Whether the control is only soft-selected.</summary>
+        public bool SoftSelect { get; set; }
+    }
+
+    public abstract partial class VisualViewModel
+    {
+        /// <summary>The options of the resize adorner shown when the control is selected.</summary>
+        public virtual ResizeAdornerOptions GetResizeAdornerOptions(bool softSelect) => new ResizeAdornerOptions { SoftSelect = softSelect };
+    }
+
+    /// <summary>Makes a radio group for a choice command.</summary>
     public class ChoiceRadioGroupFactory : VisualFactory
     {
         public static ChoiceRadioGroupFactory ForConfigurationPane { get; } = new ChoiceRadioGroupFactory();
 
         protected override PlatformVisual CreateVisual() => new System.Windows.Controls.StackPanel();
     }
-
-    /// <summary>How the editor's resize adorner of a control behaves: the helper that turns a dragged rectangle into the control's bounds.</summary>
-    public class ResizeAdornerOptions
-    {
-        public ResizeAdornerHelper ResizeAdornerHelper { get; set; }
-    }
-
-    public abstract partial class VisualViewModel
-    {
-        /// <summary>
-        /// The options of the control's resize adorner; by default the dragged rectangle is taken
-        /// as the control's bounds. <paramref name="softSelect"/> tells whether the control is only
-        /// soft selected.
-        /// </summary>
-        public virtual ResizeAdornerOptions GetResizeAdornerOptions(bool softSelect)
-        {
-            return new ResizeAdornerOptions { ResizeAdornerHelper = new ResizeAdornerHelper(EditControl, this) };
-        }
-    }
 }
 
 namespace NationalInstruments.PanelCommon.Design
 {
-    /// <summary>The commands that override the theme's brushes of a control.</summary>
-    public static class OverridableColorCommands
+    /// <summary>The color commands whose colors override the theme's.</summary>
+    public static partial class OverridableColorCommands
     {
-        /// <summary>Overrides the theme's background brush.</summary>
-        public static readonly ICommandEx BackgroundThemeBrushCommand = new ThemeBrushOverrideCommand(VisualModel.BackgroundSymbol);
+        public static readonly ICommandEx BackgroundThemeBrushCommand = new ThemeBrushOverrideCommand(VisualModel.BackgroundSymbol)
+        {
+            UniqueId = "OverridableColorCommands:BackgroundThemeBrushCommand",
+            LabelTitle = "Background",
+        };
 
-        /// <summary>Overrides the theme's border brush.</summary>
-        public static readonly ICommandEx BorderThemeBrushCommand = new ThemeBrushOverrideCommand(VisualModel.BorderBrushSymbol);
+        public static readonly ICommandEx BorderThemeBrushCommand = new ThemeBrushOverrideCommand(VisualModel.BorderBrushSymbol)
+        {
+            UniqueId = "OverridableColorCommands:BorderThemeBrushCommand",
+            LabelTitle = "Border",
+        };
     }
 }

@@ -5,13 +5,14 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Design
 {
-    /// <summary>
-    /// The view model of the editor's designer surface, which resize adorners belong to: the edit
-    /// control a view model lives in (<see cref="ElementViewModel.EditControl"/>). An interface here,
-    /// as the editor that implements it is not here.
-    /// </summary>
-    public interface DesignerEditControlViewModel : IEditControl
+    /// <summary>The view model of the editor's designer surface, which resize adorners belong to.</summary>
+    public abstract class DesignerEditControlViewModel : IEditControl
     {
+        public abstract PlatformVisual EditPanel { get; }
+
+        public abstract IViewModel FindOrCreateViewModelForModel(IViewModel parent, Element model);
+
+        public abstract void RegisterDesignerItem(object designerItem, Element model);
     }
 
     /// <summary>

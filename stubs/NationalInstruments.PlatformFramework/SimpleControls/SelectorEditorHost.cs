@@ -100,7 +100,7 @@ namespace NationalInstruments.RuntimeSerialization
 namespace NationalInstruments.Controls
 {
     /// <summary>The value of a runtime control changed.</summary>
-    public partial class ValueChangedEventArgs<T> : EventArgs
+    public class ValueChangedEventArgs<T> : EventArgs
     {
         public ValueChangedEventArgs(T oldValue, T newValue)
         {
@@ -111,6 +111,9 @@ namespace NationalInstruments.Controls
         public T OldValue { get; }
 
         public T NewValue { get; }
+
+        /// <summary>Where the change came from.</summary>
+        public PropertyChangeSource Source { get; set; }
     }
 
     /// <summary>One item of a runtime selector: its value and the text shown for it.</summary>
