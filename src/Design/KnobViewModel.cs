@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using NationalInstruments.Controls.SourceModel;
-using NationalInstruments.Design;
 using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Controls.Design
@@ -51,16 +50,6 @@ namespace NationalInstruments.Controls.Design
                     return new KnobDouble();
                 default:
                     throw new ArgumentException("Type must be a numeric type.");
-            }
-        }
-
-        /// <inheritdoc />
-        public override void CreateCommandContent(ICommandPresentationContext context)
-        {
-            base.CreateCommandContent(context);
-            using (context.AddConfigurationPaneContent())
-            {
-                RadialNumericPointerCommands.AddOverridablePointerCommands(context);
             }
         }
     }
