@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Windows;
 using NationalInstruments.Controls.SourceModel;
-using NationalInstruments.Core;
 using NationalInstruments.DataTypes;
 using NationalInstruments.PanelCommon.Design;
 using NationalInstruments.SourceModel;
