@@ -149,9 +149,6 @@ namespace NationalInstruments.Design
 
     public abstract partial class ElementViewModel
     {
-        /// <summary>The view this view model made (<see cref="PlatformVisual.NullVisual"/> before it is made).</summary>
-        public PlatformVisual View => ProxiedElement is System.Windows.UIElement element ? element : PlatformVisual.NullVisual;
-
         /// <summary>The view model of a component was added to this one; the base does nothing.</summary>
         public virtual void AddComponent(IUIViewModel componentViewModel)
         {
