@@ -90,6 +90,7 @@ namespace NationalInstruments.Controls.SourceModel
         /// Name of the InactiveBackground property.
         /// </summary>
         public const string InactiveBackgroundName = "InactiveBackground";
+        public const string InactiveBackgroundPropertyName = InactiveBackgroundName;
 
         /// <summary>
         /// Name of the InactiveForeground property.

@@ -35,6 +35,7 @@ namespace NationalInstruments.Controls.SourceModel
         /// Property name for the text displayed on the tab item header.
         /// </summary>
         public const string HeaderName = "Header";
+        public const string HeaderPropertyName = HeaderName;
 
         private SMFont _font;
 

@@ -15,6 +15,15 @@ namespace NationalInstruments.Core
                 throw new ArgumentNullException(argumentName);
             }
         }
+
+        /// <summary>Throws <see cref="InvalidOperationException"/> when the value is null.</summary>
+        public static void VerifyValueIsNotNull(object value, string valueName)
+        {
+            if (value == null)
+            {
+                throw new InvalidOperationException(valueName + " is null");
+            }
+        }
     }
 
     /// <summary>Helpers for WPF commands.</summary>

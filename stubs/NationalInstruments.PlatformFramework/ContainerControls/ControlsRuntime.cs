@@ -89,11 +89,11 @@ namespace NationalInstruments.DataManagement.SourceModel
 namespace NationalInstruments.Controls
 {
     /// <summary>The runtime tab control and tab item (named by type when XAML is generated).</summary>
-    public class LVTabControl
+    public partial class LVTabControl
     {
     }
 
-    public class LVTabItem
+    public partial class LVTabItem
     {
     }
 

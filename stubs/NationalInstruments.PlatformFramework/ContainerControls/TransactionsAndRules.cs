@@ -238,6 +238,9 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>Groups what is done until the result is disposed into one action.</summary>
         IDisposable BeginAtomicAction();
+
+        /// <summary>Whether an atomic action is in progress.</summary>
+        bool InAtomicAction { get; }
     }
 
     /// <summary>The owner of an interactive transaction.</summary>
@@ -261,13 +264,34 @@ namespace NationalInstruments.SourceModel
             }
         }
 
-        /// <summary>An atomic action: transactions run at once here, so there is nothing to group; disposing it does nothing.</summary>
-        public IDisposable BeginAtomicAction() => new AtomicAction();
+        private int _atomicActionDepth;
+
+        /// <summary>An atomic action: transactions run at once here, so there is nothing to group; it only counts as in progress until disposed.</summary>
+        public IDisposable BeginAtomicAction()
+        {
+            _atomicActionDepth++;
+            return new AtomicAction(this);
+        }
+
+        /// <summary>Whether an atomic action is in progress.</summary>
+        public bool InAtomicAction => _atomicActionDepth > 0;
 
         private sealed class AtomicAction : IDisposable
         {
+            private TransactionManager _manager;
+
+            public AtomicAction(TransactionManager manager)
+            {
+                _manager = manager;
+            }
+
             public void Dispose()
             {
+                if (_manager != null)
+                {
+                    _manager._atomicActionDepth--;
+                    _manager = null;
+                }
             }
         }
 

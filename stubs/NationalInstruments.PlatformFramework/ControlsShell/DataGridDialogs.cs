@@ -14,7 +14,11 @@ namespace NationalInstruments.Controls.Shell
     {
         Start,
         Move,
-        End
+        End,
+
+        // The same states under the names the tab items editor uses.
+        DragStarted = Start,
+        DragEnded = End
     }
 
     public sealed class DataGridDragEventArgs : EventArgs
@@ -102,27 +106,12 @@ namespace NationalInstruments.Controls
     using NationalInstruments.Core;
     using NationalInstruments.Shell;
 
-    /// <summary>A command as it is shown: the command and the parameter its visual works with.</summary>
-    public class ShellCommandInstance : ICommandEx
+    /// <summary>A command as it is shown: the command and the parameter its visual works with (the core's command instance, under the shell's name).</summary>
+    public class ShellCommandInstance : NationalInstruments.Core.ShellCommandInstance
     {
         public ShellCommandInstance(ICommandEx command, ICommandParameter commandParameter)
+            : base(command, commandParameter)
         {
-            Command = command;
-            CommandParameter = commandParameter;
         }
-
-        public ICommandEx Command { get; }
-
-        public ICommandParameter CommandParameter { get; }
-
-        public string UniqueId => Command.UniqueId;
-
-        public string LabelTitle => Command.LabelTitle;
-
-        public bool CanExecute(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
-            Command.CanExecute(parameter ?? CommandParameter, selection, host, site);
-
-        public void Execute(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
-            Command.Execute(parameter ?? CommandParameter, selection, host, site);
     }
 }

@@ -60,7 +60,7 @@ namespace NationalInstruments.Controls.Shell
         {
         }
 
-        public ShellSelectionRelayCommand(SelectionCommandHandler execute, CanExecuteSelectionCommandHandler canExecute = null)
+        public ShellSelectionRelayCommand(SelectionCommandHandler execute = null, CanExecuteSelectionCommandHandler canExecute = null)
         {
             _execute = execute;
             _canExecute = canExecute;

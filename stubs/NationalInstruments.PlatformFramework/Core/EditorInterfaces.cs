@@ -16,5 +16,14 @@ namespace NationalInstruments.Core
         bool Visible { get; set; }
 
         bool Enabled { get; set; }
+
+        /// <summary>The value the command was set up with (for instance the choice it stands for).</summary>
+        object Parameter { get; set; }
+
+        /// <summary>The large image the presenter shows for the command (a WPF image source).</summary>
+        object LargeImageSource { get; set; }
+
+        /// <summary>The small image the presenter shows for the command (a WPF image source).</summary>
+        object SmallImageSource { get; set; }
     }
 }

@@ -23,6 +23,12 @@ namespace NationalInstruments.Core
         /// <summary>The visual as a WPF framework element (null when it is none).</summary>
         public System.Windows.FrameworkElement AsFrameworkElement => _visual as System.Windows.FrameworkElement;
 
+        /// <summary>The rendered width of the visual (0 when it is none).</summary>
+        public float Width => (float)(AsFrameworkElement?.ActualWidth ?? 0);
+
+        /// <summary>The rendered height of the visual (0 when it is none).</summary>
+        public float Height => (float)(AsFrameworkElement?.ActualHeight ?? 0);
+
         /// <summary>Gives the visual the keyboard focus; false when it is none or cannot take it.</summary>
         public bool Focus() => (_visual as System.Windows.UIElement)?.Focus() ?? false;
 

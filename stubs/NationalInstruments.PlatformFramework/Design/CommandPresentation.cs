@@ -16,6 +16,9 @@ namespace NationalInstruments.Design
 
         IDisposable AddGroup(ICommandEx groupCommand);
 
+        /// <summary>A group whose commands are laid out by the visual <paramref name="layoutFactory"/> makes.</summary>
+        IDisposable AddGroup(ICommandEx groupCommand, ICommandVisualFactory layoutFactory);
+
         IDisposable AddConfigurationPaneContent();
 
         /// <summary>The view models the commands are shown for.</summary>
@@ -33,6 +36,7 @@ namespace NationalInstruments.Design
         public static readonly ICommandEx DefaultGroupCommand = Group("Default");
         public static readonly ICommandEx RepresentationGroupCommand = Group("Representation");
         public static readonly ICommandEx ItemsGroupCommand = Group("Items");
+        public static readonly ICommandEx DataItemsGroupCommand = Group("DataItems");
 
         private static ICommandEx Group(string name) =>
             new ShellRelayCommand { UniqueId = "ConfigurationPane:" + name + "Group", LabelTitle = name };

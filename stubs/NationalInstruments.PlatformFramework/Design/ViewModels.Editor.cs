@@ -144,10 +144,16 @@ namespace NationalInstruments.Design
         public virtual PlatformImage GetContentPlaceholderImage(string name, SMRect bounds) => null;
     }
 
-    /// <summary>The arguments of a context menu about to show: the commands added to it.</summary>
-    public class CreateContextMenuRoutedEventArgs : EventArgs
+    /// <summary>The arguments of a context menu about to show: the commands added to it, the view model it is for and the selection it acts on.</summary>
+    public class CreateContextMenuRoutedEventArgs : System.Windows.RoutedEventArgs
     {
         public IList<object> Commands { get; } = new List<object>();
+
+        /// <summary>The view model the menu is made for.</summary>
+        public IViewModel ViewModelSource { get; set; }
+
+        /// <summary>The view models the menu's commands act on.</summary>
+        public IEnumerable<IViewModel> Selection { get; set; } = new List<IViewModel>();
     }
 }
 
@@ -192,7 +198,10 @@ namespace NationalInstruments.SourceModel
         // The same three states under the names the cursor editor's callers use.
         Required = Allowed,
         Better = Disallowed,
-        Forbidden = Failed
+        Forbidden = Failed,
+
+        /// <summary>The model does not want a transaction begun now.</summary>
+        NoTransaction
     }
 
     /// <summary>A diagram terminal (the editor's data type picker may configure one).</summary>

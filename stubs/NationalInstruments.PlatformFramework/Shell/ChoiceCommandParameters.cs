@@ -77,6 +77,9 @@ namespace NationalInstruments.Core
 
         public ICommandParameter Parameter { get; }
 
+        /// <summary>The parameter the command is presented with (the same as <see cref="Parameter"/>).</summary>
+        public ICommandParameter CommandParameter => Parameter;
+
         public double Weight { get; set; }
 
         public string UniqueId => Command.UniqueId;
@@ -93,6 +96,14 @@ namespace NationalInstruments.Core
     /// <summary>Helpers of commands over a selection: the checked state of a set of models, their common value.</summary>
     public static class CommandHelpers
     {
+        /// <summary>A separator shown next to the group command (after it, or before it when <paramref name="before"/>).</summary>
+        public static NationalInstruments.Controls.Shell.ICommandEx CreateAdjacentSeparator(NationalInstruments.Controls.Shell.ICommandEx groupCommand, bool before) =>
+            new NationalInstruments.Controls.Shell.ShellRelayCommand
+            {
+                UniqueId = groupCommand.UniqueId + (before ? ":SeparatorBefore" : ":SeparatorAfter"),
+                UIType = "Separator"
+            };
+
         /// <summary>True when the predicate holds for every model, false when for none, null when mixed (or no models).</summary>
         public static bool? GetCheckedState<T>(this IEnumerable<T> models, System.Func<T, bool> predicate)
         {

@@ -22,6 +22,12 @@ namespace NationalInstruments.Shell
         public bool Visible { get; set; } = true;
 
         public bool Enabled { get; set; } = true;
+
+        public object Parameter { get; set; }
+
+        public object LargeImageSource { get; set; }
+
+        public object SmallImageSource { get; set; }
     }
 
     /// <summary>The parameter of a check box command: the checked state (null = mixed).</summary>

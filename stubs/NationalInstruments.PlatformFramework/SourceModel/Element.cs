@@ -294,6 +294,15 @@ namespace NationalInstruments.SourceModel
         public static readonly PropertySymbol ForegroundSymbol = ExposePropertySymbol<VisualModel>("Foreground", null, SMBrushPropertyExpressionSerializer.StaticInstance);
 
         public const string BorderBrushName = "BorderBrush";
+        public const string BackgroundPropertyName = "Background";
+        public const string ControlDesignInfoPropertyName = "ControlDesignInfo";
+
+        /// <summary>The background brush; null when none is set.</summary>
+        public SMBrush Background
+        {
+            get => ImmediateValueOrDefault<SMBrush>(BackgroundSymbol);
+            set => SetOrReplaceImmediateValue(BackgroundSymbol, value);
+        }
         public const string WidthName = "Width";
         public const string HeightName = "Height";
 

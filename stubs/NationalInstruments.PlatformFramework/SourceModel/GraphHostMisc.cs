@@ -31,7 +31,13 @@ namespace NationalInstruments
         DataEdit,
         Common,
         /// <summary>A change the running panel feeds back to the model; the least important purpose.</summary>
-        RuntimeFeedback
+        RuntimeFeedback,
+        /// <summary>A change that is recorded for undo on its own.</summary>
+        Undoable,
+        /// <summary>A change of no particular kind.</summary>
+        General,
+        /// <summary>A change the editor makes by itself, not at the user's request.</summary>
+        System
     }
 
     /// <summary>Converts between the model's visibility and WPF's.</summary>

@@ -5,16 +5,16 @@ using System.Globalization;
 namespace NationalInstruments.Core
 {
     /// <summary>A point; value equality; text form "x,y".</summary>
-    public readonly struct SMPoint : IEquatable<SMPoint>
+    public struct SMPoint : IEquatable<SMPoint>
     {
         public SMPoint(double x, double y)
         {
-            X = x;
-            Y = y;
+            X = (float)x;
+            Y = (float)y;
         }
 
-        public double X { get; }
-        public double Y { get; }
+        public float X { get; set; }
+        public float Y { get; set; }
 
         public static explicit operator SMPoint(System.Windows.Point point) => new SMPoint(point.X, point.Y);
 
@@ -51,6 +51,8 @@ namespace NationalInstruments.Core
             new SMSize(Math.Max(first.Width, second.Width), Math.Max(first.Height, second.Height));
 
         public static SMSize operator -(SMSize left, SMSize right) => new SMSize(left.Width - right.Width, left.Height - right.Height);
+
+        public static explicit operator SMSize(System.Windows.Size size) => new SMSize(size.Width, size.Height);
 
         public static explicit operator System.Windows.Size(SMSize size) => new System.Windows.Size(Math.Max(0, size.Width), Math.Max(0, size.Height));
 
