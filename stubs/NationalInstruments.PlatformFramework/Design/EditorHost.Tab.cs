@@ -23,26 +23,20 @@ namespace NationalInstruments.Design
         Here,
         Away,
         NextField,
-        PreviousField,
-        NextRow,
-        PreviousRow
+        NextRow
     }
 
     /// <summary>How an inline text edit ended.</summary>
     public enum TextEntryEditResult
     {
         Enter,
-        Escape,
-        LostFocus,
-        Navigate
+        Escape
     }
 
     /// <summary>What the inline text box selects when it opens.</summary>
     public enum TextEntryStartPosition
     {
-        ShowContent,
-        SelectAll,
-        End
+        ShowContent
     }
 
     /// <summary>A view model whose text (a label, a header) can be edited in place.</summary>
@@ -88,8 +82,6 @@ namespace NationalInstruments.Design
             System.Windows.DependencyProperty.RegisterAttached("ModelElement", typeof(Element), typeof(DesignerNodeProperties), new System.Windows.PropertyMetadata(null));
 
         public static void SetModelElement(System.Windows.DependencyObject element, Element value) => element.SetValue(ModelElementProperty, value);
-
-        public static Element GetModelElement(System.Windows.DependencyObject element) => (Element)element.GetValue(ModelElementProperty);
     }
 
     /// <summary>The header of the configuration pane: the commands it shows, in order.</summary>
@@ -154,22 +146,9 @@ namespace NationalInstruments.Design
     /// <summary>The colors of a control's theme palette.</summary>
     public static class ControlColorTable
     {
-        /// <summary>Applies the palette of the design pair to the view: the view's background and foreground take the pair's brushes.</summary>
-        public static Task SetThemeColorPaletteAsync(object view, NationalInstruments.DataValues.ControlDesignPair designPair, Element model, ICompositionHost host)
-        {
-            if (view is System.Windows.Controls.Control control && designPair != null)
-            {
-                if (designPair.Background != null)
-                {
-                    control.Background = designPair.Background.ToBrush();
-                }
-                if (designPair.Foreground != null)
-                {
-                    control.Foreground = designPair.Foreground.ToBrush();
-                }
-            }
-            return Task.CompletedTask;
-        }
+        /// <summary>Applies the palette of the design pair to the view; the stand-in keeps no palettes, so there is nothing to apply.</summary>
+        public static Task SetThemeColorPaletteAsync(object view, NationalInstruments.DataValues.ControlDesignPair designPair, Element model, ICompositionHost host) =>
+            Task.CompletedTask;
     }
 
     public static class ThemeBrushOverrideExtensions
@@ -188,12 +167,9 @@ namespace NationalInstruments.Design
 
 namespace NationalInstruments.DataValues
 {
-    /// <summary>The pair of brushes a control design gives a control.</summary>
+    /// <summary>The design (and theme palette) chosen for a control.</summary>
     public class ControlDesignPair
     {
-        public SMBrush Background { get; set; }
-
-        public SMBrush Foreground { get; set; }
     }
 }
 

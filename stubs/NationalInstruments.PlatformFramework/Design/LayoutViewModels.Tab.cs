@@ -313,8 +313,6 @@ namespace NationalInstruments.Design
         public bool IsStarted { get; private set; }
 
         public void Start() => IsStarted = true;
-
-        public void Stop() => IsStarted = false;
     }
 
     /// <summary>The selection tool's padding around a view (an attached value).</summary>
@@ -325,9 +323,6 @@ namespace NationalInstruments.Design
 
         public static void SetSelectionPaddingThickness(System.Windows.DependencyObject element, double value) =>
             element.SetValue(SelectionPaddingThicknessProperty, value);
-
-        public static double GetSelectionPaddingThickness(System.Windows.DependencyObject element) =>
-            (double)element.GetValue(SelectionPaddingThicknessProperty);
     }
 
     public static class ViewModelParentExtensions
