@@ -86,7 +86,7 @@ namespace NationalInstruments.Controls.Design
             {
                 // Inline editing compares against this view header in CanEditText, so the view
                 // header has to follow the model header.
-                case LVTabItemModel.HeaderPropertyName:
+                case LVTabItemModel.HeaderName:
                     item.Header = (string)value;
                     break;
                 case VisualModel.ControlDesignInfoPropertyName:
@@ -205,7 +205,7 @@ namespace NationalInstruments.Controls.Design
             {
                 tabControlVM.SetThemeBrushOverrideOnView(TabItemView, VisualModel.BackgroundSymbol, tabControlModel.Background);
             }
-            else if (propertyName == LVTabControlModel.InactiveBackgroundPropertyName)
+            else if (propertyName == LVTabControlModel.InactiveBackgroundName)
             {
                 tabControlVM.SetThemeBrushOverrideOnView(TabItemView, LVTabControlModel.InactiveBackgroundSymbol, tabControlModel.InactiveBackground);
             }

@@ -17,6 +17,7 @@ namespace NationalInstruments.Design
         SelectAll,
         End,
         CaretAtEnd,
+        ShowContent,
     }
 
     /// <summary>How in-place text editing moves on from the edited text.</summary>
@@ -30,6 +31,8 @@ namespace NationalInstruments.Design
         NextRow,
         NavigateToLabelForward,
         NavigateToLabelBackward,
+        Here,
+        Away,
     }
 
     /// <summary>How in-place text editing ended.</summary>
@@ -38,8 +41,10 @@ namespace NationalInstruments.Design
         Commit,
         Cancel,
 
-        // The same state under the name some callers use.
+        // The same states under the names some callers use.
         Canceled = Cancel,
+        Enter = Commit,
+        Escape = Cancel,
     }
 
     /// <summary>A view model whose text can be edited in place on the panel.</summary>
@@ -85,6 +90,19 @@ namespace NationalInstruments.Design
     /// <summary>How the resize adorner of a selected control behaves.</summary>
     public class ResizeAdornerOptions
     {
+        public ResizeAdornerOptions()
+        {
+        }
+
+        public ResizeAdornerOptions(bool softSelect, ResizeDirections resizeDirections)
+        {
+            SoftSelect = softSelect;
+            ResizeDirections = resizeDirections;
+        }
+
+        /// <summary>The handles the control can be resized by.</summary>
+        public ResizeDirections ResizeDirections { get; set; } = ResizeDirections.All;
+
         /// <summary>Turns the dragged rectangle into the new bounds; null keeps the dragged rectangle.</summary>
         public ResizeAdornerHelper ResizeAdornerHelper { get; set; }
 
@@ -105,6 +123,13 @@ namespace NationalInstruments.Design
     /// <summary>The editor's selection tool: what is selected on the panel.</summary>
     public class SelectionToolViewModel
     {
+        /// <summary>The selection tool's padding around a view (an attached value).</summary>
+        public static readonly System.Windows.DependencyProperty SelectionPaddingThicknessProperty =
+            System.Windows.DependencyProperty.RegisterAttached("SelectionPaddingThickness", typeof(double), typeof(SelectionToolViewModel), new System.Windows.PropertyMetadata(0.0));
+
+        public static void SetSelectionPaddingThickness(System.Windows.DependencyObject element, double value) =>
+            element.SetValue(SelectionPaddingThicknessProperty, value);
+
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<IViewModel, SelectionToolViewModel> _tools =
             new System.Runtime.CompilerServices.ConditionalWeakTable<IViewModel, SelectionToolViewModel>();
 

@@ -35,7 +35,13 @@ namespace NationalInstruments
         /// <summary>A change the running panel feeds back to the model; the least important purpose.</summary>
         RuntimeFeedback,
         /// <summary>An edit the user makes in a control's view (its data).</summary>
-        TransactionPurposeEditing
+        TransactionPurposeEditing,
+        /// <summary>A change that is recorded for undo on its own.</summary>
+        Undoable,
+        /// <summary>A change of no particular kind.</summary>
+        General,
+        /// <summary>A change the editor makes by itself, not at the user's request.</summary>
+        System
     }
 
     /// <summary>Converts between the model's visibility and WPF's.</summary>

@@ -5,16 +5,16 @@ using System.Globalization;
 namespace NationalInstruments.Core
 {
     /// <summary>A point; value equality; text form "x,y".</summary>
-    public readonly struct SMPoint : IEquatable<SMPoint>
+    public struct SMPoint : IEquatable<SMPoint>
     {
         public SMPoint(double x, double y)
         {
-            X = x;
-            Y = y;
+            X = (float)x;
+            Y = (float)y;
         }
 
-        public double X { get; }
-        public double Y { get; }
+        public float X { get; set; }
+        public float Y { get; set; }
 
         public static explicit operator SMPoint(System.Windows.Point point) => new SMPoint(point.X, point.Y);
 
