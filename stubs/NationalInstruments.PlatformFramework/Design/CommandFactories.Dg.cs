@@ -1,5 +1,5 @@
-// Stands in for the host's configuration pane commands that the picture editors use: a command
-// shown under another label, and the image stretch commands.
+// Stands in for the host's image stretch commands (the picture display's layout group), and a
+// command shown under another label (a shared group command titled for one control).
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.Composition;
@@ -7,37 +7,6 @@ using NationalInstruments.Controls.Shell;
 using NationalInstruments.Core;
 using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
-
-namespace NationalInstruments.Design
-{
-    /// <summary>A command shown under another label; it runs as the command it wraps.</summary>
-    public sealed class RelabeledCommand : ICommandEx
-    {
-        public RelabeledCommand(ICommandEx command, string labelTitle)
-        {
-            Command = command;
-            LabelTitle = labelTitle;
-        }
-
-        public ICommandEx Command { get; }
-
-        public string UniqueId => Command.UniqueId;
-
-        public string LabelTitle { get; }
-
-        public bool CanExecute(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
-            Command.CanExecute(parameter, selection, host, site);
-
-        public void Execute(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
-            Command.Execute(parameter, selection, host, site);
-    }
-
-    public static class CommandLabelExtensions
-    {
-        /// <summary>The command shown with <paramref name="labelTitle"/> as its label.</summary>
-        public static ICommandEx SetLabelTitle(this ICommandEx command, string labelTitle) => new RelabeledCommand(command, labelTitle);
-    }
-}
 
 namespace NationalInstruments.Design
 {
@@ -76,5 +45,30 @@ namespace NationalInstruments.Design
 
         private static List<Element> StretchModels(IEnumerable<IViewModel> selection) =>
             selection.Select(viewModel => viewModel.Model).Where(model => model != null && StretchSymbol(model) != null).ToList();
+    }
+}
+
+namespace NationalInstruments.Controls.Shell
+{
+    /// <summary>A command shown under another label; it runs as the command it wraps.</summary>
+    public sealed class RelabeledCommand : ICommandEx
+    {
+        public RelabeledCommand(ICommandEx command, string labelTitle)
+        {
+            Command = command;
+            LabelTitle = labelTitle;
+        }
+
+        public ICommandEx Command { get; }
+
+        public string UniqueId => Command.UniqueId;
+
+        public string LabelTitle { get; }
+
+        public bool CanExecute(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
+            Command.CanExecute(parameter, selection, host, site);
+
+        public void Execute(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
+            Command.Execute(parameter, selection, host, site);
     }
 }

@@ -1,5 +1,5 @@
 // Stands in for the host's view models of its own panel elements (shapes, text, images, the
-// canvas, the value class): each makes the plain WPF element that shows its model. The plug-in's
+// value class; the canvas is with the layout view models): each makes the plain WPF element that shows its model. The plug-in's
 // providers map the models to them.
 using System.Windows;
 using System.Windows.Controls;
@@ -75,18 +75,6 @@ namespace NationalInstruments.Design
         public override object CreateView()
         {
             var view = new TextBlock();
-            InitializeView(view);
-            return view;
-        }
-    }
-
-    public class CanvasViewModel : VisualViewModel
-    {
-        public CanvasViewModel(Element model) : base(model) { }
-
-        public override object CreateView()
-        {
-            var view = new Canvas();
             InitializeView(view);
             return view;
         }

@@ -90,14 +90,6 @@ namespace NationalInstruments.Controls.SkinProviders
 
 namespace NationalInstruments.Controls
 {
-    /// <summary>Where a change of a control's value came from.</summary>
-    public enum PropertyChangeSource
-    {
-        Unknown,
-        View,
-        Model
-    }
-
     public partial class Axis<T> : Primitives.ICartesianAxis
     {
         private Range<T> _range;

@@ -77,6 +77,9 @@ namespace NationalInstruments.Core
 
         public ICommandParameter Parameter { get; }
 
+        /// <summary>The parameter the command is presented with (the same as <see cref="Parameter"/>).</summary>
+        public ICommandParameter CommandParameter => Parameter;
+
         public double Weight { get; set; }
 
         public string UniqueId => Command.UniqueId;
