@@ -37,7 +37,7 @@ namespace NationalInstruments.SourceModel
 
 namespace NationalInstruments.SourceModel
 {
-    public static class ThemeColorOverrideHelper
+    public static partial class ThemeColorOverrideHelper
     {
         /// <summary>The theme brush names a brush key stands for; the stand-in's theme names each key by itself.</summary>
         public static IEnumerable<string> GetBrushNamesForBrushKey(string brushKey) => new[] { brushKey };
@@ -201,20 +201,20 @@ namespace NationalInstruments.SourceModel
 
 namespace NationalInstruments.Controls.Primitives.Tables
 {
-    /// <summary>The runtime table's base: its dependency properties, by name.</summary>
-    public static class DataViewer
+    /// <summary>The runtime table's base: its dependency properties (a WPF control: nothing that runs without WPF loads it).</summary>
+    public partial class DataViewer : System.Windows.Controls.Control
     {
-        public static readonly NationalInstruments.Controls.RuntimeAttachedProperty ItemsSourceProperty = new NationalInstruments.Controls.RuntimeAttachedProperty("ItemsSource");
+        public static readonly System.Windows.DependencyProperty ItemsSourceProperty = System.Windows.DependencyProperty.Register("ItemsSource", typeof(System.Collections.IList), typeof(DataViewer));
     }
 
     /// <summary>Attaches the runtime table's context menu.</summary>
-    public static class TableContextMenuManager
+    public static partial class TableContextMenuManager
     {
         public const string AttachContextMenuPropertyName = "TableContextMenuManager.AttachContextMenu";
     }
 
     /// <summary>The runtime converter of a table's items source (named by type in generated XAML).</summary>
-    public sealed class DataViewerItemsSourceConverter
+    public sealed partial class DataViewerItemsSourceConverter
     {
     }
 }
@@ -222,7 +222,7 @@ namespace NationalInstruments.Controls.Primitives.Tables
 namespace NationalInstruments.Controls
 {
     /// <summary>The runtime table (named by type when XAML is generated).</summary>
-    public class Table
+    public partial class Table
     {
     }
 }

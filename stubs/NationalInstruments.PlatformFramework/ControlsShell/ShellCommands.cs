@@ -45,6 +45,7 @@ namespace NationalInstruments.Controls.Shell
 
         public virtual void Execute(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
+            _handler?.Invoke(parameter, selection, host, site);
         }
 
         public override string ToString() => UniqueId ?? base.ToString();

@@ -20,6 +20,9 @@ namespace NationalInstruments.Design
 
         /// <summary>The view models the commands are shown for.</summary>
         System.Collections.Generic.IEnumerable<IViewModel> Selection { get; }
+
+        /// <summary>The edit site of the document the commands are shown for.</summary>
+        NationalInstruments.Shell.DocumentEditSite EditSite { get; }
     }
 
     /// <summary>The groups of the configuration pane.</summary>

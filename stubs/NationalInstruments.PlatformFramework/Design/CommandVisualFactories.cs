@@ -19,6 +19,9 @@ namespace NationalInstruments.Design
 
         public IRange Range { get; }
 
+        /// <summary>Whether the range follows the value's data type as it changes.</summary>
+        public bool UseDynamicRange { get; set; }
+
         protected override PlatformVisual CreateVisual() => new System.Windows.Controls.TextBox();
     }
 }

@@ -20,7 +20,7 @@ namespace NationalInstruments
     using NationalInstruments.SourceModel;
 
     /// <summary>Finds the images shipped as resources of an assembly.</summary>
-    public static class ResourceHelpers
+    public static partial class ResourceHelpers
     {
         /// <summary>The image at <paramref name="path"/> among the resources of <paramref name="assemblyType"/>'s assembly, as its resource location.</summary>
         public static ResourceUri LoadImage(System.Type assemblyType, string path) => new ResourceUri(assemblyType, path);

@@ -20,11 +20,19 @@ namespace NationalInstruments.Design
 
         /// <summary>Records <paramref name="designerItem"/> as the editor's item of <paramref name="model"/> (null forgets it).</summary>
         void RegisterDesignerItem(object designerItem, Element model);
+
+        /// <summary>The zoom of the editor's window (1 = 100 %).</summary>
+        double WindowZoom { get; }
+
+        /// <summary>The view model of <paramref name="model"/> when the editor has one; null otherwise.</summary>
+        IViewModel TryGetViewModelForModel(Element model);
     }
 
     /// <summary>The site the editor edits in (what context menu commands act on).</summary>
     public interface IEditSite
     {
+        /// <summary>Shows the commands of the selection again (after what they offer changed).</summary>
+        void RefreshCommandContent();
     }
 
     /// <summary>Binds a view model to the view it shows its model in.</summary>
@@ -36,7 +44,7 @@ namespace NationalInstruments.Design
         }
 
         /// <summary>Whether the view is made and owned by someone else than the view model.</summary>
-        public bool IsExternallyManaged { get; }
+        public bool IsExternallyManaged { get; set; }
 
         /// <summary>The view the entry is bound to.</summary>
         public object View { get; private set; }
@@ -148,6 +156,9 @@ namespace NationalInstruments.Design
     public class CreateContextMenuRoutedEventArgs : EventArgs
     {
         public IList<object> Commands { get; } = new List<object>();
+
+        /// <summary>The view model the context menu is shown for.</summary>
+        public IViewModel ViewModelSource { get; set; }
     }
 }
 

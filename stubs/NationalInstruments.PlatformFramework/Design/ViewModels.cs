@@ -120,7 +120,7 @@ namespace NationalInstruments.Design
 namespace NationalInstruments.PanelCommon.Design
 {
     /// <summary>A view model of a control on a panel.</summary>
-    public abstract partial class PanelControlViewModel : NationalInstruments.Design.VisualViewModel
+    public abstract partial class PanelControlViewModel : NationalInstruments.Design.ViewElementViewModel
     {
         protected PanelControlViewModel(Element model)
             : base(model)

@@ -37,10 +37,8 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>The entry of a view model in the editor.</summary>
-    public sealed class ViewModelEntry
+    public sealed class ViewModelEntry : ViewEntry
     {
-        /// <summary>Whether something other than the view model manages the entry (and so the model's values).</summary>
-        public bool IsExternallyManaged { get; set; }
     }
 
     /// <summary>A view model that shows an image in place of its control's content while the control is placed.</summary>

@@ -72,6 +72,9 @@ namespace NationalInstruments.DynamicProperties
 
         public string Name { get; }
 
+        /// <summary>The name shown to the user: the symbol's name.</summary>
+        public string DisplayName => Name;
+
         public Type OwnerType { get; }
 
         /// <summary>The type of the property's values: that of its default value; object when the default is null.</summary>

@@ -32,6 +32,8 @@ namespace NationalInstruments.Shell
         public object Chosen { get; set; }
 
         /// <summary>Sets the chosen value when the parameter can hold one.</summary>
+        public static object GetChosen(ICommandParameter parameter) => (parameter as IChoiceCommandParameter)?.Chosen;
+
         public static void SetChosen(ICommandParameter parameter, object chosen)
         {
             if (parameter is IChoiceCommandParameter choiceParameter)
@@ -77,6 +79,8 @@ namespace NationalInstruments.Core
 
         public ICommandParameter Parameter { get; }
 
+        public ICommandParameter CommandParameter => Parameter;
+
         public double Weight { get; set; }
 
         public string UniqueId => Command.UniqueId;
@@ -91,7 +95,7 @@ namespace NationalInstruments.Core
     }
 
     /// <summary>Helpers of commands over a selection: the checked state of a set of models, their common value.</summary>
-    public static class CommandHelpers
+    public static partial class CommandHelpers
     {
         /// <summary>True when the predicate holds for every model, false when for none, null when mixed (or no models).</summary>
         public static bool? GetCheckedState<T>(this IEnumerable<T> models, System.Func<T, bool> predicate)

@@ -5,7 +5,7 @@ using NationalInstruments.Core;
 namespace NationalInstruments.Shell
 {
     /// <summary>The editor site of the document whose selection a command acts on.</summary>
-    public class DocumentEditSite
+    public partial class DocumentEditSite
     {
         public bool IsReadOnly { get; set; }
     }

@@ -322,8 +322,21 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>An editor of a control's data type through the type gallery.</summary>
-    public interface IDataTypeGalleryEditor : IDataTypeComboEditor
+    public interface IDataTypeGalleryEditor
     {
+        NIType SelectedDataType { get; }
+
+        IEnumerable<DataTypeOption> RegisteredOptions { get; set; }
+
+        DataTypeOption SelectedDataOption { get; }
+
+        void SetDataType(DataTypeOption dataTypeOption);
+
+        PropertyTypeCompatibility IsCompatibleOption(DataTypeOption dataTypeOption);
+
+        Terminal TerminalToConfigure { get; }
+
+        IViewModel ViewModel { get; }
     }
 
     /// <summary>Helps context menus show the control's configuration commands.</summary>

@@ -394,7 +394,7 @@ namespace NationalInstruments.Controls
     }
 
     /// <summary>Parses the path of a nine-grid description.</summary>
-    public static class NineGridParsing
+    public static partial class NineGridParsing
     {
         public static Uri ParseUri(string path) => new Uri(path, UriKind.RelativeOrAbsolute);
     }
@@ -524,7 +524,7 @@ namespace NationalInstruments.Controls
     public class LVRadialProgressBar { }
     public partial class LVPasswordBox { }
     public class PictureControl { }
-    public class OpaqueRefnum { }
+    public partial class OpaqueRefnum { }
     public class LVHyperlinkControl { }
 }
 

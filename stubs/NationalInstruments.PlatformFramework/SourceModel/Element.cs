@@ -108,7 +108,7 @@ namespace NationalInstruments.SourceModel
         /// <summary>The help the editor shows for the element: by default its saved name.</summary>
         protected virtual IDocumentation CreateDocumentation() => new Documentation(null) { Name = XmlElementName.LocalName };
 
-        public object ImmediateValueOrDefault(PropertySymbol symbol) => ImmediateValueOrDefault<object>(symbol);
+        public dynamic ImmediateValueOrDefault(PropertySymbol symbol) => ImmediateValueOrDefault<object>(symbol);
 
         public T ImmediateValueOrDefault<T>(PropertySymbol symbol)
         {
@@ -434,6 +434,11 @@ namespace NationalInstruments.SourceModel
         public Documentation(IDocumentation baseDocumentation)
         {
             _baseDocumentation = baseDocumentation;
+        }
+
+        public Documentation()
+            : this(null)
+        {
         }
 
         public string Name

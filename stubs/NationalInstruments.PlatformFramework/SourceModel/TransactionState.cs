@@ -10,5 +10,7 @@ namespace NationalInstruments.SourceModel
         Undone,
         Started,
         Continued,
+        Apply,
+        RevertAndApply,
     }
 }

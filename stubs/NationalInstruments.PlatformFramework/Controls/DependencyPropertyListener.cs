@@ -4,7 +4,7 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 
-namespace NationalInstruments.Core
+namespace NationalInstruments.Controls.Internal
 {
     public sealed class DependencyPropertyListenerChangedEventArgs : EventArgs
     {
