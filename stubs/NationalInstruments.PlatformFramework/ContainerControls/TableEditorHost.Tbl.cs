@@ -448,14 +448,14 @@ namespace NationalInstruments
 {
     public static partial class ResourceHelpers
     {
-        /// <summary>The pack URI of the resource at <paramref name="path"/> in <paramref name="assemblyType"/>'s assembly; null for no type or path.</summary>
+        /// <summary>The (relative) pack URI of the resource at <paramref name="path"/> in <paramref name="assemblyType"/>'s assembly; null for no type or path.</summary>
         public static Uri MakeResourceUri(Type assemblyType, string path)
         {
             if (assemblyType == null || string.IsNullOrEmpty(path))
             {
                 return null;
             }
-            return new Uri("pack://application:,,,/" + assemblyType.Assembly.GetName().Name + ";component/" + path.TrimStart('/'), UriKind.Absolute);
+            return new Uri("/" + assemblyType.Assembly.GetName().Name + ";component/" + path.TrimStart('/'), UriKind.Relative);
         }
     }
 
@@ -514,11 +514,21 @@ namespace NationalInstruments.SourceModel
         public bool IsInherited { get; }
     }
 
+    /// <summary>What the editor shows of a data type: its name, glyph and the documentation of its fields.</summary>
+    public interface ITypeAssetProvider
+    {
+        string Name { get; }
+
+        NineGridData GetDiagramGlyph(int dimensionality, double zoomLevel);
+
+        FieldDocumentation GetFieldDocumentation(IEnumerable<string> fieldPath, FieldNameFormat fieldNameFormat);
+    }
+
     /// <summary>
     /// The assets of a data type the editor shows: its glyph (a nine-grid from the resources of
     /// <see cref="ResourceKey"/>'s assembly), its colour, its name, its help and the documentation of its fields.
     /// </summary>
-    public class TypeAssetProvider
+    public class TypeAssetProvider : ITypeAssetProvider
     {
         public TypeAssetProvider(Type resourceKey, string baseResourceName, PlatformColor baseColor, string name)
             : this(resourceKey, null, baseResourceName, baseColor, name)
