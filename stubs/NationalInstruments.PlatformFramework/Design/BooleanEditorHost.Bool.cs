@@ -210,6 +210,11 @@ namespace NationalInstruments.SourceModel
             Property = property;
         }
 
+        public PropertyTransactionItem(Element targetElement, string propertyName, object oldValue, object newValue)
+            : base(targetElement, propertyName, oldValue, newValue, null)
+        {
+        }
+
         public PropertySymbol Property { get; }
     }
 
@@ -451,14 +456,6 @@ namespace NationalInstruments.Design
 
             return grid;
         }
-    }
-
-    /// <summary>Shows a fixed text for a command.</summary>
-    public class StaticTextFactory : VisualFactory
-    {
-        public string Text { get; set; }
-
-        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.TextBlock { Text = Text };
     }
 
     /// <summary>Makes a button for a command, with its image.</summary>

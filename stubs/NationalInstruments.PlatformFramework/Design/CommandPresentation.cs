@@ -23,6 +23,9 @@ namespace NationalInstruments.Core
 
         /// <summary>The view models the commands are shown for.</summary>
         System.Collections.Generic.IEnumerable<IViewModel> Selection { get; }
+
+        /// <summary>The edit site of the document the commands are shown for.</summary>
+        NationalInstruments.Shell.DocumentEditSite EditSite { get; }
     }
 }
 

@@ -13,6 +13,10 @@ namespace NationalInstruments.Design
         public abstract IViewModel FindOrCreateViewModelForModel(IViewModel parent, Element model);
 
         public abstract void RegisterDesignerItem(object designerItem, Element model);
+
+        public abstract double WindowZoom { get; }
+
+        public abstract IViewModel TryGetViewModelForModel(Element model);
     }
 
     /// <summary>

@@ -36,7 +36,7 @@ namespace NationalInstruments.SourceModel
         public static string ControlBaseName(this UIModel model) => model.XmlElementName?.LocalName ?? model.GetType().Name;
     }
 
-    public static class StockTypeAssets
+    public static partial class StockTypeAssets
     {
         /// <summary>The domain the assets of a stock type are named in; the stand-in's host ships no stock type assets, so the domain given.</summary>
         public static string GetDomainName(NIType type, ICompositionHost host, string defaultDomainName) => defaultDomainName;
