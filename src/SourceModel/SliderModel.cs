@@ -21,8 +21,6 @@ using NationalInstruments.Compiler.Libraries;
 using NationalInstruments.Controls.Booleans;
 using NationalInstruments.Core;
 using NationalInstruments.ExecutionFramework;
-using NationalInstruments.Controls.Design.SourceModel;
-using NationalInstruments.Controls.Design.Rendering;
 
 namespace NationalInstruments.Controls.SourceModel
 {

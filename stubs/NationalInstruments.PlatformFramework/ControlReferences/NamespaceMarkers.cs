@@ -119,21 +119,7 @@ namespace NationalInstruments.Controls.Design.Properties.Serialization
     }
 }
 
-namespace NationalInstruments.Controls.Design.Rendering
-{
-    public static class NamespaceMarker
-    {
-    }
-}
-
 namespace NationalInstruments.Controls.Design.Runtime.SourceModel.NumericControls
-{
-    public static class NamespaceMarker
-    {
-    }
-}
-
-namespace NationalInstruments.Controls.Design.SourceModel
 {
     public static class NamespaceMarker
     {
