@@ -132,15 +132,6 @@ namespace NationalInstruments.Design
         }
     }
 
-    /// <summary>A view model of an element placed in a view (a panel): it can be moved and resized there.</summary>
-    public abstract class ViewElementViewModel : VisualViewModel
-    {
-        protected ViewElementViewModel(Element model)
-            : base(model)
-        {
-        }
-    }
-
     /// <summary>The view model of a control's label.</summary>
     public class LabelViewModel : ViewElementViewModel
     {

@@ -14,6 +14,8 @@ namespace NationalInstruments.Design
 
         public abstract void RegisterDesignerItem(object designerItem, Element model);
 
+        public abstract double WindowZoom { get; }
+
         public abstract IViewModel TryGetViewModelForModel(Element model);
     }
 

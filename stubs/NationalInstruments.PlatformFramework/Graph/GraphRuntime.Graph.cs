@@ -60,16 +60,6 @@ namespace NationalInstruments.Controls.Primitives
 
 namespace NationalInstruments.Controls.Primitives.Tables
 {
-    /// <summary>The attached zoom factor of a virtualized grid (the runtime tables bind it to the editor's zoom).</summary>
-    public static class VirtualizedGrid
-    {
-        public static readonly DependencyProperty ScaleFactorProperty = DependencyProperty.RegisterAttached(
-            "ScaleFactor", typeof(double), typeof(VirtualizedGrid), new PropertyMetadata(1.0));
-
-        public static double GetScaleFactor(DependencyObject element) => (double)element.GetValue(ScaleFactorProperty);
-
-        public static void SetScaleFactor(DependencyObject element, double value) => element.SetValue(ScaleFactorProperty, value);
-    }
 }
 
 namespace NationalInstruments.Controls.SkinProviders
@@ -193,17 +183,4 @@ namespace NationalInstruments.Composition
 
 namespace NationalInstruments.Design
 {
-    /// <summary>The editor of a document: its zoom and whether it may be edited.</summary>
-    public class DocumentEditor
-    {
-        public double WindowZoom { get; set; } = 1.0;
-
-        public bool IsReadOnly { get; set; }
-    }
-
-    public abstract partial class VisualViewModel
-    {
-        /// <summary>The editor of the document the view model's element is in; null outside an editor.</summary>
-        public DocumentEditor DocumentEditor { get; set; }
-    }
 }

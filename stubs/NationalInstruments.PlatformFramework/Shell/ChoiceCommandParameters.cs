@@ -32,6 +32,8 @@ namespace NationalInstruments.Shell
         public object Chosen { get; set; }
 
         /// <summary>Sets the chosen value when the parameter can hold one.</summary>
+        public static object GetChosen(ICommandParameter parameter) => (parameter as IChoiceCommandParameter)?.Chosen;
+
         public static void SetChosen(ICommandParameter parameter, object chosen)
         {
             if (parameter is IChoiceCommandParameter choiceParameter)

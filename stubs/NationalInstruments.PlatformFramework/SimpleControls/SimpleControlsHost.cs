@@ -395,7 +395,7 @@ namespace NationalInstruments.Controls
     }
 
     /// <summary>Parses the path of a nine-grid description.</summary>
-    public static class NineGridParsing
+    public static partial class NineGridParsing
     {
         public static Uri ParseUri(string path) => new Uri(path, UriKind.RelativeOrAbsolute);
     }
@@ -520,7 +520,7 @@ namespace NationalInstruments.Controls
     public class LVRadialProgressBar { }
     public partial class LVPasswordBox { }
     public partial class PictureControl { }
-    public class OpaqueRefnum { }
+    public partial class OpaqueRefnum { }
     public class LVHyperlinkControl { }
 }
 

@@ -10,6 +10,8 @@ namespace NationalInstruments.SourceModel
         Undone,
         Started,
         Continued,
+        Apply,
+        RevertAndApply,
         Updating,
         Undo,
         Redo,
