@@ -167,3 +167,10 @@ namespace NationalInstruments.Controls.Design.Utility.Serialization
     {
     }
 }
+
+namespace NationalInstruments.DynamicProperties.ValueExpression
+{
+    public static class NamespaceMarker
+    {
+    }
+}

@@ -67,7 +67,7 @@ namespace NationalInstruments.SourceModel.Persistence
 
         public override bool TryParse(DynamicProperties.SerializablePropertySymbol symbol, IElementPropertyParser parser, out object value)
         {
-            value = new DynamicProperties.ValueExpression(Deserialize(parser.PropertyValue));
+            value = new NationalInstruments.SourceModel.ValueExpression(Deserialize(parser.PropertyValue));
             return true;
         }
     }

@@ -468,9 +468,8 @@ namespace NationalInstruments.SourceModel.XamlGenerationExtensions
     }
 }
 
-namespace NationalInstruments.DynamicProperties
+namespace NationalInstruments.SourceModel
 {
-    using NationalInstruments.SourceModel;
 
     /// <summary>A property expression that is just a value.</summary>
     public class ValueExpression : PropertyExpression
