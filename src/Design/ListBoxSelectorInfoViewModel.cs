@@ -3,7 +3,7 @@ using NationalInstruments.Design;
 using NationalInstruments.PanelCommon.Design;
 using NationalInstruments.SourceModel;
 using AccessMode = NationalInstruments.PanelCommon.SourceModel.AccessMode;
-using ISelectorInfoModel = NationalInstruments.PanelCommon.SourceModel.ISelectorInfoModel;
+using ISelectorInfoModel = NationalInstruments.Controls.ISelectorInfoModel;
 
 namespace NationalInstruments.Controls.Design
 {

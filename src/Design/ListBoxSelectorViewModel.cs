@@ -22,7 +22,7 @@ using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
 using AccessMode = NationalInstruments.PanelCommon.SourceModel.AccessMode;
-using ISelectorInfoModel = NationalInstruments.PanelCommon.SourceModel.ISelectorInfoModel;
+using ISelectorInfoModel = NationalInstruments.Controls.ISelectorInfoModel;
 
 namespace NationalInstruments.Controls.Design
 {

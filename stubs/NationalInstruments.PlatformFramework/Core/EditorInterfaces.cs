@@ -16,5 +16,8 @@ namespace NationalInstruments.Core
         bool Visible { get; set; }
 
         bool Enabled { get; set; }
+
+        /// <summary>The label the command is shown with (a command may change it for the selection).</summary>
+        string LabelTitle { get; set; }
     }
 }

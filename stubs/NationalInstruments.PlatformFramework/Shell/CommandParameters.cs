@@ -22,6 +22,8 @@ namespace NationalInstruments.Shell
         public bool Visible { get; set; } = true;
 
         public bool Enabled { get; set; } = true;
+
+        public string LabelTitle { get; set; }
     }
 
     /// <summary>The parameter of a check box command: the checked state (null = mixed).</summary>
