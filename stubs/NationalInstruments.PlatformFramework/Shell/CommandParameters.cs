@@ -28,6 +28,8 @@ namespace NationalInstruments.Shell
         public object LargeImageSource { get; set; }
 
         public object SmallImageSource { get; set; }
+
+        public string LabelTitle { get; set; }
     }
 
     /// <summary>The parameter of a check box command: the checked state (null = mixed).</summary>
