@@ -153,11 +153,7 @@ namespace NationalInstruments.Controls
         public static readonly DependencyProperty ImageInfosProperty =
             DependencyProperty.RegisterAttached("ImageInfos", typeof(ImageInfoCollection), typeof(PictureDisplayImageManager));
 
-        public static int GetValue(DependencyObject element) => (int)element.GetValue(ValueProperty);
-
         public static void SetValue(DependencyObject element, int value) => element.SetValue(ValueProperty, value);
-
-        public static ImageInfoCollection GetImageInfos(DependencyObject element) => (ImageInfoCollection)element.GetValue(ImageInfosProperty);
 
         public static void SetImageInfos(DependencyObject element, ImageInfoCollection value) => element.SetValue(ImageInfosProperty, value);
     }

@@ -1,8 +1,9 @@
 // Stands in for the host's editor side of a panel control: selecting and deselecting view models
 // (with events the secondary view models follow), the label view model, interactive operations
 // (a move), what a view model says about being put into a cluster or an array or about the palette,
-// and the panel label model. Plain: events are raised when the view model is (de)selected or added
-// to the visual tree; the stand-in's views need no preparation to move and have no skins to add.
+// and the panel label model. Plain: the (de)selection events are raised when the view model is
+// (de)selected (the editor, not here, adds views to its visual tree); the stand-in's views need no
+// preparation to move and have no skins to add.
 using System;
 using System.Collections.Generic;
 using NationalInstruments.Core;
@@ -90,9 +91,6 @@ namespace NationalInstruments.Design
         /// <summary>Deselects the view model: its <see cref="Deselected"/> event is raised.</summary>
         public virtual void Deselect(bool wasHardSelected, bool deselectSoftSelectionOnly) =>
             Deselected?.Invoke(this, new UIViewModelDeselectEventArgs(wasHardSelected, deselectSoftSelectionOnly));
-
-        /// <summary>The view was added to the editor's visual tree: <see cref="AddedToVisualTree"/> is raised.</summary>
-        public void OnAddedToVisualTree() => AddedToVisualTree?.Invoke(this, EventArgs.Empty);
     }
 
     public abstract partial class SecondaryElementViewModel
