@@ -1,4 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
 using NationalInstruments.Controls.Design;
+using NationalInstruments.Controls.Example;
+using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.DataTypes;
+using NationalInstruments.SourceModel;
 using Xunit;
 
 namespace NationalInstruments.Controls.Tests
@@ -44,6 +50,29 @@ namespace NationalInstruments.Controls.Tests
             Assert.EndsWith(";component/" + QueueIcon, own.GetDiagramGlyph(dimensionality, 2.0).Source.OriginalString);
             Assert.Null(stock.PackUri);
             Assert.Contains(";component/Resources/Reference", stock.GetDiagramGlyph(dimensionality, 1.0).Source.OriginalString);
+        }
+    
+        public static IEnumerable<object[]> ProxyTypes()
+        {
+            var plugIn = typeof(FrontPanelNamespaceSchema).Assembly.GetName().Name;
+            var proxy = NIType.Parse("Refnum").AddAttribute("DotNetClassId", "Graph").AddAttribute("DotNetAssemblyName", plugIn);
+            yield return new object[] { proxy, true };
+            yield return new object[] { proxy.MakeTypedef("GraphReference"), true };
+            yield return new object[] { NIType.Parse("Refnum").AddAttribute("DotNetClassId", "Graph").AddAttribute("DotNetAssemblyName", "NoSuchAssembly"), false };
+            yield return new object[] { NIType.Parse("Refnum"), false };
+            yield return new object[] { NIType.Parse("Double").AddAttribute("DotNetClassId", "Graph").AddAttribute("DotNetAssemblyName", plugIn), false };
+        }
+
+        [Theory]
+        [MemberData(nameof(ProxyTypes))]
+        public void ControlProxyTypeService_GivesAssetsOnlyForReferencesToALoadableProxyClass(NIType type, bool served)
+        {
+            var service = Program.CreateHost().Container.GetExportedValues<ITypeServiceProvider>().OfType<ControlProxyTypeServiceProvider>().Single();
+
+            var assets = service.QueryService<ITypeAssetProvider>(type).SingleOrDefault();
+
+            Assert.Equal(served, assets is ControlProxyTypeAssetProvider);
+            Assert.Empty(service.QueryService<string>(type));
         }
     }
 }

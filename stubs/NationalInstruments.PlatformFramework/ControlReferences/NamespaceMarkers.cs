@@ -174,3 +174,10 @@ namespace NationalInstruments.DynamicProperties.ValueExpression
     {
     }
 }
+
+namespace NationalInstruments.SourceModel.EmbeddedDocuments
+{
+    public static class NamespaceMarker
+    {
+    }
+}

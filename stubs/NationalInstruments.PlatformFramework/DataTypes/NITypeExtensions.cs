@@ -45,6 +45,18 @@ namespace NationalInstruments.DataTypes
         /// <summary>The name of the type definition a typedef is; null for any other type.</summary>
         public static string GetTypeDefinitionQualifiedName(this NIType type) => type.IsTypedef() ? type.Name : null;
 
+        /// <summary>The type a typedef names (through every typedef level); any other type itself.</summary>
+        public static NIType GetUnderlyingType(this NIType type) => Content(type);
+
+        /// <summary>The id of the .NET class a reference type refers to (its "DotNetClassId" attribute); null when it has none.</summary>
+        public static string GetDotNetClassIdAttribute(this NIType type) => Attribute(type, "DotNetClassId");
+
+        /// <summary>The name of the .NET assembly that class is in (its "DotNetAssemblyName" attribute); null when it has none.</summary>
+        public static string GetDotNetAssemblyName(this NIType type) => Attribute(type, "DotNetAssemblyName");
+
+        private static string Attribute(NIType type, string name) =>
+            type.Attributes.Where(attribute => attribute.Key == name).Select(attribute => attribute.Value as string).FirstOrDefault();
+
         /// <summary>True for a reference (a refnum or a reference cluster).</summary>
         public static bool IsReferenceType(this NIType type) => Is(type, NITypeKind.Refnum) || Is(type, NITypeKind.UntypedReferenceCluster);
 

@@ -101,6 +101,19 @@ namespace NationalInstruments
                 .FirstOrDefault();
         }
 
+        /// <summary>The assembly of that name, loaded; null when it can't be loaded.</summary>
+        public static Assembly LoadAssemblyByName(string assemblyName)
+        {
+            try
+            {
+                return string.IsNullOrEmpty(assemblyName) ? null : Assembly.Load(assemblyName);
+            }
+            catch (System.IO.IOException)
+            {
+                return null;
+            }
+        }
+
         /// <summary>The string of <paramref name="key"/> in the named resources; null when there is none.</summary>
         public static string GetLocalizedString(Assembly assembly, string key, string resourcesName)
         {
@@ -195,6 +208,11 @@ namespace NationalInstruments.SourceModel
             var names = fieldPath?.ToList() ?? new List<string>();
             return new FieldDocumentation(new Documentation { Name = names.LastOrDefault() }, names, false);
         }
+    }
+
+    /// <summary>The owner of the platform's own resources (its icons), named where a resource is looked up.</summary>
+    public sealed class PlatformFrameworkResourceKey
+    {
     }
 
     /// <summary>The stock type assets: the colours of the type families.</summary>
