@@ -47,7 +47,7 @@ namespace NationalInstruments.Controls.Design
             var listBoxes = ShellCommandHelpers.GetSelectedModels<ListBoxSelectorModel>(selection);
             // A single list box on an interface hides and disables the command for the whole
             // selection.
-            var anyListsOnInterface = listBoxes.Any(m => m.Directionality == NationalInstruments.SourceModel.Directionality.Interface);
+            var anyListsOnInterface = listBoxes.Any(m => m.Directionality == NationalInstruments.Controls.Directionality.Interface);
             if (listBoxes.Count > 0 && !anyListsOnInterface)
             {
                 rtnVal = true;
@@ -194,7 +194,7 @@ namespace NationalInstruments.Controls.Design
             
             // Get valid list box models
             var listBoxes = ShellCommandHelpers.GetSelectedModels<ListBoxSelectorModel>(selection);
-            var hasInterface = listBoxes.Any(m => m.Directionality == NationalInstruments.SourceModel.Directionality.Interface);
+            var hasInterface = listBoxes.Any(m => m.Directionality == NationalInstruments.Controls.Directionality.Interface);
 
             if (listBoxes.Count > 0 && !hasInterface)
             {
@@ -286,7 +286,7 @@ namespace NationalInstruments.Controls.Design
 
             // Get valid list box models
             var listBoxes = ShellCommandHelpers.GetSelectedModels<ListBoxSelectorModel>(selection);
-            var anyListsOnInterface = listBoxes.Any(m => m.Directionality == NationalInstruments.SourceModel.Directionality.Interface);
+            var anyListsOnInterface = listBoxes.Any(m => m.Directionality == NationalInstruments.Controls.Directionality.Interface);
             if (listBoxes.Count > 0 && !anyListsOnInterface)
             {
                 // The radio state is still updated when a list box in a cluster disables the
@@ -377,7 +377,7 @@ namespace NationalInstruments.Controls.Design
             
             // Unlike the other commands, this one sets no visibility, so it stays shown for
             // interface list boxes.
-            var anyListsOnInterfaceCount = listBoxes.Count(m => m.Directionality == NationalInstruments.SourceModel.Directionality.Interface);
+            var anyListsOnInterfaceCount = listBoxes.Count(m => m.Directionality == NationalInstruments.Controls.Directionality.Interface);
             var anyListsOnInterface = anyListsOnInterfaceCount > 0;
             // True when at least one selected list box is not on an interface. For example, with 3
             // selected and 1 on the interface, the count is 1 and this is true.

@@ -121,7 +121,7 @@ namespace NationalInstruments.Controls
     }
 
     /// <summary>The runtime tree control (named by type when XAML is generated).</summary>
-    public class TreeControl
+    public partial class TreeControl : System.Windows.Controls.Control
     {
     }
 }

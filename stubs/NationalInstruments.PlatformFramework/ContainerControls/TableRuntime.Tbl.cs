@@ -45,7 +45,7 @@ namespace NationalInstruments.Controls.Primitives.Tables
     }
 
     /// <summary>The view that lays out a table's cells: it measures the rows.</summary>
-    public class TabularView : System.Windows.Controls.Control
+    public partial class TabularView : System.Windows.Controls.Control
     {
         public RowHeightManager RowHeightManager { get; } = new RowHeightManager();
     }

@@ -61,7 +61,7 @@ namespace NationalInstruments.MocCommon.SourceModel
     public static class DirectionalityHelper
     {
         /// <summary>The direction of a control that has one; Default for any other element.</summary>
-        public static Directionality GetDirection(NationalInstruments.SourceModel.Element element) =>
+        public static Directionality GetDirection(this NationalInstruments.SourceModel.Element element) =>
             (element as IDirectionalControl)?.Directionality ?? Directionality.Default;
     }
 }

@@ -34,5 +34,9 @@ namespace NationalInstruments.PanelCommon.SourceModel
         /// <summary>The image of a control's content text, in a font and brush, within bounds.</summary>
         public static PlatformImage CreateImageFromContent(this VisualModel model, SMRect bounds, string content, SMFont font, SMBrush brush) =>
             new PlatformImage(bounds, content, font, brush);
+
+        /// <summary>The image of a control's content text, in a font and brush, within bounds, aligned as given.</summary>
+        public static PlatformImage CreateImageFromContent(this VisualModel model, SMRect bounds, string content, SMFont font, SMBrush brush, System.Windows.TextAlignment alignment) =>
+            new PlatformImage(bounds, content, font, brush) { TextAlignment = alignment };
     }
 }

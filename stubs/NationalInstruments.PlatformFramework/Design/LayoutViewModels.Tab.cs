@@ -203,7 +203,7 @@ namespace NationalInstruments.Design
             new ResizeAdornerOptions(softSelect, Resizable ? ResizeDirections : ResizeDirections.None);
 
         /// <summary>The resize handles of the control.</summary>
-        public virtual ResizeAdorner CreateResizeAdorner(bool softSelect)
+        public override ResizeAdorner CreateResizeAdorner(bool softSelect)
         {
             var options = GetResizeAdornerOptions(softSelect);
             return new ResizeAdorner(View, EditControl, options, new ResizeControl(options));

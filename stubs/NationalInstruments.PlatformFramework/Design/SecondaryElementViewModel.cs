@@ -24,6 +24,9 @@ namespace NationalInstruments.Design
 
         public Element Element => Model;
 
+        /// <summary>The transaction manager of the model.</summary>
+        public TransactionManager TransactionManager => Model.TransactionManager;
+
         /// <summary>The view of the primary view model (a secondary view model has none of its own).</summary>
         public NationalInstruments.Core.PlatformVisual View => PrimaryViewModel.View;
 
@@ -32,6 +35,11 @@ namespace NationalInstruments.Design
 
         /// <summary>Adds this view model's commands to the context; the base adds none.</summary>
         public virtual void CreateCommandContent(ICommandPresentationContext context)
+        {
+        }
+
+        /// <summary>A property of the element changed; the base does nothing.</summary>
+        public virtual void ModelPropertyChanged(Element modelElement, string propertyName, TransactionItem transactionItem)
         {
         }
     }

@@ -73,7 +73,7 @@ namespace NationalInstruments.Design
         public ViewEntry Entry { get; set; }
 
         /// <summary>The site the editor edits in.</summary>
-        public IEditSite EditSite { get; set; }
+        public NationalInstruments.Shell.DocumentEditSite EditSite { get; set; }
 
         /// <summary>The transaction manager of the model.</summary>
         public TransactionManager TransactionManager => Model.TransactionManager;
@@ -157,6 +157,9 @@ namespace NationalInstruments.Design
     {
         public IList<object> Commands { get; } = new List<object>();
 
+        /// <summary>Adds a command (or a separator) to the menu.</summary>
+        public void Add(object command) => Commands.Add(command);
+
         /// <summary>The view model the menu is made for.</summary>
         public IViewModel ViewModelSource { get; set; }
 
@@ -209,7 +212,13 @@ namespace NationalInstruments.SourceModel
         Forbidden = Failed,
 
         /// <summary>The model does not want a transaction begun now.</summary>
-        NoTransaction
+        NoTransaction,
+
+        /// <summary>A transaction may begin now (the allowed state under the name the list box uses).</summary>
+        Yes = Allowed,
+
+        /// <summary>Whether to begin is not known from here; the caller transacts at the top level.</summary>
+        Inconclusive
     }
 
     /// <summary>A diagram terminal (the editor's data type picker may configure one).</summary>

@@ -5,7 +5,7 @@ using NationalInstruments.Core;
 namespace NationalInstruments.Shell
 {
     /// <summary>The editor site of the document whose selection a command acts on.</summary>
-    public partial class DocumentEditSite
+    public partial class DocumentEditSite : NationalInstruments.Design.IEditSite
     {
         public bool IsReadOnly { get; set; }
     }
@@ -45,6 +45,10 @@ namespace NationalInstruments.Shell
                 checkable.IsChecked = isChecked;
             }
         }
+
+        /// <summary>The checked state the parameter carries; <paramref name="defaultValue"/> when it carries none.</summary>
+        public static bool IsCheckedOrDefault(ICommandParameter parameter, bool defaultValue) =>
+            (parameter as ICheckableCommandParameter)?.IsChecked ?? defaultValue;
     }
 
     /// <summary>The parameter of a value command (a number box, a text box): the value shown or entered.</summary>

@@ -6,7 +6,7 @@ using NationalInstruments.SourceModel;
 namespace NationalInstruments.Controls
 {
     /// <summary>The runtime path control (named in generated XAML).</summary>
-    public class PathSelector { }
+    public partial class PathSelector : System.Windows.Controls.Control { }
 
     public static class StringRenderProperties
     {

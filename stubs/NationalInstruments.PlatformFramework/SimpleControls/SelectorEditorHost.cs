@@ -382,7 +382,8 @@ namespace NationalInstruments.SourceModel
     {
         Add,
         Remove,
-        Reorder
+        Reorder,
+        Insert = Add
     }
 
     /// <summary>A change of a component's owner or of its place among its owner's components.</summary>

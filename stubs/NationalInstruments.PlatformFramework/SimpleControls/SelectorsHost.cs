@@ -356,22 +356,22 @@ namespace NationalInstruments.Controls
     public enum ListSelectorInteractionMode
     {
         Native,
-        Web
+        Web,
+        Typedef,
+        RunTime
     }
 
     public enum DataViewerSelectionMode
     {
         SingleSelection,
-        MultipleSelection
+        MultipleSelection,
+        Single = SingleSelection,
+        Multiple = MultipleSelection
     }
 
-    /// <summary>The runtime list box: the names of its properties (only the type and names are used).</summary>
-    public class NIListBox
+    /// <summary>The runtime list box (its members: ListBoxEditorHost.Str.cs).</summary>
+    public partial class NIListBox : System.Windows.Controls.ItemsControl
     {
-        public static readonly RuntimeAttachedProperty SelectedIndexProperty = new RuntimeAttachedProperty("SelectedIndex");
-        public static readonly RuntimeAttachedProperty SelectedIndicesProperty = new RuntimeAttachedProperty("SelectedIndices");
-        public static readonly RuntimeAttachedProperty SelectionModeProperty = new RuntimeAttachedProperty("SelectionMode");
-        public static readonly RuntimeAttachedProperty AllowEmptySelectionProperty = new RuntimeAttachedProperty("AllowEmptySelection");
     }
 
     public class ComboBoxSelector { }

@@ -505,17 +505,8 @@ namespace NationalInstruments.Controls
         public string Name { get; }
     }
 
-    /// <summary>The runtime's attached behaviour of string controls.</summary>
-    public static class StringControlBehavior
-    {
-        public static readonly RuntimeAttachedProperty UnformattedStringProperty = new RuntimeAttachedProperty("UnformattedString");
-        public static readonly RuntimeAttachedProperty TextDisplayModeProperty = new RuntimeAttachedProperty("TextDisplayMode");
-        public static readonly RuntimeAttachedProperty UseStringControlExtensionsProperty = new RuntimeAttachedProperty("UseStringControlExtensions");
-        public static readonly RuntimeAttachedProperty UseNewLineForLineEndingsProperty = new RuntimeAttachedProperty("UseNewLineForLineEndings");
-    }
-
     // More runtime controls the generated XAML names (only their types are used).
-    public class StringControl { }
+    public partial class StringControl : System.Windows.Controls.TextBox { }
     public class LVLinearProgressBar { }
     public class LVRadialProgressBar { }
     public partial class LVPasswordBox { }

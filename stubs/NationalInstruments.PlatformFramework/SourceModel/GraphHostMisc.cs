@@ -34,6 +34,8 @@ namespace NationalInstruments
         Common,
         /// <summary>A change the running panel feeds back to the model; the least important purpose.</summary>
         RuntimeFeedback,
+        /// <summary>A change made as a consequence of another (an item removed drops it from the selection).</summary>
+        Other,
         /// <summary>An edit the user makes in a control's view (its data).</summary>
         TransactionPurposeEditing,
         /// <summary>A change that is recorded for undo on its own.</summary>

@@ -18,6 +18,9 @@ namespace NationalInstruments.SourceModel
         Redone,
         Preview,
         ResumePreviewing,
+        Executing,
+        AboutToRollback,
+        Inconsistent,
 
         // The committed state under the name the boolean view models use.
         AfterCommit = Committed,
