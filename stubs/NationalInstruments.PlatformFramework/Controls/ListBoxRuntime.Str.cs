@@ -50,7 +50,7 @@ namespace NationalInstruments.Controls
             DependencyProperty.Register("SelectedIndex", typeof(int), typeof(NIListBox), new PropertyMetadata(-1));
 
         public static readonly DependencyProperty SelectedIndicesProperty =
-            DependencyProperty.Register("SelectedIndices", typeof(IList<int>), typeof(NIListBox), new PropertyMetadata(new List<int>()));
+            DependencyProperty.Register("SelectedIndices", typeof(IList<int>), typeof(NIListBox), new PropertyMetadata(System.Array.Empty<int>()));
 
         public static readonly DependencyProperty SelectionModeProperty =
             DependencyProperty.Register("SelectionMode", typeof(DataViewerSelectionMode), typeof(NIListBox));

@@ -369,7 +369,7 @@ namespace NationalInstruments.Controls
         Multiple = MultipleSelection
     }
 
-    /// <summary>The runtime list box (its members: ListBoxEditorHost.Str.cs).</summary>
+    /// <summary>The runtime list box (its members: Controls/ListBoxRuntime.Str.cs).</summary>
     public partial class NIListBox : System.Windows.Controls.ItemsControl
     {
     }
