@@ -21,6 +21,12 @@ namespace NationalInstruments.Controls.SourceModel
         /// than None reads back as Readwrite, not only this exact value.
         /// </summary>
         public const NumericPointerInteractionModes AllInteractionModes = (NumericPointerInteractionModes)15;
+
+        /// <summary>
+        /// The interaction mode of the editor's view: all modes, so roll and pitch can be dragged
+        /// there whatever the model's own InteractionMode is.
+        /// </summary>
+        public const NumericPointerInteractionModes EditModeDefault = AllInteractionModes;
         public static readonly PropertySymbol ValueSymbol;
         public static readonly PropertySymbol InteractionModeSymbol;
         public static readonly PropertySymbol UpperForegroundSymbol;

@@ -194,7 +194,6 @@ namespace NationalInstruments.Controls
     public class GaugeUInt64 : Gauge<ulong> { }
     public class GaugeSingle : Gauge<float> { }
     public class GaugeDouble : Gauge<double> { }
-    public class FuelGauge { }
     public class CustomDivision : NationalInstruments.Core.ScaleDivision
     {
         public CustomDivision()

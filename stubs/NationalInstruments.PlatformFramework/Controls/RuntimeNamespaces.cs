@@ -173,12 +173,40 @@ namespace NationalInstruments.DataValues
 
 namespace NationalInstruments.Controls.Rendering
 {
-    /// <summary>Where a plot's fill starts.</summary>
-    public enum FillBaseline
+    /// <summary>
+    /// Where a plot's fill starts: an enumeration object (one shared instance per baseline, null for
+    /// none), written and read by its name.
+    /// </summary>
+    public sealed class FillBaseline
     {
-        Zero,
-        NegativeInfinity,
-        PositiveInfinity
+        public static readonly FillBaseline Zero = new FillBaseline(nameof(Zero));
+        public static readonly FillBaseline NegativeInfinity = new FillBaseline(nameof(NegativeInfinity));
+        public static readonly FillBaseline PositiveInfinity = new FillBaseline(nameof(PositiveInfinity));
+
+        private readonly string _name;
+
+        private FillBaseline(string name)
+        {
+            _name = name;
+        }
+
+        /// <summary>The baseline of that name.</summary>
+        public static FillBaseline Parse(string name)
+        {
+            switch (name)
+            {
+                case nameof(Zero):
+                    return Zero;
+                case nameof(NegativeInfinity):
+                    return NegativeInfinity;
+                case nameof(PositiveInfinity):
+                    return PositiveInfinity;
+                default:
+                    throw new System.FormatException("No fill baseline is named '" + name + "'.");
+            }
+        }
+
+        public override string ToString() => _name;
     }
 }
 

@@ -17,33 +17,6 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments
 {
-    /// <summary>Why a transaction is made.</summary>
-    public enum TransactionPurpose
-    {
-        None,
-        /// <summary>A change that belongs with the user's last change (undone and redone with it).</summary>
-        UndoRedo,
-        User,
-        /// <summary>A change made for the user, as part of what the user did.</summary>
-        UserChange,
-        NonUser,
-        PropertyChange,
-        StateChange,
-        Compensating,
-        DataEdit,
-        Common,
-        /// <summary>A change the running panel feeds back to the model; the least important purpose.</summary>
-        RuntimeFeedback,
-        /// <summary>An edit the user makes in a control's view (its data).</summary>
-        TransactionPurposeEditing,
-        /// <summary>A change that is recorded for undo on its own.</summary>
-        Undoable,
-        /// <summary>A change of no particular kind.</summary>
-        General,
-        /// <summary>A change the editor makes by itself, not at the user's request.</summary>
-        System
-    }
-
     /// <summary>Converts between the model's visibility and WPF's.</summary>
     public static class SMVisibilityConverter
     {

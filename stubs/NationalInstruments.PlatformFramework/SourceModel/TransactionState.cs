@@ -1,7 +1,37 @@
 // Stands in for the host's transaction states: when a change is reported (committed, or while an
 // undo or a redo replays it). Undo is not rebuilt here, so every change is reported as committed.
+// Also why a transaction is made (its purpose).
 namespace NationalInstruments.SourceModel
 {
+    /// <summary>Why a transaction is made.</summary>
+    public enum TransactionPurpose
+    {
+        None,
+        /// <summary>A change that belongs with the user's last change (undone and redone with it).</summary>
+        UndoRedo,
+        User,
+        /// <summary>The user's own action, under the name the attitude view model uses.</summary>
+        UserAction = User,
+        /// <summary>A change made for the user, as part of what the user did.</summary>
+        UserChange,
+        NonUser,
+        PropertyChange,
+        StateChange,
+        Compensating,
+        DataEdit,
+        Common,
+        /// <summary>A change the running panel feeds back to the model; the least important purpose.</summary>
+        RuntimeFeedback,
+        /// <summary>An edit the user makes in a control's view (its data).</summary>
+        TransactionPurposeEditing,
+        /// <summary>A change that is recorded for undo on its own.</summary>
+        Undoable,
+        /// <summary>A change of no particular kind.</summary>
+        General,
+        /// <summary>A change the editor makes by itself, not at the user's request.</summary>
+        System
+    }
+
     public enum TransactionState
     {
         Committed,
