@@ -79,8 +79,7 @@ namespace NationalInstruments.Controls
     public class TankDouble : Tank<double> { }
 
     // Vehicle gauges and other single-type controls.
-    // Tachometer, Speedometer and Compass are WPF controls: VehicleControls.cs.
-    public class Odometer { }
+    // Tachometer, Speedometer and Compass are WPF controls: VehicleControls.cs; FuelGauge and Odometer: VehicleControls.Num.cs.
     public partial class AttitudeIndicator
     {
         public NumericPointerInteractionModes InteractionMode { get; set; }
