@@ -7,9 +7,30 @@ using System.Collections.Specialized;
 
 namespace NationalInstruments.Controls
 {
-    /// <summary>The runtime I/O name control (only the type is used).</summary>
-    public class IONameControl
+    /// <summary>
+    /// The runtime I/O name control: a WPF control (its model needs WindowsBase to load anyway), with
+    /// the properties its generated XAML and its view model set; no drawing.
+    /// </summary>
+    public class IONameControl : System.Windows.Controls.Control
     {
+        public bool AllowUndefinedValues { get; set; }
+
+        public bool ShowType { get; set; }
+
+        public bool ShowUserBrowse { get; set; }
+
+        public bool ShowUserCreateResource { get; set; }
+
+        public bool ShowUserRefresh { get; set; }
+
+        public NationalInstruments.ExecutionFramework.MultipleSelectionModes MultipleSelectionMode { get; set; }
+
+        /// <summary>The text of the selected resource.</summary>
+        public string SelectedResource { get; set; }
+
+        public bool IsReadOnly { get; set; }
+
+        public bool IsCaseSensitive { get; set; }
     }
 
     /// <summary>The instance data of a name control: named entries, and what identifies its resource; tells each change of the entries.</summary>
