@@ -29,5 +29,23 @@ namespace NationalInstruments.Controls.Tests
             Assert.Equal(enabled, SliderCommands.ShowTooltipCommand.CanExecute(parameter, selection, null, null));
             Assert.Equal(isChecked, parameter.IsChecked);
         }
+
+        // The editor's attitude view can be dragged whatever the model's own interaction mode: an
+        // indicator (None) and a control both get the model's edit-mode default.
+        [Theory]
+        [InlineData("None")]
+        [InlineData("Thumb")]
+        public void AttitudeView_StartsInTheModelsEditModeDefault_WhateverTheModelsInteractionMode(string mode)
+        {
+            var model = (AttitudeModel)XmlPersistence.Parse(
+                XElement.Parse($"<AttitudeIndicatorNew xmlns='{FrontPanelNamespaceSchema.ParsableNamespaceName}' Id='8' InteractionMode='[NumericPointerInteractionModes]{mode}' />"),
+                Program.CreateHost().GetSharedExportedValue<ParsedElementFactory>());
+
+            Assert.Equal(mode, model.InteractionMode.ToString());
+
+            var view = (AttitudeIndicator)new AttitudeViewModel(model).CreateView();
+
+            Assert.Equal(AttitudeModel.AllInteractionModes, view.InteractionMode);
+        }
     }
 }
