@@ -10,6 +10,17 @@ namespace NationalInstruments.Controls.Design
     /// </summary>
     public class IntervalPropertySymbolDataModel : PropertySymbolDataModel
     {
+        private static readonly PropertySymbolDataModelCreator _creator = new IntervalPropertySymbolDataModelCreator();
+
+        /// <summary>
+        /// Gets the property symbol data model creator for IntervalPropertySymbolDataModels.
+        /// </summary>
+        /// <returns>The model creator</returns>
+        public static PropertySymbolDataModelCreator GetCreator()
+        {
+            return _creator;
+        }
+
         /// <summary>
         /// Constructs the data model for the given elements and property symbol.
         /// </summary>
@@ -18,6 +29,12 @@ namespace NationalInstruments.Controls.Design
         public IntervalPropertySymbolDataModel(IEnumerable<Element> models, PropertySymbol property)
             : base(models, property)
         {
+        }
+
+        private sealed class IntervalPropertySymbolDataModelCreator : PropertySymbolDataModelCreator
+        {
+            protected override PropertySymbolDataModel ConstructDataModel(IEnumerable<Element> models, PropertySymbol property, System.Type propertyType, bool startTransaction) =>
+                new IntervalPropertySymbolDataModel(models, property);
         }
     }
 }

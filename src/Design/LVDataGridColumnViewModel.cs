@@ -17,7 +17,6 @@ using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
 using NationalInstruments.DynamicProperties;
-using NationalInstruments.Controls.SourceModel.Design;
 using NationalInstruments.DataTypes;
 using NationalInstruments.Controls.Primitives.Validation;
 using System.Windows.Threading;
@@ -578,6 +577,13 @@ namespace NationalInstruments.Controls.Design
                     NumericDisplayFormat.ComplexCartesian,
                 };
             }
+        }
+
+        /// <summary>
+        /// A column shows no label of its own (its header is set through Header), so there is no label font to set.
+        /// </summary>
+        public override void SetLabelFontToView()
+        {
         }
 
         /// <summary>

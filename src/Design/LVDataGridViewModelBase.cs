@@ -28,16 +28,31 @@ namespace NationalInstruments.Controls.Design
         /// </summary>
         protected LVDataGrid LVDataGridProxiedElement => ProxiedElement as LVDataGrid;
 
+        /// <summary>
+        /// Gets or sets the column selected in the grid (the editor sets it as the user selects a
+        /// column); null when none is.
+        /// </summary>
+        public LVDataGridColumnModel SelectedColumn { get; set; }
+
+        /// <summary>
+        /// Gets the view model of the selected column; null when no column is selected or the editor
+        /// has no view model for it.
+        /// </summary>
+        public LVDataGridColumnViewModel SelectedColumnViewModel =>
+            SelectedColumn == null ? null : EditControl?.TryGetViewModelForModel(SelectedColumn) as LVDataGridColumnViewModel;
+
         /// <inheritdoc/>
         public override void CreateCommandContent(ICommandPresentationContext context)
         {
             // The tabular commands come first; a derived grid then adds its own configuration pane
-            // commands after them.
+            // commands after them, and the selected column adds its commands last (they act on the
+            // grid's selection, rebound to the column).
             base.CreateCommandContent(context);
             using (context.AddConfigurationPaneContent())
             {
                 CreateAdditionalConfigurationPaneCommandContent(context);
             }
+            SelectedColumnViewModel?.CreateCommandContent(context);
         }
 
         /// <summary>

@@ -157,7 +157,7 @@ namespace NationalInstruments.Controls.Design
         /// <summary>
         /// Gets an <see cref="ICommandEx"/> to parameterize what the enter key does when typing into a string.
         /// </summary>
-        public static readonly ICommandEx EnterKeyBehaviorCommandInstance = new ShellCommandInstance(new ShellSelectionRelayCommand(HandleLimitToSingleLine, HandleCanLimitToSingleLine)
+        public static readonly ShellCommandInstance EnterKeyBehaviorCommandInstance = new ShellCommandInstance(new ShellSelectionRelayCommand(HandleLimitToSingleLine, HandleCanLimitToSingleLine)
         {
             LabelTitle = LocalizedStrings.StringControlCommands_EnterKeyBehaviorCommandName,
             UniqueId = "NI.ControlCommands:EnterKeyBehaviorCommand"

@@ -90,7 +90,7 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>Keeps, for each model, the observers registered for it.</summary>
-    public sealed class ModelNotificationManager
+    public sealed partial class ModelNotificationManager
     {
         private static readonly ConditionalWeakTable<Element, List<IModelObserver>> _observers = new ConditionalWeakTable<Element, List<IModelObserver>>();
 

@@ -128,7 +128,7 @@ namespace NationalInstruments.Controls
     }
 
     /// <summary>The runtime data grid column (named by its type in the generated XAML).</summary>
-    public class LVDataGridColumn
+    public partial class LVDataGridColumn
     {
     }
 

@@ -19,7 +19,7 @@ namespace NationalInstruments.Controls
 
     /// <summary>The width of a data column: pixels, a share of the rest (star) or automatic.</summary>
     [TypeConverter(typeof(DataViewerLengthConverter))]
-    public struct DataViewerLength : IEquatable<DataViewerLength>
+    public partial struct DataViewerLength : IEquatable<DataViewerLength>
     {
         public DataViewerLength(double value)
             : this(value, DataViewerLengthUnitType.Pixel)

@@ -158,6 +158,7 @@ namespace NationalInstruments.SourceModel
             {
                 return this;
             }
+            _committed = true;
             if (_outer != null)
             {
                 End();
@@ -172,6 +173,7 @@ namespace NationalInstruments.SourceModel
                 if (CancelReason != null)
                 {
                     RollBack();
+                    _reverted = true;
                     return this;
                 }
                 foreach (var item in _items.ToList())
@@ -187,7 +189,17 @@ namespace NationalInstruments.SourceModel
         }
 
         /// <summary>Puts back every change the committed transaction made, the last first.</summary>
-        public void RevertCommittedNestedTransaction() => RollBack();
+        public void RevertCommittedNestedTransaction()
+        {
+            RollBack();
+            _reverted = true;
+        }
+
+        private bool _committed;
+        private bool _reverted;
+
+        /// <summary>Whether the transaction was committed and has not been reverted since.</summary>
+        public bool CanRevertCommittedNestedTransaction => _committed && !_reverted;
 
         public void Dispose() => End();
 
@@ -248,7 +260,7 @@ namespace NationalInstruments.SourceModel
     {
     }
 
-    public sealed class TransactionManager : ITransactionManager
+    public sealed partial class TransactionManager : ITransactionManager
     {
         private object _interactiveTransactionOwner;
 

@@ -54,6 +54,8 @@ namespace NationalInstruments.CommonModel
         IncompatibleProperty,
         /// <summary>The binding is refused.</summary>
         Denied,
+        /// <summary>The type fits as it is.</summary>
+        DirectlyCompatible,
         /// <summary>The binding is decided when the document is checked in.</summary>
         RequiredOnCheckIn,
         /// <summary>The rule asked does not decide for this property.</summary>

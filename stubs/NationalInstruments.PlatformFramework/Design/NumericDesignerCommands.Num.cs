@@ -8,7 +8,7 @@ using NationalInstruments.Shell;
 
 namespace NationalInstruments.Design
 {
-    public static class NumericDesignerCommands
+    public static partial class NumericDesignerCommands
     {
         public static readonly ICommandEx ShowScaleCommand = Command("ShowScale", "checkBox");
 

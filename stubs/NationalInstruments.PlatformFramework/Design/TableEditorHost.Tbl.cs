@@ -243,7 +243,7 @@ namespace NationalInstruments.Shell
     }
 
     /// <summary>Shows a static text (a label) for a command.</summary>
-    public class StaticTextFactory : VisualFactory
+    public partial class StaticTextFactory : VisualFactory
     {
         public string Text { get; set; }
 

@@ -218,7 +218,14 @@ namespace NationalInstruments.SourceModel
         Yes = Allowed,
 
         /// <summary>Whether to begin is not known from here; the caller transacts at the top level.</summary>
-        Inconclusive
+        Inconclusive,
+
+        // The states under the names the data grid column's callers use: a new transaction may
+        // begin; one is open and the change joins it; none can be begun or joined; none is wanted.
+        New = Allowed,
+        CurrentTransactionGuaranteed = Disallowed,
+        CannotAccessCurrentTransaction = Failed,
+        Disabled = NoTransaction
     }
 
     /// <summary>A diagram terminal (the editor's data type picker may configure one).</summary>

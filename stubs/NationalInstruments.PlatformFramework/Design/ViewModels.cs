@@ -85,7 +85,7 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>A view model of an element that has no visual of its own in the panel (a division, a plot).</summary>
-    public abstract class NonVisualUIViewModel : ElementViewModel
+    public abstract partial class NonVisualUIViewModel : ElementViewModel
     {
         protected NonVisualUIViewModel(Element model)
             : base(model)

@@ -464,7 +464,7 @@ namespace NationalInstruments.PanelCommon.Design
     public static partial class LVSelectorCommands
     {
         public static readonly ICommandEx RingSelectorDataTypeCommand = new ShellRelayCommand { UniqueId = "LVSelector:RingSelectorDataType", LabelTitle = "DataType" };
-        public static readonly ICommandEx AllowUndefinedValuesCommand = new ShellRelayCommand { UniqueId = "LVSelector:AllowUndefinedValues", LabelTitle = "AllowUndefinedValues" };
+        public static readonly ISelectionCommand AllowUndefinedValuesCommand = new ShellRelayCommand { UniqueId = "LVSelector:AllowUndefinedValues", LabelTitle = "AllowUndefinedValues" };
         public static readonly ICommandEx UnlabeledValuesSubgroupCommand = new ShellRelayCommand { UniqueId = "LVSelector:UnlabeledValuesSubgroup", LabelTitle = "UnlabeledValues" };
         public static readonly ICommandEx NumericValueWidthCommand = new ShellRelayCommand { UniqueId = "LVSelector:NumericValueWidth", LabelTitle = "NumericValueWidth" };
         public static readonly ICommandEx DisplayDigitsCommand = new ShellRelayCommand { UniqueId = "LVSelector:DisplayDigits", LabelTitle = "DisplayDigits" };

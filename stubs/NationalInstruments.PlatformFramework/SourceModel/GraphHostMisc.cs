@@ -43,7 +43,11 @@ namespace NationalInstruments
         /// <summary>A change of no particular kind.</summary>
         General,
         /// <summary>A change the editor makes by itself, not at the user's request.</summary>
-        System
+        System,
+        /// <summary>A change that follows the model (e.g. the view catching up with it), not a user's edit.</summary>
+        ModelChange,
+        /// <summary>A change a command makes.</summary>
+        Command
     }
 
     /// <summary>Converts between the model's visibility and WPF's.</summary>
@@ -221,6 +225,9 @@ namespace NationalInstruments.SourceModel
     {
         /// <summary>Puts back every change the transaction made.</summary>
         void RevertCommittedNestedTransaction();
+
+        /// <summary>Whether the changes can still be put back (the transaction was committed and not reverted yet).</summary>
+        bool CanRevertCommittedNestedTransaction { get; }
     }
 
 
