@@ -1,5 +1,6 @@
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Core;
+using NationalInstruments.Design;
 
 namespace NationalInstruments.Controls.Design
 {
@@ -53,6 +54,21 @@ namespace NationalInstruments.Controls.Design
                 CreateAdditionalConfigurationPaneCommandContent(context);
             }
             SelectedColumnViewModel?.CreateCommandContent(context);
+        }
+
+        /// <inheritdoc/>
+        public override QueryResult<T> QueryService<T>()
+        {
+            var result = base.QueryService<T>();
+            // The type picker edits the data type of the selected column when its cell control is a
+            // numeric control or a selector.
+            var columnElement = SelectedColumn?.ColumnElement;
+            if (typeof(T) == typeof(IDataTypeGalleryEditor) && result.IsEmpty && SelectedColumnViewModel != null &&
+                (columnElement is NumericControlModel || columnElement is LVSelectorModel))
+            {
+                result = new QueryResult<T>(new NumericColumnDataTypeGalleryEditor(this) as T);
+            }
+            return result;
         }
 
         /// <summary>
