@@ -1,4 +1,6 @@
 using System.Linq;
+using NationalInstruments.Controls.Primitives.Validation;
+using NationalInstruments.DataTypes;
 using NationalInstruments.Controls.Design;
 using NationalInstruments.Controls.Example;
 using NationalInstruments.Controls.SourceModel;
@@ -12,9 +14,9 @@ namespace NationalInstruments.Controls.Tests
 {
     /// <summary>
     /// The data grid column commands as they act on the selected columns (the selection the grid's
-    /// commands are rebound to): whether the columns are read-only. (The grid itself, the column's
-    /// view, its header, type and data type pickers need WPF to run; a status indicator cannot be a
-    /// column's cell control here, see the report.)
+    /// commands are rebound to): whether the columns are read-only and whether their status
+    /// indicators show text; and the display formats a numeric column offers. (The grid itself,
+    /// the column's view, its header, type and data type pickers need WPF to run.)
     /// </summary>
     public class DataGridColumnEditorTests
     {
@@ -23,6 +25,24 @@ namespace NationalInstruments.Controls.Tests
             var column = LVDataGridColumnModel.Create(ElementCreateInfo.ForNew);
             column.IsReadOnly = isReadOnly;
             return column;
+        }
+
+        /// <summary>
+        /// The column with <paramref name="cellControl"/> as its cell control, held as the column's
+        /// ColumnElement expression. (The ColumnElement setter also makes the control read-only or
+        /// not through directionality names the stand-in keeps apart, so it can't run here.)
+        /// </summary>
+        private static LVDataGridColumnModel WithCellControl(LVDataGridColumnModel column, VisualModel cellControl)
+        {
+            column.SetPropertyExpression(LVDataGridColumnModel.ColumnElementSymbol, new ModelExpression(cellControl));
+            return column;
+        }
+
+        private static StatusIndicatorModel StatusIndicator(SMVisibility textVisibility)
+        {
+            var statusIndicator = StatusIndicatorModel.Create(ElementCreateInfo.ForNew);
+            statusIndicator.TextVisibility = textVisibility;
+            return statusIndicator;
         }
 
         private static IViewModel[] Selection(params LVDataGridColumnModel[] columns) =>
@@ -55,6 +75,48 @@ namespace NationalInstruments.Controls.Tests
 
             Assert.Equal(enabled, DataGridCommands.ColumnIsReadOnlyCommand.CanExecute(parameter, Selection(columns), null, null));
             Assert.Equal(isChecked, parameter.IsChecked);
+        }
+        [Theory]
+        [InlineData("string", false, "")] // only numeric cell controls restrict the formats
+        [InlineData("numeric", false, "Engineering FloatingPoint Scientific Binary StandardDotNetType ComplexCartesian")]
+        [InlineData("numeric", true, "ComplexCartesian StandardDotNetType")]
+        public void ColumnViewModel_OffersTheDisplayFormatsOfANumericColumn(string control, bool complex, string formats)
+        {
+            Program.CreateHost();
+            var column = WithCellControl(Column(), control == "numeric"
+                ? NumericTextBoxModel.Create(ElementCreateInfo.ForNew)
+                : StringControlModel.Create(ElementCreateInfo.ForNew));
+
+            var formatsSupported = new LVDataGridColumnViewModel(column).QueryService<IFormatsSupported>().FirstOrDefault();
+
+            Assert.Equal(formats, formatsSupported == null ? string.Empty
+                : string.Join(" ", formatsSupported.GetFormatsSupported(complex ? NITypes.ComplexDouble : NITypes.Double)));
+        }
+        [Theory]
+        [InlineData(false, SMVisibility.Collapsed)]
+        [InlineData(true, SMVisibility.Visible)]
+        public void DisplayStatusIndicatorTextCommand_ShowsOrCollapsesTheText(bool display, SMVisibility textVisibility)
+        {
+            Program.CreateHost();
+            var statusIndicator = StatusIndicator(display ? SMVisibility.Collapsed : SMVisibility.Visible);
+
+            DataGridCommands.DisplayStatusIndicatorTextCommand.Execute(
+                new CheckableCommandParameter { IsChecked = display }, Selection(WithCellControl(Column(), statusIndicator)), null, null);
+
+            Assert.Equal(textVisibility, statusIndicator.TextVisibility);
+        }
+
+        [Fact]
+        public void DisplayStatusIndicatorTextCommand_IsOnlyForColumnsOfStatusIndicators()
+        {
+            Program.CreateHost();
+            var parameter = new CheckableCommandParameter();
+            var stringColumn = WithCellControl(Column(), StringControlModel.Create(ElementCreateInfo.ForNew));
+
+            Assert.False(DataGridCommands.DisplayStatusIndicatorTextCommand.CanExecute(parameter, Selection(stringColumn), null, null));
+            Assert.True(DataGridCommands.DisplayStatusIndicatorTextCommand.CanExecute(
+                parameter, Selection(WithCellControl(Column(), StatusIndicator(SMVisibility.Hidden))), null, null));
+            Assert.False(parameter.IsChecked); // hidden text is not shown
         }
     }
 }
