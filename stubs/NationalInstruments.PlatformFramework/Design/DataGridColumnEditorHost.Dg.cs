@@ -1,9 +1,13 @@
 // Stands in for the host's side of a data grid column's editor: the attribute naming the models a
-// view model is for, the owner of an interactive (drag) transaction and how it hands over to a new
-// one, the notification manager seen through its interface, the scheduler of a column's element
-// template and what it asks of its target, the display formats a numeric editor offers, the type
-// picker, and the runtime column (a WPF object: only the column's view model makes one).
-// Plain: values are stored; the scheduler keeps its target (the editor, not here, runs it).
+// view model is for, the command content and services of view models without a visual, the type
+// picker and the configuration pane's header content, the progress bar limit commands, the owner
+// of an interactive (drag) transaction and how it hands over to a new one, the notification
+// manager seen through its interface, the scheduler of a column's element template and what it
+// asks of its target, the display formats a numeric editor offers, the runtime column (a WPF
+// object: only the column's view model makes one), the grid layout and static text factories'
+// settings, and the edit site a visual is shown in.
+// Plain: values are stored; the scheduler keeps its target (the editor, not here, runs it); the
+// header content goes with the pane's content.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
