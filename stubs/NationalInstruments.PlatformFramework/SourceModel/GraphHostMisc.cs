@@ -192,6 +192,9 @@ namespace NationalInstruments.SourceModel
     {
         /// <summary>Puts back every change the transaction made.</summary>
         void RevertCommittedNestedTransaction();
+
+        /// <summary>Whether the changes can still be put back (the transaction was committed and not reverted yet).</summary>
+        bool CanRevertCommittedNestedTransaction { get; }
     }
 
 

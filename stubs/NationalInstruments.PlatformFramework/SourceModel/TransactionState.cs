@@ -31,7 +31,11 @@ namespace NationalInstruments.SourceModel
         /// <summary>A change of no particular kind.</summary>
         General,
         /// <summary>A change the editor makes by itself, not at the user's request.</summary>
-        System
+        System,
+        /// <summary>A change that follows the model (e.g. the view catching up with it), not a user's edit.</summary>
+        ModelChange,
+        /// <summary>A change a command makes.</summary>
+        Command
     }
 
     public enum TransactionState
