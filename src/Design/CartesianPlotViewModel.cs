@@ -15,7 +15,7 @@ namespace NationalInstruments.Controls.Design
     /// <summary>
     /// Sets the view-model for the CartesianPlotModel
     /// </summary>
-    [ExportViewModel(ViewModelTarget.For(typeof(CartesianPlotModel), typeof(LabVIEWProvider)))]
+    [ExportViewModel(typeof(CartesianPlotModel), typeof(LabVIEWProvider))]
     public class CartesianPlotViewModel : RenderablePlotViewModel, IGraphViewModelComponent
     {
         /// <summary>

@@ -14,7 +14,7 @@ namespace NationalInstruments.Controls.Design
     /// The view-model for the ChartModel.
     /// </summary>
     [SharedResourcePolicy(typeof(GraphViewModel), SharedResourcePolicy.Always)]
-    [ExportViewModel(ViewModelTarget.For(typeof(ChartModel), typeof(LabVIEWProvider)))]
+    [ExportViewModel(typeof(ChartModel), typeof(LabVIEWProvider))]
     public class ChartViewModel : CartesianGraphViewModel
     {
         /// <summary>

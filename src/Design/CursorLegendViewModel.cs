@@ -9,6 +9,7 @@ using NationalInstruments.Controls.NativeTarget;
 using NationalInstruments.Controls.Primitives;
 using NationalInstruments.Controls.Shell;
 using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.Composition;
 using NationalInstruments.Core;
 using NationalInstruments.Design;
 using NationalInstruments.DynamicProperties;

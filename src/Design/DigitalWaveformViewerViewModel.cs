@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using NationalInstruments.DynamicProperties;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Design;
 using NationalInstruments.PanelCommon.Design;

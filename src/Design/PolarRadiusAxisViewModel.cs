@@ -227,7 +227,7 @@ namespace NationalInstruments.Controls.Design
         /// <summary>
         /// Throws if the axis has no major divisions or if they are not ScaleLabeledDivisions.
         /// </summary>
-        private Primitives.ValueFormatter ValuePresenterWithFont => ((ScaleLabeledDivisions)((Primitives.RangeScale)PolarRadiusAxisElement).MajorDivisions).LabelPresenter;
+        private ValueFormatter ValuePresenterWithFont => (ValueFormatter)((ScaleLabeledDivisions)((Primitives.RangeScale)PolarRadiusAxisElement).MajorDivisions).LabelPresenter;
 
         /// <summary>
         /// Sets the font of the axis labels.

@@ -45,20 +45,20 @@ namespace NationalInstruments.Controls
     }
 
     public class PolarGraph { }
-    public class PolarPlot { }
-    public class PolarAngularAxis { }
-    public class PolarRadiusAxis { }
+    public class PolarPlot : Primitives.RenderablePlot { }
+    public class PolarAngularAxis : Primitives.RangeScale { }
+    public class PolarRadiusAxis : Primitives.RangeScale { }
     public class IntensityGraph { }
     public class WaveformViewer { }
     public class DigitalWaveformViewer { }
     // DigitalTable: a WPF control, in Graph/GraphRuntime.Graph.cs.
     public class ScaleLegend { }
     public class Legend { }
-    public class Plot { }
+    public class Plot : Primitives.RenderablePlot { }
     public class LVGraphInteractionPalette { }
 
     /// <summary>A digital plot: a bus and its signals, each drawn by a renderer.</summary>
-    public class DigitalPlot
+    public class DigitalPlot : Primitives.PlotBase
     {
         public static readonly DependencyProperty GroupRendererProperty =
             DependencyProperty.Register("GroupRenderer", typeof(object), typeof(DigitalPlot));

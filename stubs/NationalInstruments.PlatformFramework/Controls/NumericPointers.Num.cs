@@ -153,35 +153,7 @@ namespace NationalInstruments.Controls
         public RangeLabeledDivisions MajorDivisions { get; set; } = new RangeLabeledDivisions();
     }
 
-    public partial class RangeLabeledDivisions
+    public partial class RangeLabeledDivisions : ScaleLabeledDivisions
     {
-        /// <summary>Presents the divisions' labels; null shows the values as they are.</summary>
-        public ValuePresenter LabelPresenter { get; set; }
-    }
-
-    /// <summary>Shows a value formatter's labels where a presenter is asked for.</summary>
-    public sealed class ValueFormatterPresenter : ValuePresenter
-    {
-        public ValueFormatterPresenter(ValueFormatter formatter)
-        {
-            Formatter = formatter;
-        }
-
-        public ValueFormatter Formatter { get; }
-
-        protected override Freezable CreateInstanceCore() => new ValueFormatterPresenter(Formatter);
-
-        public override string ToString() => Formatter?.ToString() ?? string.Empty;
-    }
-
-    public abstract partial class ValueFormatter
-    {
-        /// <summary>The runtime's formatters are label presenters: the formatter as one (null for none).</summary>
-        public static implicit operator ValuePresenter(ValueFormatter formatter) =>
-            formatter == null ? null : new ValueFormatterPresenter(formatter);
-
-        /// <summary>The formatter a presenter shows (null for none); a presenter of another kind is no formatter.</summary>
-        public static explicit operator ValueFormatter(ValuePresenter presenter) =>
-            presenter == null ? null : ((ValueFormatterPresenter)presenter).Formatter;
     }
 }

@@ -173,12 +173,29 @@ namespace NationalInstruments.DataValues
 
 namespace NationalInstruments.Controls.Rendering
 {
-    /// <summary>Where a plot's fill starts.</summary>
-    public enum FillBaseline
+    /// <summary>
+    /// Where a plot's fill starts: one of the named baselines (a class, so that "no baseline" is
+    /// null). Its text is its name; <see cref="Parse"/> reads it back.
+    /// </summary>
+    public sealed class FillBaseline
     {
-        Zero,
-        NegativeInfinity,
-        PositiveInfinity
+        public static readonly FillBaseline Zero = new FillBaseline("Zero");
+        public static readonly FillBaseline NegativeInfinity = new FillBaseline("NegativeInfinity");
+        public static readonly FillBaseline PositiveInfinity = new FillBaseline("PositiveInfinity");
+
+        private readonly string _name;
+
+        private FillBaseline(string name)
+        {
+            _name = name;
+        }
+
+        /// <summary>The named baseline <paramref name="text"/> stands for.</summary>
+        public static FillBaseline Parse(string text) =>
+            new[] { Zero, NegativeInfinity, PositiveInfinity }.FirstOrDefault(baseline => baseline._name == text)
+            ?? throw new FormatException("No fill baseline is named " + text);
+
+        public override string ToString() => _name;
     }
 }
 

@@ -5,9 +5,32 @@ using NationalInstruments.Core;
 
 namespace NationalInstruments.Controls
 {
-    /// <summary>Presents the label of a scale value (a WPF freezable).</summary>
-    public abstract class ValuePresenter : Freezable
+    /// <summary>
+    /// Presents the label of a scale value. Plain (not a WPF freezable): it can be frozen, and a
+    /// clone is an unfrozen copy. The padding (a WPF struct) is kept boxed.
+    /// </summary>
+    public abstract class ValuePresenter
     {
+        private object _padding;
+
+        /// <summary>Space around a label shown with this presenter.</summary>
+        public Thickness Padding
+        {
+            get => _padding is Thickness padding ? padding : default;
+            set => _padding = value;
+        }
+
+        public bool IsFrozen { get; private set; }
+
+        public void Freeze() => IsFrozen = true;
+
+        /// <summary>An unfrozen copy of the presenter.</summary>
+        public ValuePresenter Clone()
+        {
+            var clone = (ValuePresenter)MemberwiseClone();
+            clone.IsFrozen = false;
+            return clone;
+        }
     }
 
     /// <summary>Presents a custom division's label: its fixed text.</summary>
@@ -20,16 +43,17 @@ namespace NationalInstruments.Controls
 
         public string Label { get; }
 
-        protected override Freezable CreateInstanceCore() => new CustomDivisionLabelPresenter(Label);
-
         /// <summary>The label text.</summary>
         public override string ToString() => Label ?? string.Empty;
     }
 
-    /// <summary>The labeled divisions of a runtime scale: the label presenter property of a division.</summary>
-    public static class ScaleLabeledDivisions
+    /// <summary>The labeled divisions of a runtime scale: the presenter of their labels.</summary>
+    public class ScaleLabeledDivisions
     {
         public static readonly DependencyProperty LabelPresenterProperty = ScaleDivision.LabelPresenterProperty;
+
+        /// <summary>Presents the divisions' labels; null shows the values as they are.</summary>
+        public ValuePresenter LabelPresenter { get; set; }
     }
 
     public static class SMVisibilityConverter

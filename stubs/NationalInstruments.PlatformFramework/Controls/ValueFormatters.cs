@@ -12,18 +12,10 @@ namespace NationalInstruments.Controls
     /// Base of the runtime formatters; ToString gives the invariant text. The WPF values are kept
     /// boxed, so that a formatter can be made where WPF is not loaded.
     /// </summary>
-    public abstract partial class ValueFormatter
+    public abstract partial class ValueFormatter : ValuePresenter
     {
-        private object _padding;
         private object _fontStyle;
         private object _fontWeight;
-
-        /// <summary>Space around a label shown with this formatter.</summary>
-        public System.Windows.Thickness Padding
-        {
-            get => _padding is System.Windows.Thickness padding ? padding : default;
-            set => _padding = value;
-        }
 
         public System.Windows.Media.FontFamily FontFamily { get; set; }
         public double FontSize { get; set; }

@@ -37,7 +37,7 @@ namespace NationalInstruments.Design
         public virtual object CreateView() => null;
 
         /// <summary>Takes the view as this view model's and pushes every set property of the model onto it (none for no view).</summary>
-        protected void InitializeView(object view)
+        protected virtual void InitializeView(object view)
         {
             ProxiedElement = view;
             if (view == null)
@@ -73,7 +73,7 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>A view model of an element that has no visual of its own in the panel (a division, a plot).</summary>
-    public abstract class NonVisualUIViewModel : ElementViewModel
+    public abstract partial class NonVisualUIViewModel : ElementViewModel
     {
         protected NonVisualUIViewModel(Element model)
             : base(model)

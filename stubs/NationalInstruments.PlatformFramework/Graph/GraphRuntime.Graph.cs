@@ -111,10 +111,6 @@ namespace NationalInstruments.Controls
         public object Label { get; set; }
 
         public Primitives.IQueryableGraph GraphParent { get; set; }
-
-        public RangeLabeledDivisions MajorDivisions { get; set; }
-
-        public RangeDivisions MinorDivisions { get; set; }
     }
 
     /// <summary>The runtime digital table: shows a digital waveform's samples (a WPF control).</summary>

@@ -212,7 +212,7 @@ namespace NationalInstruments.SourceModel
         public TransactionRecruiter TransactionRecruiter => TransactionRecruiter.Instance;
 
         /// <summary>The host the element was made in; the stand-in has none.</summary>
-        public Composition.ICompositionHost Host => null;
+        public NationalInstruments.Composition.ICompositionHost Host => null;
 
         public void AddChild(Element child)
         {

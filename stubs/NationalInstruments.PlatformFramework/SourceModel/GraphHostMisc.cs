@@ -273,7 +273,7 @@ namespace NationalInstruments.SourceModel
 namespace NationalInstruments.Controls
 {
     // Axes of each value type, and the other runtime graph parts named by type.
-    public partial class Axis<T> { }
+    public partial class Axis<T> : Primitives.RangeScale { }
     public class AxisInt8 : Axis<sbyte> { }
     public class AxisUInt8 : Axis<byte> { }
     public class AxisInt16 : Axis<short> { }
@@ -287,8 +287,8 @@ namespace NationalInstruments.Controls
     public class AxisDateTime : Axis<PrecisionDateTime> { }
     public class GridLines { }
     public class ColorScaleMarker { }
-    public class ColorScaleDouble { }
-    public class DigitalSignalPlot { }
+    public class ColorScaleDouble : Primitives.RangeScale { }
+    public class DigitalSignalPlot : Primitives.PlotBase { }
     public class AngularValueFormatter { }
     public class DigitalPlotsForLegendConverter { }
 

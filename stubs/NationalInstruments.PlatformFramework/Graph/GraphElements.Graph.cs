@@ -1,0 +1,151 @@
+// Stands in for the host: the runtime graph parts (graphs, scales, plots, cursors, legends) as the
+// graph editor's view models name them. They are WPF elements because the view models make them
+// as views; the models that load here name only the plain leaf types (see Controls/GraphRuntime.cs).
+// Plain: members store what they are given.
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace NationalInstruments.Controls.Primitives
+{
+    /// <summary>The base of the runtime graphs.</summary>
+    public class GraphBase : Control
+    {
+    }
+
+    /// <summary>A graph whose scales, plots and cursors are laid out in layers.</summary>
+    public class LayeredGraph : GraphBase
+    {
+    }
+
+    /// <summary>The base of the runtime scales.</summary>
+    public class Scale : FrameworkElement
+    {
+    }
+
+    /// <summary>A scale that shows a range.</summary>
+    public class RangeScale : Scale
+    {
+        /// <summary>The labeled (major) divisions of the scale.</summary>
+        public RangeLabeledDivisions MajorDivisions { get; set; }
+
+        /// <summary>The unlabeled (minor) divisions of the scale.</summary>
+        public RangeDivisions MinorDivisions { get; set; }
+    }
+
+    /// <summary>A runtime plot.</summary>
+    public interface IPlot
+    {
+        bool AdjustHorizontalScale { get; }
+
+        bool AdjustVerticalScale { get; }
+
+        object Label { get; set; }
+
+        DataTemplate LabelTemplate { get; set; }
+
+        Visibility Visibility { get; set; }
+    }
+
+    /// <summary>Something that observes a plot (a cursor, a legend).</summary>
+    public interface IPlotObserver
+    {
+    }
+
+    /// <summary>The base of the runtime plots.</summary>
+    public class PlotBase : FrameworkElement, IPlot
+    {
+        public bool AdjustHorizontalScale { get; set; } = true;
+
+        public bool AdjustVerticalScale { get; set; } = true;
+
+        public object Label { get; set; }
+
+        public DataTemplate LabelTemplate { get; set; }
+    }
+
+    /// <summary>A plot drawn by renderers.</summary>
+    public interface IRenderablePlot
+    {
+    }
+
+    /// <summary>A plot drawn by renderers.</summary>
+    public class RenderablePlot : PlotBase, IRenderablePlot
+    {
+    }
+
+    /// <summary>The base of the runtime cursors.</summary>
+    public class CursorBase : FrameworkElement
+    {
+    }
+
+    /// <summary>A scale of a graph.</summary>
+    public interface IScale
+    {
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>A cursor that can watch several plots.</summary>
+    public class LVMultiPlotCursor : Primitives.CursorBase
+    {
+    }
+
+    /// <summary>The legend of a graph's cursors.</summary>
+    public class CursorLegend : Control
+    {
+    }
+
+    /// <summary>The axis of a digital graph.</summary>
+    public class DigitalAxis : Primitives.Scale
+    {
+    }
+
+    /// <summary>The runtime digital graph.</summary>
+    public class DigitalGraph : Primitives.GraphBase
+    {
+    }
+}
+
+namespace NationalInstruments.Controls.Primitives
+{
+    /// <summary>Where a scale sits relative to its target.</summary>
+    public enum RelativePosition
+    {
+        NearTarget,
+        FarTarget,
+        BeforeReference,
+        AfterReference
+    }
+
+    /// <summary>Something that holds children.</summary>
+    public interface ISupportChildren
+    {
+    }
+
+    /// <summary>A collection that tells before it changes and after.</summary>
+    public class NotifyingCollection<T> : System.Collections.ObjectModel.ObservableCollection<T>
+    {
+    }
+
+    /// <summary>A collection is about to change.</summary>
+    public class NotifyCollectionChangingEventArgs : EventArgs
+    {
+    }
+
+    /// <summary>A numeric control with a value and offset type.</summary>
+    public interface INumericControl<TValue, TOffset>
+    {
+        TValue Value { get; }
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>Formats the values of several plots together (a cursor's values).</summary>
+    public class ValueFormatterGroup : ValueFormatter
+    {
+    }
+}
