@@ -44,21 +44,21 @@ namespace NationalInstruments.Controls
         Signals
     }
 
-    public class PolarGraph { }
-    public class PolarPlot : Primitives.RenderablePlot { }
-    public class PolarAngularAxis : Primitives.RangeScale { }
-    public class PolarRadiusAxis : Primitives.RangeScale { }
-    public class IntensityGraph { }
+    public partial class PolarGraph { }
+    public partial class PolarPlot : Primitives.RenderablePlot { }
+    public partial class PolarAngularAxis : Primitives.RangeScale { }
+    public partial class PolarRadiusAxis : Primitives.RangeScale { }
+    public partial class IntensityGraph { }
     public class WaveformViewer { }
-    public class DigitalWaveformViewer { }
+    public partial class DigitalWaveformViewer { }
     // DigitalTable: a WPF control, in Graph/GraphRuntime.Graph.cs.
-    public class ScaleLegend { }
-    public class Legend { }
-    public class Plot : Primitives.RenderablePlot { }
+    public partial class ScaleLegend { }
+    public partial class Legend { }
+    public partial class Plot : Primitives.RenderablePlot { }
     public class LVGraphInteractionPalette { }
 
     /// <summary>A digital plot: a bus and its signals, each drawn by a renderer.</summary>
-    public class DigitalPlot : Primitives.PlotBase
+    public partial class DigitalPlot : Primitives.PlotBase
     {
         public static readonly DependencyProperty GroupRendererProperty =
             DependencyProperty.Register("GroupRenderer", typeof(object), typeof(DigitalPlot));

@@ -90,10 +90,10 @@ namespace NationalInstruments.Controls
 
     // Scales, divisions and annotations.
     public partial class NumericScale { }
-    public class RangeDivisions { }
+    public partial class RangeDivisions { }
     public partial class RangeLabeledDivisions { }
     public class AngularRangeLabeledDivisions { }
-    public class RangeAnnotation { }
+    public partial class RangeAnnotation { }
 
     /// <summary>How a pointer's value snaps to the scale.</summary>
     public enum NumericCoercionMode

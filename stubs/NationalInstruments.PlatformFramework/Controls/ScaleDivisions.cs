@@ -48,7 +48,7 @@ namespace NationalInstruments.Controls
     }
 
     /// <summary>The labeled divisions of a runtime scale: the presenter of their labels.</summary>
-    public class ScaleLabeledDivisions
+    public partial class ScaleLabeledDivisions
     {
         public static readonly DependencyProperty LabelPresenterProperty = ScaleDivision.LabelPresenterProperty;
 

@@ -270,7 +270,7 @@ namespace NationalInstruments.DataInfrastructure.Primitives
 namespace NationalInstruments.Controls.Data
 {
     /// <summary>Maps values of a range to positions.</summary>
-    public interface IRangeDataMapper<T>
+    public partial interface IRangeDataMapper<T>
     {
     }
 }

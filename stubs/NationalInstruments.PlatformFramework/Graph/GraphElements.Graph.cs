@@ -10,22 +10,22 @@ using System.Windows.Controls;
 namespace NationalInstruments.Controls.Primitives
 {
     /// <summary>The base of the runtime graphs.</summary>
-    public class GraphBase : Control
+    public partial class GraphBase : Control
     {
     }
 
     /// <summary>A graph whose scales, plots and cursors are laid out in layers.</summary>
-    public class LayeredGraph : GraphBase
+    public partial class LayeredGraph : GraphBase
     {
     }
 
     /// <summary>The base of the runtime scales.</summary>
-    public class Scale : FrameworkElement
+    public partial class Scale : FrameworkElement, IScale
     {
     }
 
     /// <summary>A scale that shows a range.</summary>
-    public class RangeScale : Scale
+    public partial class RangeScale : Scale
     {
         /// <summary>The labeled (major) divisions of the scale.</summary>
         public RangeLabeledDivisions MajorDivisions { get; set; }
@@ -37,6 +37,8 @@ namespace NationalInstruments.Controls.Primitives
     /// <summary>A runtime plot.</summary>
     public interface IPlot
     {
+        int Index { get; }
+
         bool AdjustHorizontalScale { get; }
 
         bool AdjustVerticalScale { get; }
@@ -54,7 +56,7 @@ namespace NationalInstruments.Controls.Primitives
     }
 
     /// <summary>The base of the runtime plots.</summary>
-    public class PlotBase : FrameworkElement, IPlot
+    public partial class PlotBase : FrameworkElement, IPlot
     {
         public bool AdjustHorizontalScale { get; set; } = true;
 
@@ -66,17 +68,17 @@ namespace NationalInstruments.Controls.Primitives
     }
 
     /// <summary>A plot drawn by renderers.</summary>
-    public interface IRenderablePlot
+    public partial interface IRenderablePlot
     {
     }
 
     /// <summary>A plot drawn by renderers.</summary>
-    public class RenderablePlot : PlotBase, IRenderablePlot
+    public partial class RenderablePlot : PlotBase, IRenderablePlot
     {
     }
 
     /// <summary>The base of the runtime cursors.</summary>
-    public class CursorBase : FrameworkElement
+    public partial class CursorBase : FrameworkElement
     {
     }
 
@@ -89,22 +91,22 @@ namespace NationalInstruments.Controls.Primitives
 namespace NationalInstruments.Controls
 {
     /// <summary>A cursor that can watch several plots.</summary>
-    public class LVMultiPlotCursor : Primitives.CursorBase
+    public partial class LVMultiPlotCursor : Primitives.CursorBase
     {
     }
 
     /// <summary>The legend of a graph's cursors.</summary>
-    public class CursorLegend : Control
+    public partial class CursorLegend : Control
     {
     }
 
     /// <summary>The axis of a digital graph.</summary>
-    public class DigitalAxis : Primitives.Scale
+    public partial class DigitalAxis : Primitives.Scale
     {
     }
 
     /// <summary>The runtime digital graph.</summary>
-    public class DigitalGraph : Primitives.GraphBase
+    public partial class DigitalGraph : Primitives.GraphBase
     {
     }
 }
@@ -126,12 +128,12 @@ namespace NationalInstruments.Controls.Primitives
     }
 
     /// <summary>A collection that tells before it changes and after.</summary>
-    public class NotifyingCollection<T> : System.Collections.ObjectModel.ObservableCollection<T>
+    public partial class NotifyingCollection<T> : System.Collections.ObjectModel.ObservableCollection<T>
     {
     }
 
     /// <summary>A collection is about to change.</summary>
-    public class NotifyCollectionChangingEventArgs : EventArgs
+    public partial class NotifyCollectionChangingEventArgs : EventArgs
     {
     }
 

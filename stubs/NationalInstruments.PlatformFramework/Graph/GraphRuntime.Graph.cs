@@ -45,12 +45,12 @@ namespace NationalInstruments.Controls.Rendering
 namespace NationalInstruments.Controls.Primitives
 {
     /// <summary>A graph its axes can be asked about (the parent of an axis).</summary>
-    public interface IQueryableGraph
+    public partial interface IQueryableGraph
     {
     }
 
     /// <summary>An axis of a cartesian graph.</summary>
-    public interface ICartesianAxis
+    public partial interface ICartesianAxis
     {
         object Label { get; }
 
@@ -142,12 +142,9 @@ namespace NationalInstruments.Controls
 namespace NationalInstruments
 {
     /// <summary>The runtime cartesian graph: a WPF element holding its axes and the renderables drawn in it.</summary>
-    public partial class Graph : FrameworkElement
+    public partial class Graph : NationalInstruments.Controls.Primitives.LayeredGraph
     {
         private readonly Dictionary<Orientation, object> _defaultAxes = new Dictionary<Orientation, object>();
-
-        /// <summary>The graph's children (axes, plots, renderables).</summary>
-        public IList<object> Children { get; } = new List<object>();
 
         /// <summary>The default axis of <paramref name="orientation"/>, made the first time it is asked for.</summary>
         public object GetDefaultAxis(Orientation orientation)

@@ -285,10 +285,10 @@ namespace NationalInstruments.Controls
     public class AxisSingle : Axis<float> { }
     public class AxisDouble : Axis<double> { }
     public class AxisDateTime : Axis<PrecisionDateTime> { }
-    public class GridLines { }
-    public class ColorScaleMarker { }
-    public class ColorScaleDouble : Primitives.RangeScale { }
-    public class DigitalSignalPlot : Primitives.PlotBase { }
+    public partial class GridLines { }
+    public partial class ColorScaleMarker { }
+    public partial class ColorScaleDouble : Primitives.RangeScale { }
+    public partial class DigitalSignalPlot : Primitives.PlotBase { }
     public class AngularValueFormatter { }
     public class DigitalPlotsForLegendConverter { }
 
