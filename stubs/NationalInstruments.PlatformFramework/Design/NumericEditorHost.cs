@@ -10,7 +10,7 @@ namespace NationalInstruments.Design
     {
         public abstract PlatformVisual EditPanel { get; }
 
-        public abstract IViewModel FindOrCreateViewModelForModel(IViewModel parent, Element model);
+        public abstract IViewModel FindOrCreateViewModelForModel(IViewModel parentView, Element element);
 
         public abstract void RegisterDesignerItem(object designerItem, Element model);
 

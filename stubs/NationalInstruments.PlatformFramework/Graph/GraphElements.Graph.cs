@@ -151,3 +151,23 @@ namespace NationalInstruments.Controls
     {
     }
 }
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>Formats the values of a time scale as time stamps.</summary>
+    public class LVTimeStampFormatter : ValueFormatter
+    {
+        /// <summary>Whether the values are shown as time stamps (not as numbers).</summary>
+        public bool UseTimeStamp { get; set; }
+    }
+}
+
+namespace NationalInstruments.SourceModel
+{
+    public static class GraphElementTreeExtensions
+    {
+        /// <summary>The nearest ancestor of <paramref name="element"/> that is a <typeparamref name="T"/>, searching up to the root.</summary>
+        public static T GetFirstAncestorOfType<T>(this Element element) where T : class =>
+            element.GetFirstAncestorOfType<T>(StopAtAncestor.Root);
+    }
+}

@@ -289,7 +289,7 @@ namespace NationalInstruments.Controls
     public partial class ColorScaleMarker { }
     public partial class ColorScaleDouble : Primitives.RangeScale { }
     public partial class DigitalSignalPlot : Primitives.PlotBase { }
-    public class AngularValueFormatter { }
+    public class AngularValueFormatter : ValueFormatter { }
     public class DigitalPlotsForLegendConverter { }
 
     public class RadialAxis
