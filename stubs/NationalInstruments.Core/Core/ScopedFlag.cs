@@ -16,6 +16,12 @@ namespace NationalInstruments.Core
 
         public bool IsSet => _count > 0;
 
+        /// <summary>Sets the flag for <paramref name="reason"/> until the result is disposed.</summary>
+        public IDisposable SetFlag(string reason, int id = 0) => SetFlag();
+
+        /// <summary>Sets the flag (it may already be set) until the result is disposed.</summary>
+        public IDisposable TrySetFlag(string reason, int id = 0) => SetFlag();
+
         public IDisposable SetFlag()
         {
             _count++;

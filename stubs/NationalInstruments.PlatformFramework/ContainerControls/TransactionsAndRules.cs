@@ -241,6 +241,9 @@ namespace NationalInstruments.SourceModel
 
         /// <summary>Whether an atomic action is in progress.</summary>
         bool InAtomicAction { get; }
+
+        /// <summary>The owner of the interactive transaction in progress; null when none is.</summary>
+        object InteractiveTransactionOwner { get; }
     }
 
     /// <summary>The owner of an interactive transaction.</summary>
@@ -248,7 +251,7 @@ namespace NationalInstruments.SourceModel
     {
     }
 
-    public sealed class TransactionManager : ITransactionManager
+    public sealed partial class TransactionManager : ITransactionManager
     {
         private object _interactiveTransactionOwner;
 

@@ -49,7 +49,7 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>The font settings of a control's content.</summary>
-    public static class ContentFontSettingCommand
+    public static partial class ContentFontSettingCommand
     {
         public static readonly ICommandEx ContentFontSubgroupCommand =
             new ShellRelayCommand { UniqueId = "ContentFontSetting:ContentFontSubgroup", LabelTitle = "ContentFont" };

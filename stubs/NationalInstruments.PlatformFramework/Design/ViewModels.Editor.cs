@@ -209,7 +209,15 @@ namespace NationalInstruments.SourceModel
         Forbidden = Failed,
 
         /// <summary>The model does not want a transaction begun now.</summary>
-        NoTransaction
+        NoTransaction,
+
+        // The states under the names the graph editor uses.
+        BeginsNewTransaction = Allowed,
+        BeginTransaction = Allowed,
+        RequiresTransaction = Allowed,
+        NoActiveTransaction = Allowed,
+        TransactionExists = Disallowed,
+        DeclineTransaction = NoTransaction
     }
 
     /// <summary>A diagram terminal (the editor's data type picker may configure one).</summary>

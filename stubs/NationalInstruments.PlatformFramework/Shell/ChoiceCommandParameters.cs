@@ -22,6 +22,8 @@ namespace NationalInstruments.Shell
     public interface IChoiceCommandParameter : ICommandParameter
     {
         object Chosen { get; set; }
+
+        IEnumerable<ChoiceCommandParameterChoice> Choices { get; set; }
     }
 
     /// <summary>The parameter of a choice command: its choices and the chosen value.</summary>
@@ -30,6 +32,13 @@ namespace NationalInstruments.Shell
         public IEnumerable<ChoiceCommandParameterChoice> Choices { get; set; } = Enumerable.Empty<ChoiceCommandParameterChoice>();
 
         public object Chosen { get; set; }
+
+        /// <summary>The chosen value (the name some callers use).</summary>
+        public object Value
+        {
+            get => Chosen;
+            set => Chosen = value;
+        }
 
         /// <summary>Sets the chosen value when the parameter can hold one.</summary>
         public static object GetChosen(ICommandParameter parameter) => (parameter as IChoiceCommandParameter)?.Chosen;
@@ -52,6 +61,12 @@ namespace NationalInstruments.Core
         /// <param name="value">The value the choice stands for.</param>
         /// <param name="image">The image shown for the choice (a WPF image source), or null.</param>
         /// <param name="label">The label shown for the choice.</param>
+        /// <summary>A choice without an image, labeled with <paramref name="label"/>'s text.</summary>
+        public ChoiceCommandParameterChoice(object value, object label)
+            : this(value, null, label?.ToString())
+        {
+        }
+
         public ChoiceCommandParameterChoice(object value, object image, string label)
         {
             Value = value;

@@ -35,6 +35,13 @@ namespace NationalInstruments.Shell
     {
         public bool? IsChecked { get; set; }
 
+        /// <summary>The checked state (the name some callers use).</summary>
+        public bool? Value
+        {
+            get => IsChecked;
+            set => IsChecked = value;
+        }
+
         /// <summary>Sets the checked state when the parameter can hold one.</summary>
         public static void SetChecked(ICommandParameter parameter, bool? isChecked)
         {

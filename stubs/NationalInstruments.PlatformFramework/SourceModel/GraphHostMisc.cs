@@ -21,6 +21,12 @@ namespace NationalInstruments
     public enum TransactionPurpose
     {
         None,
+        /// <summary>Graph editor purposes: low-level input, a standard change, an interactive change, a user command, a cosmetic change.</summary>
+        LowLevelInput,
+        Standard,
+        Interactive,
+        UserCommand,
+        Cosmetic,
         /// <summary>A change that belongs with the user's last change (undone and redone with it).</summary>
         UndoRedo,
         User,
@@ -315,7 +321,7 @@ namespace NationalInstruments.Controls
     }
 
     // Attached-property owners named in the generated XAML.
-    public static class GraphContextMenuManager
+    public static partial class GraphContextMenuManager
     {
         public static readonly DependencyProperty AttachContextMenuProperty = Attached("AttachContextMenu", typeof(bool));
         public static readonly DependencyProperty CursorLegendProperty = Attached("CursorLegend", typeof(object));
@@ -328,13 +334,13 @@ namespace NationalInstruments.Controls
             DependencyProperty.RegisterAttached(name, type, typeof(GraphContextMenuManager));
     }
 
-    public static class LVRuntimeGraphManager
+    public static partial class LVRuntimeGraphManager
     {
         public static readonly DependencyProperty GraphProperty =
             DependencyProperty.RegisterAttached("Graph", typeof(object), typeof(LVRuntimeGraphManager));
     }
 
-    public static class ScaleLegendCommandHost
+    public static partial class ScaleLegendCommandHost
     {
         public static readonly DependencyProperty ActualAdjusterProperty =
             DependencyProperty.RegisterAttached("ActualAdjuster", typeof(object), typeof(ScaleLegendCommandHost));
@@ -343,13 +349,13 @@ namespace NationalInstruments.Controls
             DependencyProperty.RegisterAttached("DisableMappingChanges", typeof(bool), typeof(ScaleLegendCommandHost));
     }
 
-    public static class AxisHelpers
+    public static partial class AxisHelpers
     {
         public static readonly DependencyProperty OwnerIsChartProperty =
             DependencyProperty.RegisterAttached("OwnerIsChart", typeof(bool), typeof(AxisHelpers));
     }
 
-    public static class GraphConfiguration
+    public static partial class GraphConfiguration
     {
         public static readonly DependencyProperty IsAntiAliasedProperty =
             DependencyProperty.RegisterAttached("IsAntiAliased", typeof(bool), typeof(GraphConfiguration), new PropertyMetadata(true));
