@@ -1,5 +1,6 @@
 // Stands in for the host's visual factories: a factory makes the WPF element that presents a
 // command (in the ribbon or the configuration pane), with or without a label.
+using System;
 using NationalInstruments.Core;
 
 namespace NationalInstruments.Controls.Shell
@@ -35,6 +36,24 @@ namespace NationalInstruments.Controls.Shell
     /// <summary>The color picker a color command shows.</summary>
     public class ShellColorBox : System.Windows.Controls.Control
     {
+        private System.Windows.Media.Brush _brush;
+
+        /// <summary>The brush picked; setting it raises <see cref="BrushChanged"/>.</summary>
+        public System.Windows.Media.Brush Brush
+        {
+            get => _brush;
+            set
+            {
+                _brush = value;
+                BrushChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>The color of the brush picked (transparent for none or a brush that is not solid).</summary>
+        public System.Windows.Media.Color Color => (_brush as System.Windows.Media.SolidColorBrush)?.Color ?? System.Windows.Media.Colors.Transparent;
+
+        public event EventHandler BrushChanged;
+
         public bool ColorOnly { get; set; }
 
         public bool ShowMoreColors { get; set; }

@@ -443,6 +443,9 @@ namespace NationalInstruments.Design
     /// <summary>Lays out a group's entries in columns.</summary>
     public class NColumnLayoutFactory : VisualFactory
     {
+        /// <summary>The space between the columns.</summary>
+        public double ColumnSpacing { get; set; }
+
         public IEnumerable<System.Windows.Controls.ColumnDefinition> ColumnDefinitions { get; set; } =
             Enumerable.Empty<System.Windows.Controls.ColumnDefinition>();
 
@@ -461,6 +464,8 @@ namespace NationalInstruments.Design
     /// <summary>Makes a button for a command, with its image.</summary>
     public class ButtonFactory : VisualFactory
     {
+        public static ButtonFactory ForConfigurationPane { get; } = new ButtonFactory();
+
         // Held as objects: the size and stretch are WPF value types, and this type must load without WPF.
         private object _imageSize;
         private object _imageStretch;

@@ -37,6 +37,7 @@ namespace NationalInstruments.Design
         public static readonly ICommandEx VisualStyleGroupCommand = Group("VisualStyle");
         public static readonly ICommandEx FormatGroupCommand = Group("Format");
         public static readonly ICommandEx BehaviorGroupCommand = Group("Behavior");
+        public static readonly ICommandEx PlotsGroupCommand = Group("Plots");
         public static readonly ICommandEx LayoutGroupCommand = Group("Layout");
         public static readonly ICommandEx ScaleGroupCommand = Group("Scale");
         public static readonly ICommandEx DefaultGroupCommand = Group("Default");
@@ -76,6 +77,8 @@ namespace NationalInstruments.Design
     public class CheckBoxFactory : VisualFactory
     {
         public static CheckBoxFactory ForConfigurationPane { get; } = new CheckBoxFactory();
+
+        public SMThickness Margin { get; set; }
 
         protected override PlatformVisual CreateVisual() => new System.Windows.Controls.CheckBox();
     }

@@ -110,7 +110,7 @@ namespace NationalInstruments.DataValues
 namespace NationalInstruments.PanelCommon.Design
 {
     /// <summary>Commands the panel controls share.</summary>
-    public static class PanelCommonCommands
+    public static partial class PanelCommonCommands
     {
         /// <summary>Shows the type name of the selected element in the configuration pane header.</summary>
         public static readonly ICommandEx HeaderTypeNameCommand = new ShellRelayCommand { UniqueId = "NI.PanelCommonCommands.HeaderTypeNameCommand", LabelTitle = "TypeName" };

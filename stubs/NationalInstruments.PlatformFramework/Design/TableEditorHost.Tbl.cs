@@ -314,6 +314,8 @@ namespace NationalInstruments.Design
     /// <summary>Shows a choice command as a combo box.</summary>
     public class ChoiceComboBoxFactory : VisualFactory
     {
+        public static ChoiceComboBoxFactory ForConfigurationPane { get; } = new ChoiceComboBoxFactory();
+
         public SMThickness Margin { get; set; }
 
         protected override PlatformVisual CreateVisual() => new System.Windows.Controls.ComboBox();

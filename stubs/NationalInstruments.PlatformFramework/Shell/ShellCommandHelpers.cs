@@ -8,14 +8,38 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Shell
 {
+    /// <summary>
+    /// The selection helpers as extension methods (<see cref="ShellCommandHelpers"/> has them as
+    /// plain static methods, which is how a `using static` caller names them).
+    /// </summary>
+    public static class ShellCommandSelectionExtensions
+    {
+        public static IEnumerable<T> GetSelectedModels<T>(this IEnumerable<IViewModel> selection) =>
+            ShellCommandHelpers.GetSelectedModels<T>(selection);
+
+        public static TValue? GetSelectedValue<TModel, TValue>(this IEnumerable<IViewModel> selection, Func<TModel, TValue> getValue)
+            where TValue : struct => ShellCommandHelpers.GetSelectedValue(selection, getValue);
+
+        public static TValue? GetSelectedValue<TModel, TValue>(this IEnumerable<TModel> models, IEqualityComparer<TValue> comparer, Func<TModel, TValue> getValue)
+            where TValue : struct => ShellCommandHelpers.GetSelectedValue(models, comparer, getValue);
+
+        /// <summary>The value every model has, or null when they differ or there are none.</summary>
+        public static TValue GetSelectedValueClass<TModel, TValue>(this IEnumerable<TModel> models, Func<TModel, TValue> getValue)
+            where TValue : class
+        {
+            var values = models.Select(getValue).Distinct().Take(2).ToList();
+            return values.Count == 1 ? values[0] : null;
+        }
+    }
+
     public static class ShellCommandHelpers
     {
         /// <summary>The models of the selected view models that are of type T.</summary>
-        public static IEnumerable<T> GetSelectedModels<T>(this IEnumerable<IViewModel> selection) =>
+        public static IEnumerable<T> GetSelectedModels<T>(IEnumerable<IViewModel> selection) =>
             selection.Select(viewModel => viewModel.Model).OfType<T>().ToList();
 
         /// <summary>The value every selected T model has, or null when they differ or there is none.</summary>
-        public static TValue? GetSelectedValue<TModel, TValue>(this IEnumerable<IViewModel> selection, Func<TModel, TValue> getValue)
+        public static TValue? GetSelectedValue<TModel, TValue>(IEnumerable<IViewModel> selection, Func<TModel, TValue> getValue)
             where TValue : struct
         {
             var values = selection.GetSelectedModels<TModel>().Select(getValue).Distinct().Take(2).ToList();
@@ -32,7 +56,7 @@ namespace NationalInstruments.Shell
 
         /// <summary>Runs the action on every element inside one transaction, committed at the end.</summary>
         /// <summary>The value every model has (compared by <paramref name="comparer"/>, the default when null); null when they differ or there are none.</summary>
-        public static TValue? GetSelectedValue<TModel, TValue>(this IEnumerable<TModel> models, IEqualityComparer<TValue> comparer, Func<TModel, TValue> getValue)
+        public static TValue? GetSelectedValue<TModel, TValue>(IEnumerable<TModel> models, IEqualityComparer<TValue> comparer, Func<TModel, TValue> getValue)
             where TValue : struct
         {
             var values = models.Select(getValue).Distinct(comparer ?? EqualityComparer<TValue>.Default).Take(2).ToList();
