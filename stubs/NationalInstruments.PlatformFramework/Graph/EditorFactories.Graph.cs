@@ -13,18 +13,6 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Controls.Shell
 {
-    /// <summary>A command shown as a gallery of choices.</summary>
-    public class GalleryCommand : ShellSelectionRelayCommand
-    {
-        public GalleryCommand(CanExecuteSelectionCommandHandler canExecute, SelectionCommandHandler execute, IEnumerable<ChoiceCommandParameterChoice> choices)
-            : base(execute, canExecute)
-        {
-            Choices = choices.ToList();
-        }
-
-        public IList<ChoiceCommandParameterChoice> Choices { get; }
-    }
-
     /// <summary>Presents a gallery command.</summary>
     public class GalleryFactory : VisualFactory
     {
@@ -107,6 +95,40 @@ namespace NationalInstruments.Design
         protected ShapeViewModel(Element model)
             : base(model)
         {
+        }
+    }
+}
+
+namespace NationalInstruments.Controls.Converters
+{
+    /// <summary>A cursor's position: one value per axis.</summary>
+    public class CursorValue
+    {
+        public CursorValue(System.Collections.IList list)
+        {
+            List = list;
+        }
+
+        public System.Collections.IList List { get; }
+    }
+
+    /// <summary>Converts a cursor's position to and from its text (the values, invariant, separated by ';').</summary>
+    public static class CursorValueConverter
+    {
+        public static string ListToString(System.Collections.IList values) =>
+            values == null ? null : string.Join(";", values.Cast<object>().Select(value => Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)));
+
+        /// <summary>The position the text stands for; a value that is no number stays text. Null for no text.</summary>
+        public static CursorValue CursorValueFromString(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return null;
+            }
+            var values = text.Split(';')
+                .Select(part => double.TryParse(part, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var number) ? (object)number : part)
+                .ToList();
+            return new CursorValue(values);
         }
     }
 }
