@@ -610,3 +610,18 @@ namespace NationalInstruments
             (down ? PlotAreaMouseLeftButtonDown : PlotAreaMouseLeftButtonUp)?.Invoke(this, e);
     }
 }
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>The runtime intensity graph: cartesian axes, a color scale and cursors over its plot area.</summary>
+    public partial class IntensityGraph : LayeredGraph
+    {
+        public NotifyingCollection<object> Axes { get; } = new NotifyingCollection<object>();
+
+        public ColorScaleDouble ColorScale { get; set; }
+
+        public Thickness DesiredPlotAreaMargin { get; set; }
+
+        public Thickness PlotAreaMargin { get; set; }
+    }
+}
