@@ -114,7 +114,8 @@ namespace NationalInstruments.Controls.Rendering
     {
         Leading,
         Center,
-        Trailing
+        Trailing,
+        Edge
     }
 
     /// <summary>The base of the plot renderers.</summary>

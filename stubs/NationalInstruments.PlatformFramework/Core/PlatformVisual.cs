@@ -17,6 +17,18 @@ namespace NationalInstruments.Core
         /// <summary>The platform element (a WPF UIElement), or null for <see cref="NullVisual"/>.</summary>
         public object Visual => _visual;
 
+        /// <summary>Whether this stands for no visual.</summary>
+        public bool IsEmpty => _visual == null;
+
+        /// <summary>The children of the visual (a WPF panel's children; none for another visual).</summary>
+        public System.Collections.Generic.IEnumerable<object> Children =>
+            _visual is System.Windows.Controls.Panel panel
+                ? System.Linq.Enumerable.Cast<object>(panel.Children)
+                : System.Linq.Enumerable.Empty<object>();
+
+        /// <summary>The visual that stands for <paramref name="element"/> (the null visual for null).</summary>
+        public static PlatformVisual CastToVisual(object element) => element == null ? NullVisual : new PlatformVisual(element);
+
         /// <summary>The platform element itself (a WPF element here).</summary>
         public object AsPlatformSpecificView => _visual;
 

@@ -138,6 +138,17 @@ namespace NationalInstruments.Design
         /// <summary>The items selected, in the order they were selected.</summary>
         public IReadOnlyList<object> SelectedItems => _selectedItems;
 
+        /// <summary>The brush a soft selection is highlighted with (a WPF brush).</summary>
+        public static System.Windows.Media.Brush DefaultSoftSelectionBrush { get; } = System.Windows.Media.Brushes.LightBlue;
+
+        /// <summary>Removes the item from the selection.</summary>
+        public void DeselectItem(object item) => _selectedItems.Remove(item);
+
+        /// <summary>Redraws the selection adorners of a view; the stand-in draws none.</summary>
+        public static void RefreshAdorners(object view)
+        {
+        }
+
         /// <summary>The selection tool of the editor the view model lives in; null outside an editor.</summary>
         public static SelectionToolViewModel GetSelectionTool(IViewModel viewModel) =>
             _tools.TryGetValue(viewModel, out var tool) ? tool : null;

@@ -8,7 +8,7 @@ using NationalInstruments.SourceModel;
 namespace NationalInstruments.Design
 {
     /// <summary>The root of the editor's view models: a view model shows its model in a view.</summary>
-    public abstract class ViewModelBase
+    public abstract partial class ViewModelBase
     {
         /// <summary>The view the view model shows its model in; <see cref="PlatformVisual.NullVisual"/> when it has none.</summary>
         public abstract PlatformVisual View { get; }

@@ -278,7 +278,13 @@ namespace NationalInstruments.Design
         LocationX = 4,
 
         /// <summary>The model's top follows the view's.</summary>
-        LocationY = 8
+        LocationY = 8,
+
+        /// <summary>The view is not sized by the behavior.</summary>
+        NotSupported = 16,
+
+        /// <summary>The view keeps at least its minimum size.</summary>
+        MinimumSize = 32
     }
 
     /// <summary>Writes a view's size back to its model while started.</summary>

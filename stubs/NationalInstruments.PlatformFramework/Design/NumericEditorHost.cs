@@ -6,7 +6,7 @@ using NationalInstruments.SourceModel;
 namespace NationalInstruments.Design
 {
     /// <summary>The view model of the editor's designer surface, which resize adorners belong to.</summary>
-    public abstract class DesignerEditControlViewModel : IEditControl
+    public abstract partial class DesignerEditControlViewModel : IEditControl
     {
         public abstract PlatformVisual EditPanel { get; }
 

@@ -50,7 +50,7 @@ namespace NationalInstruments.Design
         public object View { get; private set; }
 
         /// <summary>The runtime element the view shows.</summary>
-        public object ProxiedElement { get; private set; }
+        public object ProxiedElement { get; set; }
 
         public void BindToView(object view, object proxiedElement)
         {

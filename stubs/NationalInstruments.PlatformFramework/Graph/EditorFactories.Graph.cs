@@ -132,3 +132,151 @@ namespace NationalInstruments.Controls.Converters
         }
     }
 }
+
+namespace NationalInstruments.Core
+{
+    /// <summary>Unwraps the runtime object an observer or proxy holds.</summary>
+    public static class Proxy
+    {
+        /// <summary>The object <paramref name="value"/> stands for (an observer's value), as a <typeparamref name="T"/>.</summary>
+        public static T UnwrapTo<T>(object value) => (T)Unwrap(value);
+
+        internal static object Unwrap(object value) =>
+            value switch
+            {
+                Controls.Primitives.IPlotObserver plotObserver => plotObserver.Value,
+                Controls.Primitives.IScaleObserver scaleObserver => scaleObserver.Value,
+                _ => value
+            };
+    }
+
+    public static class ProxyExtensions
+    {
+        public static T UnwrapTo<T>(this object value) => Proxy.UnwrapTo<T>(value);
+
+        /// <summary>Whether the object <paramref name="value"/> stands for is a <typeparamref name="T"/>; if so it is returned.</summary>
+        public static bool TryUnwrapTo<T>(this object value, out T result)
+        {
+            if (Proxy.Unwrap(value) is T unwrapped)
+            {
+                result = unwrapped;
+                return true;
+            }
+            result = default;
+            return false;
+        }
+    }
+}
+
+namespace NationalInstruments.Design
+{
+    /// <summary>Highlights an element (a soft selection) with a brush.</summary>
+    public class HighlightAdorner : System.Windows.Documents.Adorner
+    {
+        public HighlightAdorner(System.Windows.UIElement adornedElement)
+            : base(adornedElement)
+        {
+        }
+
+        public HighlightAdorner(object adornedElement)
+            : base((System.Windows.UIElement)adornedElement)
+        {
+        }
+
+        public System.Windows.Media.Brush HighlightBrush { get; set; }
+    }
+
+    /// <summary>Says whether a view model's context menu may show.</summary>
+    public static class PanelContextMenuHelper
+    {
+        /// <summary>The menu shows while the editor is not read-only (always outside an editor).</summary>
+        public static bool CanShowContextMenu(ElementViewModel viewModel) => viewModel?.EditControl?.IsReadOnly != true;
+    }
+
+    public abstract partial class ElementViewModel
+    {
+        /// <summary>The view model of the element's parent (set by the editor); null outside an editor.</summary>
+        public IViewModel ParentViewModel { get; set; }
+    }
+
+    public abstract partial class NonVisualUIViewModel
+    {
+        /// <summary>Binds the view model to a view: the view shows the model from now on.</summary>
+        public void BindToView(PlatformVisual view) => InitializeView(view?.Visual);
+
+        /// <summary>Binds the view model to another view (a view the runtime made).</summary>
+        public void RebindView(object view) => InitializeView(view);
+    }
+
+    public abstract partial class ViewModelBase
+    {
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, IViewModel> _viewModels =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<object, IViewModel>();
+
+        /// <summary>Records <paramref name="viewModel"/> as the view model of <paramref name="view"/> (none for null).</summary>
+        public static void SetViewModel(object view, IViewModel viewModel)
+        {
+            if (view == null)
+            {
+                return;
+            }
+            _viewModels.Remove(view);
+            if (viewModel != null)
+            {
+                _viewModels.Add(view, viewModel);
+            }
+        }
+    }
+}
+
+namespace NationalInstruments.Controls.Runtime
+{
+    public static partial class RuntimeAttachedProperties
+    {
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, Dictionary<string, int>> _graphActives =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<object, Dictionary<string, int>>();
+
+        private static int GetActive(PlatformVisual visual, string name) =>
+            visual?.Visual != null && _graphActives.TryGetValue(visual.Visual, out var actives) && actives.TryGetValue(name, out var index) ? index : 0;
+
+        /// <summary>Records which plot, cursor or scale of a running graph is active.</summary>
+        public static void SetActive(object runtimeGraph, string name, int index) => _graphActives.GetOrCreateValue(runtimeGraph)[name] = index;
+
+        public static int GetActivePlot(PlatformVisual visual) => GetActive(visual, "ActivePlot");
+
+        public static int GetActiveCursor(PlatformVisual visual) => GetActive(visual, "ActiveCursor");
+
+        public static int GetActiveXScale(PlatformVisual visual) => GetActive(visual, "ActiveXScale");
+
+        public static int GetActiveYScale(PlatformVisual visual) => GetActive(visual, "ActiveYScale");
+    }
+}
+
+namespace NationalInstruments.Core
+{
+    public static class GraphListExtensions
+    {
+        /// <summary>Replaces the list's items by <paramref name="items"/>.</summary>
+        public static void ReplaceAll<T>(this IList<T> list, IEnumerable<T> items)
+        {
+            var newItems = items.ToList();
+            list.Clear();
+            foreach (var item in newItems)
+            {
+                list.Add(item);
+            }
+        }
+    }
+}
+
+namespace NationalInstruments.Design
+{
+    public abstract partial class DesignerEditControlViewModel
+    {
+        /// <summary>Whether the editor only shows the document (no edits); an editor edits by default.</summary>
+        public virtual bool IsReadOnly => false;
+
+        /// <summary>Whether the user is dragging or typing in the editor right now; not by default.</summary>
+        public virtual bool IsTrackingUser => false;
+    }
+}

@@ -109,9 +109,7 @@ namespace NationalInstruments.Controls
     {
         private Range<double> _range;
 
-        public IList<ColorScaleMarker> Markers { get; } = new List<ColorScaleMarker>();
-
-        public RangeAdjuster Adjuster { get; set; }
+        public NotifyingCollection<ColorScaleMarker> Markers { get; } = new NotifyingCollection<ColorScaleMarker>();
 
         public Color HighColor { get; set; }
 
@@ -379,10 +377,10 @@ namespace NationalInstruments.Controls
 
         public IList<IPlot> WatchedPlots { get; set; }
 
-        public IList<IPlot> AllowablePlots { get; } = new List<IPlot>();
+        public IList<IPlotObserver> AllowablePlots { get; } = new List<IPlotObserver>();
 
         /// <summary>Replaces the plots the cursor may snap to.</summary>
-        public void RebuildAllowablePlots(IEnumerable<IPlot> allowablePlots)
+        public void RebuildAllowablePlots(IEnumerable<IPlotObserver> allowablePlots)
         {
             AllowablePlots.Clear();
             foreach (var plot in allowablePlots)
@@ -433,13 +431,11 @@ namespace NationalInstruments.Controls.Primitives
         /// <summary>The graph's children (scales, plots, cursors, annotations).</summary>
         public NotifyingCollection<object> Children { get; } = new NotifyingCollection<object>();
 
-        /// <summary>The graph's scales, with the value each scale is keyed by.</summary>
-        public IList<KeyValuePair<object, Scale>> AllScales { get; } = new List<KeyValuePair<object, Scale>>();
+        /// <summary>The observers of the graph's scales (each holds its scale as its value).</summary>
+        public IList<IScaleObserver> AllScales { get; } = new List<IScaleObserver>();
 
-        /// <summary>The graph's plots, with the data each shows.</summary>
-        public IList<KeyValuePair<object, IPlot>> AllPlotPairs { get; } = new List<KeyValuePair<object, IPlot>>();
-
-        public IList<IPlot> AllPlots { get; } = new List<IPlot>();
+        /// <summary>The observers of the graph's plots (each holds its plot as its value).</summary>
+        public IList<IPlotObserver> AllPlots { get; } = new List<IPlotObserver>();
 
         public IList<object> Data { get; } = new List<object>();
 
@@ -495,7 +491,7 @@ namespace NationalInstruments.Controls.Primitives
 
     public partial interface IQueryableGraph
     {
-        IList<IPlot> AllPlots { get; }
+        IList<IPlotObserver> AllPlots { get; }
 
         IList<object> Data { get; }
     }
@@ -520,19 +516,19 @@ namespace NationalInstruments.Controls.Primitives
 
         protected override void InsertItem(int index, T item)
         {
-            RaiseChanging(new[] { item }, null);
+            RaiseChanging(new[] { item }, null, index);
             base.InsertItem(index, item);
         }
 
         protected override void RemoveItem(int index)
         {
-            RaiseChanging(null, new[] { this[index] });
+            RaiseChanging(null, new[] { this[index] }, index);
             base.RemoveItem(index);
         }
 
-        private void RaiseChanging(System.Collections.IList newItems, System.Collections.IList oldItems)
+        private void RaiseChanging(System.Collections.IList newItems, System.Collections.IList oldItems, int startingIndex)
         {
-            var args = new NotifyCollectionChangingEventArgs(newItems, oldItems);
+            var args = new NotifyCollectionChangingEventArgs(newItems, oldItems) { StartingIndex = startingIndex };
             CollectionChanging?.Invoke(this, args);
             args.RunChangeCompleteCallbacks();
         }
@@ -551,6 +547,9 @@ namespace NationalInstruments.Controls.Primitives
         public System.Collections.IList NewItems { get; }
 
         public System.Collections.IList OldItems { get; }
+
+        /// <summary>Where the change starts in the collection.</summary>
+        public int StartingIndex { get; set; }
 
         /// <summary>Runs <paramref name="callback"/> once the change is done.</summary>
         public void AddChangeCompleteCallback(Action callback) => _changeCompleteCallbacks.Add(callback);

@@ -4,6 +4,7 @@
 // Plain: members store what they are given.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -50,9 +51,56 @@ namespace NationalInstruments.Controls.Primitives
         Visibility Visibility { get; set; }
     }
 
-    /// <summary>Something that observes a plot (a cursor, a legend).</summary>
+    /// <summary>Observes a plot of a graph: holds the plot as its value, with its label.</summary>
     public interface IPlotObserver
     {
+        object Value { get; }
+
+        object Label { get; }
+    }
+
+    /// <summary>Observes a scale of a graph: holds the scale as its value.</summary>
+    public interface IScaleObserver
+    {
+        object Value { get; }
+    }
+
+    /// <summary>Observes a cartesian scale, with the orientation it is shown in.</summary>
+    public class CartesianScaleObserver : IScaleObserver
+    {
+        public CartesianScaleObserver(object scale, Orientation actualOrientation)
+        {
+            Value = scale;
+            ActualOrientation = actualOrientation;
+        }
+
+        public object Value { get; }
+
+        public Orientation ActualOrientation { get; }
+    }
+
+    /// <summary>The base of the runtime color scales.</summary>
+    public class ColorScaleBase : RangeScale
+    {
+        public RangeAdjuster Adjuster { get; set; }
+    }
+
+    /// <summary>Which plots a cursor searches: any plot, or the ones a filter keeps.</summary>
+    public class PlotsToSearch
+    {
+        /// <summary>Any plot of the graph.</summary>
+        public static readonly PlotsToSearch Any = new PlotsToSearch(null);
+
+        private readonly Func<IPlotObserver, bool> _keep;
+
+        public PlotsToSearch(Func<IPlotObserver, bool> keep)
+        {
+            _keep = keep;
+        }
+
+        /// <summary>The plots of <paramref name="plots"/> searched.</summary>
+        public IEnumerable<IPlotObserver> Filter(IEnumerable<IPlotObserver> plots) =>
+            _keep == null ? plots : plots.Where(_keep);
     }
 
     /// <summary>The base of the runtime plots.</summary>
@@ -106,7 +154,7 @@ namespace NationalInstruments.Controls
     }
 
     /// <summary>The runtime digital graph.</summary>
-    public partial class DigitalGraph : Primitives.GraphBase
+    public partial class DigitalGraph : Primitives.LayeredGraph
     {
     }
 }

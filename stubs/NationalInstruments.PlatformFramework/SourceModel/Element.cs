@@ -599,6 +599,24 @@ namespace NationalInstruments.SourceModel
 
         public static readonly PropertySymbol LabelVisibilitySymbol = ExposePropertySymbol<UIComponentModel>("LabelVisibility", SMVisibility.Visible);
         public static readonly PropertySymbol ContentFontSymbol = ExposePropertySymbol<UIComponentModel>("ContentFont", null);
+        public static readonly PropertySymbol LabelFontSymbol = ExposePropertySymbol<UIComponentModel>("LabelFont", null);
+
+        /// <summary>Whether the component is shown.</summary>
+        public SMVisibility Visibility
+        {
+            get => ImmediateValueOrDefault<SMVisibility>(VisibilitySymbol);
+            set => SetOrReplaceImmediateValue(VisibilitySymbol, value);
+        }
+
+        /// <summary>The font of the component's label; null until one is set.</summary>
+        public SMFont LabelFont
+        {
+            get => ImmediateValueOrDefault<SMFont>(LabelFontSymbol);
+            set => SetOrReplaceImmediateValue(LabelFontSymbol, value);
+        }
+
+        /// <summary>The label font set on the component itself; null when none is set.</summary>
+        public SMFont LabelFontSetting => ImmediateValueOrDefault<SMFont>(LabelFontSymbol);
 
         /// <summary>The component's label (an axis's name, a plot's name, ...).</summary>
         public string Label

@@ -27,6 +27,8 @@ namespace NationalInstruments
         Interactive,
         UserCommand,
         Cosmetic,
+        UserInteraction,
+        SavePreservingClosing,
         /// <summary>A change that belongs with the user's last change (undone and redone with it).</summary>
         UndoRedo,
         User,
@@ -293,7 +295,7 @@ namespace NationalInstruments.Controls
     public class AxisDateTime : Axis<PrecisionDateTime> { }
     public partial class GridLines { }
     public partial class ColorScaleMarker { }
-    public partial class ColorScaleDouble : Primitives.RangeScale { }
+    public partial class ColorScaleDouble : Primitives.ColorScaleBase { }
     public partial class DigitalSignalPlot : Primitives.PlotBase { }
     public class AngularValueFormatter : ValueFormatter { }
     public class DigitalPlotsForLegendConverter { }
