@@ -230,7 +230,7 @@ namespace NationalInstruments.Core
         private static readonly ConditionalWeakTable<ICommandParameter, List<object>> _services = new ConditionalWeakTable<ICommandParameter, List<object>>();
 
         /// <summary>Adds a service the command's handler can ask the parameter for.</summary>
-        public static void AddService(this ICommandParameter parameter, object service) => _services.GetOrCreateValue(parameter).Add(service);
+        public static void AttachService(this ICommandParameter parameter, object service) => _services.GetOrCreateValue(parameter).Add(service);
 
         /// <summary>The services of type <typeparamref name="T"/> the parameter was given.</summary>
         public static IEnumerable<T> QueryService<T>(this ICommandParameter parameter) =>

@@ -13,21 +13,7 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Controls.Shell
 {
-    /// <summary>Presents a gallery command.</summary>
-    public class GalleryFactory : VisualFactory
-    {
-        public static GalleryFactory ForConfigurationPane { get; } = new GalleryFactory();
 
-        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.ListBox();
-    }
-
-    /// <summary>Presents a choice command of percentages.</summary>
-    public class PercentageComboBoxFactory : VisualFactory
-    {
-        public static PercentageComboBoxFactory ForConfigurationPane { get; } = new PercentageComboBoxFactory();
-
-        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.ComboBox();
-    }
 
     /// <summary>Lays a group's entries out in a grid of <typeparamref name="TContent"/> items.</summary>
     public class GridLayoutFactory<TContent> : VisualFactory
@@ -83,6 +69,22 @@ namespace NationalInstruments.PanelCommon.Design
 
 namespace NationalInstruments.Design
 {
+    /// <summary>Presents a choice command of percentages.</summary>
+    public class PercentageComboBoxFactory : VisualFactory
+    {
+        public static PercentageComboBoxFactory ForConfigurationPane { get; } = new PercentageComboBoxFactory();
+
+        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.ComboBox();
+    }
+
+    /// <summary>Presents a gallery command.</summary>
+    public class GalleryFactory : VisualFactory
+    {
+        public static GalleryFactory ForConfigurationPane { get; } = new GalleryFactory();
+
+        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.ListBox();
+    }
+
     public abstract partial class ElementViewModel
     {
         /// <summary>Shows the icon of the selected element in the configuration pane header.</summary>

@@ -1,0 +1,158 @@
+// Stands in for the host: more runtime and editor types the graph editor names (converters,
+// layout panels of the runtime graph, sustained transactions, skins). Plain.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using NationalInstruments.Core;
+using NationalInstruments.Controls.Rendering;
+using NationalInstruments.SourceModel;
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>Converts a model color to a model brush of that color.</summary>
+    public class SMColorToSMBrushConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
+            value is SMColor color ? new SMSolidColorBrush(color) : null;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
+            value is SMSolidColorBrush brush ? (object)brush.Color : null;
+    }
+
+    /// <summary>Visible only when every value is Visible.</summary>
+    public class AggregateVisibilityConverter : IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture) =>
+            Array.TrueForAll(values, value => value is Visibility visibility && visibility == Visibility.Visible) ? Visibility.Visible : Visibility.Collapsed;
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture) =>
+            throw new NotSupportedException();
+    }
+
+    /// <summary>The color picker control (its skin is loaded when a graph needs it).</summary>
+    public class ColorPicker : Control
+    {
+    }
+}
+
+namespace NationalInstruments.Controls.Primitives
+{
+    /// <summary>The panel that lays out a cartesian graph's scales around its plot area.</summary>
+    public class RelativeCartesianScalePanel : System.Windows.Controls.Panel
+    {
+    }
+
+    /// <summary>A graph the user can zoom and pan.</summary>
+    public interface IInteractiveGraph
+    {
+        IList<IScaleObserver> AllScales { get; }
+
+        /// <summary>Fits the scale to the data, as the adjuster says.</summary>
+        void ZoomToFit(IScaleObserver scale, RangeAdjuster adjuster);
+    }
+
+    /// <summary>A graph that renders its plots with renderers.</summary>
+    public interface IRenderableGraph<TRenderer>
+    {
+        IList<TRenderer> DefaultPlotRenderers { get; }
+    }
+
+    /// <summary>A plot that belongs to another plot (a signal of a digital plot).</summary>
+    public interface IChildPlot
+    {
+        IQueryableGraph GraphParent { get; }
+    }
+
+    /// <summary>The pointer of a color scale marker in the color scale editor.</summary>
+    public static class ColorScaleMarkerPointer
+    {
+        private static double _maximumHeight = 12;
+
+        /// <summary>The largest height a marker pointer takes; setting it raises <see cref="MaximumHeightChanged"/>.</summary>
+        public static double MaximumHeight
+        {
+            get => _maximumHeight;
+            set
+            {
+                _maximumHeight = value;
+                MaximumHeightChanged?.Invoke(null, EventArgs.Empty);
+            }
+        }
+
+        public static event EventHandler MaximumHeightChanged;
+    }
+
+    public partial class LayeredGraph : IInteractiveGraph, IRenderableGraph<PlotRenderer>
+    {
+        IList<PlotRenderer> IRenderableGraph<PlotRenderer>.DefaultPlotRenderers => _defaultPlotRenderers;
+
+        private readonly List<PlotRenderer> _defaultPlotRenderers = new List<PlotRenderer>();
+
+        /// <summary>Fits the scale to the data; the stand-in has no data to fit to.</summary>
+        public void ZoomToFit(IScaleObserver scale, RangeAdjuster adjuster)
+        {
+        }
+    }
+}
+
+namespace NationalInstruments.Design
+{
+    /// <summary>A view model whose element is a parent of other view elements.</summary>
+    public abstract class ViewElementParentViewModel : ViewElementViewModel
+    {
+        protected ViewElementParentViewModel(Element model)
+            : base(model)
+        {
+        }
+    }
+
+    /// <summary>Adds the skins the runtime controls of a document need.</summary>
+    public interface ISkinUpdater
+    {
+        void AddRequiredSkin(Type controlType);
+    }
+
+    /// <summary>Lays out the parts of a control (legends, palettes) in the configuration pane.</summary>
+    public class ControlPartsManagerLayoutFactory : Controls.Shell.VisualFactory
+    {
+        public static ControlPartsManagerLayoutFactory ForConfigurationPane { get; } = new ControlPartsManagerLayoutFactory();
+
+        protected override PlatformVisual CreateVisual() => new StackPanel();
+    }
+}
+
+namespace NationalInstruments.Shell
+{
+    /// <summary>Something that gives services of a type.</summary>
+    public interface IQueryService
+    {
+        IEnumerable<T> QueryService<T>();
+    }
+
+    /// <summary>
+    /// A transaction kept open over several edits of the same command (typing in a box): the first
+    /// edit begins it, later ones sustain it.
+    /// </summary>
+    public class SimpleSustainedTransaction
+    {
+        private readonly TransactionManager _transactionManager;
+        private readonly string _description;
+
+        public SimpleSustainedTransaction(object owner, TransactionManager transactionManager, string description)
+        {
+            Owner = owner;
+            _transactionManager = transactionManager;
+            _description = description;
+        }
+
+        public object Owner { get; }
+
+        /// <summary>Whether the transaction was begun.</summary>
+        public bool IsBegun { get; private set; }
+
+        public void BeginOrSustain() => IsBegun = true;
+    }
+}
