@@ -151,6 +151,9 @@ namespace NationalInstruments.SourceModel
 
         internal void Cancel(string reason) => CancelReason = CancelReason ?? reason;
 
+        /// <summary>Cancels the transaction (without a reason).</summary>
+        public void Cancel() => Cancel("Canceled");
+
         /// <summary>Ends the transaction. The outermost one runs the batch rules over its changes, then tells each changed element.</summary>
         public ICompletedTransaction Commit()
         {
@@ -322,6 +325,9 @@ namespace NationalInstruments.SourceModel
             Transaction.Current == null ? BeginTransactionState.Allowed : BeginTransactionState.Disallowed;
 
         /// <summary>Runs <paramref name="action"/> in a transaction of its own, committed at once.</summary>
+        /// <summary>Runs the action in a top-level transaction of the user.</summary>
+        public void TransactTopLevel(string name, System.Action action) => TransactTopLevel(name, TransactionPurpose.User, action);
+
         public void TransactTopLevel(string name, TransactionPurpose purpose, System.Action action)
         {
             using (var transaction = BeginTransaction(name, purpose))

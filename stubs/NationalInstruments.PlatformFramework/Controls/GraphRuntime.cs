@@ -41,7 +41,11 @@ namespace NationalInstruments.Controls
     public enum DigitalPlotDisplayMode
     {
         Bus,
-        Signals
+        Signals,
+        GroupAndSignals,
+        GroupOrSignals,
+        GroupOnly,
+        SignalsOnly
     }
 
     public partial class PolarGraph { }

@@ -314,6 +314,9 @@ namespace NationalInstruments.Design
     /// <summary>Shows a choice command as a combo box.</summary>
     public class ChoiceComboBoxFactory : VisualFactory
     {
+        /// <summary>Whether the user may type a value that is no choice.</summary>
+        public bool IsEditable { get; set; }
+
         public static ChoiceComboBoxFactory ForConfigurationPane { get; } = new ChoiceComboBoxFactory();
 
         public SMThickness Margin { get; set; }

@@ -55,6 +55,9 @@ namespace NationalInstruments.Shell
     public class ColorCommandParameter : CommandParameter
     {
         public object Value { get; set; }
+
+        /// <summary>Whether the command is running with this parameter (not only being queried).</summary>
+        public bool Executing { get; set; }
     }
 }
 

@@ -156,3 +156,68 @@ namespace NationalInstruments.Shell
         public void BeginOrSustain() => IsBegun = true;
     }
 }
+
+namespace NationalInstruments.Core
+{
+    public static class BaseWindowExtensions
+    {
+        /// <summary>Shows the window as a dialog of <paramref name="owner"/>.</summary>
+        public static bool? ShowModal(this BaseWindow window, Window owner)
+        {
+            window.Owner = owner;
+            return window.ShowDialog();
+        }
+    }
+
+    public static class GraphPlatformVisualExtensions
+    {
+        /// <summary>The descendants of the visual that are <typeparamref name="T"/>s.</summary>
+        public static IEnumerable<T> FindVisualChildren<T>(this PlatformVisual visual) where T : DependencyObject
+        {
+            if (!(visual?.Visual is DependencyObject root))
+            {
+                yield break;
+            }
+            var pending = new Queue<DependencyObject>();
+            pending.Enqueue(root);
+            while (pending.Count > 0)
+            {
+                var current = pending.Dequeue();
+                for (int i = 0; i < System.Windows.Media.VisualTreeHelper.GetChildrenCount(current); i++)
+                {
+                    var child = System.Windows.Media.VisualTreeHelper.GetChild(current, i);
+                    if (child is T match)
+                    {
+                        yield return match;
+                    }
+                    pending.Enqueue(child);
+                }
+            }
+        }
+
+        /// <summary>The visual parent of the visual (the null visual at the root).</summary>
+        public static PlatformVisual GetParent(this PlatformVisual visual) =>
+            visual?.Visual is DependencyObject element
+                ? PlatformVisual.CastToVisual(System.Windows.Media.VisualTreeHelper.GetParent(element))
+                : PlatformVisual.NullVisual;
+    }
+}
+
+namespace NationalInstruments.Core
+{
+    public static partial class VisualTreeWalker
+    {
+        /// <summary>The element itself or its nearest visual ancestor that is a <typeparamref name="T"/>; null when none is.</summary>
+        public static T FindSelfOrAncestorOfType<T>(DependencyObject element) where T : DependencyObject
+        {
+            for (var current = element; current != null; current = System.Windows.Media.VisualTreeHelper.GetParent(current))
+            {
+                if (current is T match)
+                {
+                    return match;
+                }
+            }
+            return null;
+        }
+    }
+}

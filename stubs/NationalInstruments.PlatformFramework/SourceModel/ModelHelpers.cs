@@ -191,6 +191,9 @@ namespace NationalInstruments.MocCommon.SourceModel
     public sealed class DataItem
     {
         public string CompiledName { get; set; }
+
+        /// <summary>The data type of the diagram item.</summary>
+        public NationalInstruments.DataTypes.NIType DataType { get; set; }
     }
 
     public static class DataItemHelpers
