@@ -30,11 +30,58 @@ namespace NationalInstruments.Controls
         Triangle
     }
 
-    /// <summary>The unit of an angular scale.</summary>
-    public enum AngularScaleKind
+    /// <summary>
+    /// The kind of an angular scale: its range (a full turn in its unit), the symbol its ticks
+    /// show and whether it runs the other way. Degrees and Radians are the named kinds (their
+    /// text is their name, which <see cref="Parse"/> reads back); others are made with
+    /// <see cref="CreateCustomScaleKind"/>. Kinds with the same values are equal.
+    /// </summary>
+    public sealed class AngularScaleKind : IEquatable<AngularScaleKind>
     {
-        Degrees,
-        Radians
+        public static readonly AngularScaleKind Degrees = new AngularScaleKind(nameof(Degrees), new Range<double>(0, 360), "\u00B0", false);
+        public static readonly AngularScaleKind Radians = new AngularScaleKind(nameof(Radians), new Range<double>(0, 2 * Math.PI), "rad", false);
+
+        private readonly string _name;
+
+        private AngularScaleKind(string name, Range<double> range, string tickSymbol, bool isInverted)
+        {
+            _name = name;
+            Range = range;
+            TickSymbol = tickSymbol;
+            IsInverted = isInverted;
+        }
+
+        public Range<double> Range { get; }
+
+        public string TickSymbol { get; }
+
+        public bool IsInverted { get; }
+
+        /// <summary>A kind with the given range, tick symbol and direction (a named kind when the values are one's).</summary>
+        public static AngularScaleKind CreateCustomScaleKind(double minimum, double maximum, string tickSymbol, bool isInverted)
+        {
+            var kind = new AngularScaleKind(null, new Range<double>(minimum, maximum), tickSymbol, isInverted);
+            return kind.Equals(Degrees) ? Degrees : kind.Equals(Radians) ? Radians : kind;
+        }
+
+        /// <summary>The named kind <paramref name="text"/> stands for.</summary>
+        public static AngularScaleKind Parse(string text) =>
+            text == nameof(Degrees) ? Degrees
+            : text == nameof(Radians) ? Radians
+            : throw new FormatException("No angular scale kind is named " + text);
+
+        public bool Equals(AngularScaleKind other) =>
+            other != null && Range.Equals(other.Range) && TickSymbol == other.TickSymbol && IsInverted == other.IsInverted;
+
+        public override bool Equals(object obj) => Equals(obj as AngularScaleKind);
+
+        public override int GetHashCode() => HashCode.Combine(Range, TickSymbol, IsInverted);
+
+        public static bool operator ==(AngularScaleKind left, AngularScaleKind right) => left is null ? right is null : left.Equals(right);
+
+        public static bool operator !=(AngularScaleKind left, AngularScaleKind right) => !(left == right);
+
+        public override string ToString() => _name ?? FormattableString.Invariant($"{Range.Minimum}..{Range.Maximum} {TickSymbol}{(IsInverted ? " inverted" : string.Empty)}");
     }
 
     /// <summary>How a digital plot shows its signals.</summary>

@@ -232,18 +232,20 @@ namespace NationalInstruments.Controls
         public object VerticalScale { get; set; }
     }
 
-    public partial class DigitalPlot
+    public partial class DigitalPlot : IRenderablePlot
     {
+        public PlotRenderer Renderer { get; set; }
+
         public object GroupRenderer { get; set; }
 
         public object SignalRenderer { get; set; }
 
-        public NotifyingCollection<DigitalSignalPlot> SignalPlots { get; } = new NotifyingCollection<DigitalSignalPlot>();
+        public NotifyingCollection<IChildPlot> SignalPlots { get; } = new NotifyingCollection<IChildPlot>();
 
-        public IList<DigitalSignalPlot> AllSignalPlots => SignalPlots;
+        public IList<IChildPlot> AllSignalPlots => SignalPlots;
     }
 
-    public partial class DigitalSignalPlot
+    public partial class DigitalSignalPlot : IChildPlot
     {
         public DigitalPlot PlotParent { get; set; }
     }

@@ -116,8 +116,9 @@ namespace NationalInstruments.Controls.Primitives
     }
 
     /// <summary>A plot drawn by renderers.</summary>
-    public partial interface IRenderablePlot
+    public partial interface IRenderablePlot : IPlot
     {
+        IQueryableGraph GraphParent { get; }
     }
 
     /// <summary>A plot drawn by renderers.</summary>
@@ -133,6 +134,7 @@ namespace NationalInstruments.Controls.Primitives
     /// <summary>A scale of a graph.</summary>
     public interface IScale
     {
+        object Label { get; }
     }
 }
 
@@ -173,6 +175,7 @@ namespace NationalInstruments.Controls.Primitives
     /// <summary>Something that holds children.</summary>
     public interface ISupportChildren
     {
+        NotifyingCollection<object> Children { get; }
     }
 
     /// <summary>A collection that tells before it changes and after.</summary>
