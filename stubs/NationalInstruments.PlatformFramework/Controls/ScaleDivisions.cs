@@ -67,7 +67,7 @@ namespace NationalInstruments.Controls
                 _ => Visibility.Collapsed,
             };
 
-        public static SMVisibility FromVisibility(Visibility visibility) =>
+        public static SMVisibility FromVisibility(this Visibility visibility) =>
             visibility switch
             {
                 Visibility.Visible => SMVisibility.Visible,

@@ -17,6 +17,9 @@ namespace NationalInstruments.Core
         /// <summary>The platform element (a WPF UIElement), or null for <see cref="NullVisual"/>.</summary>
         public object Visual => _visual;
 
+        /// <summary>The visual as a WPF UI element (null when it is none).</summary>
+        public System.Windows.UIElement AsUIElement => _visual as System.Windows.UIElement;
+
         /// <summary>Whether this stands for no visual.</summary>
         public bool IsEmpty => _visual == null;
 

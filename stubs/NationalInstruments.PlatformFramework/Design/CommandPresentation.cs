@@ -38,6 +38,7 @@ namespace NationalInstruments.Design
         public static readonly ICommandEx FormatGroupCommand = Group("Format");
         public static readonly ICommandEx BehaviorGroupCommand = Group("Behavior");
         public static readonly ICommandEx PlotsGroupCommand = Group("Plots");
+        public static readonly ICommandEx PartsGroupCommand = Group("Parts");
         public static readonly ICommandEx LayoutGroupCommand = Group("Layout");
         public static readonly ICommandEx ScaleGroupCommand = Group("Scale");
         public static readonly ICommandEx DefaultGroupCommand = Group("Default");

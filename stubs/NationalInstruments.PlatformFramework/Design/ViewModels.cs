@@ -90,7 +90,7 @@ namespace NationalInstruments.Design
         }
 
         /// <summary>The view this view model is bound to; <see cref="PlatformVisual.NullVisual"/> before binding.</summary>
-        public PlatformVisual BoundView { get; private set; } = PlatformVisual.NullVisual;
+        public PlatformVisual BoundView { get; protected set; } = PlatformVisual.NullVisual;
 
         /// <summary>The resource of the control's foreground look; none by default.</summary>
         protected virtual ResourceUri ForegroundUri => null;

@@ -221,3 +221,61 @@ namespace NationalInstruments.Core
         }
     }
 }
+
+namespace NationalInstruments.Core
+{
+    public sealed partial class PlatformImage
+    {
+        /// <summary>The image that stands for "no image".</summary>
+        public static PlatformImage NullImage { get; } = new PlatformImage(default, null, null, null);
+    }
+
+    public static class GraphObjectExtensions
+    {
+        /// <summary>The object as a <typeparamref name="T"/> (a cast that throws when it is none).</summary>
+        public static T Cast<T>(this object value) => (T)value;
+    }
+}
+
+namespace NationalInstruments.Design
+{
+    public abstract partial class VisualViewModel
+    {
+        /// <summary>Shows the state (enabled, disabled) of the control in the configuration pane.</summary>
+        public static readonly Controls.Shell.ICommandEx ControlStateCommand = new Controls.Shell.ShellRelayCommand { UniqueId = "NI.VisualViewModel.ControlStateCommand", LabelTitle = "ControlState" };
+    }
+
+    public abstract partial class ElementViewModel
+    {
+        /// <summary>The view model and the view models of its parents, nearest first.</summary>
+        public IEnumerable<object> GetSelfAndAncestors()
+        {
+            for (object current = this; current != null; current = (current as ElementViewModel)?.ParentViewModel)
+            {
+                yield return current;
+            }
+        }
+    }
+}
+
+namespace NationalInstruments.PanelCommon.Design
+{
+    public abstract partial class PanelControlViewModel
+    {
+        /// <summary>Whether a user modification was announced and <see cref="UserModificationComplete"/> has not run for it yet.</summary>
+        protected bool IsNeedUserModificationCompletePending { get; private set; }
+
+        /// <summary>Announces a user modification: the editor calls <see cref="UserModificationComplete"/> when it is done.</summary>
+        public void NeedUserModificationComplete() => IsNeedUserModificationCompletePending = true;
+
+        /// <summary>The editor finished the announced user modification.</summary>
+        public void CompleteUserModification()
+        {
+            IsNeedUserModificationCompletePending = false;
+            UserModificationComplete();
+        }
+
+        /// <summary>Runs the action once the runtime element's plots have their default state (here at once).</summary>
+        protected void ExecuteWhenProxiedElementPlotsDefaultStateIsFinished(Action action) => action();
+    }
+}

@@ -67,6 +67,16 @@ namespace NationalInstruments.Core
         {
         }
 
+        /// <summary>A choice that may be hidden from the list (<paramref name="isVisible"/> false: it only shows a value typed by the user).</summary>
+        public ChoiceCommandParameterChoice(object value, object image, string label, bool isVisible)
+            : this(value, image, label)
+        {
+            IsVisible = isVisible;
+        }
+
+        /// <summary>Whether the choice shows in the list.</summary>
+        public bool IsVisible { get; } = true;
+
         public ChoiceCommandParameterChoice(object value, object image, string label)
         {
             Value = value;
