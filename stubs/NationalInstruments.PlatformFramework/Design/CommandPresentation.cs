@@ -12,7 +12,7 @@ namespace NationalInstruments.Core
     {
         void Add(ICommandEx command);
 
-        void Add(ICommandEx command, ICommandVisualFactory visualFactory);
+        void Add(ICommandEx command, ICommandVisualFactory factory);
 
         IDisposable AddGroup(ICommandEx groupCommand);
 

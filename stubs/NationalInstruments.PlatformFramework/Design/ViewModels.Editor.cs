@@ -217,7 +217,9 @@ namespace NationalInstruments.SourceModel
         RequiresTransaction = Allowed,
         NoActiveTransaction = Allowed,
         TransactionExists = Disallowed,
-        DeclineTransaction = NoTransaction
+        DeclineTransaction = NoTransaction,
+        Proceed = Allowed,
+        NoGroupDefined = Allowed
     }
 
     /// <summary>A diagram terminal (the editor's data type picker may configure one).</summary>

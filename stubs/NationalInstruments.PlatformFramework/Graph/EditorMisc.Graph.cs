@@ -279,3 +279,42 @@ namespace NationalInstruments.PanelCommon.Design
         protected void ExecuteWhenProxiedElementPlotsDefaultStateIsFinished(Action action) => action();
     }
 }
+
+namespace NationalInstruments.Design
+{
+    public static class GraphCommandContextExtensions
+    {
+        /// <summary>Adds the configuration pane header's commands.</summary>
+        public static void AddConfigurationHeaderContent(this ICommandPresentationContext context, params Controls.Shell.ICommandEx[] commands) =>
+            ConfigurationHeaderHelpers.AddConfigurationHeaderContent(context, commands);
+    }
+
+    /// <summary>The size editor of the configuration pane.</summary>
+    public static class SizeEditorHelpers
+    {
+        /// <summary>Takes the size editor out of the pane; the stand-in's pane has none to take out.</summary>
+        public static void RemoveSizeEditor(ICommandPresentationContext context)
+        {
+        }
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    public static class PointShapeExtensions
+    {
+        /// <summary>Draws the shape in <paramref name="bounds"/> (a rectangle for the square shapes, an ellipse otherwise).</summary>
+        public static void DrawShape(this PointShape shape, System.Windows.Media.DrawingContext context, Rect bounds)
+        {
+            var brush = System.Windows.Media.Brushes.Black;
+            if (shape == PointShape.Rectangle)
+            {
+                context.DrawRectangle(brush, null, bounds);
+            }
+            else
+            {
+                context.DrawEllipse(brush, null, new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2), bounds.Width / 2, bounds.Height / 2);
+            }
+        }
+    }
+}

@@ -153,7 +153,11 @@ namespace NationalInstruments.Controls
                 set => _scale.Range = value;
             }
 
-            public bool IsInverted => _scale.IsInverted;
+            public bool IsInverted
+            {
+                get => _scale.IsInverted;
+                set => _scale.IsInverted = value;
+            }
 
             public double Map(double value)
             {
@@ -566,7 +570,7 @@ namespace NationalInstruments.Controls.Data
     {
         Range<T> Range { get; set; }
 
-        bool IsInverted { get; }
+        bool IsInverted { get; set; }
 
         double Map(T value);
     }

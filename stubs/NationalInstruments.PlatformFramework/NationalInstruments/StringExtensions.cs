@@ -7,5 +7,8 @@ namespace NationalInstruments
     {
         public static bool OrdinalStartsWith(this string text, string prefix, bool ignoreCase) =>
             text.StartsWith(prefix, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
+
+        public static bool OrdinalEndsWith(this string text, string suffix, bool ignoreCase) =>
+            text.EndsWith(suffix, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
     }
 }

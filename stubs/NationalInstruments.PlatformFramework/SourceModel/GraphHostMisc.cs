@@ -28,6 +28,9 @@ namespace NationalInstruments
         UserCommand,
         Cosmetic,
         UserInteraction,
+        UserOperation,
+        PartOfExistingInteractiveOperation,
+        StartNewInteractiveOperation,
         SavePreservingClosing,
         /// <summary>A change that belongs with the user's last change (undone and redone with it).</summary>
         UndoRedo,
