@@ -1,0 +1,277 @@
+using System.Collections.Generic;
+using System.Linq;
+using NationalInstruments.Composition;
+using NationalInstruments.Controls.Converters;
+using NationalInstruments.Controls.Design.Resources;
+using NationalInstruments.Controls.Shell;
+using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.Core;
+using NationalInstruments.Design;
+using NationalInstruments.Shell;
+using NationalInstruments.SourceModel;
+
+namespace NationalInstruments.Controls.Design
+{
+    /// <summary>
+    /// The command declarations and shared helpers of the scale commands; the handlers are in the
+    /// other pieces of this class.
+    /// </summary>
+    public static partial class GraphScaleCommands
+    {
+        private const string _uniqueIdPrefix = "NI.GraphScaleCommands:";
+
+        /// <summary>The kind prefix of the relative-seconds (numeric) formatters of the axes.</summary>
+        private static readonly string RelativeSecondsFormatIdentifier = ValueFormatterConverter.LVRelativeSecondsFormatterPrefix;
+
+        /// <summary>The kind prefix of the SI formatters.</summary>
+        private static readonly string SIFormatIdentifier = ValueFormatterConverter.LVSystemInternationalFormatterPrefix;
+
+        /// <summary>The short format the automatic (significant digits) axis formatter ends with.</summary>
+        private const string AutomaticShortFormat = "0.000E+0";
+
+        #region Auto-scale
+
+        private static readonly ChoiceCommandParameterChoice[] AdjusterFitChoices =
+        {
+            new ChoiceCommandParameterChoice(AxisAutoScaleSetting.FitExactly, LocalizedStrings.GraphCommands_SetAxisAutoScaleFitExactlyName),
+            new ChoiceCommandParameterChoice(AxisAutoScaleSetting.FitLoosely, LocalizedStrings.GraphCommands_SetAxisAutoScaleFitLooselyName),
+        };
+
+        private static readonly ChoiceCommandParameterChoice GrowOnlyAutoScaleCommandParameterChoice =
+            new ChoiceCommandParameterChoice(AxisAutoScaleSetting.GrowOnly, LocalizedStrings.GraphCommands_SetAxisAutoScaleGrowOnlyName);
+
+        private static readonly ChoiceCommandParameterChoice NoneAutoScaleCommandParameterChoice =
+            new ChoiceCommandParameterChoice(AxisAutoScaleSetting.None, LocalizedStrings.GraphCommands_SetAxisAutoScaleFitNoneName);
+
+        /// <summary>Whether the adjuster fits the data exactly (all of it, or the visible part).</summary>
+        private static bool IsFitExactlyAdjuster(RangeAdjuster adjuster) =>
+            adjuster == RangeAdjuster.FitExactly || adjuster == RangeAdjuster.FitVisibleExactly;
+
+        /// <summary>Whether the adjuster fits the data loosely (all of it, or the visible part).</summary>
+        private static bool IsFitLooselyAdjuster(RangeAdjuster adjuster) =>
+            adjuster == RangeAdjuster.FitLoosely || adjuster == RangeAdjuster.FitVisibleLoosely;
+
+        /// <summary>Whether the adjuster does not scale automatically (a chart's horizontal axis scrolls instead).</summary>
+        private static bool IsFitNoneAdjuster(RangeAdjuster adjuster) =>
+            adjuster == RangeAdjuster.None || adjuster == RangeAdjuster.ContinuousChart;
+
+        /// <summary>
+        /// The command to set the auto-scale setting of the selected axes.
+        /// </summary>
+        public static readonly ICommandEx SetAxisAutoScaleCommand = new ShellSelectionRelayCommand(SetAxisAutoScale, CanSetAxisAutoScale)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetAxisAutoScaleCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetAxisAutoScaleCommand)
+        };
+
+        #endregion
+
+        #region Visibility
+
+        /// <summary>
+        /// The command to show or hide the selected axes.
+        /// </summary>
+        public static readonly ICommandEx SetAxisVisibilityCommand = new ShellSelectionRelayCommand(SetAxisVisibility, CanSetAxisVisibility)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetAxisVisibilityCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetAxisVisibilityCommand)
+        };
+
+        /// <summary>
+        /// The command to show or hide the grid lines of the selected axes.
+        /// </summary>
+        public static readonly ICommandEx SetGridVisibilityCommand = new ShellSelectionRelayCommand(SetGridVisibility, CanSetGridVisibility)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetGridVisibilityCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetGridVisibilityCommand)
+        };
+
+        /// <summary>
+        /// The command to show or hide the labels of the selected axes.
+        /// </summary>
+        public static readonly ICommandEx SetAxisLabelVisibilityCommand = new ShellSelectionRelayCommand(SetAxisLabelVisibility, CanSetAxisLabelVisibility)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetAxisLabelVisibilityCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetAxisLabelVisibilityCommand)
+        };
+
+        #endregion
+
+        #region Axis limits
+
+        /// <summary>
+        /// The group of the axis limit settings.
+        /// </summary>
+        public static readonly ICommandEx ScaleLimitsGroupCommand = new ShellRelayCommand
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_ScaleLimitsGroupCommandLabel,
+            UniqueId = _uniqueIdPrefix + nameof(ScaleLimitsGroupCommand)
+        };
+
+        /// <summary>
+        /// The group of the upper limit settings.
+        /// </summary>
+        public static readonly ICommandEx AxisUpperLimitGroupCommand = new ShellRelayCommand
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_AxisUpperLimitGroupName,
+            UniqueId = _uniqueIdPrefix + nameof(AxisUpperLimitGroupCommand)
+        };
+
+        /// <summary>
+        /// The group of the lower limit settings.
+        /// </summary>
+        public static readonly ICommandEx AxisLowerLimitGroupCommand = new ShellRelayCommand
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_AxisLowerLimitGroupName,
+            UniqueId = _uniqueIdPrefix + nameof(AxisLowerLimitGroupCommand)
+        };
+
+        public static readonly ICommandEx SetAxisUpperLimitEnabledCommand = LimitCommand(SetAxisUpperLimitEnabled, CanSetAxisUpperLimitEnabled, nameof(SetAxisUpperLimitEnabledCommand), LocalizedStrings.GraphCommands_AxisUpperLimitShowName);
+
+        public static readonly ICommandEx SetAxisLowerLimitEnabledCommand = LimitCommand(SetAxisLowerLimitEnabled, CanSetAxisLowerLimitEnabled, nameof(SetAxisLowerLimitEnabledCommand), LocalizedStrings.GraphCommands_AxisLowerLimitShowName);
+
+        public static readonly ICommandEx SetAxisUpperLimitFillCommand = LimitCommand(SetAxisUpperLimitFill, CanSetAxisUpperLimitFill, nameof(SetAxisUpperLimitFillCommand), null);
+
+        public static readonly ICommandEx SetAxisLowerLimitFillCommand = LimitCommand(SetAxisLowerLimitFill, CanSetAxisLowerLimitFill, nameof(SetAxisLowerLimitFillCommand), null);
+
+        public static readonly ICommandEx SetAxisUpperLimitStrokeCommand = LimitCommand(SetAxisUpperLimitStroke, CanSetAxisUpperLimitStroke, nameof(SetAxisUpperLimitStrokeCommand), null);
+
+        public static readonly ICommandEx SetAxisLowerLimitStrokeCommand = LimitCommand(SetAxisLowerLimitStroke, CanSetAxisLowerLimitStroke, nameof(SetAxisLowerLimitStrokeCommand), null);
+
+        public static readonly ICommandEx SetAxisUpperLimitStrokeStyleCommand = LimitCommand(SetAxisUpperLimitStrokeStyle, CanSetAxisUpperLimitStrokeStyle, nameof(SetAxisUpperLimitStrokeStyleCommand), null);
+
+        public static readonly ICommandEx SetAxisLowerLimitStrokeStyleCommand = LimitCommand(SetAxisLowerLimitStrokeStyle, CanSetAxisLowerLimitStrokeStyle, nameof(SetAxisLowerLimitStrokeStyleCommand), null);
+
+        public static readonly ICommandEx SetAxisUpperLimitStrokeWidthCommand = LimitCommand(SetAxisUpperLimitStrokeWidth, CanSetAxisUpperLimitStrokeWidth, nameof(SetAxisUpperLimitStrokeWidthCommand), null);
+
+        public static readonly ICommandEx SetAxisLowerLimitStrokeWidthCommand = LimitCommand(SetAxisLowerLimitStrokeWidth, CanSetAxisLowerLimitStrokeWidth, nameof(SetAxisLowerLimitStrokeWidthCommand), null);
+
+        public static readonly ICommandEx SetAxisUpperLimitOpacityCommand = LimitCommand(SetAxisUpperLimitOpacity, CanSetAxisUpperLimitOpacity, nameof(SetAxisUpperLimitOpacityCommand), LocalizedStrings.GraphCommands_AxisLimitOpacityName);
+
+        public static readonly ICommandEx SetAxisLowerLimitOpacityCommand = LimitCommand(SetAxisLowerLimitOpacity, CanSetAxisLowerLimitOpacity, nameof(SetAxisLowerLimitOpacityCommand), LocalizedStrings.GraphCommands_AxisLimitOpacityName);
+
+        public static readonly ICommandEx SetAxisUpperLimitValueCommand = LimitCommand(SetAxisUpperLimitValue, CanSetAxisUpperLimitValue, nameof(SetAxisUpperLimitValueCommand), LocalizedStrings.GraphCommands_AxisLimitValueName);
+
+        public static readonly ICommandEx SetAxisLowerLimitValueCommand = LimitCommand(SetAxisLowerLimitValue, CanSetAxisLowerLimitValue, nameof(SetAxisLowerLimitValueCommand), LocalizedStrings.GraphCommands_AxisLimitValueName);
+
+        private static ICommandEx LimitCommand(SelectionCommandHandler execute, CanExecuteSelectionCommandHandler canExecute, string name, string label) =>
+            new ShellSelectionRelayCommand(execute, canExecute)
+            {
+                LabelTitle = label,
+                UniqueId = _uniqueIdPrefix + name
+            };
+
+        #endregion
+
+        #region Polar angular axis
+
+        /// <summary>
+        /// The command to run the selected angular axes the other way.
+        /// </summary>
+        public static readonly ICommandEx InvertPolarAngularScaleCommand = new ShellSelectionRelayCommand(InvertPolarAngularScale, CanInvertPolarAngularScale)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_PolarAngularInvertScaleName,
+            UniqueId = _uniqueIdPrefix + nameof(InvertPolarAngularScaleCommand)
+        };
+
+        /// <summary>
+        /// The group of the angular axis division counts.
+        /// </summary>
+        public static readonly ICommandEx SetPolarAngularAxisDivisionsCommand = new ShellRelayCommand
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetPolarAngularAxisDivisionsCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetPolarAngularAxisDivisionsCommand)
+        };
+
+        public static readonly ICommandEx SetPolarAngularAxisDivisions4Command = new ShellSelectionRelayCommand(SetPolarAngularAxisDivisions4, CanSetPolarAngularAxisDivisions4)
+        {
+            LabelTitle = "4",
+            UniqueId = _uniqueIdPrefix + nameof(SetPolarAngularAxisDivisions4Command)
+        };
+
+        public static readonly ICommandEx SetPolarAngularAxisDivisions8Command = new ShellSelectionRelayCommand(SetPolarAngularAxisDivisions8, CanSetPolarAngularAxisDivisions8)
+        {
+            LabelTitle = "8",
+            UniqueId = _uniqueIdPrefix + nameof(SetPolarAngularAxisDivisions8Command)
+        };
+
+        public static readonly ICommandEx SetPolarAngularAxisDivisions12Command = new ShellSelectionRelayCommand(SetPolarAngularAxisDivisions12, CanSetPolarAngularAxisDivisions12)
+        {
+            LabelTitle = "12",
+            UniqueId = _uniqueIdPrefix + nameof(SetPolarAngularAxisDivisions12Command)
+        };
+
+        /// <summary>
+        /// The group of the angular axis formats.
+        /// </summary>
+        public static readonly ICommandEx SetPolarAngularAxisFormatCommand = new ShellRelayCommand
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetPolarAngularAxisFormatCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetPolarAngularAxisFormatCommand)
+        };
+
+        /// <summary>
+        /// The command to show the selected angular axes in degrees (its parameter is the kind).
+        /// </summary>
+        public static readonly ICommandEx SetPolarAngularAxisFormatDegreesCommand = new ShellSelectionRelayCommand(ChangeAngularAxisFormat, CanChangeAngularAxisFormat)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetPolarAngularAxisFormatDegreesCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetPolarAngularAxisFormatDegreesCommand)
+        }.SetParameter(AngularScaleKind.Degrees);
+
+        /// <summary>
+        /// The command to show the selected angular axes in radians (its parameter is the kind).
+        /// </summary>
+        public static readonly ICommandEx SetPolarAngularAxisFormatRadiansCommand = new ShellSelectionRelayCommand(ChangeAngularAxisFormat, CanChangeAngularAxisFormat)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetPolarAngularAxisFormatRadiansCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetPolarAngularAxisFormatRadiansCommand)
+        }.SetParameter(AngularScaleKind.Radians);
+
+        #endregion
+
+        #region Selection helpers
+
+        /// <summary>
+        /// The major divisions model of the axis. When the axis has none, one is made and kept
+        /// when <paramref name="updateModel"/> is true (inside the caller's transaction); otherwise
+        /// a detached default one is returned so that reading never changes the model.
+        /// </summary>
+        private static RangeLabeledDivisionsModel GetMajorDivisionsFromAxisModel(ScaleModel axisModel, bool updateModel)
+        {
+            var majorDivisions = axisModel.MajorDivisions;
+            if (majorDivisions == null)
+            {
+                if (updateModel)
+                {
+                    axisModel.EnsureMajorDivisions(null);
+                    majorDivisions = axisModel.MajorDivisions;
+                }
+                else
+                {
+                    majorDivisions = RangeLabeledDivisionsModel.Create(null);
+                }
+            }
+
+            return majorDivisions;
+        }
+
+        /// <summary>
+        /// The axis of a selection of exactly one axis.
+        /// </summary>
+        private static bool TryGetSelectedAxis(IEnumerable<IViewModel> selection, out ScaleModel axisModel)
+        {
+            var axes = ShellCommandHelpers.GetSelectedModels<ScaleModel>(selection).ToList();
+            axisModel = axes.Count == 1 ? axes[0] : null;
+            return axisModel != null;
+        }
+
+        /// <summary>
+        /// The first selected axis; throws when none is selected.
+        /// </summary>
+        private static ScaleModel GetSelectedAxis(IEnumerable<IViewModel> selection) =>
+            ShellCommandHelpers.GetSelectedModels<ScaleModel>(selection).First();
+
+        #endregion
+    }
+}
