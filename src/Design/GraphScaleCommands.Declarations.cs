@@ -259,9 +259,9 @@ namespace NationalInstruments.Controls.Design
         /// <summary>
         /// The axis of a selection of exactly one axis.
         /// </summary>
-        private static bool TryGetSelectedAxis(IEnumerable<IViewModel> selection, out ScaleModel axisModel)
+        private static bool TryGetSelectedAxis(IEnumerable<IViewModel> selection, out AxisModel axisModel)
         {
-            var axes = ShellCommandHelpers.GetSelectedModels<ScaleModel>(selection).ToList();
+            var axes = ShellCommandHelpers.GetSelectedModels<AxisModel>(selection).ToList();
             axisModel = axes.Count == 1 ? axes[0] : null;
             return axisModel != null;
         }
@@ -269,8 +269,8 @@ namespace NationalInstruments.Controls.Design
         /// <summary>
         /// The first selected axis; throws when none is selected.
         /// </summary>
-        private static ScaleModel GetSelectedAxis(IEnumerable<IViewModel> selection) =>
-            ShellCommandHelpers.GetSelectedModels<ScaleModel>(selection).First();
+        private static AxisModel GetSelectedAxis(IEnumerable<IViewModel> selection) =>
+            ShellCommandHelpers.GetSelectedModels<AxisModel>(selection).First();
 
         #endregion
     }

@@ -14,7 +14,7 @@ namespace NationalInstruments.Shell
     /// </summary>
     public static class ShellCommandSelectionExtensions
     {
-        public static IEnumerable<T> GetSelectedModels<T>(this IEnumerable<IViewModel> selection) =>
+        public static ICollection<T> GetSelectedModels<T>(this IEnumerable<IViewModel> selection) =>
             ShellCommandHelpers.GetSelectedModels<T>(selection);
 
         public static TValue? GetSelectedValue<TModel, TValue>(this IEnumerable<IViewModel> selection, Func<TModel, TValue> getValue)
@@ -35,7 +35,7 @@ namespace NationalInstruments.Shell
     public static class ShellCommandHelpers
     {
         /// <summary>The models of the selected view models that are of type T.</summary>
-        public static IEnumerable<T> GetSelectedModels<T>(IEnumerable<IViewModel> selection) =>
+        public static ICollection<T> GetSelectedModels<T>(IEnumerable<IViewModel> selection) =>
             selection.Select(viewModel => viewModel.Model).OfType<T>().ToList();
 
         /// <summary>The value every selected T model has, or null when they differ or there is none.</summary>

@@ -93,7 +93,10 @@ namespace NationalInstruments.Core
         public float Right { get; }
         public float Bottom { get; }
 
-        public static explicit operator System.Windows.Thickness(SMThickness thickness) =>
+        public static explicit operator SMThickness(System.Windows.Thickness thickness) =>
+            new SMThickness((float)thickness.Left, (float)thickness.Top, (float)thickness.Right, (float)thickness.Bottom);
+
+        public static implicit operator System.Windows.Thickness(SMThickness thickness) =>
             new System.Windows.Thickness(thickness.Left, thickness.Top, thickness.Right, thickness.Bottom);
 
         public bool Equals(SMThickness other) =>
