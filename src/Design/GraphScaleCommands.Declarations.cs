@@ -97,6 +97,44 @@ namespace NationalInstruments.Controls.Design
 
         #endregion
 
+        #region Scale labels and tick marks
+
+        /// <summary>
+        /// The command to show all, the end, or none of the labels of the selected axes.
+        /// </summary>
+        public static readonly ICommandEx ScaleLabelsCommandInstance = new ShellSelectionRelayCommand(SetScaleLabels, CanSetScaleLabels)
+        {
+            LabelTitle = LocalizedStrings.NumericPointerCommands_ScaleLabelsName,
+            UniqueId = _uniqueIdPrefix + nameof(ScaleLabelsCommandInstance)
+        }.SetParameter(new ChoiceCommandParameter
+        {
+            Choices = new[]
+            {
+                new ChoiceCommandParameterChoice(ScaleLabelSetting.All, nameof(ScaleLabelSetting.All)),
+                new ChoiceCommandParameterChoice(ScaleLabelSetting.Endpoints, nameof(ScaleLabelSetting.Endpoints)),
+                new ChoiceCommandParameterChoice(ScaleLabelSetting.None, nameof(ScaleLabelSetting.None)),
+            }
+        });
+
+        /// <summary>
+        /// The command to show major, major and minor, or no tick marks on the selected axes.
+        /// </summary>
+        public static readonly ICommandEx ScaleTickMarksCommandInstance = new ShellSelectionRelayCommand(SetScaleTickMarks, CanSetScaleTickMarks)
+        {
+            LabelTitle = LocalizedStrings.NumericPointerCommands_ScaleTickMarksName,
+            UniqueId = _uniqueIdPrefix + nameof(ScaleTickMarksCommandInstance)
+        }.SetParameter(new ChoiceCommandParameter
+        {
+            Choices = new[]
+            {
+                new ChoiceCommandParameterChoice(ScaleTickMarksSetting.Major, LocalizedStrings.NumericPointerCommands_ScaleMajorTickMarksName),
+                new ChoiceCommandParameterChoice(ScaleTickMarksSetting.Minor, LocalizedStrings.NumericPointerCommands_ScaleMajorAndMinorTickMarksName),
+                new ChoiceCommandParameterChoice(ScaleTickMarksSetting.None, LocalizedStrings.NumericPointerCommands_ScaleNoTickMarksName),
+            }
+        });
+
+        #endregion
+
         #region Axis limits
 
         /// <summary>
