@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using NationalInstruments.Composition;
@@ -132,6 +133,210 @@ namespace NationalInstruments.Controls.Design
                 new ChoiceCommandParameterChoice(ScaleTickMarksSetting.None, LocalizedStrings.NumericPointerCommands_ScaleNoTickMarksName),
             }
         });
+
+        #endregion
+
+        #region Axis appearance and mapping
+
+        /// <summary>
+        /// The command to set the color of the major grid lines of the selected axes.
+        /// </summary>
+        public static readonly ICommandEx MajorGridLinesColorCommand = new ShellSelectionRelayCommand(SetMajorGridLinesColor, CanSetMajorGridLinesColor)
+        {
+            LabelTitle = LocalizedStrings.GraphScaleCommands_MajorGridLinesColor,
+            UniqueId = _uniqueIdPrefix + nameof(MajorGridLinesColorCommand)
+        };
+
+        /// <summary>
+        /// The command to set the color of the minor grid lines of the selected axes.
+        /// </summary>
+        public static readonly ICommandEx MinorGridLinesColorCommand = new ShellSelectionRelayCommand(SetMinorGridLinesColor, CanSetMinorGridLinesColor)
+        {
+            LabelTitle = LocalizedStrings.GraphScaleCommands_MinorGridLinesColor,
+            UniqueId = _uniqueIdPrefix + nameof(MinorGridLinesColorCommand)
+        };
+
+        /// <summary>
+        /// The command to set the color of the selected scales.
+        /// </summary>
+        public static readonly ICommandEx ScaleColorCommand = new ShellSelectionRelayCommand(SetScaleColor, CanSetScaleColor)
+        {
+            LabelTitle = LocalizedStrings.GraphScaleCommands_SetScaleColor,
+            UniqueId = _uniqueIdPrefix + nameof(ScaleColorCommand)
+        };
+
+        /// <summary>
+        /// The command to invert the selected scales.
+        /// </summary>
+        public static readonly ICommandEx InvertScaleCommand = new ShellSelectionRelayCommand(SetInvertScale, CanSetInvertScale)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_InvertScaleName,
+            UniqueId = _uniqueIdPrefix + nameof(InvertScaleCommand)
+        };
+
+        /// <summary>
+        /// The command to keep the user from changing the mapping of the selected axes at run time.
+        /// </summary>
+        public static readonly ICommandEx DisableMappingChangesCommand = new ShellSelectionRelayCommand(SetDisableMappingChanges, CanSetDisableMappingChanges)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_DisableMappingChanges,
+            UniqueId = _uniqueIdPrefix + nameof(DisableMappingChangesCommand)
+        };
+
+        /// <summary>
+        /// The command to map the selected axes linearly or logarithmically.
+        /// </summary>
+        public static readonly ICommandEx SetAxisMappingCommandInstance = new ShellSelectionRelayCommand(SetAxisMapping, CanSetAxisMapping)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetAxisMappingCommandInstanceName,
+            UniqueId = _uniqueIdPrefix + nameof(SetAxisMappingCommandInstance)
+        }.SetParameter(new ChoiceCommandParameter
+        {
+            Choices = new[]
+            {
+                new ChoiceCommandParameterChoice(RangeScaleKind.Linear, LocalizedStrings.GraphCommands_LinearAxisMappingCommandParameterName),
+                new ChoiceCommandParameterChoice(RangeScaleKind.Logarithmic, LocalizedStrings.GraphCommands_LogarithmicAxisMappingCommandParameterName),
+            }
+        });
+
+        /// <summary>
+        /// The command to place the selected horizontal axes at the bottom or the top of the plot area.
+        /// </summary>
+        public static readonly ICommandEx HorizontalAxisLocationCommand = new ShellSelectionRelayCommand(SetAxisLocation, CanSetAxisLocation)
+        {
+            UniqueId = _uniqueIdPrefix + nameof(HorizontalAxisLocationCommand)
+        }.SetParameter(new ChoiceCommandParameter
+        {
+            Choices = new[]
+            {
+                new ChoiceCommandParameterChoice(RelativeLocation.NearSide, LocalizedStrings.GraphCommands_AxisLocationBottom),
+                new ChoiceCommandParameterChoice(RelativeLocation.FarSide, LocalizedStrings.GraphCommands_AxisLocationTop),
+            }
+        });
+
+        /// <summary>
+        /// The command to place the selected vertical axes at the left or the right of the plot area.
+        /// </summary>
+        public static readonly ICommandEx VerticalAxisLocationCommand = new ShellSelectionRelayCommand(SetAxisLocation, CanSetAxisLocation)
+        {
+            UniqueId = _uniqueIdPrefix + nameof(VerticalAxisLocationCommand)
+        }.SetParameter(new ChoiceCommandParameter
+        {
+            Choices = new[]
+            {
+                new ChoiceCommandParameterChoice(RelativeLocation.NearSide, LocalizedStrings.GraphCommands_AxisLocationLeft),
+                new ChoiceCommandParameterChoice(RelativeLocation.FarSide, LocalizedStrings.GraphCommands_AxisLocationRight),
+            }
+        });
+
+        /// <summary>
+        /// The command to set the radius of the selected polar radius axes.
+        /// </summary>
+        public static readonly ICommandEx PolarAxisRadiusCommand = new ShellSelectionRelayCommand(SetPolarAxisRadius, CanSetPolarAxisRadius)
+        {
+            UniqueId = _uniqueIdPrefix + nameof(PolarAxisRadiusCommand)
+        };
+
+        private static void SetMajorGridLinesColor(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            // The major grid lines are made when the axis has none yet.
+            if (((ColorCommandParameter)parameter).Value is SMSolidColorBrush brush)
+            {
+                ShellCommandHelpers.GetSelectedModels<AxisModel>(selection).TransactOnElements("Set major grid lines color", axisModel => axisModel.EnsureMajorGridLines(null).Color = brush.Color);
+            }
+        }
+
+        private static bool CanSetMinorGridLinesColor(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            var color = ShellCommandHelpers.GetSelectedValue(selection, (AxisModel m) => m.MinorGridLinesColor);
+            ((ColorCommandParameter)parameter).Value = color.HasValue ? new SMSolidColorBrush(color.Value) : null;
+            return true;
+        }
+
+        private static void SetMinorGridLinesColor(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            if (((ColorCommandParameter)parameter).Value is SMSolidColorBrush brush)
+            {
+                ShellCommandHelpers.GetSelectedModels<AxisModel>(selection).TransactOnElements("Set minor grid lines color", axisModel => axisModel.MinorGridLinesColor = brush.Color);
+            }
+        }
+
+        private static bool CanSetScaleColor(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            var color = ShellCommandHelpers.GetSelectedValue(selection, (ScaleModel m) => m.ScaleColor);
+            ((ColorCommandParameter)parameter).Value = color.HasValue ? new SMSolidColorBrush(color.Value) : null;
+            return true;
+        }
+
+        private static void SetScaleColor(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            if (((ColorCommandParameter)parameter).Value is SMSolidColorBrush brush)
+            {
+                ShellCommandHelpers.GetSelectedModels<ScaleModel>(selection).TransactOnElements("Set scale color", scaleModel => scaleModel.ScaleColor = brush.Color);
+            }
+        }
+
+        private static bool CanSetInvertScale(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            // Mixed settings show the mixed state.
+            ((ICheckableCommandParameter)parameter).IsChecked = ShellCommandHelpers.GetSelectedValue(selection, (IScaleInvertible m) => m.IsInverted);
+            return true;
+        }
+
+        private static void SetInvertScale(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            var isInverted = ((ICheckableCommandParameter)parameter).IsChecked == true;
+            ShellCommandHelpers.GetSelectedModels<Element>(selection).Where(model => model is IScaleInvertible)
+                .TransactOnElements("Invert scale", model => ((IScaleInvertible)model).IsInverted = isInverted);
+        }
+
+        private static bool CanSetDisableMappingChanges(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            ((ICheckableCommandParameter)parameter).IsChecked = ShellCommandHelpers.GetSelectedValue(selection, (CartesianAxisModel m) => m.DisableMappingChanges);
+            return true;
+        }
+
+        private static void SetDisableMappingChanges(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            var disable = ((ICheckableCommandParameter)parameter).IsChecked == true;
+            ShellCommandHelpers.GetSelectedModels<CartesianAxisModel>(selection).TransactOnElements("Disable mapping changes", axisModel => axisModel.DisableMappingChanges = disable);
+        }
+
+        private static bool CanSetAxisMapping(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            ((ChoiceCommandParameter)parameter).Chosen = ShellCommandHelpers.GetSelectedValue(selection, (CartesianAxisModel m) => m.ScaleKind);
+            return true;
+        }
+
+        private static void SetAxisMapping(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            var scaleKind = (RangeScaleKind)((ChoiceCommandParameter)parameter).Chosen;
+            ShellCommandHelpers.GetSelectedModels<CartesianAxisModel>(selection).TransactOnElements("Set axis mapping", axisModel => axisModel.ScaleKind = scaleKind);
+        }
+
+        private static bool CanSetAxisLocation(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            ((ChoiceCommandParameter)parameter).Chosen = ShellCommandHelpers.GetSelectedValue(selection, (CartesianAxisModel m) => m.Location);
+            return true;
+        }
+
+        private static void SetAxisLocation(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            var location = (RelativeLocation)((ChoiceCommandParameter)parameter).Chosen;
+            ShellCommandHelpers.GetSelectedModels<CartesianAxisModel>(selection).TransactOnElements("Set axis location", axisModel => axisModel.Location = location);
+        }
+
+        private static bool CanSetPolarAxisRadius(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            ((ValueCommandParameter)parameter).Value = ShellCommandHelpers.GetSelectedValue(selection, (PolarRadiusAxisModel m) => m.Radius);
+            return true;
+        }
+
+        private static void SetPolarAxisRadius(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            var radius = Convert.ToDouble(((ValueCommandParameter)parameter).Value, System.Globalization.CultureInfo.InvariantCulture);
+            ShellCommandHelpers.GetSelectedModels<PolarRadiusAxisModel>(selection).TransactOnElements("Set polar axis radius", axisModel => axisModel.Radius = radius);
+        }
 
         #endregion
 

@@ -141,7 +141,8 @@ namespace NationalInstruments.Controls
 
     public enum RangeScaleKind
     {
-        Linear
+        Linear,
+        Logarithmic
     }
 
     public enum RelativeLocation
