@@ -25,5 +25,8 @@ namespace NationalInstruments.Core
 
         /// <summary>The small image the presenter shows for the command (a WPF image source).</summary>
         object SmallImageSource { get; set; }
+
+        /// <summary>The label the presenter shows for the command (a command may change it while enabled).</summary>
+        string LabelTitle { get; set; }
     }
 }

@@ -111,7 +111,7 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>Helpers of view models of user interface elements.</summary>
-    public static class UIViewModelHelpers
+    public static partial class UIViewModelHelpers
     {
         /// <summary>Makes the view of the view model when it is not made yet.</summary>
         public static void EnsureViewCreated(IUIViewModel viewModel)

@@ -318,3 +318,90 @@ namespace NationalInstruments.Controls
         }
     }
 }
+
+namespace NationalInstruments.Design
+{
+    public static partial class UIViewModelHelpers
+    {
+        /// <summary>Shows every property of <paramref name="model"/> on the view model's view again.</summary>
+        public static void InitializeProxiedObject(ElementViewModel viewModel, Element model)
+        {
+            foreach (var symbol in NationalInstruments.DynamicProperties.PropertySymbol.GetSymbols(model.GetType()))
+            {
+                viewModel.ModelPropertyChanged(model, symbol.Name, null);
+            }
+        }
+    }
+
+    public static partial class VisualModelCommands
+    {
+        /// <summary>The percentage a label such as "50%" or "50" stands for.</summary>
+        public static double ConvertFromLabelToPercentValue(string label) =>
+            double.Parse(label.Trim().TrimEnd('%').Trim(), NumberStyles.Float, CultureInfo.CurrentCulture);
+
+        /// <summary>The label of a percentage ("50%").</summary>
+        public static string ConvertFromPercentValueToLabel(double percent) =>
+            Math.Round(percent).ToString(CultureInfo.CurrentCulture) + "%";
+    }
+
+    public static partial class ContentFontSettingCommand
+    {
+        private static SMFont GetFont(UIComponentModel model, bool contentFont) => contentFont ? model.ContentFont : model.LabelFont;
+
+        private static bool CanSetFontPart<T>(ICommandParameter parameter, IEnumerable<UIComponentModel> models, bool contentFont, Func<SMFont, T> getPart)
+        {
+            var list = new List<UIComponentModel>(models);
+            var parts = new HashSet<T>();
+            foreach (var model in list)
+            {
+                var font = GetFont(model, contentFont);
+                parts.Add(getPart(font ?? new SMFont(SMFont.SystemFamily, SMFont.SystemSize, SMFontStyles.None)));
+            }
+            if (parameter is NationalInstruments.Shell.ValueCommandParameter valueParameter)
+            {
+                valueParameter.Value = parts.Count == 1 ? (object)System.Linq.Enumerable.First(parts) : null;
+            }
+            return list.Count > 0;
+        }
+
+        private static void SetFontPart(ICommandParameter parameter, IEnumerable<UIComponentModel> models, bool contentFont, string description, Func<SMFont, object, SMFont> withPart)
+        {
+            var value = (parameter as NationalInstruments.Shell.ValueCommandParameter)?.Value;
+            if (value == null)
+            {
+                return;
+            }
+            NationalInstruments.Shell.ShellCommandHelpers.TransactOnElements(models, description, model =>
+            {
+                var font = GetFont(model, contentFont) ?? new SMFont(SMFont.SystemFamily, SMFont.SystemSize, SMFontStyles.None);
+                if (contentFont)
+                {
+                    model.ContentFont = withPart(font, value);
+                }
+                else
+                {
+                    model.LabelFont = withPart(font, value);
+                }
+            });
+        }
+
+        /// <summary>Shows the font size the components share (content font when <paramref name="contentFont"/>, else label font); enabled when there are components.</summary>
+        public static bool CanSetFontSizeOnUIComponentModels(ICommandParameter parameter, IEnumerable<UIComponentModel> models, bool contentFont) =>
+            CanSetFontPart(parameter, models, contentFont, font => font.Size);
+
+        public static void SetFontSizeOnUIComponentModels(ICommandParameter parameter, IEnumerable<UIComponentModel> models, bool contentFont) =>
+            SetFontPart(parameter, models, contentFont, "Set font size", (font, value) => new SMFont(font.Family, Convert.ToSingle(value, CultureInfo.InvariantCulture), font.Style));
+
+        public static bool CanSetFontFamilyOnUIComponentModels(ICommandParameter parameter, IEnumerable<UIComponentModel> models, bool contentFont) =>
+            CanSetFontPart(parameter, models, contentFont, font => font.Family);
+
+        public static void SetFontFamilyOnUIComponentModels(ICommandParameter parameter, IEnumerable<UIComponentModel> models, bool contentFont) =>
+            SetFontPart(parameter, models, contentFont, "Set font family", (font, value) => new SMFont(value.ToString(), font.Size, font.Style));
+
+        public static bool CanSetFontStyleOnUIComponentModels(ICommandParameter parameter, IEnumerable<UIComponentModel> models, bool contentFont) =>
+            CanSetFontPart(parameter, models, contentFont, font => font.Style);
+
+        public static void SetFontStyleOnUIComponentModels(ICommandParameter parameter, IEnumerable<UIComponentModel> models, bool contentFont) =>
+            SetFontPart(parameter, models, contentFont, "Set font style", (font, value) => new SMFont(font.Family, font.Size, (SMFontStyles)value));
+    }
+}

@@ -19,6 +19,8 @@ namespace NationalInstruments.Shell
     /// <summary>A plain command parameter: visible and enabled unless told otherwise.</summary>
     public class CommandParameter : ICommandParameter
     {
+        public string LabelTitle { get; set; }
+
         public bool Visible { get; set; } = true;
 
         public bool Enabled { get; set; } = true;
