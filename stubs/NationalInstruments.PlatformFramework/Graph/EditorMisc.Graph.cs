@@ -64,6 +64,8 @@ namespace NationalInstruments.Controls.Primitives
     public interface IChildPlot
     {
         IQueryableGraph GraphParent { get; }
+
+        object Label { get; }
     }
 
     /// <summary>The pointer of a color scale marker in the color scale editor.</summary>
@@ -208,9 +210,9 @@ namespace NationalInstruments.Core
     public static partial class VisualTreeWalker
     {
         /// <summary>The element itself or its nearest visual ancestor that is a <typeparamref name="T"/>; null when none is.</summary>
-        public static T FindSelfOrAncestorOfType<T>(DependencyObject element) where T : DependencyObject
+        public static T FindSelfOrAncestorOfType<T>(PlatformVisual visual) where T : DependencyObject
         {
-            for (var current = element; current != null; current = System.Windows.Media.VisualTreeHelper.GetParent(current))
+            for (var current = visual?.Visual as DependencyObject; current != null; current = System.Windows.Media.VisualTreeHelper.GetParent(current))
             {
                 if (current is T match)
                 {
@@ -303,17 +305,28 @@ namespace NationalInstruments.Controls
 {
     public static class PointShapeExtensions
     {
-        /// <summary>Draws the shape in <paramref name="bounds"/> (a rectangle for the square shapes, an ellipse otherwise).</summary>
-        public static void DrawShape(this PointShape shape, System.Windows.Media.DrawingContext context, Rect bounds)
+        /// <summary>Adds the shape's outline in <paramref name="bounds"/> to a geometry (a polygon through its corners; an ellipse as its bounding diamond).</summary>
+        public static void DrawShape(this PointShape shape, System.Windows.Media.StreamGeometryContext context, Rect bounds)
         {
-            var brush = System.Windows.Media.Brushes.Black;
-            if (shape == PointShape.Rectangle)
+            double left = bounds.Left, top = bounds.Top, right = bounds.Right, bottom = bounds.Bottom;
+            double centerX = (left + right) / 2, centerY = (top + bottom) / 2;
+            Point[] points;
+            switch (shape)
             {
-                context.DrawRectangle(brush, null, bounds);
+                case PointShape.Rectangle:
+                    points = new[] { new Point(left, top), new Point(right, top), new Point(right, bottom), new Point(left, bottom) };
+                    break;
+                case PointShape.Triangle:
+                    points = new[] { new Point(centerX, top), new Point(right, bottom), new Point(left, bottom) };
+                    break;
+                default:
+                    points = new[] { new Point(centerX, top), new Point(right, centerY), new Point(centerX, bottom), new Point(left, centerY) };
+                    break;
             }
-            else
+            context.BeginFigure(points[0], true, true);
+            for (int i = 1; i < points.Length; i++)
             {
-                context.DrawEllipse(brush, null, new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2), bounds.Width / 2, bounds.Height / 2);
+                context.LineTo(points[i], true, false);
             }
         }
     }
