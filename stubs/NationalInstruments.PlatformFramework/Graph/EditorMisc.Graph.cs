@@ -277,8 +277,8 @@ namespace NationalInstruments.PanelCommon.Design
             UserModificationComplete();
         }
 
-        /// <summary>Runs the action once the runtime element's plots have their default state (here at once).</summary>
-        protected void ExecuteWhenProxiedElementPlotsDefaultStateIsFinished(Action action) => action();
+        /// <summary>Runs the action once the plot's runtime element has its default state (here at once).</summary>
+        protected void ExecuteWhenProxiedElementPlotsDefaultStateIsFinished(object plotViewModel, Action action) => action();
     }
 }
 
