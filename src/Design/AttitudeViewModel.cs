@@ -150,7 +150,7 @@ namespace NationalInstruments.Controls.Design
         {
             // The view starts in the model's default edit mode. SetProperty ignores
             // InteractionMode, so nothing from the model overrides it later.
-            return new AttitudeIndicator() { InteractionMode = AttitudeModel.EditModeDefault };
+            return new AttitudeIndicator() { InteractionMode = AttitudeModel.AllInteractionModes };
         }
     }
 }

@@ -29,5 +29,22 @@ namespace NationalInstruments.Controls.Tests
             Assert.Equal(enabled, SliderCommands.ShowTooltipCommand.CanExecute(parameter, selection, null, null));
             Assert.Equal(isChecked, parameter.IsChecked);
         }
+
+        // The editor's attitude view can be dragged whatever the model's own interaction mode: even
+        // an indicator (None) gets all the model's interaction modes.
+        [Fact]
+        public void AttitudeView_StartsWithAllInteractionModes_WhateverTheModelsInteractionMode()
+        {
+            const string mode = "None";
+            var model = (AttitudeModel)XmlPersistence.Parse(
+                XElement.Parse($"<AttitudeIndicatorNew xmlns='{FrontPanelNamespaceSchema.ParsableNamespaceName}' Id='8' InteractionMode='[NumericPointerInteractionModes]{mode}' />"),
+                Program.CreateHost().GetSharedExportedValue<ParsedElementFactory>());
+
+            Assert.Equal(mode, model.InteractionMode.ToString());
+
+            var view = (AttitudeIndicator)new AttitudeViewModel(model).CreateView();
+
+            Assert.Equal(AttitudeModel.AllInteractionModes, view.InteractionMode);
+        }
     }
 }

@@ -123,12 +123,12 @@ namespace NationalInstruments.MocCommon.SourceModel
 namespace NationalInstruments.Controls
 {
     /// <summary>The runtime data grid (named by its type in the generated XAML).</summary>
-    public class LVDataGrid
+    public partial class LVDataGrid
     {
     }
 
     /// <summary>The runtime data grid column (named by its type in the generated XAML).</summary>
-    public class LVDataGridColumn
+    public partial class LVDataGridColumn
     {
     }
 

@@ -174,14 +174,14 @@ namespace NationalInstruments.DataValues
 namespace NationalInstruments.Controls.Rendering
 {
     /// <summary>
-    /// Where a plot's fill starts: one of the named baselines (a class, so that "no baseline" is
-    /// null). Its text is its name; <see cref="Parse"/> reads it back.
+    /// Where a plot's fill starts: an enumeration object (one shared instance per baseline, null for
+    /// none), written and read by its name.
     /// </summary>
     public sealed class FillBaseline
     {
-        public static readonly FillBaseline Zero = new FillBaseline("Zero");
-        public static readonly FillBaseline NegativeInfinity = new FillBaseline("NegativeInfinity");
-        public static readonly FillBaseline PositiveInfinity = new FillBaseline("PositiveInfinity");
+        public static readonly FillBaseline Zero = new FillBaseline(nameof(Zero));
+        public static readonly FillBaseline NegativeInfinity = new FillBaseline(nameof(NegativeInfinity));
+        public static readonly FillBaseline PositiveInfinity = new FillBaseline(nameof(PositiveInfinity));
 
         private readonly string _name;
 
@@ -190,10 +190,21 @@ namespace NationalInstruments.Controls.Rendering
             _name = name;
         }
 
-        /// <summary>The named baseline <paramref name="text"/> stands for.</summary>
-        public static FillBaseline Parse(string text) =>
-            new[] { Zero, NegativeInfinity, PositiveInfinity }.FirstOrDefault(baseline => baseline._name == text)
-            ?? throw new FormatException("No fill baseline is named " + text);
+        /// <summary>The baseline of that name.</summary>
+        public static FillBaseline Parse(string name)
+        {
+            switch (name)
+            {
+                case nameof(Zero):
+                    return Zero;
+                case nameof(NegativeInfinity):
+                    return NegativeInfinity;
+                case nameof(PositiveInfinity):
+                    return PositiveInfinity;
+                default:
+                    throw new System.FormatException("No fill baseline is named '" + name + "'.");
+            }
+        }
 
         public override string ToString() => _name;
     }

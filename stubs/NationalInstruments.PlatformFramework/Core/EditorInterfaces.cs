@@ -26,7 +26,7 @@ namespace NationalInstruments.Core
         /// <summary>The small image the presenter shows for the command (a WPF image source).</summary>
         object SmallImageSource { get; set; }
 
-        /// <summary>The label the presenter shows for the command (a command may change it while enabled).</summary>
+        /// <summary>The label the command is shown with (a command may change it for the selection).</summary>
         string LabelTitle { get; set; }
     }
 }

@@ -156,12 +156,8 @@ namespace NationalInstruments.Core
         public static ICommandEx SetParameter(this ICommandEx command, object parameter) =>
             new NationalInstruments.Controls.ShellCommandInstance(command, new CheckableCommandParameter { Parameter = parameter });
 
-        /// <summary>Sets the command's title and gives the command.</summary>
-        public static ICommandEx SetLabelTitle(this ICommandEx command, string labelTitle)
-        {
-            ((ShellRelayCommand)command).LabelTitle = labelTitle;
-            return command;
-        }
+        /// <summary>The command shown under <paramref name="labelTitle"/>; the command itself (often a shared group command) keeps its title.</summary>
+        public static ICommandEx SetLabelTitle(this ICommandEx command, string labelTitle) => new RelabeledCommand(command, labelTitle);
     }
 }
 

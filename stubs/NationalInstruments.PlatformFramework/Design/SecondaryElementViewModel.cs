@@ -12,9 +12,9 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>Adds to the primary view model of the same element.</summary>
-    public abstract class SecondaryElementViewModel : IElementViewModel
+    public abstract partial class SecondaryElementViewModel : IElementViewModel
     {
-        protected SecondaryElementViewModel(Element model, IElementViewModel primaryViewModel)
+        protected SecondaryElementViewModel(Element model, IUIViewModel primaryViewModel)
         {
             Model = model;
             PrimaryViewModel = primaryViewModel;
@@ -24,14 +24,22 @@ namespace NationalInstruments.Design
 
         public Element Element => Model;
 
+        /// <summary>The transaction manager of the model.</summary>
+        public TransactionManager TransactionManager => Model.TransactionManager;
+
         /// <summary>The view of the primary view model (a secondary view model has none of its own).</summary>
         public NationalInstruments.Core.PlatformVisual View => PrimaryViewModel.View;
 
         /// <summary>The view model this one adds to.</summary>
-        public IElementViewModel PrimaryViewModel { get; }
+        public IUIViewModel PrimaryViewModel { get; }
 
         /// <summary>Adds this view model's commands to the context; the base adds none.</summary>
         public virtual void CreateCommandContent(ICommandPresentationContext context)
+        {
+        }
+
+        /// <summary>A property of the element changed; the base does nothing.</summary>
+        public virtual void ModelPropertyChanged(Element modelElement, string propertyName, TransactionItem transactionItem)
         {
         }
     }

@@ -62,8 +62,11 @@ namespace NationalInstruments.Controls.Shell
     /// <summary>A command that acts on the selection, which can be redirected to other view models.</summary>
     public interface ISelectionCommand : ICommandEx
     {
-        /// <summary>The same command acting on what <paramref name="transform"/> makes of the selection.</summary>
-        ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform);
+        /// <summary>
+        /// The same command acting on what <paramref name="transform"/> makes of the selection; with
+        /// <paramref name="disableUnknownShellCommands"/> it is disabled when that makes nothing.
+        /// </summary>
+        ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableUnknownShellCommands = false);
     }
 
     /// <summary>A selection command that runs another command on a transformed selection.</summary>
@@ -71,31 +74,36 @@ namespace NationalInstruments.Controls.Shell
     {
         private readonly ICommandEx _command;
         private readonly Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> _transform;
+        private readonly bool _disableWhenEmpty;
 
-        public TransformedSelectionCommand(ICommandEx command, Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform)
+        public TransformedSelectionCommand(ICommandEx command, Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableWhenEmpty = false)
         {
             _command = command;
             _transform = transform;
+            _disableWhenEmpty = disableWhenEmpty;
         }
 
         public string UniqueId => _command.UniqueId;
 
         public string LabelTitle => _command.LabelTitle;
 
-        public bool CanExecute(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
-            _command.CanExecute(parameter, _transform(selection), host, site);
+        public bool CanExecute(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            var transformed = _transform(selection);
+            return (!_disableWhenEmpty || transformed.Any()) && _command.CanExecute(parameter, transformed, host, site);
+        }
 
         public void Execute(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
             _command.Execute(parameter, _transform(selection), host, site);
 
-        public ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform) =>
-            new TransformedSelectionCommand(this, transform);
+        public ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableUnknownShellCommands = false) =>
+            new TransformedSelectionCommand(this, transform, disableUnknownShellCommands);
     }
 
     public partial class ShellRelayCommand : ISelectionCommand
     {
-        public ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform) =>
-            new TransformedSelectionCommand(this, transform);
+        public ISelectionCommand TransformSelection(Func<IEnumerable<IViewModel>, IEnumerable<IViewModel>> transform, bool disableUnknownShellCommands = false) =>
+            new TransformedSelectionCommand(this, transform, disableUnknownShellCommands);
     }
 
     /// <summary>The data type picker's command: a selection command whose parameter says which types it offers.</summary>
@@ -235,7 +243,7 @@ namespace NationalInstruments.Shell
     }
 
     /// <summary>Shows a static text (a label) for a command.</summary>
-    public class StaticTextFactory : VisualFactory
+    public partial class StaticTextFactory : VisualFactory
     {
         public string Text { get; set; }
 

@@ -14,6 +14,18 @@ namespace NationalInstruments.Design
     {
         Element Element { get; }
 
+        /// <summary>The editor the view model lives in; null outside an editor.</summary>
+        IEditControl EditControl { get; }
+
+        /// <summary>The view model's view was added to the editor's visual tree.</summary>
+        event EventHandler AddedToVisualTree;
+
+        /// <summary>The view model was selected.</summary>
+        event EventHandler<UIViewModelSelectEventArgs> Selected;
+
+        /// <summary>The view model was deselected.</summary>
+        event EventHandler<UIViewModelDeselectEventArgs> Deselected;
+
         /// <summary>The view the view model shows its element in.</summary>
         PlatformVisual View { get; }
     }

@@ -15,18 +15,6 @@ namespace NationalInstruments.SourceModel
 {
     public sealed partial class TransactionManager
     {
-        /// <summary>Marks the interactive transaction of <paramref name="owner"/> as in progress.</summary>
-        public void BeginInteractiveTransaction(string name, IInteractiveTransactionOwner owner) => _interactiveTransactionOwner = owner;
-
-        /// <summary>Ends the interactive transaction of <paramref name="owner"/> (when it is the one in progress).</summary>
-        public void EndInteractiveTransaction(IInteractiveTransactionOwner owner, bool cancel)
-        {
-            if (ReferenceEquals(_interactiveTransactionOwner, owner))
-            {
-                _interactiveTransactionOwner = null;
-            }
-        }
-
         /// <summary>Ends (commits) the interactive transaction of <paramref name="owner"/>.</summary>
         public void EndInteractiveTransaction(IInteractiveTransactionOwner owner) => EndInteractiveTransaction(owner, false);
 
@@ -232,8 +220,9 @@ namespace NationalInstruments.Core
         /// <summary>Adds a service the command's handler can ask the parameter for.</summary>
         public static void AttachService(this ICommandParameter parameter, object service) => _services.GetOrCreateValue(parameter).Add(service);
 
-        /// <summary>The services of type <typeparamref name="T"/> the parameter was given.</summary>
-        public static IEnumerable<T> QueryService<T>(this ICommandParameter parameter) =>
-            _services.TryGetValue(parameter, out var services) ? services.OfType<T>() : Enumerable.Empty<T>();
+        /// <summary>The services of type <typeparamref name="T"/> the parameter offers: those of any parameter (itself, the value it carries), then those it was given.</summary>
+        public static IEnumerable<T> QueryService<T>(this ICommandParameter parameter) where T : class =>
+            NationalInstruments.Shell.CommandParameterServiceExtensions.QueryService<T>((object)parameter)
+                .Concat(_services.TryGetValue(parameter, out var services) ? services.OfType<T>() : Enumerable.Empty<T>());
     }
 }

@@ -49,18 +49,6 @@ namespace NationalInstruments.Controls.Shell
     }
 }
 
-namespace NationalInstruments.Shell
-{
-    /// <summary>The parameter of a color command: the color shown or picked.</summary>
-    public class ColorCommandParameter : CommandParameter
-    {
-        public object Value { get; set; }
-
-        /// <summary>Whether the command is running with this parameter (not only being queried).</summary>
-        public bool Executing { get; set; }
-    }
-}
-
 namespace NationalInstruments.PanelCommon.Design
 {
     public static partial class PanelCommonCommands

@@ -12,22 +12,6 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.SourceModel
 {
-    /// <summary>What happens to the open interactive transaction when another owner starts one.</summary>
-    public enum TransactionTransferPolicy
-    {
-        HandleOnConflict,
-        RejectNewTransaction,
-        KeepCurrentInteractiveTransactionAndOwner
-    }
-
-    /// <summary>Something that owns the interactive transaction of a transaction manager.</summary>
-    public interface IInteractiveTransactionOwner
-    {
-        void CompleteTransaction(bool cancel);
-
-        TransactionTransferPolicy NewTransactionStarting(IInteractiveTransactionOwner newTransaction);
-    }
-
     /// <summary>The part of an element a selection picks (none for the whole element).</summary>
     public class ElementSelection
     {
@@ -119,11 +103,6 @@ namespace NationalInstruments.Design
         /// <summary>Selects the element; true when it was selected.</summary>
         public virtual bool Select(DesignerSelectionMode mode, PlatformVisual source, ElementSelection elementSelection, UIPosition position) => true;
 
-        /// <summary>Deselects the element; the base does nothing.</summary>
-        public virtual void Deselect(bool wasHardSelected, bool deselectSoftSelectionOnly)
-        {
-        }
-
         /// <summary>The adorners shown while the element is soft selected; none by default.</summary>
         public virtual IEnumerable<Adorner> GetSoftSelectAdorners() => Enumerable.Empty<Adorner>();
 
@@ -133,11 +112,6 @@ namespace NationalInstruments.Design
 
     public abstract partial class NonVisualUIViewModel
     {
-        /// <summary>Adds the view model's commands to the ribbon or configuration pane; the base adds none.</summary>
-        public virtual void CreateCommandContent(ICommandPresentationContext context)
-        {
-        }
-
         /// <summary>Adds the header of the configuration pane; the base adds none.</summary>
         public virtual void AddConfigurationPanelHeaderContent(ICommandPresentationContext context)
         {

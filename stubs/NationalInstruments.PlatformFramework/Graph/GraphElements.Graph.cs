@@ -213,12 +213,3 @@ namespace NationalInstruments.Controls
     }
 }
 
-namespace NationalInstruments.SourceModel
-{
-    public static class GraphElementTreeExtensions
-    {
-        /// <summary>The nearest ancestor of <paramref name="element"/> that is a <typeparamref name="T"/>, searching up to the root.</summary>
-        public static T GetFirstAncestorOfType<T>(this Element element) where T : class =>
-            element.GetFirstAncestorOfType<T>(StopAtAncestor.Root);
-    }
-}

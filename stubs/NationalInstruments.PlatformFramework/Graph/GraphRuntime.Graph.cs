@@ -80,13 +80,6 @@ namespace NationalInstruments.Controls.SkinProviders
 
 namespace NationalInstruments.Controls
 {
-    /// <summary>The skins of the runtime controls.</summary>
-    public static class SkinHelpers
-    {
-        /// <summary>The name of the skin the controls have by default.</summary>
-        public const string DefaultSkinName = "Default";
-    }
-
     public partial class Axis<T> : Primitives.ICartesianAxis
     {
         private Range<T> _range;

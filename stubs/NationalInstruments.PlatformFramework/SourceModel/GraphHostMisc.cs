@@ -17,44 +17,6 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments
 {
-    /// <summary>Why a transaction is made.</summary>
-    public enum TransactionPurpose
-    {
-        None,
-        /// <summary>Graph editor purposes: low-level input, a standard change, an interactive change, a user command, a cosmetic change.</summary>
-        LowLevelInput,
-        Standard,
-        Interactive,
-        UserCommand,
-        Cosmetic,
-        UserInteraction,
-        UserOperation,
-        PartOfExistingInteractiveOperation,
-        StartNewInteractiveOperation,
-        SavePreservingClosing,
-        /// <summary>A change that belongs with the user's last change (undone and redone with it).</summary>
-        UndoRedo,
-        User,
-        /// <summary>A change made for the user, as part of what the user did.</summary>
-        UserChange,
-        NonUser,
-        PropertyChange,
-        StateChange,
-        Compensating,
-        DataEdit,
-        Common,
-        /// <summary>A change the running panel feeds back to the model; the least important purpose.</summary>
-        RuntimeFeedback,
-        /// <summary>An edit the user makes in a control's view (its data).</summary>
-        TransactionPurposeEditing,
-        /// <summary>A change that is recorded for undo on its own.</summary>
-        Undoable,
-        /// <summary>A change of no particular kind.</summary>
-        General,
-        /// <summary>A change the editor makes by itself, not at the user's request.</summary>
-        System
-    }
-
     /// <summary>Converts between the model's visibility and WPF's.</summary>
     public static class SMVisibilityConverter
     {
@@ -230,6 +192,9 @@ namespace NationalInstruments.SourceModel
     {
         /// <summary>Puts back every change the transaction made.</summary>
         void RevertCommittedNestedTransaction();
+
+        /// <summary>Whether the changes can still be put back (the transaction was committed and not reverted yet).</summary>
+        bool CanRevertCommittedNestedTransaction { get; }
     }
 
 

@@ -3,7 +3,7 @@
 namespace NationalInstruments.SourceModel.Envoys
 {
     /// <summary>The editor's handle on an item of the project.</summary>
-    public class Envoy
+    public partial class Envoy
     {
     }
 
