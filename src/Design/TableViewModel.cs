@@ -24,7 +24,6 @@ using NationalInstruments.Controls.Shell;
 using NationalInstruments.Controls.Converters;
 using NationalInstruments.Controls.Primitives.Tables;
 using NationalInstruments.Controls;
-using NationalInstruments.Panel.Immutables;
 using NationalInstruments.CommonModel;
 using NationalInstruments.MocCommon.Design;
 using NationalInstruments.PanelCommon;

@@ -19,7 +19,6 @@ using System.Xml.Linq;
 using System.Collections.Concurrent;
 using NationalInstruments.Core;
 using NationalInstruments.SourceModel.Html;
-using NationalInstruments.Controls.Design.Runtime.SourceModel.ContentControls;
 
 namespace NationalInstruments.Controls.SourceModel
 {

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Xml.Linq;
 using NationalInstruments.Controls.Design.Resources;
 using System.Linq;
-using NationalInstruments.Controls.Design.Runtime.SourceModel.NumericControls;
 
 namespace NationalInstruments.Controls.SourceModel
 {

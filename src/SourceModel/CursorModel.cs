@@ -196,6 +196,30 @@ namespace NationalInstruments.Controls.SourceModel
             set => SetOrReplaceImmediateValue(FillSymbol, value);
         }
 
+        /// <summary>
+        /// Gets or sets the cursor's foreground (its label's color): a solid brush, kept in the
+        /// element's foreground property.
+        /// </summary>
+        public new SMSolidColorBrush Foreground
+        {
+            get => ImmediateValueOrDefault<object>(ForegroundSymbol) as SMSolidColorBrush;
+            set => SetOrReplaceImmediateValue(ForegroundSymbol, value);
+        }
+
+        /// <summary>
+        /// Sets up a cursor made for a cursor the view added: its label, position (the view's
+        /// values), snapping, visibilities, and the graph it belongs to.
+        /// </summary>
+        public void InitializeFromView(string label, System.Collections.IList value, bool snapToData, bool snapToWatchedPlotsOnly, SMVisibility visibility, SMVisibility labelVisibility, IGraphModel graph)
+        {
+            Label = label;
+            Value = NationalInstruments.Controls.Converters.CursorValueConverter.ListToString(value);
+            SnapToData = snapToData;
+            SnapToWatchedPlotsOnly = snapToWatchedPlotsOnly;
+            Visibility = visibility;
+            LabelVisibility = labelVisibility;
+        }
+
         public SMSolidColorBrush CrosshairColor
         {
             get => ImmediateValueOrDefault<SMSolidColorBrush>(CrosshairColorSymbol);

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Xml.Linq;
+using NationalInstruments.DynamicProperties;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.Restricted.Controls.SourceModel;
 using NationalInstruments.SourceModel;
@@ -80,6 +81,9 @@ namespace NationalInstruments.Controls.SourceModel
     {
         private const string DigitalAxisName = "DigitalAxis";
 
+        /// <summary>How far the signal rows are scrolled on screen.</summary>
+        public static readonly PropertySymbol ScreenOffsetSymbol = ExposePropertySymbol<DigitalAxisModel>("ScreenOffset", 0.0);
+
         /// <inheritdoc/>
         public override XName XmlElementName => XName.Get(DigitalAxisName, UIModel.ControlsDesignNamespace);
 
@@ -95,5 +99,18 @@ namespace NationalInstruments.Controls.SourceModel
             axis.Initialize(info);
             return axis;
         }
+
+        /// <summary>Gets or sets how far the signal rows are scrolled on screen.</summary>
+        public double ScreenOffset
+        {
+            get => ImmediateValueOrDefault<double>(ScreenOffsetSymbol);
+            set => SetOrReplaceImmediateValue(ScreenOffsetSymbol, value);
+        }
+
+        /// <summary>
+        /// The height of one signal row for the axis's content font size: the axis keeps its row
+        /// height as the size of its content font, so a row is as high as that size.
+        /// </summary>
+        public static double GetGroupHeightFromFontSize(double fontSize) => fontSize;
     }
 }

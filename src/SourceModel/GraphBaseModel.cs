@@ -13,7 +13,6 @@ using NationalInstruments.Editor;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.CommonModel;
-using NationalInstruments.Controls.Design.Converters;
 using NationalInstruments.Controls.SourceModel.Internal;
 using NationalInstruments.Controls.Runtime;
 using NationalInstruments.ModelIntegration;

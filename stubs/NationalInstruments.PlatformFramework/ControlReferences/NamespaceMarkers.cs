@@ -119,13 +119,6 @@ namespace NationalInstruments.Controls.Design.Properties.Serialization
     }
 }
 
-namespace NationalInstruments.Controls.Design.Runtime.SourceModel.NumericControls
-{
-    public static class NamespaceMarker
-    {
-    }
-}
-
 namespace NationalInstruments.Controls.Design.SupportFiles
 {
     public static class NamespaceMarker

@@ -36,13 +36,6 @@ namespace NationalInstruments.Restricted.CommandStatusPointOfView
     }
 }
 
-namespace NationalInstruments.Panel.Immutables
-{
-    public static class TblNamespaceMarker3
-    {
-    }
-}
-
 namespace NationalInstruments.Design.Internal
 {
     public static class TblNamespaceMarker4

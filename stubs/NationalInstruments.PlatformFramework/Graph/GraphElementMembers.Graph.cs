@@ -379,7 +379,7 @@ namespace NationalInstruments.Controls
 
         public ValuePresenter ValuePresenter { get; set; }
 
-        public object Value { get; set; }
+        public System.Collections.IList Value { get; set; }
 
         public IList<IPlot> WatchedPlots { get; set; }
 

@@ -22,13 +22,6 @@ namespace NationalInstruments.Controls.Annotations
     }
 }
 
-namespace NationalInstruments.Controls.Design.Converters
-{
-    public static class GraphNamespaceMarker
-    {
-    }
-}
-
 namespace NationalInstruments.Controls.Graphs
 {
     public static class GraphNamespaceMarker

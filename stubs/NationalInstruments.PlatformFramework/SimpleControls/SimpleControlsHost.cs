@@ -237,7 +237,6 @@ namespace NationalInstruments.VI.SourceModel { public static class SimpleControl
 namespace NationalInstruments.Collections { public static class SimpleControlsNamespaceMarker { } }
 namespace NationalInstruments.DynamicProperties.Serialization { public static class SimpleControlsNamespaceMarker { } }
 namespace NationalInstruments.SourceModel.Html { public static class SimpleControlsNamespaceMarker { } }
-namespace NationalInstruments.Controls.Design.Runtime.SourceModel.ContentControls { public static class SimpleControlsNamespaceMarker { } }
 namespace NationalInstruments.PanelCommon.SourceModel.ControlProxy { public static class SimpleControlsNamespaceMarker { } }
 namespace NationalInstruments.CompilerServices { public static class SimpleControlsNamespaceMarker { } }
 namespace NationalInstruments.Common.Internal.RunTimeResource { public static class SimpleControlsNamespaceMarker { } }

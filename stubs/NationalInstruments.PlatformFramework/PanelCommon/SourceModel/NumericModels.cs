@@ -57,12 +57,3 @@ namespace NationalInstruments.PanelCommon.SourceModel
         }
     }
 }
-
-namespace NationalInstruments.SourceModel
-{
-    /// <summary>A graph that may prefer to show its data against the index rather than time.</summary>
-    public interface IGraphModelWithPreferIndexData
-    {
-        bool PreferIndexData { get; }
-    }
-}
