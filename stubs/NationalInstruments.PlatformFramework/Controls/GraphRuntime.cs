@@ -235,7 +235,14 @@ namespace NationalInstruments.Controls.Rendering
     {
         public IList<PlotRenderer> PlotRenderers { get; } = new List<PlotRenderer>();
     }
+}
 
+namespace NationalInstruments.Controls
+{
+    using System.Windows.Media;
+    using NationalInstruments.Controls.Rendering;
+
+    /// <summary>Draws a digital plot (its group or its signals); a runtime renderer named from the controls namespace.</summary>
     public class DigitalPlotRenderer : PlotRenderer
     {
         public Brush Stroke { get; set; }

@@ -266,7 +266,6 @@ namespace NationalInstruments.Controls
     public partial class ColorScaleDouble : Primitives.ColorScaleBase { }
     public partial class DigitalSignalPlot : Primitives.PlotBase { }
     public class AngularValueFormatter : ValueFormatter { }
-    public class DigitalPlotsForLegendConverter { }
 
     public class RadialAxis
     {
