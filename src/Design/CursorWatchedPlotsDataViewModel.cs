@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.SourceModel;
 

@@ -91,7 +91,7 @@ namespace NationalInstruments.Controls
     public partial class NumericScale { }
     public partial class RangeDivisions { }
     public partial class RangeLabeledDivisions { }
-    public class AngularRangeLabeledDivisions { }
+    public class AngularRangeLabeledDivisions : RangeLabeledDivisions { }
     public partial class RangeAnnotation { }
 
     /// <summary>How a pointer's value snaps to the scale.</summary>

@@ -114,7 +114,7 @@ namespace NationalInstruments.Design
     public static partial class UIViewModelHelpers
     {
         /// <summary>Makes the view of the view model when it is not made yet.</summary>
-        public static void EnsureViewCreated(IUIViewModel viewModel)
+        public static void EnsureViewCreated(this IUIViewModel viewModel)
         {
             (viewModel as ElementViewModel)?.EnsureViewCreated();
         }

@@ -378,6 +378,21 @@ namespace NationalInstruments.Core
     /// <summary>The type of the elements of lists and arrays.</summary>
     public static class ListHelper
     {
+        /// <summary>The position of <paramref name="item"/> in the list (compared with Equals); -1 when it is not there.</summary>
+        public static int IndexOf(System.Collections.IEnumerable list, object item)
+        {
+            int index = 0;
+            foreach (var candidate in list)
+            {
+                if (Equals(candidate, item))
+                {
+                    return index;
+                }
+                index++;
+            }
+            return -1;
+        }
+
         /// <summary>The element type of an array or typed list; null when it has none.</summary>
         public static Type GetElementType(System.Collections.IEnumerable list)
         {

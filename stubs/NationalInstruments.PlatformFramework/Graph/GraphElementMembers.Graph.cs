@@ -383,10 +383,10 @@ namespace NationalInstruments.Controls
 
         public IList<IPlot> WatchedPlots { get; set; }
 
-        public IList<IPlotObserver> AllowablePlots { get; } = new List<IPlotObserver>();
+        public IList<IPlot> AllowablePlots { get; } = new List<IPlot>();
 
         /// <summary>Replaces the plots the cursor may snap to.</summary>
-        public void RebuildAllowablePlots(IEnumerable<IPlotObserver> allowablePlots)
+        public void RebuildAllowablePlots(IEnumerable<IPlot> allowablePlots)
         {
             AllowablePlots.Clear();
             foreach (var plot in allowablePlots)

@@ -14,6 +14,16 @@ namespace NationalInstruments.Shell
     /// </summary>
     public static class ShellCommandSelectionExtensions
     {
+        /// <summary>
+        /// The models of the selected view models as T; with <paramref name="keepOthersAsNull"/> every
+        /// selected view model gives an entry, null for a model that is no T.
+        /// </summary>
+        public static ICollection<T> GetSelectedModels<T>(this IEnumerable<IViewModel> selection, bool keepOthersAsNull)
+            where T : class =>
+            keepOthersAsNull
+                ? selection.Select(viewModel => viewModel.Model as T).ToList()
+                : ShellCommandHelpers.GetSelectedModels<T>(selection);
+
         public static ICollection<T> GetSelectedModels<T>(this IEnumerable<IViewModel> selection) =>
             ShellCommandHelpers.GetSelectedModels<T>(selection);
 

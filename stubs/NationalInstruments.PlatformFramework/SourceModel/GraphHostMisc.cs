@@ -112,6 +112,10 @@ namespace NationalInstruments
     /// <summary>Collection, string and number helpers the plug-in uses.</summary>
     public static class GraphHostExtensions
     {
+        /// <summary>The position of <paramref name="item"/> in the sequence (compared with Equals); -1 when it is not there.</summary>
+        public static int IndexOf(this System.Collections.IEnumerable items, object item) =>
+            NationalInstruments.Core.ListHelper.IndexOf(items, item);
+
         public static int IndexOf<T>(this IEnumerable<T> items, T item)
         {
             int index = 0;
