@@ -499,6 +499,313 @@ namespace NationalInstruments.Controls.Design
             return majorDivisions;
         }
 
+        #region Range minimum and maximum
+
+        /// <summary>The command to set the minimum of the selected axes' ranges.</summary>
+        public static readonly ICommandEx CartesianAxisRangeMinimumCommand = new ShellSelectionRelayCommand(SetAxisRangeMinimum, CanSetAxisRangeMinimum)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetAxisRangeMinimumCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(CartesianAxisRangeMinimumCommand)
+        };
+
+        /// <summary>The command to set the maximum of the selected axes' ranges.</summary>
+        public static readonly ICommandEx CartesianAxisRangeMaximumCommand = new ShellSelectionRelayCommand(SetAxisRangeMaximum, CanSetAxisRangeMaximum)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetAxisRangeMaximumCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(CartesianAxisRangeMaximumCommand)
+        };
+
+        private static bool CanSetAxisRangeMinimum(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
+            CanSetAxisRangeEnd(parameter, selection, range => range.GetMinimum());
+
+        private static bool CanSetAxisRangeMaximum(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
+            CanSetAxisRangeEnd(parameter, selection, range => range.GetMaximum());
+
+        /// <summary>Shows the end every selected axis's range has (none when they differ); enabled when an axis is selected.</summary>
+        private static bool CanSetAxisRangeEnd(ICommandParameter parameter, IEnumerable<IViewModel> selection, Func<IRange, object> getEnd)
+        {
+            var ends = selection.GetSelectedModels<CartesianAxisModel>().Where(axis => axis.Range != null).Select(axis => getEnd(axis.Range)).Distinct().Take(2).ToList();
+            if (parameter is IValueCommandParameter valueParameter)
+            {
+                valueParameter.Value = ends.Count == 1 ? ends[0] : null;
+            }
+            return ends.Count > 0;
+        }
+
+        private static void SetAxisRangeMinimum(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
+            SetAxisRangeEnd(parameter, selection, "Set axis minimum", (range, value) => Range.Create(ValueOfTypeOf(value, range.GetMinimum()), range.GetMaximum()));
+
+        private static void SetAxisRangeMaximum(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site) =>
+            SetAxisRangeEnd(parameter, selection, "Set axis maximum", (range, value) => Range.Create(range.GetMinimum(), ValueOfTypeOf(value, range.GetMaximum())));
+
+        /// <summary>Gives each selected axis the range with the entered end, in one transaction.</summary>
+        private static void SetAxisRangeEnd(ICommandParameter parameter, IEnumerable<IViewModel> selection, string transactionName, Func<IRange, object, object> withEnd)
+        {
+            var value = (parameter as IValueCommandParameter)?.Value;
+            if (value == null)
+            {
+                return;
+            }
+            selection.GetSelectedModels<CartesianAxisModel>().Where(axis => axis.Range != null)
+                .TransactOnElements(transactionName, axis => axis.Range = (IRange)withEnd(axis.Range, value));
+        }
+
+        /// <summary>The value as the type of <paramref name="like"/> (a number box gives doubles for any axis).</summary>
+        private static object ValueOfTypeOf(object value, object like) =>
+            like == null || value.GetType() == like.GetType() || !(value is IConvertible)
+                ? value
+                : Convert.ChangeType(value, like.GetType(), System.Globalization.CultureInfo.InvariantCulture);
+
+        #endregion
+
+        #region Display type
+
+        /// <summary>The display types of an axis's labels.</summary>
+        private enum AxisDisplayType
+        {
+            Automatic,
+            Decimal,
+            SINotation,
+            AbsoluteTime,
+            RelativeTime
+        }
+
+        /// <summary>The command to choose how the selected axes show their values.</summary>
+        public static readonly ICommandEx SetAxisDisplayTypeCommand = new ShellSelectionRelayCommand(SetAxisDisplayType, CanSetAxisDisplayType)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetDisplayTypeCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetAxisDisplayTypeCommand)
+        }.SetParameter(new ChoiceCommandParameter
+        {
+            Choices = new[]
+            {
+                new ChoiceCommandParameterChoice(AxisDisplayType.Automatic, LocalizedStrings.GraphCommands_SetDisplayTypeAutomaticCommandName),
+                new ChoiceCommandParameterChoice(AxisDisplayType.Decimal, LocalizedStrings.GraphCommands_SetDisplayTypeDecimalCommandName),
+                new ChoiceCommandParameterChoice(AxisDisplayType.SINotation, LocalizedStrings.GraphCommands_SetDisplayTypeSINotationCommandName),
+                new ChoiceCommandParameterChoice(AxisDisplayType.AbsoluteTime, LocalizedStrings.GraphCommands_SetDisplayTypeAbsoluteTimeCommandName),
+                new ChoiceCommandParameterChoice(AxisDisplayType.RelativeTime, LocalizedStrings.GraphCommands_SetDisplayTypeRelativeTimeCommandName),
+            }
+        });
+
+        /// <summary>The command to choose how the selected polar axes show their values (no time types).</summary>
+        public static readonly ICommandEx SetPolarAxisDisplayTypeCommand = new ShellSelectionRelayCommand(SetAxisDisplayType, CanSetAxisDisplayType)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetDisplayTypeCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetPolarAxisDisplayTypeCommand)
+        }.SetParameter(new ChoiceCommandParameter
+        {
+            Choices = new[]
+            {
+                new ChoiceCommandParameterChoice(AxisDisplayType.Automatic, LocalizedStrings.GraphCommands_SetDisplayTypeAutomaticCommandName),
+                new ChoiceCommandParameterChoice(AxisDisplayType.Decimal, LocalizedStrings.GraphCommands_SetDisplayTypeDecimalCommandName),
+                new ChoiceCommandParameterChoice(AxisDisplayType.SINotation, LocalizedStrings.GraphCommands_SetDisplayTypeSINotationCommandName),
+            }
+        });
+
+        /// <summary>Adds the display type choice of the selected axes.</summary>
+        public static void AddAxisDisplayTypeContent(ICommandPresentationContext context) =>
+            context.Add(SetAxisDisplayTypeCommand, ChoiceComboBoxFactory.ForConfigurationPane);
+
+        /// <summary>Adds the display type choice of the selected polar axes.</summary>
+        public static void AddPolarAxisDisplayTypeContent(ICommandPresentationContext context) =>
+            context.Add(SetPolarAxisDisplayTypeCommand, ChoiceComboBoxFactory.ForConfigurationPane);
+
+        /// <summary>The display type a formatter shows; null for none of them.</summary>
+        private static AxisDisplayType? GetDisplayType(SMValueFormatter formatter)
+        {
+            if (IsAbsoluteTimeFormatter(formatter))
+            {
+                return AxisDisplayType.AbsoluteTime;
+            }
+            if (IsRelativeTimeFormatter(formatter))
+            {
+                return AxisDisplayType.RelativeTime;
+            }
+            if (IsSIFormatter(formatter))
+            {
+                return AxisDisplayType.SINotation;
+            }
+            if (IsAutomaticFormatter(formatter))
+            {
+                return AxisDisplayType.Automatic;
+            }
+            if (formatter != null && IsDecimalFormatter(formatter))
+            {
+                return AxisDisplayType.Decimal;
+            }
+            return null;
+        }
+
+        /// <summary>A formatter of the display type.</summary>
+        private static SMValueFormatter CreateFormatter(AxisDisplayType displayType)
+        {
+            switch (displayType)
+            {
+                case AxisDisplayType.AbsoluteTime:
+                    return new SMTimeValueFormatter(string.Empty, SMTimeValueFormatterMode.AbsoluteTime, 0, true);
+                case AxisDisplayType.RelativeTime:
+                    return new SMTimeValueFormatter(string.Empty, SMTimeValueFormatterMode.RelativeTime, 0, true);
+                case AxisDisplayType.SINotation:
+                    return new SMValueFormatter(SIFormatIdentifier, string.Empty, string.Empty);
+                case AxisDisplayType.Decimal:
+                    return new SMValueFormatter(RelativeSecondsFormatIdentifier, string.Empty, string.Empty);
+                default:
+                    return new SMValueFormatter(RelativeSecondsFormatIdentifier, string.Empty, AutomaticShortFormat);
+            }
+        }
+
+        private static bool CanSetAxisDisplayType(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            var axes = selection.GetSelectedModels<AxisModel>();
+            var types = axes.Select(axis => GetDisplayType(axis.MajorDivisions?.LabelPresenter)).Distinct().Take(2).ToList();
+            ((ChoiceCommandParameter)parameter).Chosen = types.Count == 1 ? types[0] : null;
+            return axes.Any();
+        }
+
+        private static void SetAxisDisplayType(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            if (!(((ChoiceCommandParameter)parameter).Chosen is AxisDisplayType displayType))
+            {
+                return;
+            }
+            selection.GetSelectedModels<AxisModel>().TransactOnElements(
+                "Set axis display type",
+                axis => GetMajorDivisionsFromAxisModel(axis, true).LabelPresenter = CreateFormatter(displayType));
+        }
+
+        #endregion
+
+        #region Digits
+
+        /// <summary>The group of the digit count and digit type of the selected axes.</summary>
+        public static readonly ICommandEx SetDisplayDigitsCommand = new ShellRelayCommand
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetDisplayDigitsCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetDisplayDigitsCommand)
+        };
+
+        /// <summary>The command to set how many digits the selected axes show.</summary>
+        public static readonly ICommandEx SetAxisDigitCountCommand = new ShellSelectionRelayCommand(SetAxisDigitCount, CanSetAxisDigitCount)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetAxisDigitCountCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetAxisDigitCountCommand)
+        };
+
+        /// <summary>The command to choose whether the digits are a precision or significant digits.</summary>
+        public static readonly ICommandEx SetAxisDigitTypeCommand = new ShellSelectionRelayCommand(SetAxisDigitType, CanSetAxisDigitType)
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_SetAxisDigitTypeCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(SetAxisDigitTypeCommand)
+        }.SetParameter(new ChoiceCommandParameter
+        {
+            Choices = new[]
+            {
+                new ChoiceCommandParameterChoice(DigitDisplayType.ByPrecision, nameof(DigitDisplayType.ByPrecision)),
+                new ChoiceCommandParameterChoice(DigitDisplayType.BySignificance, nameof(DigitDisplayType.BySignificance)),
+            }
+        });
+
+        /// <summary>The numeric format the axis's labels have; null when they have none (a time or other formatter).</summary>
+        private static NumericValueFormatterModel GetFormat(AxisModel axis) =>
+            NumericValueFormatterParser.TryParse(axis?.MajorDivisions?.LabelPresenter?.ToString(), out var format) ? format : null;
+
+        /// <summary>Whether the view model is an axis whose labels have a numeric format.</summary>
+        private static bool CanSetDigits(IViewModel viewModel) => GetFormat(viewModel.Model as AxisModel) != null;
+
+        /// <summary>The numeric formats of the selected axes.</summary>
+        private static List<NumericValueFormatterModel> GetFormats(IEnumerable<IViewModel> selection) =>
+            selection.GetSelectedModels<AxisModel>().Select(GetFormat).Where(format => format != null).ToList();
+
+        /// <summary>The digit type every format has; null when they differ or there are none.</summary>
+        private static DigitDisplayType? GetUniqueFormatIdentifier(IEnumerable<NumericValueFormatterModel> formats)
+        {
+            var types = formats.Select(format => format.DigitDisplayType).Distinct().Take(2).ToList();
+            return types.Count == 1 ? types[0] : (DigitDisplayType?)null;
+        }
+
+        /// <summary>The digit count every format has; null when they differ or there are none.</summary>
+        private static object GetUniqueDigits(IEnumerable<NumericValueFormatterModel> formats)
+        {
+            var digits = formats.Select(GetDigits).Distinct().Take(2).ToList();
+            return digits.Count == 1 ? (object)digits[0] : null;
+        }
+
+        private static int GetDigits(NumericValueFormatterModel format) => format.Digits;
+
+        private static void SetAxisDigitCount(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            if (!(((IValueCommandParameter)parameter).Value is int digits))
+            {
+                return;
+            }
+            ChangeAxisFormats(selection, "Set axis digits", format => format.Digits = digits);
+        }
+
+        private static bool CanSetAxisDigitType(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            if (!selection.All(CanSetDigits))
+            {
+                return false;
+            }
+            ((ChoiceCommandParameter)parameter).Chosen = GetUniqueFormatIdentifier(GetFormats(selection));
+            return true;
+        }
+
+        private static void SetAxisDigitType(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            if (!(((ChoiceCommandParameter)parameter).Chosen is DigitDisplayType digitType))
+            {
+                return;
+            }
+            ChangeAxisFormats(selection, "Set axis digit type", format => format.DigitDisplayType = digitType);
+        }
+
+        /// <summary>Changes the numeric format of each selected axis that has one, in one transaction.</summary>
+        private static void ChangeAxisFormats(IEnumerable<IViewModel> selection, string transactionName, Action<NumericValueFormatterModel> change)
+        {
+            selection.GetSelectedModels<AxisModel>().Where(axis => GetFormat(axis) != null).TransactOnElements(transactionName, axis =>
+            {
+                var format = GetFormat(axis);
+                change(format);
+                axis.MajorDivisions.LabelPresenter = SMValueFormatter.GetFormatterFromInvariantString(NumericValueFormatterModelGenerator.Generate(format));
+            });
+        }
+
+        #endregion
+
+        #region Time format and color scale markers
+
+        /// <summary>The command to edit the time format of the selected axis (the parameter carries the edited formatter).</summary>
+        public static readonly ICommandEx EditTimeValueFormatCommand = new ShellSelectionRelayCommand(EditTimeFormat, CanEditTimeFormat)
+        {
+            UniqueId = _uniqueIdPrefix + nameof(EditTimeValueFormatCommand)
+        };
+
+        private static void EditTimeFormat(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
+        {
+            if (!(parameter.Parameter is SMTimeValueFormatter formatter))
+            {
+                return;
+            }
+            selection.GetSelectedModels<CartesianAxisModel>().TransactOnElements("Set axis time format", axis => axis.ValueFormatter = formatter);
+        }
+
+        /// <summary>The command the color scale editor shows to add a marker.</summary>
+        public static readonly ICommandEx ColorScaleAddMarkerCommand = new ShellRelayCommand
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_ColorScaleAddMarkerCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(ColorScaleAddMarkerCommand)
+        };
+
+        /// <summary>The command the color scale editor shows to delete a marker.</summary>
+        public static readonly ICommandEx ColorScaleDeleteMarkerCommand = new ShellRelayCommand
+        {
+            LabelTitle = LocalizedStrings.GraphCommands_ColorScaleDeleteMarkerCommandName,
+            UniqueId = _uniqueIdPrefix + nameof(ColorScaleDeleteMarkerCommand)
+        };
+
+        #endregion
+
         /// <summary>
         /// The axis of a selection of exactly one axis.
         /// </summary>

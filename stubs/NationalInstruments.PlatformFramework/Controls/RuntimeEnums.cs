@@ -92,9 +92,11 @@ namespace NationalInstruments.Controls
     /// <summary>Whether a formatter's digit count is a precision or a number of significant digits.</summary>
     public enum DigitDisplayType
     {
-        Precision,
         ByPrecision,
-        BySignificance
+        BySignificance,
+
+        /// <summary>The precision digit type under the name the graph's axis commands use.</summary>
+        Precision = ByPrecision
     }
 
     public enum NumericPointerCoercionMode
