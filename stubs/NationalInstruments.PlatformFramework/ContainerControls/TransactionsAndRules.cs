@@ -251,6 +251,9 @@ namespace NationalInstruments.SourceModel
         /// <summary>Ends the interactive transaction of <paramref name="owner"/>.</summary>
         void EndInteractiveTransaction(InteractiveTransactionHelper owner, bool cancel);
 
+        /// <summary>Ends the interactive transaction of <paramref name="owner"/> (an owner other than the helper).</summary>
+        void EndInteractiveTransaction(IInteractiveTransactionOwner owner, bool cancel);
+
         /// <summary>Groups what is done until the result is disposed into one action.</summary>
         IDisposable BeginAtomicAction();
 

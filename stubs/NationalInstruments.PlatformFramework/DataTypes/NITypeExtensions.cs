@@ -64,6 +64,10 @@ namespace NationalInstruments.DataTypes
         public static bool IsArrayOfType(this NIType type, Func<NIType, bool> elementTest, int rank) =>
             type.IsArray() && rank == 1 && elementTest(type.GetElementType());
 
+        /// <summary>True for an array of any rank whose element passes <paramref name="elementTest"/>.</summary>
+        public static bool IsArrayOfType(this NIType type, Func<NIType, bool> elementTest) =>
+            type.IsArray() && elementTest(type.GetElementType());
+
         public static bool IsTimestamp(this NIType type) => Is(type, NITypeKind.Timestamp);
 
         public static bool IsInt8(this NIType type) => Is(type, NITypeKind.Int8);

@@ -112,6 +112,21 @@ namespace NationalInstruments.Design
 
     public abstract partial class NonVisualUIViewModel
     {
+        /// <summary>The model's visual is about to be removed from the editor; the base does nothing.</summary>
+        protected virtual void NotifyModelVisualRemoving(bool isUndo, bool isRedo)
+        {
+        }
+
+        /// <summary>Notes which of the view's properties are the runtime's only, before a run; the base has none.</summary>
+        public virtual void CreatePersistableDescriptionAndSetRuntimeOnlyPropertyCount()
+        {
+        }
+
+        /// <summary>Sets up the runtime view from the model, after a run; the base has nothing to set.</summary>
+        public virtual void InitializeRuntimeWithModel()
+        {
+        }
+
         /// <summary>Adds the header of the configuration pane; the base adds none.</summary>
         public virtual void AddConfigurationPanelHeaderContent(ICommandPresentationContext context)
         {

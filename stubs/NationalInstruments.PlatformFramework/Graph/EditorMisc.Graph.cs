@@ -43,6 +43,8 @@ namespace NationalInstruments.Controls.Primitives
     /// <summary>The panel that lays out a cartesian graph's scales around its plot area.</summary>
     public class RelativeCartesianScalePanel : System.Windows.Controls.Panel
     {
+        /// <summary>Where the panel's scales sit relative to the plot area.</summary>
+        public RelativePosition Position { get; set; }
     }
 
     /// <summary>A graph the user can zoom and pan.</summary>

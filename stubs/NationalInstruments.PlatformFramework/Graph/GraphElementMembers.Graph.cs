@@ -520,6 +520,15 @@ namespace NationalInstruments.Controls.Primitives
         /// <summary>Raised before the collection changes.</summary>
         public event EventHandler<NotifyCollectionChangingEventArgs> CollectionChanging;
 
+        /// <summary>Inserts the items, in order, from <paramref name="index"/> on.</summary>
+        public void InsertRange(int index, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+            {
+                Insert(index++, item);
+            }
+        }
+
         protected override void InsertItem(int index, T item)
         {
             RaiseChanging(new[] { item }, null, index);

@@ -14,6 +14,10 @@ namespace NationalInstruments.Shell
     /// </summary>
     public static class ShellCommandSelectionExtensions
     {
+        /// <summary>The value every selected T model has (compared by <paramref name="comparer"/>, the default when null); null when they differ or there is none.</summary>
+        public static TValue? GetSelectedValue<TModel, TValue>(this IEnumerable<IViewModel> selection, IEqualityComparer<TValue> comparer, Func<TModel, TValue> getValue)
+            where TValue : struct => ShellCommandHelpers.GetSelectedValue(ShellCommandHelpers.GetSelectedModels<TModel>(selection), comparer, getValue);
+
         /// <summary>
         /// The models of the selected view models as T; with <paramref name="keepOthersAsNull"/> every
         /// selected view model gives an entry, null for a model that is no T.
