@@ -25,6 +25,13 @@ namespace NationalInstruments.Controls
 
     public partial class Axis<T>
     {
+        /// <summary>The labeled divisions of an axis (range divisions).</summary>
+        public new RangeLabeledDivisions MajorDivisions
+        {
+            get => (RangeLabeledDivisions)base.MajorDivisions;
+            set => base.MajorDivisions = value;
+        }
+
         public RangeAdjuster Adjuster { get; set; }
 
         public bool IsInverted { get; set; }
@@ -244,9 +251,10 @@ namespace NationalInstruments.Controls
 
         public object SignalRenderer { get; set; }
 
-        public NotifyingCollection<IChildPlot> SignalPlots { get; } = new NotifyingCollection<IChildPlot>();
+        public NotifyingCollection<DigitalSignalPlot> SignalPlots { get; } = new NotifyingCollection<DigitalSignalPlot>();
 
-        public IList<IChildPlot> AllSignalPlots => SignalPlots;
+        /// <summary>The signal plots as child plots (a copy of the list).</summary>
+        public IList<IChildPlot> AllSignalPlots => new List<IChildPlot>(SignalPlots);
     }
 
     public partial class DigitalSignalPlot : IChildPlot

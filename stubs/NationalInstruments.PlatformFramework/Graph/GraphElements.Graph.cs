@@ -29,7 +29,7 @@ namespace NationalInstruments.Controls.Primitives
     public partial class RangeScale : Scale
     {
         /// <summary>The labeled (major) divisions of the scale.</summary>
-        public RangeLabeledDivisions MajorDivisions { get; set; }
+        public ScaleLabeledDivisions MajorDivisions { get; set; }
 
         /// <summary>The unlabeled (minor) divisions of the scale.</summary>
         public RangeDivisions MinorDivisions { get; set; }
