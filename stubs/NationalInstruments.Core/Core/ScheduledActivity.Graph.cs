@@ -70,5 +70,9 @@ namespace NationalInstruments.Core
         public string Name { get; }
 
         public Type OwnerType { get; }
+
+        /// <summary>The WPF dependency property of that name registered on the owner (null when there is none).</summary>
+        public static implicit operator System.Windows.DependencyProperty(PlatformDependencyProperty property) =>
+            property == null ? null : System.ComponentModel.DependencyPropertyDescriptor.FromName(property.Name, property.OwnerType, property.OwnerType)?.DependencyProperty;
     }
 }
