@@ -10,7 +10,7 @@ namespace NationalInstruments.Design
     {
         public abstract PlatformVisual EditPanel { get; }
 
-        public abstract IViewModel FindOrCreateViewModelForModel(IViewModel parentView, Element element);
+        public abstract IElementViewModel FindOrCreateViewModelForModel(IViewModel parentView, Element element);
 
         public abstract void RegisterDesignerItem(object designerItem, Element model);
 

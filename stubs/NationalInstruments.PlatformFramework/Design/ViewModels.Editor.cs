@@ -16,7 +16,7 @@ namespace NationalInstruments.Design
         PlatformVisual EditPanel { get; }
 
         /// <summary>The view model of <paramref name="model"/>, made (as a child of <paramref name="parent"/>) when there is none yet.</summary>
-        IViewModel FindOrCreateViewModelForModel(IViewModel parentView, Element element);
+        IElementViewModel FindOrCreateViewModelForModel(IViewModel parentView, Element element);
 
         /// <summary>Records <paramref name="designerItem"/> as the editor's item of <paramref name="model"/> (null forgets it).</summary>
         void RegisterDesignerItem(object designerItem, Element model);
