@@ -608,7 +608,7 @@ namespace NationalInstruments
 
         public Thickness PlotAreaMargin { get; set; }
 
-        public NotifyingCollection<object> Axes { get; } = new NotifyingCollection<object>();
+        public NotifyingCollection<NationalInstruments.Controls.Primitives.ICartesianAxis> Axes { get; } = new NotifyingCollection<NationalInstruments.Controls.Primitives.ICartesianAxis>();
 
         public NotifyingCollection<Controls.Plot> Plots { get; } = new NotifyingCollection<Controls.Plot>();
 
