@@ -640,9 +640,9 @@ namespace NationalInstruments.Controls.Design
                         context.Add(GraphCommands.UseTimeStampCommand, CheckBoxFactory.ForConfigurationPane);
                     }
                 }
-                GraphCommands.AddGraphPartCommandsContent(context, allowLabel: true, allowCursors: true, allowScales: true, allowLegend: true);
+                GraphCommands.AddGraphPartCommandsContent(context, true, true, true, true);
                 GraphCommands.AddPlotAreaMarginContent(context);
-                GraphCommands.AddPlotAreaBackgroundContent(context);
+                GraphCommands.AddPlotAreaBackgroundContent(context, false);
                 GraphCommands.AddPlotAreaBorderContent(context);
             }
         }
@@ -735,7 +735,7 @@ namespace NationalInstruments.Controls.Design
                         : SMOrientation.Horizontal;
 
                     var axis = this.CreateAxis();
-                    axis.EnsureMajorDivisions();
+                    axis.EnsureMajorDivisions(null);
                     axis.MajorDivisions.LabelPresenter = GraphModel.GetDefaultHorizontalAxisFormatter();
                     axis.Orientation = orientation;
                     this.GraphModel.AssignAxisUniqueName(axis);

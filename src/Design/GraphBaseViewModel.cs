@@ -665,7 +665,7 @@ namespace NationalInstruments.Controls.Design
             // True when no visible axis of this orientation has a fractional end. It is also true
             // when there are no such axes.
             return model.Axes.Where(axis => axis.Visibility == SMVisibility.Visible && axis.Orientation == orientation)
-                .Where(axis => !HasIntegerExtremes(axis.Range)).IsEmpty();
+                .Where(axis => !HasIntegerExtremes((Range<double>)axis.Range)).IsEmpty();
         }
 
         /// <summary>

@@ -16,6 +16,7 @@ using SM = NationalInstruments.Controls.SourceModel;
 
 namespace NationalInstruments.Controls.Design
 {
+    using FeatureToggles = NationalInstruments.Restricted.FeatureToggles;
     /// <summary>
     /// Commands for graphs in controls.
     /// </summary>

@@ -492,7 +492,7 @@ namespace NationalInstruments.Controls.Design
         {
             // The matching item view model is detached from its previous view first, so it is
             // never bound to two visuals.
-            var element = LegendItems.FirstOrDefault(p => p.ProxiedElement == item);
+            var element = LegendItems.FirstOrDefault(p => p.ProxiedElement == (object)item);
             if (element is not null && element.View is not null)
                 ViewModelBase.SetViewModel(element.View, null);
 

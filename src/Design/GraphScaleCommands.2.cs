@@ -12,6 +12,7 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Controls.Design
 {
+    using DataTypes = NationalInstruments.DataTypes;
     public static partial class GraphScaleCommands
     {
         private static bool CanSetAxisVisibility(ICommandParameter parameter,
@@ -101,7 +102,7 @@ namespace NationalInstruments.Controls.Design
                     // range, so the pane shows a sensible value before the user enables it. For a
                     // range of 0 to 50 the lower limit reads 5 and the upper limit reads 45.
                     rangeLimit = CartesianAxisModel.CreateRangeLimit(null, isUpperLimit);
-                    Range<double> range = axisModel.Range;
+                    Range<double> range = (Range<double>)axisModel.Range;
                     double rangeDifferenceMultiplier = isUpperLimit ? 0.9 : 0.1;
                     rangeLimit.Value = range.Minimum + (range.Maximum - range.Minimum) * rangeDifferenceMultiplier;
                 }

@@ -147,7 +147,7 @@ namespace NationalInstruments.Controls.Design
         IViewMonitor IGraphViewModelComponent.ViewMonitor
         {
             // Graph-level view monitoring reuses the monitor built by CreateScaleMonitor.
-            get { return this.ScaleMonitor; }
+            get { return (IViewMonitor)this.ScaleMonitor; }
         }
 
         #endregion IGraphViewModelComponent

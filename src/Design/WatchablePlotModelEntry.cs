@@ -173,7 +173,7 @@ namespace NationalInstruments.Controls.Design
                 }
 
                 // With no allowable plots yet, every plot still in the graph can be chosen.
-                if (_cursor.AllowablePlots.Length == 0)
+                if (_cursor.AllowablePlots.Count == 0)
                 {
                     return true;
                 }

@@ -96,7 +96,7 @@ namespace NationalInstruments.Controls.SourceModel
         /// Gets or sets the plots the cursor watches. Each must be a plot of the cursor's graph;
         /// the cursor keeps them as indexes among the graph's plots.
         /// </summary>
-        public PlotBaseModel[] AllowablePlots
+        public IReadOnlyList<PlotBaseModel> AllowablePlots
         {
             get
             {

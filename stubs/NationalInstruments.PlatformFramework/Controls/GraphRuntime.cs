@@ -19,15 +19,30 @@ namespace NationalInstruments.Controls
         Area = 8
     }
 
-    /// <summary>The shape drawn at each data point.</summary>
-    public enum PointShape
+    /// <summary>The shape drawn at each data point: one instance per named shape, written as its name.</summary>
+    public sealed class PointShape
     {
-        Ellipse,
-        Rectangle,
-        Diamond,
-        Cross,
-        Plus,
-        Triangle
+        public static readonly PointShape Ellipse = new PointShape(nameof(Ellipse));
+        public static readonly PointShape Rectangle = new PointShape(nameof(Rectangle));
+        public static readonly PointShape Diamond = new PointShape(nameof(Diamond));
+        public static readonly PointShape Cross = new PointShape(nameof(Cross));
+        public static readonly PointShape Plus = new PointShape(nameof(Plus));
+        public static readonly PointShape Triangle = new PointShape(nameof(Triangle));
+
+        private static readonly PointShape[] _all = { Ellipse, Rectangle, Diamond, Cross, Plus, Triangle };
+
+        private readonly string _name;
+
+        private PointShape(string name)
+        {
+            _name = name;
+        }
+
+        /// <summary>The shape named <paramref name="text"/>.</summary>
+        public static PointShape Parse(string text) =>
+            Array.Find(_all, shape => shape._name == text) ?? throw new FormatException("Unknown point shape: " + text);
+
+        public override string ToString() => _name;
     }
 
     /// <summary>

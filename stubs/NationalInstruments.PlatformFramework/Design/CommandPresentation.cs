@@ -21,6 +21,9 @@ namespace NationalInstruments.Core
 
         IDisposable AddConfigurationPaneContent();
 
+        /// <summary>Takes <paramref name="command"/> out of the current group again.</summary>
+        void Remove(ICommandEx command);
+
         /// <summary>The view models the commands are shown for.</summary>
         System.Collections.Generic.IEnumerable<IViewModel> Selection { get; }
 

@@ -154,6 +154,9 @@ namespace NationalInstruments.PanelCommon.SourceModel
     /// <summary>The label of a control on a panel.</summary>
     public class LabelModel : UIModel
     {
+        /// <summary>The text the label shows.</summary>
+        public string Text { get; set; }
+
         public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Label", NamespaceConstants.ControlsNamespace);
     }
 

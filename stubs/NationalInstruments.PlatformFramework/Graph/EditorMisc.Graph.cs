@@ -313,17 +313,17 @@ namespace NationalInstruments.Controls
             double left = bounds.Left, top = bounds.Top, right = bounds.Right, bottom = bounds.Bottom;
             double centerX = (left + right) / 2, centerY = (top + bottom) / 2;
             Point[] points;
-            switch (shape)
+            if (shape == PointShape.Rectangle)
             {
-                case PointShape.Rectangle:
-                    points = new[] { new Point(left, top), new Point(right, top), new Point(right, bottom), new Point(left, bottom) };
-                    break;
-                case PointShape.Triangle:
-                    points = new[] { new Point(centerX, top), new Point(right, bottom), new Point(left, bottom) };
-                    break;
-                default:
-                    points = new[] { new Point(centerX, top), new Point(right, centerY), new Point(centerX, bottom), new Point(left, centerY) };
-                    break;
+                points = new[] { new Point(left, top), new Point(right, top), new Point(right, bottom), new Point(left, bottom) };
+            }
+            else if (shape == PointShape.Triangle)
+            {
+                points = new[] { new Point(centerX, top), new Point(right, bottom), new Point(left, bottom) };
+            }
+            else
+            {
+                points = new[] { new Point(centerX, top), new Point(right, centerY), new Point(centerX, bottom), new Point(left, centerY) };
             }
             context.BeginFigure(points[0], true, true);
             for (int i = 1; i < points.Length; i++)

@@ -203,9 +203,18 @@ namespace NationalInstruments.SourceModel
 
 
     /// <summary>A control as the panel sees it, with its label.</summary>
-    public sealed class PanelControl
+    public interface PanelControl
     {
-        internal PanelControl(Element model)
+        Element Model { get; }
+
+        /// <summary>The label element of the control.</summary>
+        IViewElement Label { get; }
+    }
+
+    /// <summary>The stand-in's panel control: the element, without a label.</summary>
+    internal sealed class ElementPanelControl : PanelControl
+    {
+        internal ElementPanelControl(Element model)
         {
             Model = model;
         }
@@ -218,7 +227,7 @@ namespace NationalInstruments.SourceModel
 
     public static class PanelControlExtensions
     {
-        public static PanelControl ToPanelControl(this Element element) => new PanelControl(element);
+        public static PanelControl ToPanelControl(this Element element) => new ElementPanelControl(element);
 
         /// <summary>True when the element belongs to a strict type definition; the stand-in has none.</summary>
         public static bool IsConnectedToStrictTypeDefinition(this Element element) => false;
