@@ -151,6 +151,9 @@ namespace NationalInstruments.SourceModel
 
         internal void Cancel(string reason) => CancelReason = CancelReason ?? reason;
 
+        /// <summary>Cancels the transaction (without a reason).</summary>
+        public void Cancel() => Cancel("Canceled");
+
         /// <summary>Ends the transaction. The outermost one runs the batch rules over its changes, then tells each changed element.</summary>
         public ICompletedTransaction Commit()
         {
@@ -248,11 +251,17 @@ namespace NationalInstruments.SourceModel
         /// <summary>Ends the interactive transaction of <paramref name="owner"/>.</summary>
         void EndInteractiveTransaction(InteractiveTransactionHelper owner, bool cancel);
 
+        /// <summary>Ends the interactive transaction of <paramref name="owner"/> (an owner other than the helper).</summary>
+        void EndInteractiveTransaction(IInteractiveTransactionOwner owner, bool cancel);
+
         /// <summary>Groups what is done until the result is disposed into one action.</summary>
         IDisposable BeginAtomicAction();
 
         /// <summary>Whether an atomic action is in progress.</summary>
         bool InAtomicAction { get; }
+
+        /// <summary>The owner of the interactive transaction in progress; null when none is.</summary>
+        object InteractiveTransactionOwner { get; }
     }
 
     /// <summary>The owner of an interactive transaction.</summary>
@@ -331,6 +340,9 @@ namespace NationalInstruments.SourceModel
             Transaction.Current == null ? BeginTransactionState.Allowed : BeginTransactionState.Disallowed;
 
         /// <summary>Runs <paramref name="action"/> in a transaction of its own, committed at once.</summary>
+        /// <summary>Runs the action in a top-level transaction of the user.</summary>
+        public void TransactTopLevel(string name, System.Action action) => TransactTopLevel(name, TransactionPurpose.User, action);
+
         public void TransactTopLevel(string name, TransactionPurpose purpose, System.Action action)
         {
             using (var transaction = BeginTransaction(name, purpose))

@@ -19,46 +19,112 @@ namespace NationalInstruments.Controls
         Area = 8
     }
 
-    /// <summary>The shape drawn at each data point.</summary>
-    public enum PointShape
+    /// <summary>The shape drawn at each data point: one instance per named shape, written as its name.</summary>
+    public sealed class PointShape
     {
-        Ellipse,
-        Rectangle,
-        Diamond,
-        Cross,
-        Plus,
-        Triangle
+        public static readonly PointShape Ellipse = new PointShape(nameof(Ellipse));
+        public static readonly PointShape Rectangle = new PointShape(nameof(Rectangle));
+        public static readonly PointShape Diamond = new PointShape(nameof(Diamond));
+        public static readonly PointShape Cross = new PointShape(nameof(Cross));
+        public static readonly PointShape Plus = new PointShape(nameof(Plus));
+        public static readonly PointShape Triangle = new PointShape(nameof(Triangle));
+
+        private static readonly PointShape[] _all = { Ellipse, Rectangle, Diamond, Cross, Plus, Triangle };
+
+        private readonly string _name;
+
+        private PointShape(string name)
+        {
+            _name = name;
+        }
+
+        /// <summary>The shape named <paramref name="text"/>.</summary>
+        public static PointShape Parse(string text) =>
+            Array.Find(_all, shape => shape._name == text) ?? throw new FormatException("Unknown point shape: " + text);
+
+        public override string ToString() => _name;
     }
 
-    /// <summary>The unit of an angular scale.</summary>
-    public enum AngularScaleKind
+    /// <summary>
+    /// The kind of an angular scale: its range (a full turn in its unit), the symbol its ticks
+    /// show and whether it runs the other way. Degrees and Radians are the named kinds (their
+    /// text is their name, which <see cref="Parse"/> reads back); others are made with
+    /// <see cref="CreateCustomScaleKind"/>. Kinds with the same values are equal.
+    /// </summary>
+    public sealed class AngularScaleKind : IEquatable<AngularScaleKind>
     {
-        Degrees,
-        Radians
+        public static readonly AngularScaleKind Degrees = new AngularScaleKind(nameof(Degrees), new Range<double>(0, 360), "\u00B0", false);
+        public static readonly AngularScaleKind Radians = new AngularScaleKind(nameof(Radians), new Range<double>(0, 2 * Math.PI), "rad", false);
+
+        private readonly string _name;
+
+        private AngularScaleKind(string name, Range<double> range, string tickSymbol, bool isInverted)
+        {
+            _name = name;
+            Range = range;
+            TickSymbol = tickSymbol;
+            IsInverted = isInverted;
+        }
+
+        public Range<double> Range { get; }
+
+        public string TickSymbol { get; }
+
+        public bool IsInverted { get; }
+
+        /// <summary>A kind with the given range, tick symbol and direction (a named kind when the values are one's).</summary>
+        public static AngularScaleKind CreateCustomScaleKind(double minimum, double maximum, string tickSymbol, bool isInverted)
+        {
+            var kind = new AngularScaleKind(null, new Range<double>(minimum, maximum), tickSymbol, isInverted);
+            return kind.Equals(Degrees) ? Degrees : kind.Equals(Radians) ? Radians : kind;
+        }
+
+        /// <summary>The named kind <paramref name="text"/> stands for.</summary>
+        public static AngularScaleKind Parse(string text) =>
+            text == nameof(Degrees) ? Degrees
+            : text == nameof(Radians) ? Radians
+            : throw new FormatException("No angular scale kind is named " + text);
+
+        public bool Equals(AngularScaleKind other) =>
+            other != null && Range.Equals(other.Range) && TickSymbol == other.TickSymbol && IsInverted == other.IsInverted;
+
+        public override bool Equals(object obj) => Equals(obj as AngularScaleKind);
+
+        public override int GetHashCode() => HashCode.Combine(Range, TickSymbol, IsInverted);
+
+        public static bool operator ==(AngularScaleKind left, AngularScaleKind right) => left is null ? right is null : left.Equals(right);
+
+        public static bool operator !=(AngularScaleKind left, AngularScaleKind right) => !(left == right);
+
+        public override string ToString() => _name ?? FormattableString.Invariant($"{Range.Minimum}..{Range.Maximum} {TickSymbol}{(IsInverted ? " inverted" : string.Empty)}");
     }
 
     /// <summary>How a digital plot shows its signals.</summary>
     public enum DigitalPlotDisplayMode
     {
         Bus,
-        Signals
+        Signals,
+        GroupAndSignals,
+        GroupOrSignals,
+        GroupOnly,
+        SignalsOnly
     }
 
-    public class PolarGraph { }
-    public class PolarPlot { }
-    public class PolarAngularAxis { }
-    public class PolarRadiusAxis { }
-    public class IntensityGraph { }
+    public partial class PolarGraph { }
+    public partial class PolarPlot : Primitives.RenderablePlot { }
+    public partial class PolarAngularAxis : Primitives.RangeScale { }
+    public partial class PolarRadiusAxis : Primitives.RangeScale { }
+    public partial class IntensityGraph { }
     public class WaveformViewer { }
-    public class DigitalWaveformViewer { }
+    public partial class DigitalWaveformViewer { }
     // DigitalTable: a WPF control, in Graph/GraphRuntime.Graph.cs.
-    public class ScaleLegend { }
-    public class Legend { }
-    public class Plot { }
+    public partial class ScaleLegend { }
+    public partial class Legend { }
+    public partial class Plot : Primitives.RenderablePlot { }
     public class LVGraphInteractionPalette { }
 
     /// <summary>A digital plot: a bus and its signals, each drawn by a renderer.</summary>
-    public class DigitalPlot
+    public partial class DigitalPlot : Primitives.PlotBase
     {
         public static readonly DependencyProperty GroupRendererProperty =
             DependencyProperty.Register("GroupRenderer", typeof(object), typeof(DigitalPlot));
@@ -114,7 +180,8 @@ namespace NationalInstruments.Controls.Rendering
     {
         Leading,
         Center,
-        Trailing
+        Trailing,
+        Edge
     }
 
     /// <summary>The base of the plot renderers.</summary>
@@ -183,7 +250,14 @@ namespace NationalInstruments.Controls.Rendering
     {
         public IList<PlotRenderer> PlotRenderers { get; } = new List<PlotRenderer>();
     }
+}
 
+namespace NationalInstruments.Controls
+{
+    using System.Windows.Media;
+    using NationalInstruments.Controls.Rendering;
+
+    /// <summary>Draws a digital plot (its group or its signals); a runtime renderer named from the controls namespace.</summary>
     public class DigitalPlotRenderer : PlotRenderer
     {
         public Brush Stroke { get; set; }

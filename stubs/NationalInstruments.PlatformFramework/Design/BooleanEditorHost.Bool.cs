@@ -111,10 +111,10 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>Helpers of view models of user interface elements.</summary>
-    public static class UIViewModelHelpers
+    public static partial class UIViewModelHelpers
     {
         /// <summary>Makes the view of the view model when it is not made yet.</summary>
-        public static void EnsureViewCreated(IUIViewModel viewModel)
+        public static void EnsureViewCreated(this IUIViewModel viewModel)
         {
             (viewModel as ElementViewModel)?.EnsureViewCreated();
         }
@@ -137,6 +137,17 @@ namespace NationalInstruments.Design
 
         /// <summary>The items selected, in the order they were selected.</summary>
         public IReadOnlyList<object> SelectedItems => _selectedItems;
+
+        /// <summary>The brush a soft selection is highlighted with (a WPF brush).</summary>
+        public static System.Windows.Media.Brush DefaultSoftSelectionBrush { get; } = System.Windows.Media.Brushes.LightBlue;
+
+        /// <summary>Removes the item from the selection.</summary>
+        public void DeselectItem(object item) => _selectedItems.Remove(item);
+
+        /// <summary>Redraws the selection adorners of a view; the stand-in draws none.</summary>
+        public static void RefreshAdorners(object view)
+        {
+        }
 
         /// <summary>The selection tool of the editor the view model lives in; null outside an editor.</summary>
         public static SelectionToolViewModel GetSelectionTool(IViewModel viewModel) =>
@@ -443,6 +454,9 @@ namespace NationalInstruments.Design
     /// <summary>Lays out a group's entries in columns.</summary>
     public class NColumnLayoutFactory : VisualFactory
     {
+        /// <summary>The space between the columns.</summary>
+        public double ColumnSpacing { get; set; }
+
         public IEnumerable<System.Windows.Controls.ColumnDefinition> ColumnDefinitions { get; set; } =
             Enumerable.Empty<System.Windows.Controls.ColumnDefinition>();
 
@@ -461,6 +475,8 @@ namespace NationalInstruments.Design
     /// <summary>Makes a button for a command, with its image.</summary>
     public class ButtonFactory : VisualFactory
     {
+        public static ButtonFactory ForConfigurationPane { get; } = new ButtonFactory();
+
         // Held as objects: the size and stretch are WPF value types, and this type must load without WPF.
         private object _imageSize;
         private object _imageStretch;

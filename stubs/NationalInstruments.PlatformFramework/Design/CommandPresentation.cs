@@ -12,7 +12,7 @@ namespace NationalInstruments.Core
     {
         void Add(ICommandEx command);
 
-        void Add(ICommandEx command, ICommandVisualFactory visualFactory);
+        void Add(ICommandEx command, ICommandVisualFactory factory);
 
         IDisposable AddGroup(ICommandEx groupCommand);
 
@@ -20,6 +20,9 @@ namespace NationalInstruments.Core
         IDisposable AddGroup(ICommandEx groupCommand, ICommandVisualFactory layoutFactory);
 
         IDisposable AddConfigurationPaneContent();
+
+        /// <summary>Takes <paramref name="command"/> out of the current group again.</summary>
+        void Remove(ICommandEx command);
 
         /// <summary>The view models the commands are shown for.</summary>
         System.Collections.Generic.IEnumerable<IViewModel> Selection { get; }
@@ -37,6 +40,8 @@ namespace NationalInstruments.Design
         public static readonly ICommandEx VisualStyleGroupCommand = Group("VisualStyle");
         public static readonly ICommandEx FormatGroupCommand = Group("Format");
         public static readonly ICommandEx BehaviorGroupCommand = Group("Behavior");
+        public static readonly ICommandEx PlotsGroupCommand = Group("Plots");
+        public static readonly ICommandEx PartsGroupCommand = Group("Parts");
         public static readonly ICommandEx LayoutGroupCommand = Group("Layout");
         public static readonly ICommandEx ScaleGroupCommand = Group("Scale");
         public static readonly ICommandEx DefaultGroupCommand = Group("Default");
@@ -49,7 +54,7 @@ namespace NationalInstruments.Design
     }
 
     /// <summary>The font settings of a control's content.</summary>
-    public static class ContentFontSettingCommand
+    public static partial class ContentFontSettingCommand
     {
         public static readonly ICommandEx ContentFontSubgroupCommand =
             new ShellRelayCommand { UniqueId = "ContentFontSetting:ContentFontSubgroup", LabelTitle = "ContentFont" };
@@ -76,6 +81,8 @@ namespace NationalInstruments.Design
     public class CheckBoxFactory : VisualFactory
     {
         public static CheckBoxFactory ForConfigurationPane { get; } = new CheckBoxFactory();
+
+        public SMThickness Margin { get; set; }
 
         protected override PlatformVisual CreateVisual() => new System.Windows.Controls.CheckBox();
     }

@@ -55,13 +55,6 @@ namespace NationalInstruments.Design
         public bool DeselectSoftSelectionOnly { get; }
     }
 
-    /// <summary>An operation the user performs on a view model with the mouse.</summary>
-    public enum InteractiveOperationKind
-    {
-        Move,
-        Resize
-    }
-
     /// <summary>A view model whose control may be replaced by an array of it.</summary>
     public interface IArrayable
     {
@@ -161,6 +154,9 @@ namespace NationalInstruments.PanelCommon.SourceModel
     /// <summary>The label of a control on a panel.</summary>
     public class LabelModel : UIModel
     {
+        /// <summary>The text the label shows.</summary>
+        public string Text { get; set; }
+
         public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Label", NamespaceConstants.ControlsNamespace);
     }
 

@@ -59,6 +59,9 @@ namespace NationalInstruments.Shell
     public class ColorCommandParameter : CommandParameter, IValueCommandParameter
     {
         public object Value { get; set; }
+
+        /// <summary>Whether the command is running with this parameter (not only being queried).</summary>
+        public bool Executing { get; set; }
     }
 
     public static class CommandParameterServiceExtensions

@@ -6,11 +6,11 @@ using NationalInstruments.SourceModel;
 namespace NationalInstruments.Design
 {
     /// <summary>The view model of the editor's designer surface, which resize adorners belong to.</summary>
-    public abstract class DesignerEditControlViewModel : IEditControl
+    public abstract partial class DesignerEditControlViewModel : IEditControl
     {
         public abstract PlatformVisual EditPanel { get; }
 
-        public abstract IViewModel FindOrCreateViewModelForModel(IViewModel parent, Element model);
+        public abstract IElementViewModel FindOrCreateViewModelForModel(IViewModel parentView, Element element);
 
         public abstract void RegisterDesignerItem(object designerItem, Element model);
 

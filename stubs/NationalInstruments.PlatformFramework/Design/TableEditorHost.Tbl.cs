@@ -36,13 +36,6 @@ namespace NationalInstruments.Restricted.CommandStatusPointOfView
     }
 }
 
-namespace NationalInstruments.Panel.Immutables
-{
-    public static class TblNamespaceMarker3
-    {
-    }
-}
-
 namespace NationalInstruments.Design.Internal
 {
     public static class TblNamespaceMarker4
@@ -322,6 +315,11 @@ namespace NationalInstruments.Design
     /// <summary>Shows a choice command as a combo box.</summary>
     public class ChoiceComboBoxFactory : VisualFactory
     {
+        /// <summary>Whether the user may type a value that is no choice.</summary>
+        public bool IsEditable { get; set; }
+
+        public static ChoiceComboBoxFactory ForConfigurationPane { get; } = new ChoiceComboBoxFactory();
+
         public SMThickness Margin { get; set; }
 
         protected override PlatformVisual CreateVisual() => new System.Windows.Controls.ComboBox();
@@ -380,6 +378,21 @@ namespace NationalInstruments.Core
     /// <summary>The type of the elements of lists and arrays.</summary>
     public static class ListHelper
     {
+        /// <summary>The position of <paramref name="item"/> in the list (compared with Equals); -1 when it is not there.</summary>
+        public static int IndexOf(System.Collections.IEnumerable list, object item)
+        {
+            int index = 0;
+            foreach (var candidate in list)
+            {
+                if (Equals(candidate, item))
+                {
+                    return index;
+                }
+                index++;
+            }
+            return -1;
+        }
+
         /// <summary>The element type of an array or typed list; null when it has none.</summary>
         public static Type GetElementType(System.Collections.IEnumerable list)
         {

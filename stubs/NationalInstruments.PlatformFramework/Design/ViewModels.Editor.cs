@@ -16,7 +16,7 @@ namespace NationalInstruments.Design
         PlatformVisual EditPanel { get; }
 
         /// <summary>The view model of <paramref name="model"/>, made (as a child of <paramref name="parent"/>) when there is none yet.</summary>
-        IViewModel FindOrCreateViewModelForModel(IViewModel parent, Element model);
+        IElementViewModel FindOrCreateViewModelForModel(IViewModel parentView, Element element);
 
         /// <summary>Records <paramref name="designerItem"/> as the editor's item of <paramref name="model"/> (null forgets it).</summary>
         void RegisterDesignerItem(object designerItem, Element model);
@@ -50,7 +50,7 @@ namespace NationalInstruments.Design
         public object View { get; private set; }
 
         /// <summary>The runtime element the view shows.</summary>
-        public object ProxiedElement { get; private set; }
+        public object ProxiedElement { get; set; }
 
         public void BindToView(object view, object proxiedElement)
         {
@@ -214,6 +214,15 @@ namespace NationalInstruments.SourceModel
         /// <summary>The model does not want a transaction begun now.</summary>
         NoTransaction,
 
+        // The states under the names the graph editor uses.
+        BeginsNewTransaction = Allowed,
+        BeginTransaction = Allowed,
+        RequiresTransaction = Allowed,
+        NoActiveTransaction = Allowed,
+        TransactionExists = Disallowed,
+        DeclineTransaction = NoTransaction,
+        Proceed = Allowed,
+        NoGroupDefined = Allowed,
         /// <summary>A transaction may begin now (the allowed state under the name the list box uses).</summary>
         Yes = Allowed,
 

@@ -49,7 +49,7 @@ namespace NationalInstruments.Design
         public virtual object CreateView() => null;
 
         /// <summary>Takes the view as this view model's and pushes every set property of the model onto it (none for no view).</summary>
-        protected void InitializeView(object view)
+        protected virtual void InitializeView(object view)
         {
             ProxiedElement = view;
             if (view == null)
@@ -102,7 +102,7 @@ namespace NationalInstruments.Design
         }
 
         /// <summary>The view this view model is bound to; <see cref="PlatformVisual.NullVisual"/> before binding.</summary>
-        public PlatformVisual BoundView { get; private set; } = PlatformVisual.NullVisual;
+        public PlatformVisual BoundView { get; protected set; } = PlatformVisual.NullVisual;
 
         /// <summary>The resource of the control's foreground look; none by default.</summary>
         protected virtual ResourceUri ForegroundUri => null;

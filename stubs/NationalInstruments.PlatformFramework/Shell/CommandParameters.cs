@@ -19,6 +19,8 @@ namespace NationalInstruments.Shell
     /// <summary>A plain command parameter: visible and enabled unless told otherwise.</summary>
     public class CommandParameter : ICommandParameter
     {
+        public string LabelTitle { get; set; }
+
         public bool Visible { get; set; } = true;
 
         public bool Enabled { get; set; } = true;
@@ -28,14 +30,19 @@ namespace NationalInstruments.Shell
         public object LargeImageSource { get; set; }
 
         public object SmallImageSource { get; set; }
-
-        public string LabelTitle { get; set; }
     }
 
     /// <summary>The parameter of a check box command: the checked state (null = mixed).</summary>
     public class CheckableCommandParameter : CommandParameter, ICheckableCommandParameter
     {
         public bool? IsChecked { get; set; }
+
+        /// <summary>The checked state (the name some callers use).</summary>
+        public bool? Value
+        {
+            get => IsChecked;
+            set => IsChecked = value;
+        }
 
         /// <summary>Sets the checked state when the parameter can hold one.</summary>
         public static void SetChecked(ICommandParameter parameter, bool? isChecked)

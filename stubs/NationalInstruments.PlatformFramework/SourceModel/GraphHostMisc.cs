@@ -112,6 +112,10 @@ namespace NationalInstruments
     /// <summary>Collection, string and number helpers the plug-in uses.</summary>
     public static class GraphHostExtensions
     {
+        /// <summary>The position of <paramref name="item"/> in the sequence (compared with Equals); -1 when it is not there.</summary>
+        public static int IndexOf(this System.Collections.IEnumerable items, object item) =>
+            NationalInstruments.Core.ListHelper.IndexOf(items, item);
+
         public static int IndexOf<T>(this IEnumerable<T> items, T item)
         {
             int index = 0;
@@ -199,9 +203,18 @@ namespace NationalInstruments.SourceModel
 
 
     /// <summary>A control as the panel sees it, with its label.</summary>
-    public sealed class PanelControl
+    public interface PanelControl
     {
-        internal PanelControl(Element model)
+        Element Model { get; }
+
+        /// <summary>The label element of the control.</summary>
+        IViewElement Label { get; }
+    }
+
+    /// <summary>The stand-in's panel control: the element, without a label.</summary>
+    internal sealed class ElementPanelControl : PanelControl
+    {
+        internal ElementPanelControl(Element model)
         {
             Model = model;
         }
@@ -214,7 +227,7 @@ namespace NationalInstruments.SourceModel
 
     public static class PanelControlExtensions
     {
-        public static PanelControl ToPanelControl(this Element element) => new PanelControl(element);
+        public static PanelControl ToPanelControl(this Element element) => new ElementPanelControl(element);
 
         /// <summary>True when the element belongs to a strict type definition; the stand-in has none.</summary>
         public static bool IsConnectedToStrictTypeDefinition(this Element element) => false;
@@ -249,7 +262,7 @@ namespace NationalInstruments.SourceModel
 namespace NationalInstruments.Controls
 {
     // Axes of each value type, and the other runtime graph parts named by type.
-    public partial class Axis<T> { }
+    public partial class Axis<T> : Primitives.RangeScale { }
     public class AxisInt8 : Axis<sbyte> { }
     public class AxisUInt8 : Axis<byte> { }
     public class AxisInt16 : Axis<short> { }
@@ -261,12 +274,11 @@ namespace NationalInstruments.Controls
     public class AxisSingle : Axis<float> { }
     public class AxisDouble : Axis<double> { }
     public class AxisDateTime : Axis<PrecisionDateTime> { }
-    public class GridLines { }
-    public class ColorScaleMarker { }
-    public class ColorScaleDouble { }
-    public class DigitalSignalPlot { }
-    public class AngularValueFormatter { }
-    public class DigitalPlotsForLegendConverter { }
+    public partial class GridLines { }
+    public partial class ColorScaleMarker { }
+    public partial class ColorScaleDouble : Primitives.ColorScaleBase { }
+    public partial class DigitalSignalPlot : Primitives.PlotBase { }
+    public class AngularValueFormatter : ValueFormatter { }
 
     public class RadialAxis
     {
@@ -291,7 +303,7 @@ namespace NationalInstruments.Controls
     }
 
     // Attached-property owners named in the generated XAML.
-    public static class GraphContextMenuManager
+    public static partial class GraphContextMenuManager
     {
         public static readonly DependencyProperty AttachContextMenuProperty = Attached("AttachContextMenu", typeof(bool));
         public static readonly DependencyProperty CursorLegendProperty = Attached("CursorLegend", typeof(object));
@@ -304,13 +316,13 @@ namespace NationalInstruments.Controls
             DependencyProperty.RegisterAttached(name, type, typeof(GraphContextMenuManager));
     }
 
-    public static class LVRuntimeGraphManager
+    public static partial class LVRuntimeGraphManager
     {
         public static readonly DependencyProperty GraphProperty =
             DependencyProperty.RegisterAttached("Graph", typeof(object), typeof(LVRuntimeGraphManager));
     }
 
-    public static class ScaleLegendCommandHost
+    public static partial class ScaleLegendCommandHost
     {
         public static readonly DependencyProperty ActualAdjusterProperty =
             DependencyProperty.RegisterAttached("ActualAdjuster", typeof(object), typeof(ScaleLegendCommandHost));
@@ -319,13 +331,13 @@ namespace NationalInstruments.Controls
             DependencyProperty.RegisterAttached("DisableMappingChanges", typeof(bool), typeof(ScaleLegendCommandHost));
     }
 
-    public static class AxisHelpers
+    public static partial class AxisHelpers
     {
         public static readonly DependencyProperty OwnerIsChartProperty =
             DependencyProperty.RegisterAttached("OwnerIsChart", typeof(bool), typeof(AxisHelpers));
     }
 
-    public static class GraphConfiguration
+    public static partial class GraphConfiguration
     {
         public static readonly DependencyProperty IsAntiAliasedProperty =
             DependencyProperty.RegisterAttached("IsAntiAliased", typeof(bool), typeof(GraphConfiguration), new PropertyMetadata(true));

@@ -35,7 +35,18 @@ namespace NationalInstruments.SourceModel
         /// <summary>A change that follows the model (e.g. the view catching up with it), not a user's edit.</summary>
         ModelChange,
         /// <summary>A change a command makes.</summary>
-        Command
+        Command,
+        /// <summary>Graph editor purposes: low-level input, a standard change, an interactive change, a user command, a cosmetic change.</summary>
+        LowLevelInput,
+        Standard,
+        Interactive,
+        UserCommand,
+        Cosmetic,
+        UserInteraction,
+        UserOperation,
+        PartOfExistingInteractiveOperation,
+        StartNewInteractiveOperation,
+        SavePreservingClosing
     }
 
     public enum TransactionState
