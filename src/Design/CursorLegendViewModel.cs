@@ -19,7 +19,6 @@ using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
 using Element = NationalInstruments.SourceModel.Element;
 
-using StyleHelper = NationalInstruments.Controls.SourceModel.StyleHelper;
 
 namespace NationalInstruments.Controls.Design
 {
