@@ -1,5 +1,8 @@
+using System.Linq;
 using NationalInstruments.Controls.Design;
 using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.Core;
+using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
 using Xunit;
 
@@ -10,6 +13,17 @@ namespace NationalInstruments.Controls.Tests
         /// <summary>An element that is no UI model (the buffer size data model leaves it out).</summary>
         private sealed class PlainElement : Element
         {
+        }
+
+        /// <summary>A selected view model: just its model.</summary>
+        private sealed class SelectedModel : IViewModel
+        {
+            public SelectedModel(Element model)
+            {
+                Model = model;
+            }
+
+            public Element Model { get; }
         }
 
         /// <summary>
@@ -33,6 +47,31 @@ namespace NationalInstruments.Controls.Tests
 
             Assert.Equal(0, dataModel.Value);
             Assert.Equal(rangeBefore, axis.Range);
+        }
+    
+        /// <summary>
+        /// The axis visibility command shows checked only when every selected axis is visible, and
+        /// sets the state it is given on every selected axis (an indeterminate state hides them).
+        /// </summary>
+        [Theory]
+        [InlineData(SMVisibility.Visible, SMVisibility.Visible, true, false, SMVisibility.Hidden)]
+        [InlineData(SMVisibility.Visible, SMVisibility.Hidden, false, true, SMVisibility.Visible)]
+        public void AxisVisibilityCommand_IsCheckedWhenAllAxesShow_AndSetsTheGivenStateOnEveryAxis(
+            SMVisibility first, SMVisibility second, bool shown, bool chosen, SMVisibility result)
+        {
+            var axes = new[] { CartesianAxisModel.Create(ElementCreateInfo.ForNew), CartesianAxisModel.Create(ElementCreateInfo.ForNew) };
+            axes[0].Visibility = first;
+            axes[1].Visibility = second;
+            var selection = axes.Select(axis => (IViewModel)new SelectedModel(axis)).ToArray();
+            var parameter = new CheckableCommandParameter();
+
+            Assert.True(GraphScaleCommands.SetAxisVisibilityCommand.CanExecute(parameter, selection, null, null));
+            Assert.Equal(shown, parameter.IsChecked);
+
+            parameter.IsChecked = chosen;
+            GraphScaleCommands.SetAxisVisibilityCommand.Execute(parameter, selection, null, null);
+
+            Assert.All(axes, axis => Assert.Equal(result, axis.Visibility));
         }
     }
 }
