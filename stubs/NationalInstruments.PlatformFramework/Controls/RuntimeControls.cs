@@ -94,10 +94,19 @@ namespace NationalInstruments.Controls
     public class AngularRangeLabeledDivisions : RangeLabeledDivisions { }
     public partial class RangeAnnotation { }
 
-    /// <summary>How a pointer's value snaps to the scale.</summary>
-    public enum NumericCoercionMode
+    /// <summary>How a numeric control coerces a value it is given; <see cref="None"/> takes it as it is.</summary>
+    public abstract class NumericCoercionMode
     {
-        None
+        /// <summary>The mode that takes every value as it is.</summary>
+        public static readonly NumericCoercionMode None = new NoCoercion();
+
+        /// <summary>The value the control takes for <paramref name="value"/>.</summary>
+        protected abstract TValue CoerceValueCore<TValue, TOffset>(Primitives.INumericControl<TValue, TOffset> context, TValue value);
+
+        private sealed class NoCoercion : NumericCoercionMode
+        {
+            protected override TValue CoerceValueCore<TValue, TOffset>(Primitives.INumericControl<TValue, TOffset> context, TValue value) => value;
+        }
     }
 
     /// <summary>Holds the formatter a numeric control was given.</summary>
