@@ -54,21 +54,12 @@ namespace NationalInstruments.Shell
 
         /// <summary>The value every selected T model has, or null when they differ or there is none.</summary>
         public static TValue? GetSelectedValue<TModel, TValue>(IEnumerable<IViewModel> selection, Func<TModel, TValue> getValue)
-            where TValue : struct
-        {
-            var values = selection.GetSelectedModels<TModel>().Select(getValue).Distinct().Take(2).ToList();
-            return values.Count == 1 ? values[0] : null;
-        }
+            where TValue : struct => GetSelectedValue(GetSelectedModels<TModel>(selection), null, getValue);
 
         /// <summary>The value every selected T model has, or null when they differ or there is none.</summary>
         public static TValue GetSelectedValueClass<TModel, TValue>(this IEnumerable<IViewModel> selection, Func<TModel, TValue> getValue)
-            where TValue : class
-        {
-            var values = selection.GetSelectedModels<TModel>().Select(getValue).Distinct().Take(2).ToList();
-            return values.Count == 1 ? values[0] : null;
-        }
+            where TValue : class => GetSelectedModels<TModel>(selection).GetSelectedValueClass(getValue);
 
-        /// <summary>Runs the action on every element inside one transaction, committed at the end.</summary>
         /// <summary>The value every model has (compared by <paramref name="comparer"/>, the default when null); null when they differ or there are none.</summary>
         public static TValue? GetSelectedValue<TModel, TValue>(IEnumerable<TModel> models, IEqualityComparer<TValue> comparer, Func<TModel, TValue> getValue)
             where TValue : struct
@@ -84,6 +75,7 @@ namespace NationalInstruments.Shell
             elements.TransactOnElements(transactionName, (Action<T>)(element => setValue(element)));
         }
 
+        /// <summary>Runs the action on every element inside one transaction, committed at the end.</summary>
         public static void TransactOnElements<T>(this IEnumerable<T> elements, string transactionName, Action<T> action)
             where T : Element
         {
