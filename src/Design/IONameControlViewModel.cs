@@ -51,17 +51,8 @@ namespace NationalInstruments.Controls.Design
         public override object CreateView()
         {
             var view = new IONameControl();
-
-            // Stays null when there is no EditControl, and that null is still passed to the
-            // attached behavior.
-            var focusDispatcher = default(PlatformVisual);
-            if (EditControl != null)
-            {
-                focusDispatcher = EditControl.EditPanel;
-            }
-
-            ControlFocusBehavior.SetIsAttachedControlFocusBehavior(view, focusDispatcher);
-
+            // The editor's panel dispatches the control's focus; without an editor there is none.
+            ControlFocusBehavior.SetIsAttachedControlFocusBehavior(view, EditControl != null ? EditControl.EditPanel : default(PlatformVisual));
             return view;
         }
 
