@@ -1,98 +1,71 @@
-// Stands in for the host's view models of its own panel elements (shapes, text, images, the
-// value class; the canvas is with the layout view models): each makes the plain WPF element that shows its model. The plug-in's
-// providers map the models to them.
-using System.Windows;
+// Stands in for the host's view models of its own panel elements (shapes, text, images, the value
+// class; the canvas is with the layout view models): each makes the plain WPF element that shows
+// its model. The plug-in's providers map the models to them.
+using System;
 using System.Windows.Controls;
 using System.Windows.Shapes;
 using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Design
 {
-    public class EllipseViewModel : VisualViewModel
+    /// <summary>
+    /// A view model whose view is a new plain element. The element is made by a function, so that
+    /// the view model can be made (and its type loaded) where WPF is not.
+    /// </summary>
+    public abstract class ElementalViewModel : VisualViewModel
     {
-        public EllipseViewModel(Element model) : base(model) { }
+        private readonly Func<object> _createElement;
+
+        protected ElementalViewModel(Element model, Func<object> createElement)
+            : base(model)
+        {
+            _createElement = createElement;
+        }
 
         public override object CreateView()
         {
-            var view = new Ellipse();
+            var view = _createElement();
             InitializeView(view);
             return view;
         }
     }
 
-    public class PathViewModel : VisualViewModel
+    public class EllipseViewModel : ElementalViewModel
     {
-        public PathViewModel(Element model) : base(model) { }
-
-        public override object CreateView()
-        {
-            var view = new Path();
-            InitializeView(view);
-            return view;
-        }
+        public EllipseViewModel(Element model) : base(model, () => new Ellipse()) { }
     }
 
-    public class LineViewModel : VisualViewModel
+    public class PathViewModel : ElementalViewModel
     {
-        public LineViewModel(Element model) : base(model) { }
-
-        public override object CreateView()
-        {
-            var view = new Line();
-            InitializeView(view);
-            return view;
-        }
+        public PathViewModel(Element model) : base(model, () => new Path()) { }
     }
 
-    public class RoundedRectViewModel : VisualViewModel
+    public class LineViewModel : ElementalViewModel
     {
-        public RoundedRectViewModel(Element model) : base(model) { }
-
-        public override object CreateView()
-        {
-            var view = new Rectangle();
-            InitializeView(view);
-            return view;
-        }
+        public LineViewModel(Element model) : base(model, () => new Line()) { }
     }
 
-    public class LVArcViewModel : VisualViewModel
+    public class RoundedRectViewModel : ElementalViewModel
     {
-        public LVArcViewModel(Element model) : base(model) { }
-
-        public override object CreateView()
-        {
-            var view = new Path();
-            InitializeView(view);
-            return view;
-        }
+        public RoundedRectViewModel(Element model) : base(model, () => new Rectangle()) { }
     }
 
-    public class TextViewModel : VisualViewModel
+    public class LVArcViewModel : ElementalViewModel
     {
-        public TextViewModel(Element model) : base(model) { }
+        public LVArcViewModel(Element model) : base(model, () => new Path()) { }
+    }
 
-        public override object CreateView()
-        {
-            var view = new TextBlock();
-            InitializeView(view);
-            return view;
-        }
+    public class TextViewModel : ElementalViewModel
+    {
+        public TextViewModel(Element model) : base(model, () => new TextBlock()) { }
     }
 
     /// <summary>The view model of a picture, also one shown inside another control (an image button's image).</summary>
-    public class ImageViewModel : VisualViewModel
+    public class ImageViewModel : ElementalViewModel
     {
         public ImageViewModel(Element model)
-            : base(model)
+            : base(model, () => new Image())
         {
-        }
-
-        public override object CreateView()
-        {
-            var view = new Image();
-            InitializeView(view);
-            return view;
         }
 
         /// <summary>Whether the picture can be selected on its own in the editor.</summary>
@@ -105,15 +78,8 @@ namespace NationalInstruments.Design
 namespace NationalInstruments.MocCommon.Design
 {
     /// <summary>The view model of a value of a class type.</summary>
-    public class ValueClassViewModel : NationalInstruments.Design.VisualViewModel
+    public class ValueClassViewModel : NationalInstruments.Design.ElementalViewModel
     {
-        public ValueClassViewModel(Element model) : base(model) { }
-
-        public override object CreateView()
-        {
-            var view = new ContentControl();
-            InitializeView(view);
-            return view;
-        }
+        public ValueClassViewModel(NationalInstruments.SourceModel.Element model) : base(model, () => new ContentControl()) { }
     }
 }
