@@ -163,8 +163,8 @@ namespace NationalInstruments.Controls.Tests
 
             var formatsSupported = new LVDataGridColumnViewModel(column).QueryService<IFormatsSupported>().FirstOrDefault();
 
-            Assert.Equal(formats, formatsSupported == null ? string.Empty
-                : string.Join(" ", formatsSupported.GetFormatsSupported(complex ? NITypes.ComplexDouble : NITypes.Double)));
+            Assert.Equal(formats.Split(' ', System.StringSplitOptions.RemoveEmptyEntries).Select(System.Enum.Parse<NumericDisplayFormat>),
+                formatsSupported?.GetFormatsSupported(complex ? NITypes.ComplexDouble : NITypes.Double) ?? Enumerable.Empty<NumericDisplayFormat>());
         }
         [Theory]
         [InlineData(false, SMVisibility.Collapsed)]

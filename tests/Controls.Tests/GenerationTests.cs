@@ -51,6 +51,24 @@ namespace NationalInstruments.Controls.Tests
         }
 
         [Fact]
+        public void NumericTextBox_WritesItsFormatDigitsAndRadixForTheWeb()
+        {
+            var context = new HtmlGenerationContext(HtmlGenerationHints.ForWeb);
+            string Html(UIModel model, string name) => (string)HtmlGenerator.GenerateHtmlForModel(model, context).Attributes.SingleOrDefault(a => a.Key == name).Value;
+            var fixedFormat = Parse("NumericText", "ValueFormatter='[string]LV:0.00000'");
+            var floatFormat = Parse("NumericText", "");
+            var hexadecimal = (NumericTextBoxModel)Parse("NumericText", "ValueType='[NIType]UInt32'");
+            hexadecimal.Radix = RadixBase.Hexadecimal;
+
+            Assert.Equal(new[] { "false", "5" }, new[] { Html(fixedFormat, "scientific-notation"), Html(fixedFormat, "precision-digits") });
+            Assert.Equal(new[] { "false", "21" }, new[] { Html(floatFormat, "scientific-notation"), Html(floatFormat, "significant-digits") });
+            Assert.Equal("hexadecimal", Html(hexadecimal, "radix"));
+            var json = HtmlGenerator.GenerateJsonForModel(fixedFormat, context);
+            Assert.Equal(new[] { "floating point", "5", "-1" }, new[] { (string)json["format"], json["precisionDigits"].ToString(), json["significantDigits"].ToString() });
+            Assert.Equal("hexadecimal", (string)HtmlGenerator.GenerateJsonForModel(hexadecimal, context)["format"]);
+        }
+
+        [Fact]
         public void GraphLegend_NamesItsGraphInHtmlAndJson()
         {
             var legend = Parse("PlotLegend", "Graph='[UIModel]200'");

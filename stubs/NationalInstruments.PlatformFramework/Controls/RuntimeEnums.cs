@@ -68,23 +68,25 @@ namespace NationalInstruments.Controls
         RestoreValue
     }
 
-    /// <summary>How a numeric formatter shows its value.</summary>
+    /// <summary>How a numeric formatter shows its value.
+    /// One format goes by several names: the web's floating-point notation with digits (Normal)
+    /// is also Float, FloatingPoint and FixedPoint; Hexadecimal is Hex and Binary is Bin.</summary>
     public enum NumericDisplayFormat
     {
         Normal,
-        Float,
-        FloatingPoint,
+        Float = Normal,
+        FloatingPoint = Normal,
+        FixedPoint = Normal,
         Fixed,
-        FixedPoint,
         Exponential,
         Engineering,
         Scientific,
         Decimal,
         Hex,
-        Hexadecimal,
+        Hexadecimal = Hex,
         Octal,
         Bin,
-        Binary,
+        Binary = Bin,
         ComplexCartesian,
         StandardDotNetType
     }

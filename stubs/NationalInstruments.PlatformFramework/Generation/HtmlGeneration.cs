@@ -357,9 +357,12 @@ namespace NationalInstruments.SourceModel
         {
         }
 
-        /// <summary>The properties written for <paramref name="model"/>: by default its set properties, by name.</summary>
+        /// <summary>
+        /// The properties written for <paramref name="model"/>: by default its set properties and those whose
+        /// value follows from another (the model's default is not the property's own), by name.
+        /// </summary>
         public virtual IEnumerable<HtmlPropertyToGenerate> GetPropertiesToGenerate(UIModel model) =>
-            OrderedSetProperties(model).Select(symbol => new HtmlPropertyToGenerate(symbol, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)))).ToList();
+            OrderedPropertiesToGenerate(model).Select(symbol => new HtmlPropertyToGenerate(symbol, new ValueExpression(model.ImmediateValueOrDefault<object>(symbol)))).ToList();
 
         /// <summary>Whether <paramref name="model"/> (a component of the generator's model) is written; all are by default.</summary>
         public virtual bool ShouldGenerateModel(UIModel model, IHtmlGenerationContext context) => true;
@@ -435,8 +438,11 @@ namespace NationalInstruments.SourceModel
             return true;
         }
 
-        private static IEnumerable<PropertySymbol> OrderedSetProperties(UIModel model) =>
-            model.SetProperties.Select(pair => pair.Key).OrderBy(symbol => symbol.Name, StringComparer.Ordinal).ToList();
+        private static IEnumerable<PropertySymbol> OrderedPropertiesToGenerate(UIModel model) =>
+            model.SetProperties.Select(pair => pair.Key)
+                .Union(PropertySymbol.GetSymbols(model.GetType()).Where(symbol =>
+                    !Equals(model.DefaultValue(symbol), symbol.GetMetadata(model.GetType(), model.IsOnHtmlPanel()).GetDefaultValue(model))))
+                .OrderBy(symbol => symbol.Name, StringComparer.Ordinal).ToList();
 
         private static List<T> ServicesOf<T>(UIModel model, string propertyName) =>
             model == null

@@ -114,15 +114,13 @@ namespace NationalInstruments
             switch (model.DisplayFormat)
             {
                 case NumericDisplayFormat.Decimal: radix = RadixBase.Decimal; break;
-                case NumericDisplayFormat.Hex:
                 case NumericDisplayFormat.Hexadecimal: radix = RadixBase.Hexadecimal; break;
                 case NumericDisplayFormat.Octal: radix = RadixBase.Octal; break;
-                case NumericDisplayFormat.Bin:
                 case NumericDisplayFormat.Binary: radix = RadixBase.Binary; break;
                 default:
                     var code = model.DisplayFormat switch
                     {
-                        NumericDisplayFormat.Fixed or NumericDisplayFormat.FixedPoint => "F",
+                        NumericDisplayFormat.Fixed => "F",
                         NumericDisplayFormat.Exponential or NumericDisplayFormat.Scientific => "E",
                         NumericDisplayFormat.Engineering => "S",
                         _ => "G"
