@@ -7,6 +7,8 @@ using System.Linq;
 using System.Xml.Linq;
 using NationalInstruments.Composition;
 using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.PanelCommon.DataTypes;
+using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
 
@@ -33,6 +35,11 @@ namespace NationalInstruments.Controls.Example
             foreach (var (xml, model, missing) in loaded)
             {
                 Console.WriteLine(model != null ? Describe(model) : $"{xml.Name.LocalName}: not loaded here, it needs {missing} at run time");
+            }
+            Console.WriteLine("== Diagram events");
+            foreach (var model in loaded.Select(control => control.Model).OfType<UIModel>().Where(model => model.DiagramEvents.Count > 0))
+            {
+                Console.WriteLine($"{model.XmlElementName.LocalName} {model.Identifier.IdToString()}: {DescribeDiagramEvents(model)}");
             }
             Console.WriteLine("== Saved document");
             Console.WriteLine(root);
@@ -114,6 +121,21 @@ namespace NationalInstruments.Controls.Example
             return $"{model.XmlElementName.LocalName} {model.Identifier.IdToString()}{Environment.NewLine}" +
                 $"  XAML: {Try(() => XamlGenerationHelper.GenerateXamlForModel(model, new XamlGenerationContext(XamlGeneratingHints.Runtime)))}{Environment.NewLine}" +
                 $"  HTML: {Try(() => HtmlGenerator.GenerateHtmlForModel(model, new HtmlGenerationContext(HtmlGenerationHints.ForWeb)))}";
+        }
+
+        /// <summary>
+        /// The model's diagram events, each with the fields of its event data for the data bound to the
+        /// control's default property (where the control names one).
+        /// </summary>
+        public static string DescribeDiagramEvents(UIModel model)
+        {
+            var moderator = (model as IProvidePropertyBindingBehavior)?.CreateModerator();
+            var binding = moderator?.GetBehavior(moderator.DefaultProperty);
+            string Describe(IDiagramEvent diagramEvent) => diagramEvent is ControlDiagramEvent control
+                ? control.EventName + (binding == null ? string.Empty
+                    : $" ({string.Join(", ", control.GetEventDataFactory(null).CreateEventDataType(binding).Fields.Select(field => field.Name))})")
+                : diagramEvent.GetType().Name;
+            return string.Join("; ", model.DiagramEvents.Select(Describe));
         }
 
         private static string Describe(Element model)

@@ -183,6 +183,17 @@ namespace NationalInstruments.Controls.Tests
         }
 
         [Fact]
+        public void Tree_Loaded_OffersItsDiagramEventsWithTheirEventData()
+        {
+            var tree = (TreeControlModel)XmlPersistence.Parse(XElement.Parse($"<c:TreeControl xmlns:c='{C}' Id='350' />"), Factory(Program.CreateHost()));
+
+            Assert.Equal("ValueChangedDiagramEvent; TreeItemClosedDiagramEvent_TreeItemClosedEventName (Location, Data); " +
+                "TreeItemOpenedDiagramEvent_TreeItemOpenedEventName (Location, Data); " +
+                "TreeSelectionChangedDiagramEvent_TreeSelectionChangedEventName (OldSelection, NewSelection, SelectedData)",
+                Program.DescribeDiagramEvents(tree));
+        }
+
+        [Fact]
         public void Tree_ShrinkingTheColumnCount_KeepsTheFirstFieldsAndDropsTheLastColumns()
         {
             Program.CreateHost();

@@ -193,11 +193,12 @@ namespace NationalInstruments.Controls.Tests
         }
 
         [Fact]
-        public void RemoveTabIndexMutation_RemovesTabIndexFromGraphPartsOnly()
+        public void RemoveTabIndexMutation_RemovesTabIndexFromGraphPartsAndDrawingsOnly()
         {
+            XNamespace platform = "http://www.ni.com/PlatformFramework";
             var root = XElement.Parse(
-                "<SourceFile xmlns:c='" + C + "'><c:PlotLegend Id='1' TabIndex='[int]4' /><c:CursorLegend Id='2' TabIndex='[int]5' />" +
-                "<c:NumericText Id='3' TabIndex='[int]6' /></SourceFile>");
+                "<SourceFile xmlns='" + platform + "' xmlns:c='" + C + "'><c:PlotLegend Id='1' TabIndex='[int]4' /><c:CursorLegend Id='2' TabIndex='[int]5' />" +
+                "<c:NumericText Id='3' TabIndex='[int]6' /><Label Id='5' TabIndex='[int]3' /><Canvas Id='7' TabIndex='[int]2' /></SourceFile>");
             var log = new StringWriter();
 
             root = Program.Migrate(root, Program.CreateHost(), log);
@@ -206,6 +207,8 @@ namespace NationalInstruments.Controls.Tests
             Assert.Null(root.Element(C + "PlotLegend").Attribute("TabIndex"));
             Assert.Null(root.Element(C + "CursorLegend").Attribute("TabIndex"));
             Assert.Equal("[int]6", (string)root.Element(C + "NumericText").Attribute("TabIndex"));
+            Assert.Null(root.Element(platform + "Label").Attribute("TabIndex"));
+            Assert.Null(root.Element(platform + "Canvas").Attribute("TabIndex"));
         }
     }
 }

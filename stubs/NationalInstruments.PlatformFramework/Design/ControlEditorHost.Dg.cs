@@ -157,7 +157,10 @@ namespace NationalInstruments.PanelCommon.SourceModel
         /// <summary>The text the label shows.</summary>
         public string Text { get; set; }
 
-        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Label", NamespaceConstants.ControlsNamespace);
+        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Label", NamespaceConstants.PlatformFrameworkNamespace);
+
+        [NationalInstruments.SourceModel.Persistence.XmlParserFactoryMethod("Label", NamespaceConstants.PlatformFrameworkNamespace)]
+        public static LabelModel Create(IElementCreateInfo info) => CreateInitialized<LabelModel>(info);
     }
 
     /// <summary>

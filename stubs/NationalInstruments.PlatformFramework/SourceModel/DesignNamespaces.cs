@@ -11,6 +11,9 @@ namespace NationalInstruments.SourceModel
         public const string Controls_NamespaceURI = ControlsNamespace;
 
         public const string Controls = ControlsNamespace;
+
+        /// <summary>The namespace of the host's own panel elements (labels, text, images, shapes, guidelines, the canvas).</summary>
+        public const string PlatformFrameworkNamespace = "http://www.ni.com/PlatformFramework";
     }
 
     public static class PanelDataModel

@@ -301,6 +301,14 @@ namespace NationalInstruments.SourceModel
         {
         }
 
+        /// <summary>A new <typeparamref name="TElement"/> filled from <paramref name="info"/>: the factory of the host's own elements.</summary>
+        protected static TElement CreateInitialized<TElement>(IElementCreateInfo info) where TElement : Element, new()
+        {
+            var element = new TElement();
+            element.Initialize(info);
+            return element;
+        }
+
         public override string ToString() => XmlElementName.LocalName;
     }
 
@@ -553,6 +561,11 @@ namespace NationalInstruments.SourceModel
         public virtual bool ShouldTransferProperty(PropertySymbol symbol, PropertyExpression valueToTransfer, UIModel fromControl) => true;
 
         protected virtual IList<IDiagramEvent> SetupDiagramEvents() => new List<IDiagramEvent>();
+
+        private IList<IDiagramEvent> _diagramEvents;
+
+        /// <summary>The events the element offers to the diagram, as it sets them up (once).</summary>
+        public IList<IDiagramEvent> DiagramEvents => _diagramEvents ??= SetupDiagramEvents();
 
         public virtual void SetContentFontSize(float chosenFontSize)
         {

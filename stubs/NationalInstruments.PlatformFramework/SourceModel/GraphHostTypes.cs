@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using NationalInstruments.SourceModel.Persistence;
 
 namespace NationalInstruments.SourceModel
 {
@@ -169,46 +170,67 @@ namespace NationalInstruments.SourceModel
 
 namespace NationalInstruments.SourceModel
 {
-    // The panel's drawing models (labels, text, images, shapes, guidelines, the canvas).
+    // The panel's drawing models (labels, text, images, shapes, guidelines, the canvas), saved in the
+    // host's own namespace under their class names without "Model".
     public class TextModel : UIModel
     {
-        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Text", NamespaceConstants.ControlsNamespace);
+        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Text", NamespaceConstants.PlatformFrameworkNamespace);
+
+        [XmlParserFactoryMethod("Text", NamespaceConstants.PlatformFrameworkNamespace)]
+        public static TextModel Create(IElementCreateInfo info) => CreateInitialized<TextModel>(info);
     }
 
     public partial class ImageModel : UIModel
     {
-        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Image", NamespaceConstants.ControlsNamespace);
+        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Image", NamespaceConstants.PlatformFrameworkNamespace);
+
+        [XmlParserFactoryMethod("Image", NamespaceConstants.PlatformFrameworkNamespace)]
+        public static ImageModel Create(IElementCreateInfo info) => CreateInitialized<ImageModel>(info);
     }
 
     public class ShapeModel : UIModel
     {
-        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Shape", NamespaceConstants.ControlsNamespace);
+        public override System.Xml.Linq.XName XmlElementName =>
+            System.Xml.Linq.XName.Get(GetType().Name.Substring(0, GetType().Name.Length - "Model".Length), NamespaceConstants.PlatformFrameworkNamespace);
     }
 
     // The shapes, each drawn by its own view model.
     public class EllipseModel : ShapeModel
     {
+        [XmlParserFactoryMethod("Ellipse", NamespaceConstants.PlatformFrameworkNamespace)]
+        public static EllipseModel Create(IElementCreateInfo info) => CreateInitialized<EllipseModel>(info);
     }
 
     public class PathModel : ShapeModel
     {
+        [XmlParserFactoryMethod("Path", NamespaceConstants.PlatformFrameworkNamespace)]
+        public static PathModel Create(IElementCreateInfo info) => CreateInitialized<PathModel>(info);
     }
 
     public class LineModel : ShapeModel
     {
+        [XmlParserFactoryMethod("Line", NamespaceConstants.PlatformFrameworkNamespace)]
+        public static LineModel Create(IElementCreateInfo info) => CreateInitialized<LineModel>(info);
     }
 
     public class RoundedRectModel : ShapeModel
     {
+        [XmlParserFactoryMethod("RoundedRect", NamespaceConstants.PlatformFrameworkNamespace)]
+        public static RoundedRectModel Create(IElementCreateInfo info) => CreateInitialized<RoundedRectModel>(info);
     }
 
     public class LVArcModel : ShapeModel
     {
+        [XmlParserFactoryMethod("LVArc", NamespaceConstants.PlatformFrameworkNamespace)]
+        public static LVArcModel Create(IElementCreateInfo info) => CreateInitialized<LVArcModel>(info);
     }
 
     public class GuidelineModel : UIModel
     {
-        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Guideline", NamespaceConstants.ControlsNamespace);
+        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get("Guideline", NamespaceConstants.PlatformFrameworkNamespace);
+
+        [XmlParserFactoryMethod("Guideline", NamespaceConstants.PlatformFrameworkNamespace)]
+        public static GuidelineModel Create(IElementCreateInfo info) => CreateInitialized<GuidelineModel>(info);
     }
 
 }
