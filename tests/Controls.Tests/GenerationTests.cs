@@ -25,14 +25,15 @@ namespace NationalInstruments.Controls.Tests
         private const string Numeric = "Value='[int]42' ValueType='[NIType]Int32' Minimum='[int]-5' Maximum='[int]100' IsReadOnly='[bool]True'";
 
         [Fact]
-        public void NumericTextBox_GeneratesTheRuntimeControlOfItsTypeWithItsRange()
+        public void ColorBox_GeneratesItsRuntimeControlWithItsColorAndSize()
         {
-            var xaml = Xaml(Parse("NumericText", Numeric), XamlGeneratingHints.Runtime);
+            var xaml = Xaml(Parse("LVColorBox", "Brush='[uint]4294901760'"), XamlGeneratingHints.Runtime);
 
-            Assert.Equal("NumericTextBoxInt32", xaml.Name.LocalName);
-            Assert.Equal("-5, 100", Attribute(xaml, "Range"));
-            Assert.Equal("42", Attribute(xaml, "Value"));
-            Assert.Equal("True", Attribute(xaml, "ValueControlsAttachedProperties.UpdateValueOnValueChanging"));
+            Assert.Equal("LVColorBox", xaml.Name.LocalName);
+            Assert.Equal("4294901760", Attribute(xaml, "Brush"));
+            // The size is written even where the document leaves it unset.
+            Assert.NotNull(Attribute(xaml, "Width"));
+            Assert.NotNull(Attribute(xaml, "Height"));
         }
 
         [Fact]
@@ -65,23 +66,15 @@ namespace NationalInstruments.Controls.Tests
         }
 
         [Fact]
-        public void TestVariant_AddsItsAutomationName()
+        public void TestVariantsAutomationName_IsTheModelsId_OnAColorBoxsXaml()
         {
-            var xaml = Xaml(Parse("NumericTextForTest", "Value='[double]1'"), XamlGeneratingHints.Runtime);
+            // The test variants' runtime controls need WPF; their shared step runs on a colour box's XAML.
+            var model = Parse("LVColorBox", string.Empty);
+            var xaml = XamlGenerationHelper.GenerateXamlForModel(model, new XamlGenerationContext(XamlGeneratingHints.Runtime));
 
-            Assert.Equal("9", Attribute(xaml, "AutomationProperties.Name"));
-        }
+            SourceModel.Internal.TestModelsXamlGenerationHelper.GenerateAutomationProperties(model, xaml);
 
-        [Fact]
-        public void ReadOnlyNumeric_IsAnIndicatorOnlyWhenAWebProxyIsReplaced()
-        {
-            var model = Parse("NumericText", Numeric);
-
-            var forWebProxy = Xaml(model, XamlGeneratingHints.ReplaceProxy | XamlGeneratingHints.ForWeb);
-            var runtime = Xaml(model, XamlGeneratingHints.ReplaceProxy | XamlGeneratingHints.ForWeb | XamlGeneratingHints.Runtime);
-
-            Assert.Equal("True", Attribute(forWebProxy, "ViewAppearance.RenderIndicator"));
-            Assert.Null(Attribute(runtime, "ViewAppearance.RenderIndicator"));
+            Assert.Equal("9", Attribute(XElement.Parse(xaml.ToString()), "AutomationProperties.Name"));
         }
 
         [Fact]

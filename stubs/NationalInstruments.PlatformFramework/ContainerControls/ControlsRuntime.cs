@@ -101,8 +101,15 @@ namespace NationalInstruments.Controls
     {
     }
 
-    public class ByteViewer
+    /// <summary>The runtime byte viewer: shows and edits an array of bytes (a WPF control, as the editor's view model makes it).</summary>
+    public class ByteViewer : System.Windows.Controls.Control
     {
+        public byte[] Value { get; set; }
+
+        /// <summary>How many bytes are shown together.</summary>
+        public int GroupSize { get; set; }
+
+        public TextEditMode TextEditMode { get; set; }
     }
 
     /// <summary>How a byte viewer shows and edits its bytes.</summary>
@@ -112,7 +119,10 @@ namespace NationalInstruments.Controls
         Decimal,
         Octal,
         Binary,
-        Ascii
+        Ascii,
+        None,
+        Insert,
+        Overwrite
     }
 }
 

@@ -116,7 +116,7 @@ namespace NationalInstruments.Controls
     public partial class PolarRadiusAxis : Primitives.RangeScale { }
     public partial class IntensityGraph { }
     public class WaveformViewer { }
-    public partial class DigitalWaveformViewer { }
+    // DigitalWaveformViewer: a WPF control (the editor shows it as a DigitalTable), in Graph/GraphRuntime.Graph.cs.
     // DigitalTable: a WPF control, in Graph/GraphRuntime.Graph.cs.
     public partial class ScaleLegend { }
     public partial class Legend { }

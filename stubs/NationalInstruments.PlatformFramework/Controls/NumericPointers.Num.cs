@@ -16,7 +16,7 @@ namespace NationalInstruments.Controls.Primitives
     /// A control that shows a value of type <typeparamref name="TValue"/> with a pointer on a scale;
     /// its steps are of type <typeparamref name="TOffset"/>.
     /// </summary>
-    public abstract class NumericPointer<TValue, TOffset> : Control
+    public abstract class NumericPointer<TValue, TOffset> : Control, INumericControl<TValue, TOffset>
     {
         public TValue Value { get; set; }
 

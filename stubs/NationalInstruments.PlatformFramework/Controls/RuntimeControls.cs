@@ -1,6 +1,7 @@
 // Stand-in for the host: the runtime controls and helpers that the plug-in's models name when
-// they generate XAML (by type, for the element name and XML namespace). Plain classes, no WPF
-// behaviour; only the members the models use.
+// they generate XAML (by type, for the element name and XML namespace). No WPF behaviour; only the
+// members the models and view models use. The numeric text boxes and the time stamp text box are
+// WPF controls, as the editor's view models make them as views; their models' XAML needs WPF here.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -8,32 +9,110 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
 
+namespace NationalInstruments.Controls.Primitives
+{
+    /// <summary>
+    /// A text box showing a value of type <typeparamref name="TValue"/> between its minimum and
+    /// maximum, with buttons that step it by <typeparamref name="TOffset"/>.
+    /// </summary>
+    public abstract class NumericTextBase<TValue, TOffset> : System.Windows.Controls.Control, INumericControl<TValue, TOffset>
+    {
+        private bool _isReadOnly;
+
+        public TValue Value { get; set; }
+
+        public TValue Minimum { get; set; }
+
+        public TValue Maximum { get; set; }
+
+        public TOffset Interval { get; set; }
+
+        public HorizontalLocation ButtonsLocation { get; set; }
+
+        public TextAlignment TextAlignment { get; set; }
+
+        /// <summary>Whether the value can't be typed; a change calls <see cref="OnIsReadOnlyChanged"/>.</summary>
+        public bool IsReadOnly
+        {
+            get => _isReadOnly;
+            set
+            {
+                if (_isReadOnly != value)
+                {
+                    _isReadOnly = value;
+                    OnIsReadOnlyChanged(!value, value);
+                }
+            }
+        }
+
+        /// <summary>The text box the value is typed in, a part of the control's template (none here: the stand-in has no template).</summary>
+        protected System.Windows.Controls.TextBox ValueInput { get; }
+
+        protected virtual void OnIsReadOnlyChanged(bool oldValue, bool newValue)
+        {
+        }
+    }
+}
+
 namespace NationalInstruments.Controls
 {
+    /// <summary>A text box showing a number of type <typeparamref name="T"/>, formatted by its formatter.</summary>
+    public abstract class NumericTextBox<T> : Primitives.NumericTextBase<T, T>
+    {
+        public NumericTextBoxInteractionModes InteractionMode { get; set; }
+
+        public ValueFormatter ValueFormatter { get; set; }
+    }
+
+    /// <summary>A text box showing an integer of type <typeparamref name="T"/> in a radix, with a radix selector.</summary>
+    public abstract class RadixNumericTextBox<T> : Primitives.NumericTextBase<T, T>
+    {
+        public static readonly DependencyProperty RadixBaseProperty =
+            DependencyProperty.Register("RadixBase", typeof(RadixBase), typeof(RadixNumericTextBox<T>), new PropertyMetadata(default(RadixBase)));
+
+        public RadixBase RadixBase
+        {
+            get => (RadixBase)GetValue(RadixBaseProperty);
+            set => SetValue(RadixBaseProperty, value);
+        }
+
+        public NumericTextBoxInteractionModes InteractionMode { get; set; }
+
+        /// <summary>Whether the radix selector is shown.</summary>
+        public Visibility RadixVisibility { get; set; }
+
+        public int MinimumFieldWidth { get; set; }
+    }
+
     // Numeric text boxes, one per data type; the Radix ones show a radix selector.
-    public class NumericTextBoxInt8 { }
-    public class NumericTextBoxInt16 { }
-    public class NumericTextBoxInt32 { }
-    public class NumericTextBoxInt64 { }
-    public class NumericTextBoxUInt8 { }
-    public class NumericTextBoxUInt16 { }
-    public class NumericTextBoxUInt32 { }
-    public class NumericTextBoxUInt64 { }
-    public class NumericTextBoxSingle { }
-    public class NumericTextBoxDouble { }
-    public class NumericTextBoxNumber { }
-    public class NumericTextBoxComplexSingle { }
-    public class NumericTextBoxComplexDouble { }
-    public class NumericTextBoxComplexNumber { }
-    public class RadixNumericTextBoxInt8 { }
-    public class RadixNumericTextBoxInt16 { }
-    public class RadixNumericTextBoxInt32 { }
-    public class RadixNumericTextBoxInt64 { }
-    public class RadixNumericTextBoxUInt8 { }
-    public class RadixNumericTextBoxUInt16 { }
-    public class RadixNumericTextBoxUInt32 { }
-    public class RadixNumericTextBoxUInt64 { }
-    public class RadixNumericTextBoxNumber { }
+    public class NumericTextBoxInt8 : NumericTextBox<sbyte> { }
+    public class NumericTextBoxInt16 : NumericTextBox<short> { }
+    public class NumericTextBoxInt32 : NumericTextBox<int> { }
+    public class NumericTextBoxInt64 : NumericTextBox<long> { }
+    public class NumericTextBoxUInt8 : NumericTextBox<byte> { }
+    public class NumericTextBoxUInt16 : NumericTextBox<ushort> { }
+    public class NumericTextBoxUInt32 : NumericTextBox<uint> { }
+    public class NumericTextBoxUInt64 : NumericTextBox<ulong> { }
+    public class NumericTextBoxSingle : NumericTextBox<float> { }
+    public class NumericTextBoxDouble : NumericTextBox<double> { }
+    public class NumericTextBoxNumber : NumericTextBox<DataValues.Number> { }
+    public class NumericTextBoxComplexSingle : NumericTextBox<ComplexSingle> { }
+    public class NumericTextBoxComplexDouble : NumericTextBox<ComplexDouble> { }
+    public class NumericTextBoxComplexNumber : NumericTextBox<DataValues.ComplexNumber> { }
+    public class RadixNumericTextBoxInt8 : RadixNumericTextBox<sbyte> { }
+    public class RadixNumericTextBoxInt16 : RadixNumericTextBox<short> { }
+    public class RadixNumericTextBoxInt32 : RadixNumericTextBox<int> { }
+    public class RadixNumericTextBoxInt64 : RadixNumericTextBox<long> { }
+    public class RadixNumericTextBoxUInt8 : RadixNumericTextBox<byte> { }
+    public class RadixNumericTextBoxUInt16 : RadixNumericTextBox<ushort> { }
+    public class RadixNumericTextBoxUInt32 : RadixNumericTextBox<uint> { }
+    public class RadixNumericTextBoxUInt64 : RadixNumericTextBox<ulong> { }
+
+    /// <summary>The radix text box of numbers of any representation, formatted as fixed-point values.</summary>
+    public class RadixNumericTextBoxNumber : RadixNumericTextBox<DataValues.Number>
+    {
+        public LVFixedPointFormatter FixedPointFormatter { get; set; }
+    }
 
     // Numeric pointer controls, one per data type: WPF controls (their models need WPF to load
     // anyway; the editor makes them as views), see NumericPointers.Num.cs.
@@ -85,7 +164,19 @@ namespace NationalInstruments.Controls
         public NumericPointerInteractionModes InteractionMode { get; set; }
     }
 
-    public class TimeStampTextBoxPrecisionDateTime { }
+    /// <summary>A text box showing a time stamp of type <typeparamref name="TValue"/>, stepped by <typeparamref name="TOffset"/>.</summary>
+    public abstract class TimeStampTextBox<TValue, TOffset> : Primitives.NumericTextBase<TValue, TOffset>
+    {
+        public TimeStampTextBoxInteractionModes InteractionMode { get; set; }
+
+        public ValueFormatter ValueFormatter { get; set; }
+
+        /// <summary>Whether the time is shown as local or universal time.</summary>
+        public DateTimeKind DisplayKind { get; set; }
+    }
+
+    public class TimeStampTextBoxPrecisionDateTime : TimeStampTextBox<PrecisionDateTime, PrecisionTimeSpan> { }
+    public class TimeStampTextBoxDateTime : TimeStampTextBox<DateTime, TimeSpan> { }
 
     // Scales, divisions and annotations.
     public partial class NumericScale { }
@@ -110,13 +201,13 @@ namespace NationalInstruments.Controls
     }
 
     /// <summary>Holds the formatter a numeric control was given.</summary>
-    public class LVAssignedValueFormatterWrapper
+    public class LVAssignedValueFormatterWrapper : ValueFormatter
     {
         public ValueFormatter ValueFormatter { get; set; }
     }
 
     /// <summary>Holds the time formatter a time stamp control was given.</summary>
-    public class LVAssignedTimeValueFormatterWrapper
+    public class LVAssignedTimeValueFormatterWrapper : ValueFormatter
     {
         public Primitives.TimeValueFormatter ValueFormatter { get; set; }
     }
@@ -125,6 +216,17 @@ namespace NationalInstruments.Controls
     public static class TimeStampContextMenuManager
     {
         public const string AttachContextMenuPropertyName = "TimeStampContextMenuManager.AttachContextMenu";
+
+        public static readonly DependencyProperty AttachContextMenuProperty =
+            DependencyProperty.RegisterAttached("AttachContextMenu", typeof(bool), typeof(TimeStampContextMenuManager), new PropertyMetadata(false));
+
+        /// <summary>Asked each time the menu would open: whether it may.</summary>
+        public static readonly DependencyProperty CanShowContextMenuProperty =
+            DependencyProperty.RegisterAttached("CanShowContextMenu", typeof(Func<bool>), typeof(TimeStampContextMenuManager), new PropertyMetadata(null));
+
+        public static void SetAttachContextMenu(DependencyObject element, bool value) => element.SetValue(AttachContextMenuProperty, value);
+
+        public static void SetCanShowContextMenu(DependencyObject element, Func<bool> value) => element.SetValue(CanShowContextMenuProperty, value);
     }
 
     /// <summary>Attached-property owner named in XAML as ValueControlsAttachedProperties.UpdateValueOnValueChanging.</summary>
@@ -135,6 +237,10 @@ namespace NationalInstruments.Controls
     /// <summary>Attached-property owner named in XAML as NumericUnitDescription.Annotation.</summary>
     public static class NumericUnitDescription
     {
+        public static readonly DependencyProperty AnnotationProperty =
+            DependencyProperty.RegisterAttached("Annotation", typeof(string), typeof(NumericUnitDescription), new PropertyMetadata(string.Empty));
+
+        public static void SetAnnotation(DependencyObject element, string value) => element.SetValue(AnnotationProperty, value);
     }
 
     /// <summary>Keeps an element's right edge fixed when it resizes.</summary>

@@ -106,7 +106,7 @@ namespace NationalInstruments.Controls
     }
 
     /// <summary>Formats fixed-point values; the text wraps the inner formatter.</summary>
-    public static class LVFixedPointFormatter
+    public class LVFixedPointFormatter : ValueFormatter
     {
         public const string FixedPointFormatterPrefix = "LVFixedPoint:";
 

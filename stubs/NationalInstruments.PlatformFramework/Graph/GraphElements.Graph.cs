@@ -192,6 +192,9 @@ namespace NationalInstruments.Controls.Primitives
     public interface INumericControl<TValue, TOffset>
     {
         TValue Value { get; }
+
+        /// <summary>The step of the value.</summary>
+        TOffset Interval { get; set; }
     }
 }
 

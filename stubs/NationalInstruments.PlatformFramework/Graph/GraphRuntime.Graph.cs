@@ -1,8 +1,8 @@
 // Stands in for the host: the runtime graph types, rendering interfaces, skin providers, warm-up
 // and table types the graph family's editor side names. Plain: members store what they are given
 // and raise their events; the rendering and styling of the runtime are not here. Types the models
-// name when they load or generate XAML stay plain classes; the ones made WPF elements here are
-// only made by the editor side.
+// name when they load stay plain classes; the ones made WPF elements here are made by the editor
+// side (the digital waveform viewer's model names it in its XAML, which then needs WPF).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -129,6 +129,11 @@ namespace NationalInstruments.Controls
             _digitalData = value;
             DigitalDataChanged?.Invoke(this, new ValueChangedEventArgs<object>(oldValue, value) { Source = source });
         }
+    }
+
+    /// <summary>The runtime digital waveform viewer: a digital table (a WPF control, as the editor shows it).</summary>
+    public class DigitalWaveformViewer : DigitalTable
+    {
     }
 }
 

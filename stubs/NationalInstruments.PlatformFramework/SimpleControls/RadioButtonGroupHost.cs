@@ -1,8 +1,15 @@
 // Stands in for the host: the runtime radio button group, and the names the web panel uses for it.
 namespace NationalInstruments.Controls
 {
-    /// <summary>The runtime radio button group (named in generated XAML).</summary>
-    public class RadioButtonGroup { }
+    /// <summary>The runtime radio button group: a selector shown as radio buttons (a WPF control, as LVSelector is).</summary>
+    public class RadioButtonGroup : LVSelector
+    {
+        public bool ShowBackground { get; set; }
+
+        public bool WrapRadioButtonText { get; set; }
+
+        public System.Windows.Controls.Orientation Orientation { get; set; }
+    }
 }
 
 namespace NationalInstruments.SourceModel

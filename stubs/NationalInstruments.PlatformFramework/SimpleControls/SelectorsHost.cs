@@ -374,7 +374,8 @@ namespace NationalInstruments.Controls
     {
     }
 
-    public class ComboBoxSelector { }
+    /// <summary>The runtime combo box: a selector of strings (a WPF control, as LVSelector is).</summary>
+    public class ComboBoxSelector : LVSelector { }
 }
 
 namespace NationalInstruments.SourceModel

@@ -1,5 +1,6 @@
 // Stand-in for the host: the numeric and time values the controls hold (any-precision number,
-// complex numbers, precise date-time and time span), and their coercion to a data type.
+// complex numbers, precise date-time and time span), and their coercion to a data type; and the
+// runtime classes of real and complex numbers of any representation, as the numeric text boxes show them.
 using System;
 using System.Globalization;
 using NationalInstruments.DataTypes;
@@ -242,5 +243,16 @@ namespace NationalInstruments
         public override string ToString() => TotalSeconds.ToString("R", CultureInfo.InvariantCulture);
 
         public static PrecisionTimeSpan Parse(string text) => FromSeconds(double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture));
+    }
+}
+
+namespace NationalInstruments.DataValues
+{
+    public class Number
+    {
+    }
+
+    public class ComplexNumber
+    {
     }
 }
