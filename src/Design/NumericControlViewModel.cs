@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows;
+using NationalInstruments.Controls.Primitives;
+using NationalInstruments.Controls.Primitives.Validation;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.DataTypes;
 using NationalInstruments.PanelCommon.Design;
@@ -13,8 +16,11 @@ namespace NationalInstruments.Controls.Design
     /// The base of the view models of the numeric controls (<see cref="NumericControlModel"/>).
     /// The view is the runtime control for the model's value type.
     /// </summary>
-    public abstract class NumericControlViewModel : PanelControlViewModel
+    public abstract class NumericControlViewModel : PanelControlViewModel, IFormatsSupported
     {
+        /// <summary>The runtime value type the view was made for; null before the view is made.</summary>
+        private Type _viewValueType;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="NumericControlViewModel"/> class.
         /// </summary>
@@ -30,11 +36,55 @@ namespace NationalInstruments.Controls.Design
         /// </summary>
         public override object CreateView()
         {
-            var valueType = Model is NumericControlModel numericModel ? numericModel.ValueType.NITypeToRuntimeType() : typeof(double);
+            var valueType = ModelValueType;
+            _viewValueType = valueType;
             var view = CreateViewForType(valueType);
             OnCreatingView(valueType, view);
             InitializeView(view);
             return view;
+        }
+
+        /// <summary>Gets the runtime type of the model's value.</summary>
+        private Type ModelValueType => Model is NumericControlModel numericModel ? numericModel.ValueType.NITypeToRuntimeType() : typeof(double);
+
+        /// <summary>
+        /// The display formats offered for values of <paramref name="type"/>: the floating-point
+        /// formats, and for integers the radix formats as well. A new collection each time, so a
+        /// derived view model can take formats out of it.
+        /// </summary>
+        /// <param name="type">The value type.</param>
+        public virtual IEnumerable<NumericDisplayFormat> GetFormatsSupported(NIType type)
+        {
+            var formats = new Collection<NumericDisplayFormat> { NumericDisplayFormat.FloatingPoint, NumericDisplayFormat.Scientific, NumericDisplayFormat.Engineering };
+            if (type.IsInteger())
+            {
+                formats.Add(NumericDisplayFormat.Decimal);
+                formats.Add(NumericDisplayFormat.Hex);
+                formats.Add(NumericDisplayFormat.Octal);
+                formats.Add(NumericDisplayFormat.Bin);
+            }
+            return formats;
+        }
+
+        /// <summary>
+        /// Checks whether the model's value type changed since the view was made, so that the
+        /// view shows values of another type than <paramref name="identifier"/>'s
+        /// <paramref name="value"/>. If so, the view for the model's value type replaces it,
+        /// <paramref name="applyToNewView"/> shows the property on the new view, and true is returned.
+        /// </summary>
+        /// <param name="identifier">The property being shown.</param>
+        /// <param name="value">Its value.</param>
+        /// <param name="applyToNewView">Shows the property on the view again.</param>
+        /// <returns>True when the view was made anew; false when the caller shows the property itself.</returns>
+        protected bool CheckForValueTypeChange(DynamicProperties.PropertySymbol identifier, object value, Action applyToNewView)
+        {
+            if (_viewValueType == null || _viewValueType == ModelValueType)
+            {
+                return false;
+            }
+            ReplaceView(CreateView());
+            applyToNewView();
+            return true;
         }
 
         /// <summary>
@@ -122,6 +172,13 @@ namespace NationalInstruments.Controls.Design
             /// <summary>Sets the view's step (its interval).</summary>
             /// <param name="interval">The step, of the model's value type.</param>
             public abstract void SetInterval(object interval);
+
+            /// <summary>Shows the unit annotation with the view's value.</summary>
+            /// <param name="annotation">The unit text.</param>
+            public void SetUnitAnnotation(string annotation)
+            {
+                NumericUnitDescription.SetAnnotation(View, annotation);
+            }
         }
 
         /// <summary>
@@ -138,6 +195,12 @@ namespace NationalInstruments.Controls.Design
             protected NumericControlViewHelper(NumericControlViewModel viewModel, FrameworkElement view)
                 : base(viewModel, view)
             {
+            }
+
+            /// <inheritdoc />
+            public override void SetInterval(object interval)
+            {
+                ((INumericControl<TValue, TOffset>)View).Interval = ToOffset(interval);
             }
 
             /// <summary>

@@ -70,12 +70,6 @@ namespace NationalInstruments.Controls.Design
                 _view = (NumericPointer<T, T>)view;
             }
 
-            /// <inheritdoc />
-            public override void SetInterval(object interval)
-            {
-                _view.Interval = ToOffset(interval);
-            }
-
             /// <summary>
             /// Shows the scale's labels with the presenter that <paramref name="presenter"/> names
             /// (see <see cref="CreateLabelPresenter"/>).

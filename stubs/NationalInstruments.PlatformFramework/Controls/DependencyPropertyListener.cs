@@ -42,6 +42,12 @@ namespace NationalInstruments.Controls.Internal
             _target.Listening = true;
         }
 
+        /// <summary>Listens to the dependency property named <paramref name="propertyName"/> of the source's type.</summary>
+        public DependencyPropertyListener(DependencyObject source, string propertyName)
+            : this(source, System.ComponentModel.DependencyPropertyDescriptor.FromName(propertyName, source.GetType(), source.GetType()).DependencyProperty)
+        {
+        }
+
         public event EventHandler<DependencyPropertyListenerChangedEventArgs> Changed;
 
         public DependencyObject Source { get; }

@@ -44,6 +44,9 @@ namespace NationalInstruments.Core
         /// <summary>The rendered height of the visual (0 when it is none).</summary>
         public float Height => (float)(AsFrameworkElement?.ActualHeight ?? 0);
 
+        /// <summary>The data context of the visual (null when it is none).</summary>
+        public object DataContext => AsFrameworkElement?.DataContext;
+
         /// <summary>Gives the visual the keyboard focus; false when it is none or cannot take it.</summary>
         public bool Focus() => (_visual as System.Windows.UIElement)?.Focus() ?? false;
 

@@ -94,6 +94,8 @@ namespace NationalInstruments.DataTypes
 
         public static bool IsComplexDouble(this NIType type) => Is(type, NITypeKind.ComplexDouble);
 
+        public static bool IsComplexFloatingPoint(this NIType type) => type.IsComplexSingle() || type.IsComplexDouble();
+
         /// <summary>The eight integer kinds, signed and unsigned.</summary>
         public static bool IsInteger(this NIType type)
         {

@@ -18,6 +18,7 @@ namespace NationalInstruments.Design
         End,
         CaretAtEnd,
         ShowContent,
+        Beginning,
     }
 
     /// <summary>How in-place text editing moves on from the edited text.</summary>
@@ -33,6 +34,10 @@ namespace NationalInstruments.Design
         NavigateToLabelBackward,
         Here,
         Away,
+
+        // Next and previous under the names the radio button group uses.
+        NextElement = Next,
+        PreviewElement = Previous,
     }
 
     /// <summary>How in-place text editing ended.</summary>
@@ -335,6 +340,23 @@ namespace NationalInstruments.Core
     /// <summary>Walks the WPF visual tree.</summary>
     public static partial class VisualTreeWalker
     {
+        /// <summary>The nearest visual parent of <paramref name="visual"/> that is a <typeparamref name="T"/>; null when none is.</summary>
+        public static T FindAncestorOfType<T>(this PlatformVisual visual)
+            where T : System.Windows.DependencyObject => FindAncestorOfType<T>(visual, false, null, null);
+
+        /// <summary>The visual parents of <paramref name="visual"/>, the nearest first.</summary>
+        public static IEnumerable<PlatformVisual> GetVisualAncestors(PlatformVisual visual)
+        {
+            for (var current = visual?.Visual as System.Windows.DependencyObject; current != null;)
+            {
+                current = System.Windows.Media.VisualTreeHelper.GetParent(current);
+                if (current != null)
+                {
+                    yield return PlatformVisual.CastToVisual(current);
+                }
+            }
+        }
+
         /// <summary>
         /// The first element (from <paramref name="start"/> itself when <paramref name="includeSelf"/>,
         /// then up its parents) that is a <typeparamref name="T"/> and matches <paramref name="match"/>;

@@ -78,6 +78,22 @@ namespace NationalInstruments.Design
         void OnRunFinished(PlatformVisual runtimeVisual);
     }
 
+    public abstract partial class VisualViewModel
+    {
+        /// <summary>The view was put in the visual tree.</summary>
+        public virtual void PostAddedToVisualTree() => OnAddedToVisualTree();
+
+        /// <summary>The view is about to leave the visual tree; the base does nothing.</summary>
+        public virtual void PreRemovedFromVisualTree()
+        {
+        }
+
+        /// <summary>The view was put in the visual tree; the base does nothing.</summary>
+        protected virtual void OnAddedToVisualTree()
+        {
+        }
+    }
+
     /// <summary>A view model of a container element: its children are the view models of its components.</summary>
     public class LayoutControlViewModel : VisualViewModel, IViewElementViewModel, IModelObserver, INotifyPropertyChanged
     {
@@ -176,19 +192,6 @@ namespace NationalInstruments.Design
             return View;
         }
 
-        /// <summary>The view was put in the visual tree.</summary>
-        public void PostAddedToVisualTree() => OnAddedToVisualTree();
-
-        /// <summary>The view is about to leave the visual tree; the base does nothing.</summary>
-        public virtual void PreRemovedFromVisualTree()
-        {
-        }
-
-        /// <summary>The view was put in the visual tree; the base does nothing.</summary>
-        protected virtual void OnAddedToVisualTree()
-        {
-        }
-
         /// <summary>Adds the configuration pane header (the icon); derived view models add their name commands.</summary>
         public virtual void AddConfigurationPanelHeaderContent(ICommandPresentationContext context)
         {
@@ -284,7 +287,19 @@ namespace NationalInstruments.Design
         NotSupported = 16,
 
         /// <summary>The view keeps at least its minimum size.</summary>
-        MinimumSize = 32
+        MinimumSize = 32,
+
+        /// <summary>The view takes the width of its content.</summary>
+        AutoSizeWidth = 64,
+
+        /// <summary>The view takes the size of its content and can't be resized.</summary>
+        AutoSizeFixed = AutoSizeWidth | 128,
+
+        /// <summary>Width and height scale apart.</summary>
+        NonUniformScaling = 256,
+
+        /// <summary>Content that does not fit is cut off.</summary>
+        TruncateToFit = 512
     }
 
     /// <summary>Writes a view's size back to its model while started.</summary>

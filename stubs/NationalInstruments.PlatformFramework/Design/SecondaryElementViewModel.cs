@@ -9,6 +9,8 @@ namespace NationalInstruments.Design
     /// <summary>A view model made for one element.</summary>
     public interface IElementViewModel : IUIViewModel
     {
+        /// <summary>Attaches a service (for instance a secondary view model) to this view model.</summary>
+        void AttachService(object service);
     }
 
     /// <summary>Adds to the primary view model of the same element.</summary>
@@ -32,6 +34,9 @@ namespace NationalInstruments.Design
 
         /// <summary>The view model this one adds to.</summary>
         public IUIViewModel PrimaryViewModel { get; }
+
+        /// <summary>A secondary view model has no services of its own: the service goes to the primary view model.</summary>
+        public void AttachService(object service) => ((IElementViewModel)PrimaryViewModel).AttachService(service);
 
         /// <summary>Adds this view model's commands to the context; the base adds none.</summary>
         public virtual void CreateCommandContent(ICommandPresentationContext context)

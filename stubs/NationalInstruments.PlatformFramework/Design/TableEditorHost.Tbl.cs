@@ -427,9 +427,18 @@ namespace NationalInstruments.MocCommon.Design
         public static readonly ISelectionCommand SetDisplayDigitsCommand = Command("SetDisplayDigits");
         public static readonly ISelectionCommand SetDigitCountCommand = Command("SetDigitCount");
         public static readonly ISelectionCommand SetDigitTypeCommand = Command("SetDigitType");
+        public static readonly ISelectionCommand ShowRadixCommand = Command("ShowRadix");
 
         private static ISelectionCommand Command(string name) =>
             new ShellSelectionRelayCommand { UniqueId = "NI.LiteralCommands:" + name, LabelTitle = name };
+    }
+
+    /// <summary>The text a numeric literal shows.</summary>
+    public static class NumericLiteralHelpers
+    {
+        /// <summary>The value as text in the current culture (the stand-in applies no formatter).</summary>
+        public static string GetFormattedText(NationalInstruments.Controls.ValueFormatter formatter, object value, NationalInstruments.DataTypes.NIType valueType, object view) =>
+            System.Convert.ToString(value, System.Globalization.CultureInfo.CurrentCulture);
     }
 }
 

@@ -26,6 +26,9 @@ namespace NationalInstruments.Design
 
         /// <summary>The view model of <paramref name="model"/> when the editor has one; null otherwise.</summary>
         IViewModel TryGetViewModelForModel(Element model);
+
+        /// <summary>Whether the editor only shows the document (no edits).</summary>
+        bool IsReadOnly { get; }
     }
 
     /// <summary>The site the editor edits in (what context menu commands act on).</summary>
@@ -234,7 +237,9 @@ namespace NationalInstruments.SourceModel
         New = Allowed,
         CurrentTransactionGuaranteed = Disallowed,
         CannotAccessCurrentTransaction = Failed,
-        Disabled = NoTransaction
+        Disabled = NoTransaction,
+        /// <summary>No transaction can be begun (the failed state under the name the byte viewer uses).</summary>
+        RejectTransaction = Failed
     }
 
     /// <summary>A diagram terminal (the editor's data type picker may configure one).</summary>
@@ -247,6 +252,10 @@ namespace NationalInstruments.PanelCommon.Design
 {
     public abstract partial class PanelControlViewModel
     {
+        /// <summary>The names of the font properties of a control's model.</summary>
+        protected const string FontSizeName = NationalInstruments.Design.LabelFontCommands.PropertyFontSizeName;
+        protected const string FontSettingName = NationalInstruments.Design.LabelFontCommands.PropertyFontName;
+
         /// <summary>The control's model.</summary>
         public new VisualModel Model => (VisualModel)base.Model;
     }

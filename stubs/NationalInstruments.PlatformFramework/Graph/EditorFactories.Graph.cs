@@ -32,25 +32,36 @@ namespace NationalInstruments.Controls.Shell
         protected override PlatformVisual CreateVisual() => new System.Windows.Controls.Primitives.ToggleButton();
     }
 
-    /// <summary>Presents a value command as a time stamp box.</summary>
-    public class TimeStampTextBoxFactory : VisualFactory
-    {
-        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.TextBox();
-    }
-
-    /// <summary>Presents a value command as a time span box with bounds.</summary>
-    public class TimeStampTimeSpanTextBoxFactory : VisualFactory
-    {
-        public PrecisionTimeSpan Minimum { get; set; }
-
-        public PrecisionTimeSpan Maximum { get; set; }
-
-        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.TextBox();
-    }
 }
 
 namespace NationalInstruments.PanelCommon.Design
 {
+    /// <summary>Presents a value command as a time stamp box (showing fractional seconds or not).</summary>
+    public class TimeStampTextBoxFactory : VisualFactory
+    {
+        public TimeStampTextBoxFactory(bool supportsFractionalSeconds = true)
+        {
+            SupportsFractionalSeconds = supportsFractionalSeconds;
+        }
+
+        public bool SupportsFractionalSeconds { get; }
+
+        protected override PlatformVisual CreateVisual() => new System.Windows.Controls.TextBox();
+    }
+
+    /// <summary>Presents a value command as a time span box with bounds.</summary>
+    public class TimeStampTimeSpanTextBoxFactory : TimeStampTextBoxFactory
+    {
+        public TimeStampTimeSpanTextBoxFactory(bool supportsFractionalSeconds = true)
+            : base(supportsFractionalSeconds)
+        {
+        }
+
+        public PrecisionTimeSpan Minimum { get; set; }
+
+        public PrecisionTimeSpan Maximum { get; set; }
+    }
+
     public static partial class PanelCommonCommands
     {
         /// <summary>Shows the instance name of the selected element in the configuration pane header.</summary>
@@ -271,5 +282,8 @@ namespace NationalInstruments.Design
 
         /// <summary>Whether the user is dragging or typing in the editor right now; not by default.</summary>
         public virtual bool IsTrackingUser => false;
+
+        /// <summary>The visual of the edited root model: the panel's.</summary>
+        public PlatformVisual RootModeledVisual => EditPanel;
     }
 }

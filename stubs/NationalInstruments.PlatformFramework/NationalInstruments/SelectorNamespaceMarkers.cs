@@ -1,4 +1,5 @@
-// Stand-in for the host: namespaces the selectors' view models import but take no type from (yet).
+// Stand-in for the host: namespaces the selectors' (and the numeric text box's) view models import
+// but take no type from (yet).
 // Each holds one marker class so that the namespace exists in this assembly.
 
 namespace NationalInstruments.DesignResources
@@ -37,6 +38,20 @@ namespace NationalInstruments.Output
 }
 
 namespace NationalInstruments.Properties
+{
+    public static class SelectorNamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.Controls.NativeTarget.SourceModel
+{
+    public static class SelectorNamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.MocCommon.Controls.Design
 {
     public static class SelectorNamespaceMarker
     {

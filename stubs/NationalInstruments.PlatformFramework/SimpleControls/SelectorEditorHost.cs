@@ -1,7 +1,7 @@
-// Stand-in for the host: what the selectors' editor side (the ring and enum view models) uses from
-// the host: the runtime selector's members, the ring runtime controls, the selector item view model
-// base, the data type picker options, the items editor and selector commands, and small helpers.
-// Plain classes (no WPF base), members store what they are given.
+// Stand-in for the host: what the selectors' editor side (the ring, enum and radio button group view
+// models) uses from the host: the runtime selector's members, the ring runtime controls, the selector
+// item view model base, the data type picker options, the items editor with its check of the items,
+// the selector commands, and small helpers. Members store what they are given.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -122,6 +122,11 @@ namespace NationalInstruments.Controls
         public object Value { get; set; }
 
         public object DisplayValue { get; set; }
+
+        /// <summary>The text shown instead of the display value (a radio button's caption); null when none.</summary>
+        public object DisplayValueOverride { get; set; }
+
+        public bool IsEnabled { get; set; } = true;
     }
 
     /// <summary>
@@ -468,6 +473,11 @@ namespace NationalInstruments.PanelCommon.Design
         public static readonly ICommandEx UnlabeledValuesSubgroupCommand = new ShellRelayCommand { UniqueId = "LVSelector:UnlabeledValuesSubgroup", LabelTitle = "UnlabeledValues" };
         public static readonly ICommandEx NumericValueWidthCommand = new ShellRelayCommand { UniqueId = "LVSelector:NumericValueWidth", LabelTitle = "NumericValueWidth" };
         public static readonly ICommandEx DisplayDigitsCommand = new ShellRelayCommand { UniqueId = "LVSelector:DisplayDigits", LabelTitle = "DisplayDigits" };
+        public static readonly ICommandEx SelectedRadioButtonBackgroundCommand = new ShellRelayCommand { UniqueId = "LVSelector:SelectedRadioButtonBackground", LabelTitle = "SelectedRadioButtonBackground" };
+        public static readonly ICommandEx UnselectedRadioButtonBackgroundCommand = new ShellRelayCommand { UniqueId = "LVSelector:UnselectedRadioButtonBackground", LabelTitle = "UnselectedRadioButtonBackground" };
+        public static readonly ICommandEx ShowBackgroundCommand = new ShellRelayCommand { UniqueId = "LVSelector:ShowBackground", LabelTitle = "ShowBackground" };
+        public static readonly ICommandEx WrapRadioButtonTextCommand = new ShellRelayCommand { UniqueId = "LVSelector:WrapRadioButtonText", LabelTitle = "WrapRadioButtonText" };
+        public static readonly ICommandEx SetRadioButtonOrientationCommand = new ShellRelayCommand { UniqueId = "LVSelector:SetRadioButtonOrientation", LabelTitle = "Orientation" };
     }
 
     /// <summary>The command that opens the selector items editor.</summary>
@@ -483,7 +493,72 @@ namespace NationalInstruments.PanelCommon.Design
 
         public bool ShowReorderColumn { get; set; }
 
+        /// <summary>Whether the editor shows the items' override texts (a radio button's caption).</summary>
+        public bool ShowDisplayValueOverrideColumns { get; set; }
+
+        /// <summary>Whether the editor shows the items' display texts.</summary>
+        public bool ShowDisplayColumns { get; set; } = true;
+
         protected override PlatformVisual CreateVisual() => new System.Windows.Controls.DataGrid();
+    }
+
+    /// <summary>An item of a selector as the items editor holds it.</summary>
+    public class SelectorInfoDataModel
+    {
+        public SelectorInfoDataModel(object displayValue, object displayValueOverride, object value, bool isEnabled)
+        {
+            DisplayValue = displayValue;
+            DisplayValueOverride = displayValueOverride;
+            Value = value;
+            IsEnabled = isEnabled;
+        }
+
+        public object DisplayValue { get; }
+
+        public object DisplayValueOverride { get; }
+
+        public object Value { get; }
+
+        public bool IsEnabled { get; }
+    }
+
+    /// <summary>What is wrong with a selector's items.</summary>
+    [Flags]
+    public enum SelectorInfoError
+    {
+        NoError = 0,
+
+        /// <summary>An item's override text is empty or another item's.</summary>
+        IllegalOverride = 1,
+
+        /// <summary>The items don't fit the selector's data type.</summary>
+        InvalidFiniteDataType = 2
+    }
+
+    /// <summary>The result of a check of a selector's items.</summary>
+    public class DataModelErrorInfo
+    {
+        public DataModelErrorInfo(SelectorInfoError error)
+        {
+            Error = error;
+        }
+
+        public SelectorInfoError Error { get; }
+    }
+
+    /// <summary>Checks the items of a selector as the items editor holds them.</summary>
+    public static class SelectorInfoValidator
+    {
+        public static readonly DataModelErrorInfo NoError = new DataModelErrorInfo(SelectorInfoError.NoError);
+
+        /// <summary>An illegal override when an item's override text is empty or another item's; no error otherwise.</summary>
+        public static DataModelErrorInfo ValidateDataCore(NationalInstruments.Controls.ISelectorModel selector, NationalInstruments.FuseControls.ISelectorNumericOperations operations, IList<SelectorInfoDataModel> items)
+        {
+            var overrides = items.Select(item => item.DisplayValueOverride as string).ToList();
+            return overrides.Any(string.IsNullOrEmpty) || overrides.Distinct().Count() != overrides.Count
+                ? new DataModelErrorInfo(SelectorInfoError.IllegalOverride)
+                : NoError;
+        }
     }
 }
 

@@ -252,7 +252,7 @@ namespace NationalInstruments.PanelCommon.SourceModel
         public static readonly IList<NIType> ValidEnumTypes = new[] { NITypes.UInt8, NITypes.UInt16, NITypes.UInt32 };
 
         /// <summary>The enumeration the selector's items describe: over its value type, one member per item, named by the item's display value, in item order.</summary>
-        public static NIType RegenerateEnumType(ISelectorModel selector)
+        public static NIType RegenerateEnumType(this ISelectorModel selector)
         {
             var builder = selector.ValueType.GetDataType().DefineEnumeration();
             foreach (var info in selector.SelectorInfos)

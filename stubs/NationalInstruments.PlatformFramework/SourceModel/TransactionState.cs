@@ -46,7 +46,9 @@ namespace NationalInstruments.SourceModel
         UserOperation,
         PartOfExistingInteractiveOperation,
         StartNewInteractiveOperation,
-        SavePreservingClosing
+        SavePreservingClosing,
+        /// <summary>A change committed on its own, apart from any open transaction (a byte viewer's edit).</summary>
+        IndependentCommit
     }
 
     public enum TransactionState

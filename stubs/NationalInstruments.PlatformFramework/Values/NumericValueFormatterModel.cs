@@ -22,6 +22,8 @@ namespace NationalInstruments
 
         public bool Uppercase { get; set; }
         public bool Signed { get; set; }
+        public bool ShowThousandsSeparator { get; set; }
+        public bool AlwaysShowSign { get; set; }
     }
 
     public static class NumericValueFormatterParser
@@ -86,13 +88,7 @@ namespace NationalInstruments
             {
                 model = new NumericValueFormatterModel
                 {
-                    DisplayFormat = radix.RadixBase switch
-                    {
-                        RadixBase.Hexadecimal => NumericDisplayFormat.Hexadecimal,
-                        RadixBase.Octal => NumericDisplayFormat.Octal,
-                        RadixBase.Binary => NumericDisplayFormat.Binary,
-                        _ => NumericDisplayFormat.Decimal
-                    },
+                    DisplayFormat = DisplayFormatOf(radix.RadixBase),
                     DigitDisplayType = DigitDisplayType.BySignificance,
                     Uppercase = radix.Uppercase,
                     Signed = radix.Signed
@@ -101,6 +97,15 @@ namespace NationalInstruments
             }
             return false;
         }
+
+        /// <summary>The display format that shows values in <paramref name="radix"/> (decimal for none).</summary>
+        public static NumericDisplayFormat DisplayFormatOf(RadixBase radix) => radix switch
+        {
+            RadixBase.Hexadecimal => NumericDisplayFormat.Hexadecimal,
+            RadixBase.Octal => NumericDisplayFormat.Octal,
+            RadixBase.Binary => NumericDisplayFormat.Binary,
+            _ => NumericDisplayFormat.Decimal
+        };
     }
 
     public static class NumericValueFormatterModelGenerator

@@ -24,12 +24,12 @@ namespace NationalInstruments.Core
         public SMFont(string family, double size, SMFontStyles style)
         {
             Family = family;
-            Size = size;
+            Size = (float)size;
             Style = style;
         }
 
         public string Family { get; }
-        public double Size { get; }
+        public float Size { get; }
         public SMFontStyles Style { get; }
 
         /// <summary>The size that stands for the system's font size.</summary>

@@ -11,6 +11,15 @@ namespace NationalInstruments.PanelCommon.SourceModel
     {
         /// <summary>The value formatter text; empty means the default one.</summary>
         string ValueFormatter { get; set; }
+
+        /// <summary>The value formatter, parsed (the default one when the text is empty).</summary>
+        NumericValueFormatterModel NumericValueFormatter { get; }
+
+        /// <summary>The radix the value is shown in.</summary>
+        RadixBase Radix { get; }
+
+        /// <summary>Whether the radix is shown with the value.</summary>
+        NationalInstruments.Core.SMVisibility RadixVisibility { get; }
     }
 
     public interface INumericTextModel : INumericModel
@@ -44,6 +53,14 @@ namespace NationalInstruments.PanelCommon.SourceModel
             string.IsNullOrEmpty(model.ValueFormatter)
                 ? NumericValueFormatterModelGenerator.Generate(model.GetDefaultValueFormatter())
                 : model.ValueFormatter;
+
+        /// <summary>The display format that shows the model's radix.</summary>
+        public static NumericDisplayFormat GetDisplayFormatFromRadix(this INumericModel model) =>
+            NumericValueFormatterParser.DisplayFormatOf(model.Radix);
+
+        /// <summary>Edits the model's own formatter with <paramref name="change"/>.</summary>
+        public static void ApplyNumericValueFormatterChange(this INumericModel model, Action<NumericValueFormatterModel> change) =>
+            model.ApplyNumericValueFormatterChange(model.ValueFormatter, change);
 
         /// <summary>Sets <paramref name="formatter"/> as the model's formatter, after <paramref name="change"/> edits its parsed form.</summary>
         public static void ApplyNumericValueFormatterChange(this INumericModel model, string formatter, Action<NumericValueFormatterModel> change)
