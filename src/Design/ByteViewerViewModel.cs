@@ -146,7 +146,7 @@ namespace NationalInstruments.Controls.Design
 
             if (propertyName == FontSizeName
                 || propertyName == FontSettingName
-                || propertyName == ByteViewerModel.StaticProperties.GroupSizeName)
+                || propertyName == ByteViewerModel.GroupSizeName)
             {
                 // Font size, font setting and group size all feed the minimum, which is recomputed
                 // and enforced inside one transaction.
@@ -206,15 +206,15 @@ namespace NationalInstruments.Controls.Design
             ByteViewer newByteView = ProxiedElement as ByteViewer;
             switch (identifier.Name)
             {
-                case ByteViewerModel.StaticProperties.GroupSizeName:
+                case ByteViewerModel.GroupSizeName:
                     newByteView.GroupSize = (int)value;
                     break;
 
-                case ByteViewerModel.StaticProperties.TextEditModeName:
+                case ByteViewerModel.TextEditModeName:
                     newByteView.TextEditMode = (TextEditMode)value;
                     break;
 
-                case ByteViewerModel.StaticProperties.ValueName:
+                case ByteViewerModel.ValueName:
                     newByteView.Value = (byte[])value;
                     break;
 

@@ -361,7 +361,7 @@ namespace NationalInstruments.Controls.Design
                 if (!radioButtonGroupModel.AllowDifferentText &&
                     _selectorInfoToEdit.DisplayValue != _selectorInfoToEdit.DisplayValueOverride)
                 {
-                    _selectorInfoToEdit.DisplayValue = _selectorInfoToEdit.DisplayValueOverride;
+                    _selectorInfoToEdit.DisplayValue = _selectorInfoToEdit.DisplayValueOverride as string;
                 }
                 NIType newType = radioButtonGroupModel.RegenerateEnumType();
 
