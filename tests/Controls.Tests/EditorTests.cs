@@ -42,6 +42,15 @@ namespace NationalInstruments.Controls.Tests
             Assert.IsType<MocCommon.Design.ValueClassViewModel>(providers["NationalInstruments.MocCommon.SourceModel"].CreateViewModel(new MocCommon.SourceModel.ValueClassModel()));
         }
 
+        [Fact]
+        public void Composition_FindsTheControlsViewModelProvider_MappingTheNumericTextBoxAndTheByteViewer()
+        {
+            var provider = Program.CreateHost().Container.GetExportedValues<ViewModelProvider>().OfType<ControlsViewModelProvider>().Single();
+
+            Assert.IsType<NumericTextViewModel>(provider.CreateViewModel(NumericTextBoxModel.Create(ElementCreateInfo.ForNew)));
+            Assert.IsType<ByteViewerViewModel>(provider.CreateViewModel(ByteViewerModel.Create(ElementCreateInfo.ForNew)));
+        }
+
         [Theory]
         [MemberData(nameof(ExposedToggles))]
         public void FeatureToggle_IsOnExactlyWhenItsCodeIsReleaseReady(string name, CodeReadiness readiness)
