@@ -347,13 +347,9 @@ namespace NationalInstruments.Core
         /// <summary>The visual parents of <paramref name="visual"/>, the nearest first.</summary>
         public static IEnumerable<PlatformVisual> GetVisualAncestors(PlatformVisual visual)
         {
-            for (var current = visual?.Visual as System.Windows.DependencyObject; current != null;)
+            for (var parent = visual.GetParent(); parent != PlatformVisual.NullVisual; parent = parent.GetParent())
             {
-                current = System.Windows.Media.VisualTreeHelper.GetParent(current);
-                if (current != null)
-                {
-                    yield return PlatformVisual.CastToVisual(current);
-                }
+                yield return parent;
             }
         }
 
