@@ -111,7 +111,7 @@ namespace NationalInstruments.Controls.Design
 
             // A null model value always takes the view value. Otherwise equal sequences skip the
             // write, so unchanged data opens no transaction.
-            if (byteModel.Value == null || !(byteView.Value.SequenceEqual(byteModel.Value)))
+            if (byteModel.Value == null || byteView.Value == null || !(byteView.Value.SequenceEqual(byteModel.Value)))
             {
                 if (byteView.Value != null)
                 {
