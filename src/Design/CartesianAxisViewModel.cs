@@ -247,10 +247,9 @@ namespace NationalInstruments.Controls.Design
 		/// <param name="gridLinesColor">The new color of the minor grid lines.</param>
         protected override void SetMinorGridLinesColor(Color gridLinesColor)
         {
-            // Assumes the proxied element is an AxisDouble whose MinorGridLines was set when the
-            // view was created.
-            var element = (AxisDouble) ProxiedElement;
-            element.MinorGridLines.Stroke = new SolidColorBrush(gridLinesColor);
+            // Only an AxisDouble has MinorGridLines, set when the view was created.
+            if (ProxiedElement is AxisDouble element)
+                element.MinorGridLines.Stroke = new SolidColorBrush(gridLinesColor);
         }
 
         /// <summary>
@@ -262,9 +261,9 @@ namespace NationalInstruments.Controls.Design
         /// </summary>
         private void UpdateViews()
         {
-		    // Assumes the proxied element is an AxisDouble. With no graph parent there are no
+		    // Works for any axis value type. With no graph parent there are no
 		    // scale hosts to search, so nothing is rebound.
-		    UIElement graphParent = (UIElement)((AxisDouble)ProxiedElement).GraphParent;
+		    UIElement graphParent = (UIElement)AxisElement.GraphParent;
 		    if (graphParent == null) return;
 
             // Set the current ViewModel for the splitter to be null
