@@ -209,12 +209,12 @@ namespace NationalInstruments.Controls.Design
                         case Key.Up:
                             editor.CaretIndex = _location.Equals(RelativePosition.AfterReference)
                                                 ? editor.CaretIndex + 1
-                                                : editor.CaretIndex - 1;
+                                                : Math.Max(0, editor.CaretIndex - 1);
                             e.Handled = true;
                             break;
                         case Key.Down:
                             editor.CaretIndex = _location.Equals(RelativePosition.AfterReference)
-                                                ? editor.CaretIndex - 1
+                                                ? Math.Max(0, editor.CaretIndex - 1)
                                                 : editor.CaretIndex + 1;
                             e.Handled = true;
                             break;
