@@ -195,7 +195,8 @@ namespace NationalInstruments.Controls.Design
         /// <inheritdoc />
         protected override void SetProperty(PropertySymbol identifier, object value)
         {
-            ((IViewMonitor)_cursorLegendMonitor).DisableViewNotifications = true;
+            if (_cursorLegendMonitor != null)
+                ((IViewMonitor)_cursorLegendMonitor).DisableViewNotifications = true;
             // View notifications stay off for this whole switch, so that model values pushed into
             // the view are not picked up by the monitor and written back to the model as new
             // changes.
@@ -257,7 +258,8 @@ namespace NationalInstruments.Controls.Design
                     base.SetProperty(identifier, value);
                     break;
             }
-            ((IViewMonitor)_cursorLegendMonitor).DisableViewNotifications = false;
+            if (_cursorLegendMonitor != null)
+                ((IViewMonitor)_cursorLegendMonitor).DisableViewNotifications = false;
         }
         #region IIntractiveTransactionOwner
 
