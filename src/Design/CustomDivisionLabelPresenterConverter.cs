@@ -64,7 +64,7 @@ namespace NationalInstruments.Controls.Design
                 }
 
                 //try to convert clamped value to T
-                if (selectorOperations.TryConvert((string)tempValue, out convertedValue) != DataInfrastructure.Descriptors.ConversionResult.ValueMatch)
+                if (selectorOperations.TryConvert((string)tempValue, out convertedValue) == DataInfrastructure.Descriptors.ConversionResult.ValueMatch)
                 {
                     _oldValue = convertedValue;
                     return convertedValue;
