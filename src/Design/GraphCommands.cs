@@ -304,15 +304,16 @@ namespace NationalInstruments.Controls.Design
             // IGraphViewModelWithPlotAreaMargin.
             using (var txn = selection.GetSelectedModels<SM.GraphBaseModel>().First().TransactionManager.BeginTransaction("modify SuppressScaleLayout"))
             {
+                var newSuppressScaleLayout = !selection.All(g => g.Model.Cast<SM.IGraphModelWithPlotAreaMargin>().SuppressScaleLayout);
                 foreach (var graph in selection)
                 {
                     var model = graph.Model.Cast<SM.IGraphModelWithPlotAreaMargin>();
                     var viewModel = (IGraphViewModelWithPlotAreaMargin)graph;
 
-                    // The flip must come before the assignment below, which reads the new state.
-                    // Each graph inverts its own value, so graphs in a mixed selection move in
-                    // opposite directions.
-                    model.SuppressScaleLayout = !model.SuppressScaleLayout;
+                    // The new value must be stored before the assignment below, which reads it.
+                    // Every graph gets the same new value, so a mixed selection becomes all
+                    // enabled.
+                    model.SuppressScaleLayout = newSuppressScaleLayout;
                     // Turning suppression on copies the view model's DesiredPlotAreaMargin into
                     // the model. Turning it off stores NaN on all four sides.
                     model.PlotAreaMargin = model.SuppressScaleLayout
