@@ -390,9 +390,9 @@ namespace NationalInstruments.Controls.Design
                 return;
 
             var control = (Control)ProxiedElement;
-            // This reads the aggregated Visibility, so it reflects the graph's visibility as well
-            // as the legend's own.
-            bool visible = control.Visibility == Visibility.Visible;
+            // This reads the legend's own CurrentVisibility, so the graph's visibility does not
+            // affect what is saved.
+            bool visible = AttachedPartsManager.GetCurrentVisibility(control) == Visibility.Visible;
 
             // Skipping when the value is unchanged avoids an empty undoable transaction.
             if (Model.Visible == visible)
