@@ -1662,11 +1662,7 @@ namespace NationalInstruments.Controls.Design
 
 		private static PlotRendererModel GetPlotRendererModel(RenderablePlotModel renderablePlotModel)
 		{
-			var graph = (IRenderableGraphModel)renderablePlotModel.Owner;
-			var renderer = renderablePlotModel.HasRendererSet()
-								? renderablePlotModel.Renderer
-								: graph.Renderers[graph.Plots.IndexOf(renderablePlotModel) % graph.Renderers.Count];
-			return renderer;
+			return ((IRenderableGraphModel)renderablePlotModel.Owner).GetRendererForPlot(renderablePlotModel);
 		}
 
 		private static RenderablePlotModel GetSelectedPlot(IEnumerable<IViewModel> selection)
