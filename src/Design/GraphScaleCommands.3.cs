@@ -235,9 +235,8 @@ namespace NationalInstruments.Controls.Design
 
         private static void InvertPolarAngularScale(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            // Every selected scale model is cast to PolarAngularAxisModel inside the transaction,
-            // so the selection must hold only polar angular axes.
-            var polarAngularAxisModels = selection.GetSelectedModels<NationalInstruments.Controls.SourceModel.ScaleModel>();
+            // Only the selected polar angular axes are changed inside the transaction.
+            var polarAngularAxisModels = selection.GetSelectedModels<PolarAngularAxisModel>();
             // An indeterminate (null) check state counts as false, so a mixed selection gets
             // un-inverted.
             var isInverted = ((CheckableCommandParameter)parameter).IsChecked.GetValueOrDefault();
@@ -368,7 +367,7 @@ namespace NationalInstruments.Controls.Design
             var color = selection.GetSelectedValue(
                 (AxisModel m) => m.MajorGridLines == null ? (SMColor)GridLinesModel.ColorSymbol.DefaultMetadata.DefaultValue : m.MajorGridLines.Color);
 
-            ((ColorCommandParameter)parameter).Value = new SMSolidColorBrush(color.Value);
+            ((ColorCommandParameter)parameter).Value = color.HasValue ? new SMSolidColorBrush(color.Value) : null;
 
             return true;
         }
