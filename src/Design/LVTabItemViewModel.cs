@@ -139,6 +139,7 @@ namespace NationalInstruments.Controls.Design
                     }
                 }
             }
+            findComplete(this);
         }
         
         protected override void OnAddedToVisualTree()
