@@ -579,7 +579,7 @@ namespace NationalInstruments.Controls.Design
                         // A null array value deletes nothing.
                         if (model.Value != null)
                         {
-                            var listOfSelections = (int[])model.Value;
+                            var listOfSelections = ((int[])model.Value).OrderBy(index => index).ToArray();
 
                             //Removing from highest index to lowest index to avoid shifting the indicies as items are removed
                             for (int i = listOfSelections.Length - 1; i >= 0; i--)
