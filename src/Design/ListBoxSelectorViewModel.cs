@@ -326,7 +326,7 @@ namespace NationalInstruments.Controls.Design
 
                     case "Value":
                         // A null model value is treated as an empty selection.
-                        SetViewSelectedIndices(listBox, value ?? ListBoxSelectorModel.EmptyArraySelection, _changingSelectedIndices);
+                        SetViewSelectedIndices(listBox, value, _changingSelectedIndices);
                         break;
 
                     default:
