@@ -845,7 +845,7 @@ namespace NationalInstruments.Controls.Design
                 // an empty label.
                 if (newLabel == currentDivision.LabelPresenter.ToString())
                 {
-                    foundDuplicated = !string.IsNullOrEmpty(newLabel);
+                    foundDuplicated = !string.IsNullOrEmpty(newLabel) || _ops.Compare(currentDivision.Value, newDivision.Value) == 0;
                 }
                 else if (_ops.Compare(currentDivision.Value, newDivision.Value) == 0)
                 {
