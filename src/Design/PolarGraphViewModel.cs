@@ -287,7 +287,10 @@ namespace NationalInstruments.Controls.Design
         {
             // Unsubscribing first keeps the Children.Clear in ClearComponents from running the
             // cursor handler, which could remove cursors from the model.
-            this.GraphElement.Children.CollectionChanging -= OnGraphChildrenCollectionChanging;
+            if (this.GraphElement != null)
+            {
+                this.GraphElement.Children.CollectionChanging -= OnGraphChildrenCollectionChanging;
+            }
             ClearComponents();
 
             base.Rebind(oldElement, newElement);
@@ -450,7 +453,8 @@ namespace NationalInstruments.Controls.Design
                                     // This is true when we are adding the cursors to the model for the first time via a cut/paste.
                                     // Otherwise, the current cursors are zero, so all cursors go to the else clause.
                                     // Since we remove all of the current cursors, we need the added ones to replace the removed ones in the right order.
-                                    this.GraphModel.Cursors.Insert(newItemsCounter + e.StartingIndex, cursorModel);
+                                    int insertIndex = newItemsCounter + e.StartingIndex;
+                                    this.GraphModel.Cursors.Insert(insertIndex <= this.GraphModel.Cursors.Count ? insertIndex : this.GraphModel.Cursors.Count, cursorModel);
                                 }
                             }
 
