@@ -32,8 +32,8 @@ namespace NationalInstruments.Controls.Design
 
 		static private bool HandleCanShowTooltipCommand(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
 		{
-			// An empty selection passes All, so the command is enabled with a checked state.
-			bool isApplicable = selection.All(vm => vm is SliderViewModel);
+			// An empty selection is not applicable, so the command is disabled.
+			bool isApplicable = selection.Any() && selection.All(vm => vm is SliderViewModel);
 			if (isApplicable)
 			{
 				bool allTrue = selection.OfType<SliderViewModel>().All(vm => ((SliderModel)vm.Model).ShowThumbTooltip);

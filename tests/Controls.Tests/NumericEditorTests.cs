@@ -19,7 +19,7 @@ namespace NationalInstruments.Controls.Tests
                 Program.CreateHost().GetSharedExportedValue<ParsedElementFactory>());
 
         [Theory]
-        [InlineData(false, true, true)] // no selection: every (no) item is a slider, so it applies, checked
+        [InlineData(false, false, null)] // no selection: it does not apply, and the check is left alone
         [InlineData(true, false, null)] // a control that is no slider: it does not apply, and the check is left alone
         public void SliderShowTooltip_AppliesOnlyWhenEverySelectedItemIsASlider(bool selectOther, bool enabled, bool? isChecked)
         {
