@@ -295,7 +295,7 @@ namespace NationalInstruments.Controls.Design
             // The editor shows a header only for a selection of exactly one item. The current
             // header is copied into the text box so the edit starts from the existing name. Any
             // other selection returns false and disables the command.
-            if (parameter is TextCommandParameter textCommandParameter && selection.HasExactly(1))
+            if (parameter is TextCommandParameter textCommandParameter && selection.HasExactly(1) && selection.OfType<LVTabItemViewModel>().Any())
             {
                 var tabItem = (LVTabItemModel)selection.OfType<LVTabItemViewModel>().First().Model;
                 textCommandParameter.Text = tabItem.Header;
