@@ -158,13 +158,13 @@ namespace NationalInstruments.Restricted.Controls.Design
                 return new ArcSweep
                 {
                     StartAngle = angleValue,
-                    SweepAngle = currentArc.SweepAngle
+                    SweepAngle = GetAngleFromArc(currentArc, AngleType.Sweep)
                 };
             }
 
             return new ArcSweep
             {
-                StartAngle = currentArc.StartAngle,
+                StartAngle = GetAngleFromArc(currentArc, AngleType.Start),
                 SweepAngle = angleValue
             };
         }
