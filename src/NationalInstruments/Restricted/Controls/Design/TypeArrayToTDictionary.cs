@@ -37,6 +37,7 @@ namespace NationalInstruments.Restricted.Controls.Design
         /// Keys match by element sequence, not array reference, so two separate arrays holding the
         /// same types in the same order find the same entry.
         /// </summary>
+        [Serializable]
         private sealed class TypeArrayComparer : IEqualityComparer<NIType[]>
         {
             public bool Equals(NIType[] x, NIType[] y)
