@@ -109,7 +109,14 @@ namespace NationalInstruments.Restricted.Controls.Design
             }
             else if (e.Key == Key.Enter)
             {
-                UriString = _editor.Text;
+                if (TryGetUriString(_editor.Text, out string uriStr))
+                {
+                    UriString = uriStr;
+                }
+                else
+                {
+                    _editor.Text = UriString;
+                }
                 // Moves the snapshot so that a later Escape returns to the value just committed.
                 _preeditText = UriString;
             }
