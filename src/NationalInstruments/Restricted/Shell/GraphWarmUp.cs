@@ -108,7 +108,8 @@ namespace NationalInstruments.Restricted.Shell
                     CancellationToken.ThrowIfCancellationRequested();
                     // Cancellation from here on exits Dispatcher.Run. The registration is disposed
                     // when the lambda returns.
-                    using var registration = CancellationToken.Register(System.Windows.Threading.Dispatcher.ExitAllFrames);
+                    var dispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+                    using var registration = CancellationToken.Register(() => dispatcher.BeginInvoke(new Action(System.Windows.Threading.Dispatcher.ExitAllFrames)));
                     window.Show();
 
                     // Run the message loop until the initial render has completed, and the graph
