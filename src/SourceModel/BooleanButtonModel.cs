@@ -448,8 +448,8 @@ namespace NationalInstruments.Controls.SourceModel
 
             private static bool TryGenerateTextContent(IHtmlPropertyGenerationContext context, BooleanButtonModel booleanButtonModel, string attributeName)
             {
-                // Content is passed through as a string.
-                return context.GenerateString(attributeName, (string)booleanButtonModel.Content);
+                // Content is passed through when it is a string; other content yields null.
+                return context.GenerateString(attributeName, booleanButtonModel.Content as string);
             }
 
             private static bool TryGenerateBorderBrush(SMBrush brush, HtmlPropertyGenerationContext context)
