@@ -239,8 +239,9 @@ namespace NationalInstruments.Controls.SourceModel
                     
                     // Moving the container's origin left or up would carry its children with it,
                     // so they are shifted back by the same amount to keep their place on the
-                    // panel. A change to width or height alone needs no shift.
-                    if (xDiff != 0 || yDiff != 0)
+                    // panel. A change to width or height alone needs no shift, but a tab
+                    // control's page canvases are resized in any case.
+                    if (xDiff != 0 || yDiff != 0 || tabControlModel != null)
                     {
                         if (tabControlModel != null)
                         {
