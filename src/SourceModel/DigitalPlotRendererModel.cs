@@ -188,8 +188,7 @@ namespace NationalInstruments.Controls.SourceModel
         /// </summary>
         public override Type GetPropertyType(PropertySymbol identifier)
         {
-            // Names not listed here return null instead of falling back to the base
-            // implementation.
+            // Names not listed here fall back to the base implementation.
             switch (identifier.Name)
             {
                 case IsGroupName:
@@ -205,7 +204,7 @@ namespace NationalInstruments.Controls.SourceModel
                 case TransitionLocationName:
                     return typeof(DigitalTransitionLocation);
                 default:
-                    return null;
+                    return base.GetPropertyType(identifier);
             }
         }
 
