@@ -64,8 +64,8 @@ namespace NationalInstruments.Controls.SourceModel
         /// <returns>Type of the property specified by identifier.</returns>
         public override Type GetPropertyType(PropertySymbol identifier)
         {
-            // Only Visibility and Color have a type here. Any other property yields null, and the
-            // base class is not consulted.
+            // Only Visibility and Color have a type here. Any other property is answered by the
+            // base class.
             switch(identifier.Name)
             {
                 case VisibilityName:
@@ -74,7 +74,7 @@ namespace NationalInstruments.Controls.SourceModel
                     return typeof(SMColor);
             }
 
-            return null;
+            return base.GetPropertyType(identifier);
         }
         #endregion Visual Model overrides
 
