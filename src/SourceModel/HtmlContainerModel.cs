@@ -212,7 +212,7 @@ namespace NationalInstruments.Controls.SourceModel
             {
                 if (propertyName == ImageVisibleName)
                 {
-                    return context.GenerateBoolean("imageVisible", true);
+                    return context.GenerateBoolean("imageVisible", (bool)propertyExpression.CurrentValue);
                 }
 
                 return base.TryGenerateJsonProperty(propertyName, propertyExpression, context);
