@@ -427,8 +427,8 @@ namespace NationalInstruments.Controls.SourceModel
                     // need to add new column at the end
                     
                     // this will lead to uniquification of the new column name prior to inserting
-                    var currentColumnHeaders = currentColumns.Select(x => x.Header).ToArray();
-                    InsertNewColumn(currentColumns.Count, currentColumnHeaders, elementType, header);
+                    var currentColumnHeaders = Columns.Select(x => x.Header).ToArray();
+                    InsertNewColumn(index, currentColumnHeaders, elementType, header);
                 }
 
                 index++;
