@@ -444,10 +444,10 @@ namespace NationalInstruments.Controls.SourceModel
         /// <returns><c>true</c> if the tab was moved; otherwise, <c>false</c>.</returns>
         public bool Move(int oldIndex, int newIndex)
         {
-            // Negative indices, a no-op move or an oldIndex past the last tab return false without
+            // Negative indices, a no-op move or an index past the last tab return false without
             // opening a transaction. For example, MoveUp on the first tab gives newIndex -1 and
             // returns false.
-            if (newIndex < 0 || oldIndex < 0 || oldIndex == newIndex || oldIndex >= Tabs.Count)
+            if (newIndex < 0 || oldIndex < 0 || oldIndex == newIndex || oldIndex >= Tabs.Count || newIndex >= Tabs.Count)
             {
                 return false;
             }
