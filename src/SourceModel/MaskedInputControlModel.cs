@@ -153,12 +153,12 @@ namespace NationalInstruments.Controls.SourceModel
             get
             {
                 // Directionality is derived only from IsReadOnly: read-only gives ReadOnlyMode and
-                // anything else gives Indicator.
-                return IsReadOnly ? Directionality.ReadOnlyMode : Directionality.Indicator;
+                // anything else gives Control.
+                return IsReadOnly ? Directionality.ReadOnlyMode : Directionality.Control;
             }
 
             // Any value other than ReadOnlyMode clears IsReadOnly. Reading back then yields
-            // Indicator, whatever value was assigned.
+            // Control, whatever value was assigned.
             set { IsReadOnly = (value == Directionality.ReadOnlyMode); }
         }
         #endregion
