@@ -873,8 +873,8 @@ namespace NationalInstruments.Controls.SourceModel
 
                 division.Value = convert(division.Value);
 
-                // previousValue is set from the first division only. Every later division is
-                // compared against that first value, not against its neighbour.
+                // previousValue holds the preceding division. Every later division is compared
+                // against its neighbour.
                 if (previousValue == null)
                 {
                     previousValue = division.Value;
@@ -882,12 +882,14 @@ namespace NationalInstruments.Controls.SourceModel
                 }
 
                 // Compare returns null when the left value is not defined for its type. A null
-                // diff is also "!= 0", so an undefined first value clears isIncreasing.
+                // diff is not "< 0", so an undefined value clears isIncreasing.
                 var diff = compare(previousValue, division.Value);
-                if (diff != 0)
+                if (!(diff < 0))
                 {
                     isIncreasing = false;
                 }
+
+                previousValue = division.Value;
             }
 
             // With no divisions there is no value to compare, and previousValue is still null, so
@@ -905,9 +907,10 @@ namespace NationalInstruments.Controls.SourceModel
                 Maximum = previousValue;
             }
 
-            if (compare(previousValue, Minimum) < 0)
+            var firstValue = CustomDivisions.First().Value;
+            if (compare(firstValue, Minimum) < 0)
             {
-                Minimum = previousValue;
+                Minimum = firstValue;
             }
         }
 
