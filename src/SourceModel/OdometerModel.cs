@@ -48,7 +48,7 @@ namespace NationalInstruments.Controls.SourceModel
         /// <summary> The value for the Fraction Background property </summary>
         public static readonly PropertySymbol FractionBackgroundSymbol = UIModel.ExposePropertySymbol<OdometerModel>(FractionBackgroundName, new SMSolidColorBrush(SMColors.White), SMBrushPropertyExpressionSerializer.StaticInstance);
         /// <summary> The value for the Fraction Foreground property </summary>
-        public static readonly PropertySymbol FractionForegroundSymbol = UIModel.ExposePropertySymbol<OdometerModel>(FractionForegroundName, new SMSolidColorBrush(SMColors.Black));
+        public static readonly PropertySymbol FractionForegroundSymbol = UIModel.ExposePropertySymbol<OdometerModel>(FractionForegroundName, new SMSolidColorBrush(SMColors.Black), SMBrushPropertyExpressionSerializer.StaticInstance);
 
         #endregion
 
