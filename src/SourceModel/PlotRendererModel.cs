@@ -852,6 +852,7 @@ namespace NationalInstruments.Controls.SourceModel
             {
                 PointFill = SMBrush.FromBrush(pointPlotRenderer.Fill);
                 PointShape = pointPlotRenderer.Shape;
+                PointSize = new SMSize(pointPlotRenderer.Size.Width, pointPlotRenderer.Size.Height);
                 if (!partOfGroup)
                 {
                     ClearProperty(LineStrokeSymbol);
