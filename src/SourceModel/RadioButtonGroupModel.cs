@@ -151,7 +151,7 @@ namespace NationalInstruments.Controls.SourceModel
                                                 "unselectedButtonBackground",
                                                 JsonPropertySerializers.BrushSerializer));
 
-            VisualModel.ForegroundSymbol.OverrideMetadata(new SerializablePropertySymbolMetadata(SMColors.NIBlack), typeof(LVTabControlModel));
+            VisualModel.ForegroundSymbol.OverrideMetadata(new SerializablePropertySymbolMetadata(SMColors.NIBlack), typeof(RadioButtonGroupModel));
             // This model's foreground goes into the JSON description under the key "textColor",
             // serialized as a color.
             VisualModel.ForegroundSymbol.AttachService(new JsonPropertyGenerator("textColor", JsonPropertySerializers.ColorSerializer), typeof(RadioButtonGroupModel));
