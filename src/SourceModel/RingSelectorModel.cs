@@ -266,7 +266,7 @@ namespace NationalInstruments.Controls.SourceModel
                     {
                         // Reported default width. It is serialized as pixels into the
                         // --ni-numeric-value-width style.
-                        return 40.0;
+                        return double.NaN;
                     }
 
                 case ValueTypeName:
