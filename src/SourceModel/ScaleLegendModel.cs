@@ -110,7 +110,7 @@ namespace NationalInstruments.Controls.SourceModel
         protected override float CalculateMinimumHeight()
         {
             // Example: with item height 20, two minimum scales and a border of 4, this gives 44.
-            return (float)(ItemHeight * Graph.MinimumNumberOfScales + LegendBorderHeight);
+            return (float)(ItemHeight * (Graph?.MinimumNumberOfScales ?? 2) + LegendBorderHeight);
         }
 
         /// <inheritdoc/>
