@@ -480,8 +480,8 @@ namespace NationalInstruments.Controls.SourceModel
                 {
                     case "MechanicalAction":
                         context.AttributeName = "mechanical-action";
-                        // The HTML attribute carries the model's own mechanical action.
-                        context.AttributeValue = sliderModel.MechanicalAction.SerializeMechanicalAction();
+                        // RestoreValue is the only supported mechanical action in HTML panel.
+                        context.AttributeValue = MechanicalAction.RestoreValue.SerializeMechanicalAction();
                         return true;
                     case "ShowThumbTooltip":
                         return context.GenerateBoolean("show-tooltip", sliderModel.ShowThumbTooltip);
@@ -506,7 +506,7 @@ namespace NationalInstruments.Controls.SourceModel
                     case "MechanicalAction":
                         // RestoreValue is the only supported mechanical in HTML panel.
                         context.AttributeName = "mechanicalAction";
-                        // Unlike the HTML attribute, the model's setting is not read here, so
+                        // As with the HTML attribute, the model's setting is not read here, so
                         // every slider writes the same JSON value.
                         context.AttributeValue = MechanicalAction.RestoreValue.SerializeMechanicalAction();
                         return true;
