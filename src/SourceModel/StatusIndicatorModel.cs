@@ -31,7 +31,7 @@ namespace NationalInstruments.Controls.SourceModel
         /// <summary>
         /// The current mode of the status indicator.
         /// </summary>
-        public static readonly PropertySymbol ValueSymbol = ExposePropertySymbol<StatusIndicatorModel>("Value", 0);
+        public static readonly PropertySymbol ValueSymbol = ExposePropertySymbol<StatusIndicatorModel>("Value", 0u);
 
         /// <summary>
         /// The <see cref="SMVisibility"/> of the <see cref="StatusIndicator"/> text.
