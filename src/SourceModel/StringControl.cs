@@ -368,7 +368,7 @@ namespace NationalInstruments.Controls.SourceModel
             {
                 case VerticalScrollBarVisibilityName:
                 case HorizontalScrollBarVisibilityName:
-                    return typeof(ScrollBarVisibility);
+                    return typeof(SMScrollBarVisibility);
                 case TextName:
                     return typeof(string);
                 case IsReadOnlyName:
