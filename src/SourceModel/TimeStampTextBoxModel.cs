@@ -461,7 +461,7 @@ namespace NationalInstruments.Controls.SourceModel
                 }
 
                 // Every property except Value uses the numeric model's preference.
-                return base.GetPreferredBehavior(propertyName);
+                return base.GetPreferredBehaviorCore(propertyName);
             }
 
             /// <inheritdoc/>
@@ -568,9 +568,10 @@ namespace NationalInstruments.Controls.SourceModel
                     case MinimumName:
                         return GeneratePrecisionDateTime("minimum", model.Minimum, context);
                     case ValueName:
-                        // The current value must be a PrecisionDateTime for the cast in
-                        // GeneratePrecisionDateTime.
-                        return GeneratePrecisionDateTime("value", propertyExpression.CurrentValue, context);
+                        // When the expression has no current value, the symbol's default for this
+                        // model is used, so the cast in GeneratePrecisionDateTime never sees null.
+                        var updatedValue = propertyExpression.CurrentValue ?? ValueSymbol.GetDefaultValue(context.ControlModel);
+                        return GeneratePrecisionDateTime("value", updatedValue, context);
                     case ValueFormatterName:
                         context.AttributeName = "formatString";
                         // Same fixed format string as the HTML attribute, under the JSON name.
