@@ -318,7 +318,10 @@ namespace NationalInstruments.Controls.Design
         {
             // Unsubscribes before clearing, so that emptying the view's children is not treated as
             // the user deleting cursors from the model.
-            this.GraphElement.Children.CollectionChanging -= this.OnGraphChildrenCollectionChanging;
+            if (this.GraphElement != null)
+            {
+                this.GraphElement.Children.CollectionChanging -= this.OnGraphChildrenCollectionChanging;
+            }
             this.ClearComponents();
             base.Rebind(oldElement, newElement);
         }

@@ -376,7 +376,10 @@ namespace NationalInstruments.Controls.Design
         {
             //Remove the event handlers on the children before clearing the graph. Otherwise we will create
             //a lot of new cursors and change the values back to what the mirror has
-            this.GraphElement.Children.CollectionChanging -= this.OnGraphChildrenCollectionChanging;
+            if (this.GraphElement != null)
+            {
+                this.GraphElement.Children.CollectionChanging -= this.OnGraphChildrenCollectionChanging;
+            }
             // ClearComponents also empties DefaultPlotRenderers, which Removed leaves alone.
             this.ClearComponents();
 
