@@ -26,12 +26,13 @@ namespace NationalInstruments.Controls.Design
         };
 
         /// <summary>
-        /// Enabled only when every selected view model is a numeric pointer. The check mark
-        /// reflects the pointers' ShowThumbTooltip value, and a null result leaves it unchecked.
+        /// Enabled only when something is selected and every selected view model is a numeric
+        /// pointer. The check mark reflects the pointers' ShowThumbTooltip value, and a null
+        /// result leaves it unchecked.
         /// </summary>
         private static bool HandleCanShowTooltipCommand(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var enabled = selection.All(vm => vm is NumericPointerViewModel);
+            var enabled = selection.Any() && selection.All(vm => vm is NumericPointerViewModel);
             var isChecked = selection.GetSelectedValue<NumericPointerModel, bool>(m => m.ShowThumbTooltip);
             bool showThumbTooltip = isChecked.GetValueOrDefault();
 
