@@ -216,8 +216,8 @@ namespace NationalInstruments.Controls.SourceModel
                     return typeof(bool);
             }
 
-            // Any name other than these two yields null.
-            return null;
+            // Any name other than these two is answered by the base class.
+            return base.GetPropertyType(identifier);
         }
 
         private void EnsureRenderers()

@@ -271,7 +271,7 @@ namespace NationalInstruments.Controls.SourceModel
         public override Type GetPropertyType(PropertySymbol identifier)
         {
             // The case labels must match the names passed to ExposePropertySymbol. An unknown
-            // property gives null.
+            // property is answered by the base class.
             switch (identifier.Name)
             {
                 case PointFillName:
@@ -305,7 +305,7 @@ namespace NationalInstruments.Controls.SourceModel
                 case "BarStrokeThickness":
                     return typeof(double);
                 default:
-                    return null;
+                    return base.GetPropertyType(identifier);
             }
         }
 

@@ -178,8 +178,8 @@ namespace NationalInstruments.Controls.SourceModel
                 case ModeName:
                     return typeof(RangeDivisionsMode);
             }
-            // Names other than the four exposed properties give null.
-            return null;
+            // Names other than the four exposed properties are answered by the base class.
+            return base.GetPropertyType(identifier);
         }
 
         /// <summary>
