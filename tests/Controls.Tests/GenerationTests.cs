@@ -83,6 +83,20 @@ namespace NationalInstruments.Controls.Tests
             Assert.Equal("200", (string)json["graphRef"]);
         }
 
+        [Theory]
+        [InlineData("Horizontal", "NearSide", "bottom")]
+        [InlineData("Horizontal", "FarSide", "top")]
+        [InlineData("Vertical", "NearSide", "left")]
+        [InlineData("Vertical", "FarSide", "right")]
+        public void Axis_WritesTheSideTheEditorPlacesItOn(string orientation, string location, string position)
+        {
+            var axis = Parse("Axis", $"Orientation='[SMOrientation]{orientation}' Location='[RelativeLocation]{location}'");
+
+            var json = HtmlGenerator.GenerateJsonForModel(axis, new HtmlGenerationContext(HtmlGenerationHints.ForWeb));
+
+            Assert.Equal(position, (string)json["axisPosition"]);
+        }
+
         [Fact]
         public void TestVariantsAutomationName_IsTheModelsId_OnAColorBoxsXaml()
         {

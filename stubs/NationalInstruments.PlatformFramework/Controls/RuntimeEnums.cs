@@ -157,7 +157,8 @@ namespace NationalInstruments.Controls
         Left,
         Right,
         Top,
-        TopLeft
+        // The near side: bottom for a horizontal axis, left for a vertical one.
+        TopLeft = NearSide
     }
 
     public enum RelativeOrientation
