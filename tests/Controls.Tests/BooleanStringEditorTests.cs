@@ -32,14 +32,15 @@ namespace NationalInstruments.Controls.Tests
         }
 
         [Theory]
-        [InlineData("True", true)]
-        [InlineData("False", false)]
-        public void MaskedInput_ReadOnlyOnlyShowsTheIndicatorAndTheBoxStaysEditable(string isReadOnly, bool indicator)
+        [InlineData("True", true, Directionality.ReadOnlyMode)]
+        [InlineData("False", false, Directionality.Control)]
+        public void MaskedInput_ReadOnlyOnlyShowsTheIndicatorAndTheBoxStaysEditable(string isReadOnly, bool indicator, Directionality directionality)
         {
-            var (_, _, box) = MaskedInput($"IsReadOnly='[bool]{isReadOnly}'");
+            var (model, _, box) = MaskedInput($"IsReadOnly='[bool]{isReadOnly}'");
 
             Assert.False(box.IsReadOnly);
             Assert.Equal(indicator, ViewAppearance.GetRenderIndicator(box));
+            Assert.Equal(directionality, model.Directionality);
         }
     }
 }

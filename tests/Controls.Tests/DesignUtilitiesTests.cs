@@ -68,6 +68,12 @@ namespace NationalInstruments.Controls.Tests
             dataModel.SweepAngle = 270;
 
             Assert.Equal(new[] { (90.0, 270.0), (90.0, 270.0) }, knobs.Select(k => (k.ScaleArc.StartAngle, k.ScaleArc.SweepAngle)));
+
+            // A knob with no arc reads as angles of 0.
+            knobs[0].ScaleArc = null;
+            dataModel.SweepAngle = 90;
+
+            Assert.Equal(new[] { (0.0, 90.0), (90.0, 90.0) }, knobs.Select(k => (k.ScaleArc.StartAngle, k.ScaleArc.SweepAngle)));
         }
 
         [Fact]

@@ -83,6 +83,16 @@ namespace NationalInstruments.Controls.Tests
             Assert.Equal("200", (string)json["graphRef"]);
         }
 
+        [Fact]
+        public void HtmlContainer_WritesAHiddenImageInItsJsonAsInItsHtml()
+        {
+            var container = Parse("HtmlContainer", "ImageVisible='[bool]False'");
+            var context = new HtmlGenerationContext(HtmlGenerationHints.ForWeb);
+
+            Assert.Equal("false", (string)HtmlGenerator.GenerateHtmlForModel(container, context).Attributes.Single(a => a.Key == "image-visible").Value);
+            Assert.Equal("false", HtmlGenerator.GenerateJsonForModel(container, context)["imageVisible"].ToString());
+        }
+
         [Theory]
         [InlineData("Horizontal", "NearSide", "bottom")]
         [InlineData("Horizontal", "FarSide", "top")]

@@ -73,5 +73,27 @@ namespace NationalInstruments.Controls.Tests
 
             Assert.All(axes, axis => Assert.Equal(result, axis.Visibility));
         }
+
+        [Fact]
+        public void MajorGridLinesColorCommand_LeavesNoColourWhenTheSelectedAxesDisagree()
+        {
+            var axes = new[] { CartesianAxisModel.Create(ElementCreateInfo.ForNew), CartesianAxisModel.Create(ElementCreateInfo.ForNew) };
+            axes[0].EnsureMajorGridLines(null).Color = new SMColor(0xFF, 1, 2, 3);
+            var parameter = new ColorCommandParameter();
+
+            Assert.True(GraphScaleCommands.MajorGridLinesColorCommand.CanExecute(parameter, axes.Select(axis => (IViewModel)new SelectedModel(axis)), null, null));
+            Assert.Null(parameter.Value);
+        }
+
+        [Fact]
+        public void InvertPolarAngularScaleCommand_InvertsThePolarAxesOfAMixedSelection()
+        {
+            var polarAxis = PolarAngularAxisModel.Create(ElementCreateInfo.ForNew);
+            var selection = new IViewModel[] { new SelectedModel(polarAxis), new SelectedModel(CartesianAxisModel.Create(ElementCreateInfo.ForNew)) };
+
+            GraphScaleCommands.InvertPolarAngularScaleCommand.Execute(new CheckableCommandParameter { IsChecked = true }, selection, null, null);
+
+            Assert.True(polarAxis.ScaleKind.IsInverted);
+        }
     }
 }

@@ -88,6 +88,19 @@ namespace NationalInstruments.Controls.Tests
             Assert.Same(again.Children.OfType<RangeLabeledDivisionsModel>().Single(), again.MajorDivisions);
         }
 
+        [Theory]
+        [InlineData("GridLines")]
+        [InlineData("PlotRenderer")]
+        [InlineData("DigitalPlotRenderer")]
+        [InlineData("DigitalPlot")]
+        [InlineData("RangeLabeledDivisions")]
+        public void GraphPart_KeepsAnInheritedPropertyWhenSavedAndLoaded(string element)
+        {
+            var part = (VisualModel)Parse(new XElement(C + element, new XAttribute("Id", "202"), new XAttribute("Visible", "[bool]False")));
+
+            Assert.False(((VisualModel)RoundTrip(part)).Visible);
+        }
+
         [Fact]
         public void Cursor_EditThroughTheModel_IsKeptWhenSavedAndLoaded()
         {
