@@ -62,35 +62,10 @@ namespace NationalInstruments.PanelCommon.SourceModel
         }
 
         /// <summary>The behaviour the control would like <paramref name="propertyName"/> bound with; null for no preference.</summary>
-        /// <remarks>
-        /// A moderator's core may ask <c>base.GetPreferredBehavior</c> for the properties it has no
-        /// preference of its own for; asked again from inside the core, this gives the base preference
-        /// rather than calling the core once more.
-        /// </remarks>
-        public PropertyBindingBehavior GetPreferredBehavior(string propertyName)
-        {
-            if (_preferenceAsked == propertyName)
-            {
-                return BasePreferredBehavior(propertyName);
-            }
-            var outer = _preferenceAsked;
-            _preferenceAsked = propertyName;
-            try
-            {
-                return GetPreferredBehaviorCore(propertyName);
-            }
-            finally
-            {
-                _preferenceAsked = outer;
-            }
-        }
-
-        private string _preferenceAsked;
+        public PropertyBindingBehavior GetPreferredBehavior(string propertyName) => GetPreferredBehaviorCore(propertyName);
 
         /// <summary>By default only the default property has a preference: its default behaviour.</summary>
-        protected virtual PropertyBindingBehavior GetPreferredBehaviorCore(string propertyName) => BasePreferredBehavior(propertyName);
-
-        private PropertyBindingBehavior BasePreferredBehavior(string propertyName) =>
+        protected virtual PropertyBindingBehavior GetPreferredBehaviorCore(string propertyName) =>
             propertyName == DefaultProperty ? DefaultPropertyBindingBehavior : null;
 
         /// <summary>How well <paramref name="newBehavior"/> fits <paramref name="propertyName"/>.</summary>
