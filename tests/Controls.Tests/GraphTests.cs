@@ -102,6 +102,16 @@ namespace NationalInstruments.Controls.Tests
         }
 
         [Fact]
+        public void ScaleLegend_WithNoGraphYet_TakesItsMinimumHeightFromAFontChange()
+        {
+            var legend = ScaleLegendModel.Create(ElementCreateInfo.ForNew);
+
+            legend.UpdateLegendHeightFromFontChange(60, 20);
+
+            Assert.Equal(legend.MinimumMinimumSize.Height, legend.MinHeight);
+        }
+
+        [Fact]
         public void Cursor_EditThroughTheModel_IsKeptWhenSavedAndLoaded()
         {
             var (graph, cursor, plots) = GraphWithCursor();

@@ -11,8 +11,8 @@ using Xunit;
 namespace NationalInstruments.Controls.Tests
 {
     /// <summary>
-    /// The boolean, string, path and selector controls. The booleans, the string control and the list
-    /// box touch WPF when they load, so only the selectors that load here are run.
+    /// The boolean, string, path and selector controls. The booleans and the list box touch WPF when
+    /// they load, so only the string control and the selectors that load here are run.
     /// </summary>
     public class SimpleControlsTests
     {
@@ -21,6 +21,15 @@ namespace NationalInstruments.Controls.Tests
         private static readonly ParsedElementFactory Factory = Program.CreateHost().GetSharedExportedValue<ParsedElementFactory>();
 
         private static T Parse<T>(XElement xml) where T : Element => Assert.IsType<T>(XmlPersistence.Parse(xml, Factory));
+
+        [Fact]
+        public void StringControl_LoadsAndSavesItsScrollBarVisibility()
+        {
+            var stringControl = Parse<StringControlModel>(new XElement(C + "StringControl",
+                new XAttribute("Id", "104"), new XAttribute("VerticalScrollBarVisibility", "[SMScrollBarVisibility]Visible")));
+
+            Assert.Equal(SMScrollBarVisibility.Visible, Parse<StringControlModel>(XmlPersistence.Generate(stringControl)).VerticalScrollBarVisibility);
+        }
 
         [Fact]
         public void ComboBox_LoadsEditsItsItemsAndSavesThem()
