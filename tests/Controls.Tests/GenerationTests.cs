@@ -84,6 +84,30 @@ namespace NationalInstruments.Controls.Tests
         }
 
         [Fact]
+        public void HtmlContainer_WritesAHiddenImageInItsJsonAsInItsHtml()
+        {
+            var container = Parse("HtmlContainer", "ImageVisible='[bool]False'");
+            var context = new HtmlGenerationContext(HtmlGenerationHints.ForWeb);
+
+            Assert.Equal("false", (string)HtmlGenerator.GenerateHtmlForModel(container, context).Attributes.Single(a => a.Key == "image-visible").Value);
+            Assert.Equal("false", HtmlGenerator.GenerateJsonForModel(container, context)["imageVisible"].ToString());
+        }
+
+        [Theory]
+        [InlineData("Horizontal", "NearSide", "bottom")]
+        [InlineData("Horizontal", "FarSide", "top")]
+        [InlineData("Vertical", "NearSide", "left")]
+        [InlineData("Vertical", "FarSide", "right")]
+        public void Axis_WritesTheSideTheEditorPlacesItOn(string orientation, string location, string position)
+        {
+            var axis = Parse("Axis", $"Orientation='[SMOrientation]{orientation}' Location='[RelativeLocation]{location}'");
+
+            var json = HtmlGenerator.GenerateJsonForModel(axis, new HtmlGenerationContext(HtmlGenerationHints.ForWeb));
+
+            Assert.Equal(position, (string)json["axisPosition"]);
+        }
+
+        [Fact]
         public void TestVariantsAutomationName_IsTheModelsId_OnAColorBoxsXaml()
         {
             // The test variants' runtime controls need WPF; their shared step runs on a colour box's XAML.
