@@ -2,119 +2,119 @@
 // marker so that the namespace exists in this assembly.
 namespace NationalInstruments.Collections
 {
-    public static class ContainerControlsNamespaceMarker0
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.RuntimeSerialization.SerializationTransforms
 {
-    public static class ContainerControlsNamespaceMarker1
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.UIControls
 {
-    public static class ContainerControlsNamespaceMarker2
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.UIControls.Modeling
 {
-    public static class ContainerControlsNamespaceMarker3
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.PanelCommon.SourceModel.Properties
 {
-    public static class ContainerControlsNamespaceMarker4
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.FuseControlsImplementation
 {
-    public static class ContainerControlsNamespaceMarker5
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.FuseControlsImplementation.XamlGeneration
 {
-    public static class ContainerControlsNamespaceMarker6
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.FuseControlsImplementation.XamlGeneration.CommonXml
 {
-    public static class ContainerControlsNamespaceMarker7
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.Linking
 {
-    public static class ContainerControlsNamespaceMarker8
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.Controls.Primitives.Tables
 {
-    public static class ContainerControlsNamespaceMarker9
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.Framework
 {
-    public static class ContainerControlsNamespaceMarker10
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.PlatformFramework
 {
-    public static class ContainerControlsNamespaceMarker11
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.DataTypes.PropertyTypeBinding
 {
-    public static class ContainerControlsNamespaceMarker12
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.PanelCommon.DataBinding
 {
-    public static class ContainerControlsNamespaceMarker20
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.Panels.Core
 {
-    public static class ContainerControlsNamespaceMarker21
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.SourceModel.Codegen
 {
-    public static class ContainerControlsNamespaceMarker22
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.SourceModel.SourceTemplate
 {
-    public static class ContainerControlsNamespaceMarker23
+    public static class NamespaceMarker
     {
     }
 }

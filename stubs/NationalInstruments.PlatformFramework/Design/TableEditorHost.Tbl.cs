@@ -17,35 +17,35 @@ using NationalInstruments.SourceModel;
 
 namespace NationalInstruments.Controls.SourceModel.Controllers
 {
-    public static class TblNamespaceMarker0
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.Controls.ViewModelProperties
 {
-    public static class TblNamespaceMarker1
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.Restricted.CommandStatusPointOfView
 {
-    public static class TblNamespaceMarker2
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.Design.Internal
 {
-    public static class TblNamespaceMarker4
+    public static class NamespaceMarker
     {
     }
 }
 
 namespace NationalInstruments.ExecutionFramework.Design
 {
-    public static class TblNamespaceMarker5
+    public static class NamespaceMarker
     {
     }
 }
