@@ -250,11 +250,11 @@ namespace NationalInstruments.Controls.Design
                         break;
 
                     IElementViewModel ownerViewModel = this.EditControl.FindOrCreateViewModelForModel(this.ParentViewModel, CursorModel.Owner);
-                    CartesianAxisViewModel audVM = (CartesianAxisViewModel)EditControl.FindOrCreateViewModelForModel(ownerViewModel, (Element)value);
+                    CartesianAxisViewModel axisViewModel = (CartesianAxisViewModel)EditControl.FindOrCreateViewModelForModel(ownerViewModel, (Element)value);
                     // The axis view must exist before its proxied element is taken, and an element
                     // that is not an IScale becomes null.
-                    audVM.EnsureViewCreated();
-                    CursorElement.Axis = audVM.ProxiedElement as IScale;
+                    axisViewModel.EnsureViewCreated();
+                    CursorElement.Axis = axisViewModel.ProxiedElement as IScale;
                     // The watched plots are rebuilt from the model whenever an axis changes.
                     UpdateAllowablePlots();
                     break;
@@ -263,9 +263,9 @@ namespace NationalInstruments.Controls.Design
                         break;
 
                     ownerViewModel = this.EditControl.FindOrCreateViewModelForModel(this.ParentViewModel, CursorModel.Owner);
-                    audVM = (CartesianAxisViewModel)EditControl.FindOrCreateViewModelForModel(ownerViewModel, (Element)value);
-                    audVM.EnsureViewCreated();
-                    IScale yAxis = audVM.ProxiedElement as IScale;
+                    axisViewModel = (CartesianAxisViewModel)EditControl.FindOrCreateViewModelForModel(ownerViewModel, (Element)value);
+                    axisViewModel.EnsureViewCreated();
+                    IScale yAxis = axisViewModel.ProxiedElement as IScale;
                     CursorElement.VerticalScale = yAxis;
                     UpdateAllowablePlots();
                     break;
@@ -669,29 +669,29 @@ namespace NationalInstruments.Controls.Design
                         model.SnapToWatchedPlotsOnly = (bool)value;
                         break;
                     case "Axis":
-                        Scale _element = value.UnwrapTo<Scale>();
+                        Scale horizontalScale = value.UnwrapTo<Scale>();
                         // The horizontal axis must be the view of one of the graph owner's axes,
                         // because First throws when nothing matches.
-                        ScaleBaseViewModel hvm = ((IGraphViewModelComponent)this._cursorViewModel).GraphOwner.Axes.First(viewModel => viewModel.ProxiedElement == _element);
-                        model.HorizontalScale = (CartesianAxisModel)hvm.Model;
+                        ScaleBaseViewModel horizontalAxisViewModel = ((IGraphViewModelComponent)this._cursorViewModel).GraphOwner.Axes.First(viewModel => viewModel.ProxiedElement == horizontalScale);
+                        model.HorizontalScale = (CartesianAxisModel)horizontalAxisViewModel.Model;
                         break;
                     case "VerticalScale":
-                        Scale vElement = null;
-                        value.TryUnwrapTo<Scale>(out vElement);
+                        Scale verticalScale = null;
+                        value.TryUnwrapTo<Scale>(out verticalScale);
                         // Unlike the horizontal axis, an unmatched vertical scale leaves the model
                         // unchanged.
-                        ScaleBaseViewModel vvm = ((IGraphViewModelComponent)this._cursorViewModel).GraphOwner.Axes.FirstOrDefault(viewModel => viewModel.ProxiedElement == vElement);
-                        if (vvm == null) // null if we're attempting to bind a graph parented cursor to a legend axis
+                        ScaleBaseViewModel verticalAxisViewModel = ((IGraphViewModelComponent)this._cursorViewModel).GraphOwner.Axes.FirstOrDefault(viewModel => viewModel.ProxiedElement == verticalScale);
+                        if (verticalAxisViewModel == null) // null if we're attempting to bind a graph parented cursor to a legend axis
                             return;
-                        model.VerticalScale = (CartesianAxisModel)vvm.Model;
+                        model.VerticalScale = (CartesianAxisModel)verticalAxisViewModel.Model;
                         break;
                     case "TargetBrush":
-                        var Tbrush = (Brush)value;
+                        var targetBrush = (Brush)value;
 
                         // Fill follows whether the view has a target brush. A filled target takes
                         // the crosshair color, not the brush's own color. An unfilled target
                         // stores Transparent, which SetProperty turns back into a null brush.
-                        model.Fill = Tbrush != null;
+                        model.Fill = targetBrush != null;
                         model.TargetColor = model.Fill ? model.CrosshairColor : new SMSolidColorBrush(SMColors.Transparent);
                         break;
                     case "CrosshairBrush":
