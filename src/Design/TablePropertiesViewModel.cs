@@ -74,13 +74,13 @@ namespace NationalInstruments.Controls.Design
 
 		private static bool CanSetIsHeaderEditable(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
 		{
-			var p = ((ICheckableCommandParameter)parameter);
-			if (p != null)
+			var checkableParameter = ((ICheckableCommandParameter)parameter);
+			if (checkableParameter != null)
 			{
 				var models = ShellCommandHelpers.GetSelectedModels<TableModel>(selection);
 				// The IsHeaderEditable values of all selected tables are combined into the one
 				// check state that is shown.
-				p.IsChecked = models.GetCheckedState(model => model.IsHeaderEditable);
+				checkableParameter.IsChecked = models.GetCheckedState(model => model.IsHeaderEditable);
 				return true;
 			}
 
@@ -89,12 +89,12 @@ namespace NationalInstruments.Controls.Design
 
 		private static void SetIsHeaderEditable(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
 		{
-			var p = parameter as ICheckableCommandParameter;
-			var newState = p.IsChecked.Value;
-			var lviews = ShellCommandHelpers.GetSelectedModels<TableModel>(selection);
+			var checkableParameter = parameter as ICheckableCommandParameter;
+			var newState = checkableParameter.IsChecked.Value;
+			var tableModels = ShellCommandHelpers.GetSelectedModels<TableModel>(selection);
 			// The same new state is written to every selected table through one TransactOnElements
 			// call.
-			lviews.TransactOnElements("change header editability", model => model.IsHeaderEditable = newState);
+			tableModels.TransactOnElements("change header editability", model => model.IsHeaderEditable = newState);
 		}
 
 		#endregion
