@@ -312,15 +312,15 @@ namespace NationalInstruments.Controls.Design
 
         private static void HandleSetHorizontalScrollBarVisibility(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var hsbvParam = (ScrollBarVisibilitySelection)((ChoiceCommandParameter)parameter).Chosen;
+            var horizontalVisibility = (ScrollBarVisibilitySelection)((ChoiceCommandParameter)parameter).Chosen;
             // Only AllAutomatic and AllNone change anything. A Chosen of Mixed falls through both
             // branches and leaves every model as it is.
-            if (hsbvParam == ScrollBarVisibilitySelection.AllAutomatic)
+            if (horizontalVisibility == ScrollBarVisibilitySelection.AllAutomatic)
             {
                 selection.GetSelectedModels<StringControlModel>()
                     .TransactOnElements("Set Horizontal ScrollBar Visibility", controlModel => controlModel.HorizontalScrollBarVisibility = SMScrollBarVisibility.Auto);
             }
-            else if (hsbvParam == ScrollBarVisibilitySelection.AllNone)
+            else if (horizontalVisibility == ScrollBarVisibilitySelection.AllNone)
             {
                 selection.GetSelectedModels<StringControlModel>()
                     .TransactOnElements("Set Horizontal ScrollBar Visibility", controlModel => controlModel.HorizontalScrollBarVisibility = SMScrollBarVisibility.Hidden);
@@ -333,9 +333,9 @@ namespace NationalInstruments.Controls.Design
         /// </summary>
         private static bool HandleCanSetHorizontalScrollBarVisibility(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var hsbvParam = (ChoiceCommandParameter)parameter;
-            ScrollBarVisibilitySelection hsbv = GetHorizontalScrollBarVisibility(selection);
-            hsbvParam.Chosen = hsbv;
+            var horizontalParameter = (ChoiceCommandParameter)parameter;
+            ScrollBarVisibilitySelection horizontalVisibility = GetHorizontalScrollBarVisibility(selection);
+            horizontalParameter.Chosen = horizontalVisibility;
             return true;
         }
 
@@ -377,15 +377,15 @@ namespace NationalInstruments.Controls.Design
 
         private static void HandleSetVerticalScrollBarVisibility(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var vsbvParam = (ScrollBarVisibilitySelection)((ChoiceCommandParameter)parameter).Chosen;
+            var verticalVisibility = (ScrollBarVisibilitySelection)((ChoiceCommandParameter)parameter).Chosen;
             // As with the horizontal command, a Chosen of Mixed changes nothing.
-            if (vsbvParam == ScrollBarVisibilitySelection.AllAutomatic)
+            if (verticalVisibility == ScrollBarVisibilitySelection.AllAutomatic)
             {
                 selection.GetSelectedModels<StringControlModel>()
                    .TransactOnElements("Set Vertical ScrollBar Visibility", controlModel =>
                    controlModel.VerticalScrollBarVisibility = SMScrollBarVisibility.Auto);
             }
-            else if (vsbvParam == ScrollBarVisibilitySelection.AllNone)
+            else if (verticalVisibility == ScrollBarVisibilitySelection.AllNone)
             {
                 selection.GetSelectedModels<StringControlModel>()
                     .TransactOnElements("Set Vertical ScrollBar Visibility", controlModel => controlModel.VerticalScrollBarVisibility = SMScrollBarVisibility.Hidden);
@@ -397,9 +397,9 @@ namespace NationalInstruments.Controls.Design
         /// </summary>
         private static bool HandleCanSetVerticalScrollBarVisibility(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var vsbvParam = (ChoiceCommandParameter)parameter;
-            ScrollBarVisibilitySelection vsbv = GetVerticalScrollBarVisibility(selection);
-            vsbvParam.Chosen = vsbv;
+            var verticalParameter = (ChoiceCommandParameter)parameter;
+            ScrollBarVisibilitySelection verticalVisibility = GetVerticalScrollBarVisibility(selection);
+            verticalParameter.Chosen = verticalVisibility;
             return true;
         }
 
