@@ -150,10 +150,10 @@ namespace NationalInstruments.Controls.Design
             axisViewModel.EnsureViewCreated();
             // The element is already in this graph, so nothing is reattached. The check compares
             // the element's current graph with this graph.
-            var pl = axisViewModel.PolarAngularAxisElement.GraphParent as IQueryableGraph;
-            if (pl != GraphElement)
+            var axisGraph = axisViewModel.PolarAngularAxisElement.GraphParent as IQueryableGraph;
+            if (axisGraph != GraphElement)
             {
-                if (pl != null)
+                if (axisGraph != null)
                 {
                     // An element parented to another graph is not reused. Clearing Entry and
                     // recreating the view gives this graph a new element.
@@ -175,10 +175,10 @@ namespace NationalInstruments.Controls.Design
         {
             axisViewModel.EnsureViewCreated();
             // This follows the same parenting rules as AddAngularAxis, applied to the radius axis.
-            var pl = axisViewModel.PolarRadiusAxisElement.GraphParent as IQueryableGraph;
-            if (pl != GraphElement)
+            var axisGraph = axisViewModel.PolarRadiusAxisElement.GraphParent as IQueryableGraph;
+            if (axisGraph != GraphElement)
             {
-                if (pl != null)
+                if (axisGraph != null)
                 {
                     axisViewModel.Entry = null;
                     axisViewModel.EnsureViewCreated();
@@ -206,15 +206,15 @@ namespace NationalInstruments.Controls.Design
         private void AddCursor(CursorViewModel cursorViewModel)
         {
             cursorViewModel.EnsureViewCreated();
-            LayeredGraph pl = cursorViewModel.CursorElement.GraphParent as LayeredGraph;
+            LayeredGraph cursorGraph = cursorViewModel.CursorElement.GraphParent as LayeredGraph;
 
             // When IsViewUpdate is set, the view already holds the cursor because the change came
             // from the view. Inserting it again would duplicate it.
-            if (!this.IsViewUpdate.IsSet && pl != this.GraphElement)
+            if (!this.IsViewUpdate.IsSet && cursorGraph != this.GraphElement)
             {
-                if (pl != null)
+                if (cursorGraph != null)
                 {
-                    pl.Children.Remove(cursorViewModel.CursorElement);
+                    cursorGraph.Children.Remove(cursorViewModel.CursorElement);
                 }
 
                 // The insert position comes from the model, so the order of view children follows
