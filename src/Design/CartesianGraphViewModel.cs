@@ -684,10 +684,10 @@ namespace NationalInstruments.Controls.Design
                 var panelControl = ((UIModel)Model).ToPanelControl();
                 if (panelControl != null)
                 {
-                    var lm = panelControl as LabelModel ?? (LabelModel)panelControl.Label;
-                    if (lm != null)
+                    var labelModel = panelControl as LabelModel ?? (LabelModel)panelControl.Label;
+                    if (labelModel != null)
                     {
-                        return lm.Text;
+                        return labelModel.Text;
                     }
                 }
                 return LocalizedStrings.CartesianGraphViewModel_DefaultGraphControlName;
