@@ -287,12 +287,12 @@ namespace NationalInstruments.Controls.Design
     {
       base.AddChild(child);
 
-      LVTabItemViewModel ctViewModel = child as LVTabItemViewModel;
+      LVTabItemViewModel tabItemViewModel = child as LVTabItemViewModel;
 
-      if (ctViewModel != null)
+      if (tabItemViewModel != null)
       {
         // The tab item observes the tab control model so it can react to its changes.
-        ctViewModel.NotificationManager.AddObserver(Model, ctViewModel);
+        tabItemViewModel.NotificationManager.AddObserver(Model, tabItemViewModel);
       }
     }
 
