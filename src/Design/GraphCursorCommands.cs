@@ -332,7 +332,7 @@ namespace NationalInstruments.Controls.Design
             var firstGraphOwner = (GraphBaseModel)selectedCursors.First().Owner;
             // The command is enabled only when every selected cursor belongs to the same graph and
             // none of them snaps to data.
-            var selectionMatches = selectedCursors.All(cM => cM.Owner == firstGraphOwner && !cM.SnapToData);
+            var selectionMatches = selectedCursors.All(cursorModel => cursorModel.Owner == firstGraphOwner && !cursorModel.SnapToData);
 
             if (selectionMatches)
             {
@@ -340,7 +340,7 @@ namespace NationalInstruments.Controls.Design
                 // When the cursors use different effective axes, Chosen is null and the combo box
                 // shows no selection. For example, one cursor on the first Y axis and one on a
                 // second Y axis gives null.
-                var chosenAxis = selectedCursors.All(cM => GetCursorScale(cM, orientation) == firstAxisSetting) ? firstAxisSetting : null;
+                var chosenAxis = selectedCursors.All(cursorModel => GetCursorScale(cursorModel, orientation) == firstAxisSetting) ? firstAxisSetting : null;
                 ((ChoiceCommandParameter)parameter).Chosen = chosenAxis;
 
                 // Only axes matching the requested orientation are offered, taken from the graph
@@ -736,7 +736,7 @@ namespace NationalInstruments.Controls.Design
             // A choice is shown only when every cursor has the same SnapToData and
             // SnapToWatchedPlotsOnly values. For example, one cursor snapping to any plot and one
             // in free position gives a null Chosen.
-            if (selectedCursors.All(cM => cM.SnapToData == snapEnabled && cM.SnapToWatchedPlotsOnly == snapOnlyToWatched))
+            if (selectedCursors.All(cursorModel => cursorModel.SnapToData == snapEnabled && cursorModel.SnapToWatchedPlotsOnly == snapOnlyToWatched))
             {
                 // Snap plus watched-only maps to SnapToWatchedPlot, and snap alone maps to
                 // SnapToAnyPlot. Without snap the result is FreePosition, whatever the
@@ -747,7 +747,7 @@ namespace NationalInstruments.Controls.Design
             else { cursorSnapBehaviorSetParameter.Chosen = null; }
 
             // Disable for Digital
-            return selectedCursors.All(cM => !(cM.Owner is DigitalGraphModel));
+            return selectedCursors.All(cursorModel => !(cursorModel.Owner is DigitalGraphModel));
         }
 
         /// <summary>
