@@ -467,9 +467,9 @@ namespace NationalInstruments.Controls.Design
                 throw new InvalidOperationException("Mismatch between child view and view model lists.");
             }
 
-            foreach (var z in EnumerableHelper.Zip(childViewModels, SelectorElement.SelectorInfoItemsSource))
+            foreach (var pair in EnumerableHelper.Zip(childViewModels, SelectorElement.SelectorInfoItemsSource))
             {
-                var vm = z.Key;
+                var vm = pair.Key;
                 // An entry that is already externally managed is reused. Any other entry is
                 // replaced by an externally managed one before binding.
                 if (vm.Entry == null || !vm.Entry.IsExternallyManaged)
@@ -477,7 +477,7 @@ namespace NationalInstruments.Controls.Design
                     ViewEntry newEntry = new ViewEntry(isExternallyManaged:true);
                     vm.Entry = newEntry;
                 }
-                vm.Entry.BindToView(z.Value, z.Value);
+                vm.Entry.BindToView(pair.Value, pair.Value);
             }
         }
 
