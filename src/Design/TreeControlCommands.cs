@@ -200,14 +200,14 @@ namespace NationalInstruments.Controls.Design
 		private static bool HandleCanSetColumnCount(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
 		{
 			var selectedModels = selection.GetSelectedModels<TreeControlModel>();
-			var isNumericTextBoxParameter = parameter as IValueCommandParameter;
-			if (isNumericTextBoxParameter != null)
+			var valueParameter = parameter as IValueCommandParameter;
+			if (valueParameter != null)
 			{
 				int commonValue;
 				// Shows the field count returned by TryGetCommonValue for the selected controls.
 				selectedModels.Select(model => model.GetTreeElementFieldCount()).TryGetCommonValue(out commonValue);
 
-				isNumericTextBoxParameter.Value = commonValue;
+				valueParameter.Value = commonValue;
 			}
 			// The column count is locked while any selected control adapts its columns to the
 			// bound type. With an empty selection, Any is false and the command stays enabled.
@@ -217,12 +217,12 @@ namespace NationalInstruments.Controls.Design
 		private static void HandleSetColumnCount(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
 		{
 			var selectedModels = selection.GetSelectedModels<TreeControlModel>();
-			var isNumericTextBoxParameter = parameter as IValueCommandParameter;
-			if (isNumericTextBoxParameter != null)
+			var valueParameter = parameter as IValueCommandParameter;
+			if (valueParameter != null)
 			{
 				// Value is unboxed straight to int, so it must hold an Int32; the view model
 				// configures the box with NITypes.Int32 and the range 1 to int.MaxValue.
-				var newColumnCount = (int)isNumericTextBoxParameter.Value;
+				var newColumnCount = (int)valueParameter.Value;
 				selectedModels.TransactOnElements("Setting column count", model => model.SetColumnCount(newColumnCount));
 			}
 		}
