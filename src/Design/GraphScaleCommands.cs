@@ -366,7 +366,7 @@ namespace NationalInstruments.Controls.Design
             return result;
         }
 
-        private static void SetScaleTickMarksSetting(IEnumerable<IViewModel> selection, ScaleTickMarksSetting scaleLabelSetting)
+        private static void SetScaleTickMarksSetting(IEnumerable<IViewModel> selection, ScaleTickMarksSetting scaleTickMarksSetting)
         {
             var axesToChange = ShellCommandHelpers.GetSelectedModels<AxisModel>(selection);
             axesToChange.TransactOnElements("Change scale marker tick mark settings", axisModel =>
@@ -374,8 +374,8 @@ namespace NationalInstruments.Controls.Design
                 var majorDivisions = GetMajorDivisionsFromAxisModel(axisModel, true);
                 // Major ticks are shown for both Major and Minor. Minor ticks are shown only for
                 // Minor, which mirrors how the getter reads them back.
-                majorDivisions.TickVisibility = scaleLabelSetting == ScaleTickMarksSetting.None ? SMVisibility.Collapsed : SMVisibility.Visible;
-                axisModel.MinorTickVisibility = scaleLabelSetting == ScaleTickMarksSetting.Minor ? SMVisibility.Visible : SMVisibility.Collapsed;
+                majorDivisions.TickVisibility = scaleTickMarksSetting == ScaleTickMarksSetting.None ? SMVisibility.Collapsed : SMVisibility.Visible;
+                axisModel.MinorTickVisibility = scaleTickMarksSetting == ScaleTickMarksSetting.Minor ? SMVisibility.Visible : SMVisibility.Collapsed;
             });
         }
 
