@@ -178,7 +178,7 @@ namespace NationalInstruments.Controls.Design
             UIViewModelHelpers.InitializeProxiedObject(colorScaleViewModel, newColorScaleModel);
         }
 
-        private static IEnumerable<ColorScaleModel> GetColorScaleModel(IEnumerable<IViewModel> selection)
+        private static IEnumerable<ColorScaleModel> GetColorScaleModels(IEnumerable<IViewModel> selection)
         {
             // Items whose model is not an intensity graph, or whose graph has no colour scale, are
             // dropped. The font commands then act only on colour scales of selected intensity
@@ -188,37 +188,37 @@ namespace NationalInstruments.Controls.Design
 
         private static bool CanSetColorScaleFontSize(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var colorScaleModels = GetColorScaleModel(selection);
+            var colorScaleModels = GetColorScaleModels(selection);
             return ContentFontSettingCommand.CanSetFontSizeOnUIComponentModels(parameter, colorScaleModels, true);
         }
 
         private static void SetColorScaleFontSize(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var colorScaleModels = GetColorScaleModel(selection);
+            var colorScaleModels = GetColorScaleModels(selection);
             ContentFontSettingCommand.SetFontSizeOnUIComponentModels(parameter, colorScaleModels, true);
         }
 
         private static bool CanSetColorScaleFontFamily(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var colorScaleModels = GetColorScaleModel(selection);
+            var colorScaleModels = GetColorScaleModels(selection);
             return ContentFontSettingCommand.CanSetFontFamilyOnUIComponentModels(parameter, colorScaleModels, true);
         }
 
         private static void SetColorScaleFontFamily(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var colorScaleModels = GetColorScaleModel(selection);
+            var colorScaleModels = GetColorScaleModels(selection);
             ContentFontSettingCommand.SetFontFamilyOnUIComponentModels(parameter, colorScaleModels, true);
         }
 
         private static bool CanSetColorScaleFontStyle(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var colorScaleModels = GetColorScaleModel(selection);
+            var colorScaleModels = GetColorScaleModels(selection);
             return ContentFontSettingCommand.CanSetFontStyleOnUIComponentModels(parameter, colorScaleModels, true);
         }
 
         private static void SetColorScaleFontStyle(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var colorScaleModels = GetColorScaleModel(selection);
+            var colorScaleModels = GetColorScaleModels(selection);
             ContentFontSettingCommand.SetFontStyleOnUIComponentModels(parameter, colorScaleModels, true);
         }
 
