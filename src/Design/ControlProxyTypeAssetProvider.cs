@@ -49,8 +49,8 @@ namespace NationalInstruments.Controls.Design
 
             if (!string.IsNullOrEmpty(fieldPath))
             {
-                var ResourcesName = LocalizationHelpers.GetValidatedLocalizedStringsResourcesName(_resourceAssembly);
-                propertyName = LocalizationHelpers.GetLocalizedString(_resourceAssembly, fieldPath, ResourcesName);
+                var resourcesName = LocalizationHelpers.GetValidatedLocalizedStringsResourcesName(_resourceAssembly);
+                propertyName = LocalizationHelpers.GetLocalizedString(_resourceAssembly, fieldPath, resourcesName);
             }
 
             if (string.IsNullOrEmpty(propertyName))

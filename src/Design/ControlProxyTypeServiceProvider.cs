@@ -72,10 +72,10 @@ namespace NationalInstruments.Controls.Design
                         return null;
                     }
 
-                    var ResourcesName = LocalizationHelpers.GetValidatedLocalizedStringsResourcesName(controlProxyAssembly);
+                    var resourcesName = LocalizationHelpers.GetValidatedLocalizedStringsResourcesName(controlProxyAssembly);
                     // The display name key is "ProxyName_" plus the id; for example, id "Graph"
                     // looks up "ProxyName_Graph". The same id becomes the help id.
-                    var controlDisplayName = LocalizationHelpers.GetLocalizedString(controlProxyAssembly, "ProxyName_" + controlProxyId, ResourcesName);
+                    var controlDisplayName = LocalizationHelpers.GetLocalizedString(controlProxyAssembly, "ProxyName_" + controlProxyId, resourcesName);
                     return new ControlProxyTypeAssetProvider(
                         typeof(PlatformFrameworkResourceKey),
                         "Resources/Reference",
