@@ -106,10 +106,10 @@ namespace NationalInstruments.Controls.Design
             if (e.Source == PropertyChangeSource.Interactive)
             {
                 SourceModel.AttitudeModel attitudeModel = Model as SourceModel.AttitudeModel;
-                double newpitch = e.NewValue;
+                double newPitch = e.NewValue;
                 DataValues.ICluster oldValueCluster = attitudeModel.Value;
                 // An unchanged pitch opens no transaction, so no empty undo entry is recorded.
-                if (newpitch != (double)oldValueCluster[1])
+                if (newPitch != (double)oldValueCluster[1])
                 {
                     using (NationalInstruments.SourceModel.IActiveTransaction newTransaction = attitudeModel.TransactionManager.BeginTransaction("Update pitch", NationalInstruments.SourceModel.TransactionPurpose.UserAction))
                     {
@@ -117,7 +117,7 @@ namespace NationalInstruments.Controls.Design
                         // is carried over from the old value, so only pitch changes in this undo
                         // step.
                         attitudeModel.Value = new DynamicCluster(new[] { "Roll", "Pitch" },
-                                                new[] { oldValueCluster[0], newpitch});
+                                                new[] { oldValueCluster[0], newPitch});
                         newTransaction.Commit();
                     }
                 }

@@ -486,10 +486,10 @@ namespace NationalInstruments.Controls.Design
             var cartesianPlotModel = (CartesianPlotModel)plotBaseModel;
             // The runtime scale is mapped to a model axis by its position in the runtime graph. An
             // index of -1 leaves the model's scale unchanged.
-            int horazontalScaleIndex = ((Graph)plot.GraphParent).Axes.IndexOf(plot.HorizontalScale);
-            if (horazontalScaleIndex != -1)
+            int horizontalScaleIndex = ((Graph)plot.GraphParent).Axes.IndexOf(plot.HorizontalScale);
+            if (horizontalScaleIndex != -1)
             {
-                cartesianPlotModel.HorizontalScale = this.GraphModel.Axes[horazontalScaleIndex];
+                cartesianPlotModel.HorizontalScale = this.GraphModel.Axes[horizontalScaleIndex];
             }
 
             int verticalScaleIndex = ((Graph)plot.GraphParent).Axes.IndexOf(plot.VerticalScale);

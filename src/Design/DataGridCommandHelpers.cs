@@ -84,15 +84,15 @@ namespace NationalInstruments.Controls.Design
             // the selection is empty.
             return command.TransformSelection(selection =>
             {
-                var selecdColumnElementViewModel = GetColumnElementViewModelFromSelection(selection);
+                var selectedColumnElementViewModel = GetColumnElementViewModelFromSelection(selection);
                 // This is null when no grid or column is selected, when the column has no element
                 // model, or when the lookup finds no view model.
-                if (selecdColumnElementViewModel == null)
+                if (selectedColumnElementViewModel == null)
                 {
                     return Enumerable.Empty<IViewModel>();
                 }
 
-                return new[] { selecdColumnElementViewModel };
+                return new[] { selectedColumnElementViewModel };
             }, disableUnknownShellCommands: false);
         }
 

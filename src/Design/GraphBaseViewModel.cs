@@ -1301,26 +1301,26 @@ namespace NationalInstruments.Controls.Design
                 // IsRunTimeUpdate can tell these changes apart from edits.
                 IsRunTimeUpdate = true;
                 var interactiveGraph = (IInteractiveGraph)GraphBaseElement;
-                var horizontalAxises = interactiveGraph.AllScales.Where(s => s is CartesianScaleObserver && ((CartesianScaleObserver)s).ActualOrientation == Orientation.Horizontal).ToList();
+                var horizontalAxes = interactiveGraph.AllScales.Where(s => s is CartesianScaleObserver && ((CartesianScaleObserver)s).ActualOrientation == Orientation.Horizontal).ToList();
 
                 if (interactiveGraph != null)
                 {
                     // Vertical axes are zoomed only when at least one horizontal Cartesian axis
                     // exists.
-                    if (horizontalAxises.Any())
+                    if (horizontalAxes.Any())
                     {
-                        var verticalAxises = interactiveGraph.AllScales
+                        var verticalAxes = interactiveGraph.AllScales
                             .Where(s => s is CartesianScaleObserver && ((CartesianScaleObserver)s).ActualOrientation == Orientation.Vertical);
-                        foreach (var horizonalAxis in horizontalAxises)
+                        foreach (var horizontalAxis in horizontalAxes)
                         {
-                            RangeAdjuster adjuster = ((ICartesianAxis)horizonalAxis.Value).Adjuster;
+                            RangeAdjuster adjuster = ((ICartesianAxis)horizontalAxis.Value).Adjuster;
                             if (AllowAutoScaleOnRunFinished(adjuster))
                             {
-                                interactiveGraph.ZoomToFit(horizonalAxis, adjuster);
+                                interactiveGraph.ZoomToFit(horizontalAxis, adjuster);
                             }
                         }
 
-                        foreach (var verticalAxis in verticalAxises)
+                        foreach (var verticalAxis in verticalAxes)
                         {
                             RangeAdjuster adjuster = ((ICartesianAxis)verticalAxis.Value).Adjuster;
                             if (AllowAutoScaleOnRunFinished(adjuster))

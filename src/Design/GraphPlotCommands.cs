@@ -342,12 +342,12 @@ namespace NationalInstruments.Controls.Design
 			var choiceParameter = ((ChoiceCommandParameter)parameter);
 			// Only the first renderer of each graph stands for that graph's style. Graphs with no
 			// renderers are skipped, so if none has any, Chosen stays null.
-			var firsRenderers = ShellCommandHelpers.GetSelectedModels<IRenderableGraphModel>(selection)
+			var firstRenderers = ShellCommandHelpers.GetSelectedModels<IRenderableGraphModel>(selection)
 				.Where(g => g.Renderers.Any())
 				.Select(g => g.Renderers.FirstOrDefault());
 
 			System.Nullable<Renderers> plotStyle = null;
-			foreach (PlotRendererModel firstRenderer in firsRenderers)
+			foreach (PlotRendererModel firstRenderer in firstRenderers)
 			{
 				switch (firstRenderer.GetUsedRenderers())
 				{

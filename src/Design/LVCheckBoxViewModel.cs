@@ -483,17 +483,17 @@ namespace NationalInstruments.Controls.Design
         private void AddColorCommandContent(ICommandPresentationContext context)
         {
             context.Add(CommandHelpers.CreateAdjacentSeparator(BooleanControlCommands.TrueStateGroupCommand, false));
-            List<ColumnDefinition> columndefinitions = new List<ColumnDefinition>
+            List<ColumnDefinition> columnDefinitions = new List<ColumnDefinition>
             {
                 new ColumnDefinition{Width = new GridLength(1.35, GridUnitType.Star)},
                 new ColumnDefinition{Width = new GridLength(1, GridUnitType.Star)}
             };
             // Appending the list to itself repeats the pair, giving four star columns of 1.35, 1,
             // 1.35 and 1, so each colour row lays out as label, box, label, box.
-            columndefinitions.AddRange(columndefinitions);
+            columnDefinitions.AddRange(columnDefinitions);
             NColumnLayoutFactory columnLayoutFactory = new NColumnLayoutFactory
             {
-                ColumnDefinitions = columndefinitions,
+                ColumnDefinitions = columnDefinitions,
             };
             var boolColorBoxFactory = new ColorBoxFactory { CreateLabel = false };
             // Without gradient support only the checkmark picker is limited to solid colours. The

@@ -323,8 +323,8 @@ namespace NationalInstruments.Controls.Design
             DocumentEditSite site)
         {
             // The chosen value is one of the two enum values listed in the choice parameter above.
-            var selctionMode = (ConfigurationPaneSelectionMode)ChoiceCommandParameter.GetChosen(parameter);
-            var allowMultipleSelection = selctionMode == ConfigurationPaneSelectionMode.MultipleItems;
+            var selectionMode = (ConfigurationPaneSelectionMode)ChoiceCommandParameter.GetChosen(parameter);
+            var allowMultipleSelection = selectionMode == ConfigurationPaneSelectionMode.MultipleItems;
 
             var listBoxes = ShellCommandHelpers.GetSelectedModels<ListBoxSelectorModel>(selection);
             listBoxes.Cast<ListBoxSelectorModel>().TransactOnElements("Toggle allow multiple selections", model =>

@@ -294,11 +294,11 @@ namespace NationalInstruments.Controls.Design
         public virtual bool FinishEdit(PlatformVisual source, TextEntryEditResult result)
         {
             var radioButtonModel = (RadioButtonGroupModel)Model;
-            var sourceTextBock = (TextBlock)(FrameworkElement)source;
+            var sourceTextBlock = (TextBlock)(FrameworkElement)source;
             // Validation runs only after EditText has chosen an item.
             if (_selectorInfoToEdit != null)
             {
-                ValidateTextEditing(result, sourceTextBock.Text, radioButtonModel, sourceTextBock);
+                ValidateTextEditing(result, sourceTextBlock.Text, radioButtonModel, sourceTextBlock);
             }
             var contentPresenter = source.FindAncestorOfType<LVRadioButton>();
             if (contentPresenter != null)
