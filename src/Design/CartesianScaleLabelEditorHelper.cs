@@ -23,7 +23,7 @@ namespace NationalInstruments.Controls.Design
         /// </summary>
         /// <param name="scaleViewModel">View Model to attach to the provided view.</param>
         /// <param name="view">The view (PlotAxis) to receive the label.</param>
-        /// <param name="labelTemplate">A string representation of a DataTemple for use by the Scale Label.</param>
+        /// <param name="labelTemplate">A string representation of a DataTemplate for use by the Scale Label.</param>
         public static void SetupLabelForDesigner(ScaleBaseViewModel scaleViewModel, Scale view, 
                                                            DataTemplate labelTemplate)
         {

@@ -60,7 +60,7 @@ namespace NationalInstruments.Controls.Design
         #region Public Properties
 
         /// <summary>
-        /// Gets the ResizeDirebtion for CheckBox.
+        /// Gets the ResizeDirections for CheckBox.
         /// </summary>
         public override ResizeDirections ResizeDirections => ResizeDirections.None;
 

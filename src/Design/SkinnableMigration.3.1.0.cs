@@ -100,7 +100,7 @@ namespace NationalInstruments.Controls.Design
 					{
 						PlotLegendElement.ItemsSource = ((IQueryableGraph)((VisualViewModel)GraphModel).ProxiedElement).AllPlots;
 					}
-					// No need to listen for collection changes in DigitalGrpahViewModel, as they have their own legend
+					// No need to listen for collection changes in DigitalGraphViewModel, as they have their own legend
 					if (GraphModel is CartesianGraphViewModel cartesianGraphViewModel)
 					{
 						cartesianGraphViewModel.GraphElement.Plots.CollectionChanging += PlotsOnCollectionChanging;
