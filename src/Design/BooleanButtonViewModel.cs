@@ -4,7 +4,6 @@ using NationalInstruments.Controls.SourceModel;
 using System.Windows.Controls;
 using NationalInstruments.Core;
 using System.Windows;
-using BsmlTextAlignment = NationalInstruments.Core.SMTextAlignment;
 using System.Windows.Documents;
 using NationalInstruments.Controls.Shell;
 using NationalInstruments.Design;
@@ -76,7 +75,7 @@ namespace NationalInstruments.Controls.Design
                     break;
                 
                 case "TextAlignment":
-                    Block.SetTextAlignment(buttonElement, SMTextAlignmentConverter.ToTextAlignment((BsmlTextAlignment)value));
+                    Block.SetTextAlignment(buttonElement, SMTextAlignmentConverter.ToTextAlignment((SMTextAlignment)value));
                     break;
                 
                 case "TrueForeground":
