@@ -14,7 +14,7 @@ using NationalInstruments.Core;
 using NationalInstruments.Design;
 using NationalInstruments.DynamicProperties;
 using NationalInstruments.SourceModel;
-using TODO = NationalInstruments.Controls.SourceModel;
+using NationalInstruments.Controls.SourceModel;
 
 namespace NationalInstruments.Controls.Design
 {
@@ -31,11 +31,11 @@ namespace NationalInstruments.Controls.Design
 		public PlotLegendViewModel(Element model) : base(model)
 		{ }
 
-		protected TODO.PlotLegendModel LegendModel
+		protected PlotLegendModel LegendModel
 		{
 			get
 			{
-				return (TODO.PlotLegendModel)Model;
+				return (PlotLegendModel)Model;
 			}
 		}
 
@@ -143,13 +143,13 @@ namespace NationalInstruments.Controls.Design
 		public override void ModelPropertyChanged(Element modelElement, string propertyName, TransactionItem transactionItem)
 		{
 			base.ModelPropertyChanged(modelElement, propertyName, transactionItem);
-			var model = (TODO.PlotLegendModel)Model;
+			var model = (PlotLegendModel)Model;
 			// Digital graphs are left out of the font-driven height recalculation.
-			if (!(model.Graph is TODO.DigitalGraphModel))
+			if (!(model.Graph is DigitalGraphModel))
 			{
 				switch (propertyName)
 				{
-					case nameof(TODO.PlotLegendModel.Font):
+					case nameof(PlotLegendModel.Font):
 						CalculateAndSetLegendHeightFromFontChange(model.PlotCount);
 						break;
 				}
@@ -239,24 +239,24 @@ namespace NationalInstruments.Controls.Design
 		// or in response to user right-click changes on the left-pane Legend itself.
 		protected virtual void LegendHandleChangePlots(NotifyCollectionChangedAction action, object target)
 		{
-			var graphModel = (TODO.IRenderableGraphModel)LegendModel.Graph;
+			var graphModel = (IRenderableGraphModel)LegendModel.Graph;
 			graphModel.TransactionManager.TransactTopLevel("Modifying plots", TransactionPurpose.User, () =>
 			{
 				if (action == NotifyCollectionChangedAction.Add)
 				{
-					TODO.RenderablePlotModel plotToAdd;
+					RenderablePlotModel plotToAdd;
 
-					if (graphModel is TODO.CartesianGraphModel cartesianGraph)
+					if (graphModel is CartesianGraphModel cartesianGraph)
 					{
 						// A new Cartesian plot is tied to the first horizontal axis and the first
 						// vertical axis. First throws if the graph lacks either orientation.
-						plotToAdd = TODO.CartesianPlotModel.Create(ElementCreateInfo.ForNew);
-						((TODO.CartesianPlotModel)plotToAdd).HorizontalScale = cartesianGraph.Axes.First(a => a.Orientation == SMOrientation.Horizontal);
-						((TODO.CartesianPlotModel)plotToAdd).VerticalScale = cartesianGraph.Axes.First(a => a.Orientation == SMOrientation.Vertical);
+						plotToAdd = CartesianPlotModel.Create(ElementCreateInfo.ForNew);
+						((CartesianPlotModel)plotToAdd).HorizontalScale = cartesianGraph.Axes.First(a => a.Orientation == SMOrientation.Horizontal);
+						((CartesianPlotModel)plotToAdd).VerticalScale = cartesianGraph.Axes.First(a => a.Orientation == SMOrientation.Vertical);
 					}
 					else
 					{
-						plotToAdd = TODO.PolarPlotModel.Create(ElementCreateInfo.ForNew);
+						plotToAdd = PolarPlotModel.Create(ElementCreateInfo.ForNew);
 					}
 
 					// The unique name is assigned before the plot joins the collection, so the
@@ -271,16 +271,16 @@ namespace NationalInstruments.Controls.Design
 					if (target is IPlot plot)
 					{
 						// This is a hand-coded matching of legend index to plot re-ordering. If this changes anywhere, it must be changed here.
-						TODO.PlotBaseModel plotToRemove = graphModel.Plots.ElementAt(plot.Index);
+						PlotBaseModel plotToRemove = graphModel.Plots.ElementAt(plot.Index);
 						// The legend item's Index is used directly as the position in the model's
 						// plot collection.
 						graphModel.Plots.RemoveAt(plot.Index);
 
 						// Plots[0] exists here because deletion is offered only while more than
 						// one plot exists.
-						graphModel.SelectedPlot = (TODO.RenderablePlotModel)graphModel.Plots[0];
+						graphModel.SelectedPlot = (RenderablePlotModel)graphModel.Plots[0];
 
-						if (graphModel is TODO.ICursorGraphModel graphWithCursorModel)
+						if (graphModel is ICursorGraphModel graphWithCursorModel)
 						{
 							foreach (var cursor in graphWithCursorModel.Cursors)
 							{
@@ -302,22 +302,22 @@ namespace NationalInstruments.Controls.Design
 		// or in response to user right-click changes on the left-pane Legend itself.
 		private void LegendHandleChangeDigitalPlots(NotifyCollectionChangedAction action, object target)
 		{
-			var digitalGraphModel = (TODO.DigitalGraphModel)LegendModel.Graph;
+			var digitalGraphModel = (DigitalGraphModel)LegendModel.Graph;
 			digitalGraphModel.TransactionManager.TransactTopLevel("Modifying plots", TransactionPurpose.User, () =>
 			{
 				if (action == NotifyCollectionChangedAction.Add)
 				{
-					var newSignalModel = TODO.DigitalSignalPlotModel.Create(ElementCreateInfo.ForNew);
+					var newSignalModel = DigitalSignalPlotModel.Create(ElementCreateInfo.ForNew);
 					DigitalPlot addTarget = target as DigitalPlot;
 					// Adding onto an existing digital plot appends a signal to it; adding anywhere
 					// else creates a new plot that holds just this one signal.
 					if (addTarget != null)
 					{
-						((TODO.DigitalPlotModel)digitalGraphModel.Plots[addTarget.Index]).Signals.Add(newSignalModel);
+						((DigitalPlotModel)digitalGraphModel.Plots[addTarget.Index]).Signals.Add(newSignalModel);
 					}
 					else
 					{
-						var newPlotModel = TODO.DigitalPlotModel.Create(ElementCreateInfo.ForNew);
+						var newPlotModel = DigitalPlotModel.Create(ElementCreateInfo.ForNew);
 						// The graph font is copied only when the new plot has no content font
 						// setting of its own.
 						if (newPlotModel.ContentFontSetting == null)
@@ -343,7 +343,7 @@ namespace NationalInstruments.Controls.Design
 						// then its own index within that plot.
 						DigitalSignalPlot signalPlotToRemove = (DigitalSignalPlot)target;
 						plotToRemove = signalPlotToRemove.PlotParent;
-						((TODO.DigitalPlotModel)digitalGraphModel.Plots[plotToRemove.Index]).Signals.RemoveAt(signalPlotToRemove.Index);
+						((DigitalPlotModel)digitalGraphModel.Plots[plotToRemove.Index]).Signals.RemoveAt(signalPlotToRemove.Index);
 					}
 				
 				}
@@ -408,14 +408,14 @@ namespace NationalInstruments.Controls.Design
 	{
 		private IRenderablePlot _plot = null;
 
-		public PlotRendererViewModel(TODO.PlotRendererModel model) : base(model)
+		public PlotRendererViewModel(PlotRendererModel model) : base(model)
 		{ }
 
-		public TODO.PlotRendererModel RendererModel
+		public PlotRendererModel RendererModel
 		{
 			get
 			{
-				return (TODO.PlotRendererModel)Model;
+				return (PlotRendererModel)Model;
 			}
 		}
 
