@@ -1,4 +1,4 @@
-using LS = NationalInstruments.Controls.Design.Resources.LocalizedStrings;
+using NationalInstruments.Controls.Design.Resources;
 
 namespace NationalInstruments.Controls.Design
 {
@@ -10,21 +10,21 @@ namespace NationalInstruments.Controls.Design
         /// <summary>
         /// The numeric minimum label.
         /// </summary>
-        public static readonly string NumericMinimumLabel = LS.NumericHeaders_MinLabel;
+        public static readonly string NumericMinimumLabel = LocalizedStrings.NumericHeaders_MinLabel;
 
         /// <summary>
         /// The numeric maximum label.
         /// </summary>
-        public static readonly string NumericMaximumLabel = LS.NumericHeaders_MaxLabel;
+        public static readonly string NumericMaximumLabel = LocalizedStrings.NumericHeaders_MaxLabel;
 
         /// <summary>
         /// The numeric interval label.
         /// </summary>
-        public static readonly string NumericIntervalLabel = LS.NumericIntervalLabel_Interval;
+        public static readonly string NumericIntervalLabel = LocalizedStrings.NumericIntervalLabel_Interval;
 
         /// <summary>
         /// The numeric default value label.
         /// </summary>
-        public static readonly string NumericDefaultValueLabel = LS.NumericDefaultValueLabel_Default;
+        public static readonly string NumericDefaultValueLabel = LocalizedStrings.NumericDefaultValueLabel_Default;
     }
 }

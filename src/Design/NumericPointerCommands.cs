@@ -6,7 +6,7 @@ using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Core;
 using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
-using LocalizedResources = NationalInstruments.Controls.Design.Resources.LocalizedStrings;
+using NationalInstruments.Controls.Design.Resources;
 
 namespace NationalInstruments.Controls.Design
 {
@@ -20,7 +20,7 @@ namespace NationalInstruments.Controls.Design
         /// </summary>
         public static readonly ICommandEx ShowTooltipCommand = new ShellSelectionRelayCommand(HandleShowTooltipCommand, HandleCanShowTooltipCommand)
         {
-            LabelTitle = LocalizedResources.NumericPointerCommands_ShowTooltipName,
+            LabelTitle = LocalizedStrings.NumericPointerCommands_ShowTooltipName,
             UniqueId = "NI.NumericPointer:ShowTooltip",
             UIType = "checkBox",
         };
