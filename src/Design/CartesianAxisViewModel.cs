@@ -98,7 +98,7 @@ namespace NationalInstruments.Controls.Design
                     // non-null.
                     var doubleAxis = new AxisDouble();
                     doubleAxis.Adjuster = RangeAdjuster.None;
-                    // For work item 32897, we need the scale divisions to be initialized in design view
+                    // We need the scale divisions to be initialized in design view
 					doubleAxis.MajorDivisions = new RangeLabeledDivisions();
 					doubleAxis.MinorDivisions = new RangeDivisions();
                     doubleAxis.MinorGridLines = new GridLines { Stroke = new SolidColorBrush(AxisModel.MinorGridLinesColor) };

@@ -386,8 +386,8 @@ namespace NationalInstruments.Controls.Design
                     }
                 }
 
-                // #1042131: After probe has succeeded removing tracer views, viewmodels will try to remove the views by itself.
-                // So we need to directly unhook the references between tracer viewmodels and tracer views for #1042131.
+                // After probe has succeeded removing tracer views, viewmodels will try to remove the views by itself.
+                // So we need to directly unhook the references between tracer viewmodels and tracer views.
                 var graphViewModelWithPlots = this as IGraphViewModelWithPlots;
                 if (componentViewModel is PlotBaseViewModel && graphViewModelWithPlots != null)
                 {
@@ -756,7 +756,7 @@ namespace NationalInstruments.Controls.Design
         {
             base.Removed();
 
-            // #1080046: There is a circular link created when the Plot or Cursor is created.
+            // There is a circular link created when the Plot or Cursor is created.
             // We need to unprepare the BoundView so that we will not create additional
             // model (and thus datasource) every time the element is loaded.
             this.BoundView = PlatformVisual.NullVisual;

@@ -347,7 +347,7 @@ namespace NationalInstruments.Controls.Design
             base.ComponentAdded(owner, newComponent, insertedAtIndex, transactionItem);
 
             // Leaving this comment out may cause reordering issues in the LVSelector again. The below is present
-            // to fix a reordering issue in the VI preview. See AR332439.
+            // to fix a reordering issue in the VI preview.
 
             // If this is a reordering instead of an undo, and if the LVSelector UI is not currently not externally
             // managed, we are reordering SelectorInfo objects. The actual change to the list is made by FP code, we

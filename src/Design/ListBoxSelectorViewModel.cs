@@ -216,7 +216,7 @@ namespace NationalInstruments.Controls.Design
             var stackPanel = VisualTreeWalker.FindVisualChild<VirtualizingStackPanel>(runtimeVisual);
             if (stackPanel != null)
             {
-                // 1072102 - find out which item is at the top of the virtualized stack panel and set the container grid index to that.
+                // Find out which item is at the top of the virtualized stack panel and set the container grid index to that.
                 var verticalOffset = (int)stackPanel.VerticalOffset;
                 var tabularView = VisualTreeWalker.FindVisualChild<TabularView>(ProxiedElement as FrameworkElement);
                 if (tabularView != null)
