@@ -117,7 +117,7 @@ namespace NationalInstruments.Controls.Design
                     // The label must fit in 0.85 of half the track. Example: a label 34 wide gives
                     // 2 * 34 / 0.85 = 80. The length never goes below 24.
                     double minLengthBasedOnComputedContentSize = 2 * unionSize.Width / _maxContentWidthToControlWidthRatioForHorizontalSwitch;
-                    newMinSize.Width = (float)Math.Max(24, minLengthBasedOnComputedContentSize);
+                    newMinSize.Width = (float)Math.Max(BooleanSwitchModel.SliderSwitchMinimumLength, minLengthBasedOnComputedContentSize);
                     newMinSize.Height = 8 + unionSize.Height;
                 }
                 else if (switchModel.Orientation == SMOrientation.Down)
@@ -125,12 +125,12 @@ namespace NationalInstruments.Controls.Design
                     // This is the vertical counterpart of the horizontal rule: the label height,
                     // not its width, sets the length.
                     double minLengthBasedOnComputedContentSize = 2 * unionSize.Height / _maxContentHeightToControlHeightRatioForVerticalSwitch;
-                    newMinSize.Height = (float)Math.Max(24, minLengthBasedOnComputedContentSize);
+                    newMinSize.Height = (float)Math.Max(BooleanSwitchModel.SliderSwitchMinimumLength, minLengthBasedOnComputedContentSize);
                     newMinSize.Width = 12 + unionSize.Width;
                     // Extra width is added when either label is visible.
                     if (switchModel.ContentVisibility == Visibility.Visible || switchModel.FalseContentVisibility == Visibility.Visible)
                     {
-                        newMinSize.Width += 5;
+                        newMinSize.Width += BooleanSwitchModel.VerticalSliderSwitchContentLeftMargin;
                     }
                 }
             }
@@ -214,16 +214,16 @@ namespace NationalInstruments.Controls.Design
         {
             bool contentElementHasSize = maximumContentElementSize.Width > 0;
             var minLengthBasedOnComputedContentSize = 2 * maximumContentElementSize.Height / _maxContentHeightToControlHeightRatioForVerticalSwitch;
-            double minHeight = Math.Max(24, minLengthBasedOnComputedContentSize);
-            double minWidth = 12 + maximumContentElementSize.Width;
+            double minHeight = Math.Max(BooleanSwitchModel.SliderSwitchMinimumLength, minLengthBasedOnComputedContentSize);
+            double minWidth = BooleanSwitchModel.VerticalSliderSwitchMinimumThickness + maximumContentElementSize.Width;
             if (contentElementHasSize)
             {
-                minWidth += 5;
+                minWidth += BooleanSwitchModel.VerticalSliderSwitchContentLeftMargin;
             }
             double updatedWidth = currentSwitchSize.Height - maximumContentElementSize.Height + maximumContentElementSize.Width;
             if (contentElementHasSize)
             {
-                updatedWidth += 5;
+                updatedWidth += BooleanSwitchModel.VerticalSliderSwitchContentLeftMargin;
             }
             double updatedHeight = Math.Max(currentSwitchSize.Width, minHeight);
             return new SizeWithMinimums(Math.Max(updatedWidth, minWidth), updatedHeight, minWidth, minHeight);
@@ -238,12 +238,12 @@ namespace NationalInstruments.Controls.Design
         private static SizeWithMinimums GetHorizontalOrientationResizeInformation(Size currentSwitchSize, Size maximumContentElementSize)
         {
             var minLengthBasedOnComputedContentSize = 2 * maximumContentElementSize.Width / _maxContentWidthToControlWidthRatioForHorizontalSwitch;
-            double minWidth = Math.Max(24, minLengthBasedOnComputedContentSize);
-            double minHeight = 8 + maximumContentElementSize.Height;
+            double minWidth = Math.Max(BooleanSwitchModel.SliderSwitchMinimumLength, minLengthBasedOnComputedContentSize);
+            double minHeight = BooleanSwitchModel.HorizontalSliderSwitchMinimumThickness + maximumContentElementSize.Height;
             double updatedWidth = currentSwitchSize.Width - maximumContentElementSize.Width;
             if (maximumContentElementSize.Width > 0)
             {
-                updatedWidth -= 5;
+                updatedWidth -= BooleanSwitchModel.VerticalSliderSwitchContentLeftMargin;
             }
             double updatedHeight = Math.Max(currentSwitchSize.Height, minWidth);
             return new SizeWithMinimums(updatedHeight, Math.Max(updatedWidth + maximumContentElementSize.Height, minHeight), minWidth, minHeight);
