@@ -376,7 +376,7 @@ namespace NationalInstruments.Controls.Design
 
             // Ensure the content presenter is actually updated before requesting the new size below.
             booleanButton.UpdateLayout();
-            GetContentElements(booleanButton, out var trueContentElement, out var falseContentElement);
+            GetContentElements(booleanButton, out var trueContentElement, out _);
 
             if (trueContentElement == null)
             {

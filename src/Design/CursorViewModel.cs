@@ -365,7 +365,6 @@ namespace NationalInstruments.Controls.Design
         /// <param name="newView">The newly initialized cursor view</param>
         protected void SetupNewView(LVMultiPlotCursor newView)
         {
-            Element model = this.Element;
             UpdateAllowablePlots();
         }
 

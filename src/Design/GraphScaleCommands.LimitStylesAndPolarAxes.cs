@@ -360,8 +360,6 @@ namespace NationalInstruments.Controls.Design
 
         private static bool CanSetMajorGridLinesColor(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
         {
-            var gridLines = selection.GetSelectedModels<AxisModel>();
-
             // Axes without major grid lines report the default colour from the grid-lines colour
             // metadata, so they match axes that still use that default.
             var color = selection.GetSelectedValue(
