@@ -157,7 +157,7 @@ namespace NationalInstruments.Controls.Design
 
             // Outside-in in-place editing needs to happen in design mode
             view.IsReadOnly = false;
-            return view as object;
+            return view;
         }
 
         /// <inheritdoc/>

@@ -683,7 +683,7 @@ namespace NationalInstruments.Controls.Design
                 (parameter, selection, host, site) =>
                 {
                     var images = GetSelectedButtonImages(selection);
-                    SMStretch? currentStretch = images.Select(image => image.Stretch).TryGetCommonValue(out var commonStretch) ? commonStretch : (SMStretch?)null;
+                    SMStretch? currentStretch = images.Select(image => image.Stretch).TryGetCommonValue(out var commonStretch) ? commonStretch : null;
                     CheckableCommandParameter.SetChecked(parameter, currentStretch == stretch);
                     return images.Any();
                 })

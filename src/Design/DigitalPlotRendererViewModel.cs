@@ -148,7 +148,7 @@ namespace NationalInstruments.Controls.Design
                 // already holds, rather than replacing it with this proxy.
                 Entry.ProxiedElement = RendererModel.IsGroup
                     ? Plot.GroupRenderer
-                    : Plot.SignalRenderer as object;
+                    : Plot.SignalRenderer;
             }
             else
             {

@@ -284,7 +284,7 @@ namespace NationalInstruments.Controls.Design
             var allGraphsHaveSameSuppressScaleLayout = selection.All(g => g.Model.Cast<SM.IGraphModelWithPlotAreaMargin>().SuppressScaleLayout == firstGraphSuppressScaleLayout);
 
             ((ICheckableCommandParameter)parameter).IsChecked = allGraphsHaveSameSuppressScaleLayout
-                                                                ? (bool?)!firstGraphSuppressScaleLayout
+                                                                ? !firstGraphSuppressScaleLayout
                                                                 : null;
             return true;
         }
@@ -654,7 +654,7 @@ namespace NationalInstruments.Controls.Design
         private static bool CanUseTimeStamp(ICommandParameter parameter, IEnumerable<IViewModel> selection, Composition.ICompositionHost host, DocumentEditSite site)
         {
             var value = selection.GetSelectedValue<SM.IGraphModelWithPreferIndexData, bool>(null, m => m.PreferIndexData);
-            ((ICheckableCommandParameter)parameter).IsChecked = value != null ? !value.GetValueOrDefault() : (bool?)null;
+            ((ICheckableCommandParameter)parameter).IsChecked = value != null ? !value.GetValueOrDefault() : null;
             return true;
         }
 

@@ -720,14 +720,14 @@ namespace NationalInstruments.Controls.Design
         private static DigitDisplayType? GetUniqueFormatIdentifier(IEnumerable<NumericValueFormatterModel> formats)
         {
             var types = formats.Select(format => format.DigitDisplayType).Distinct().Take(2).ToList();
-            return types.Count == 1 ? types[0] : (DigitDisplayType?)null;
+            return types.Count == 1 ? types[0] : null;
         }
 
         /// <summary>The digit count every format has; null when they differ or there are none.</summary>
         private static object GetUniqueDigits(IEnumerable<NumericValueFormatterModel> formats)
         {
             var digits = formats.Select(GetDigits).Distinct().Take(2).ToList();
-            return digits.Count == 1 ? (object)digits[0] : null;
+            return digits.Count == 1 ? digits[0] : null;
         }
 
         private static int GetDigits(NumericValueFormatterModel format) => format.Digits;

@@ -40,7 +40,7 @@ namespace NationalInstruments.Controls.Design
 				bool allFalse = selection.OfType<SliderViewModel>().All(vm => !((SliderModel)vm.Model).ShowThumbTooltip);
 				// Yields true when every slider shows the tooltip, false when none do, and null
 				// (the mixed checkbox state) when the selection disagrees.
-				bool? state = allTrue ? true : allFalse ? false : (bool?)null;
+				bool? state = allTrue ? true : allFalse ? false : null;
 				// The checked state is only pushed when the caller passes a checkable parameter.
 				if (parameter is CheckableCommandParameter)
 				{
