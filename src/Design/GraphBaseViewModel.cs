@@ -386,8 +386,8 @@ namespace NationalInstruments.Controls.Design
                     }
                 }
 
-                // #1042131: After probe has succeeded removing tracer views, viewmodels will try to remove the views by itself.
-                // So we need to directly unhook the references between tracer viewmodels and tracer views for #1042131.
+                // After probe has succeeded removing tracer views, viewmodels will try to remove the views by itself.
+                // So we need to directly unhook the references between tracer viewmodels and tracer views.
                 var graphViewModelWithPlots = this as IGraphViewModelWithPlots;
                 if (componentViewModel is PlotBaseViewModel && graphViewModelWithPlots != null)
                 {
@@ -756,7 +756,7 @@ namespace NationalInstruments.Controls.Design
         {
             base.Removed();
 
-            // #1080046: There is a circular link created when the Plot or Cursor is created.
+            // There is a circular link created when the Plot or Cursor is created.
             // We need to unprepare the BoundView so that we will not create additional
             // model (and thus datasource) every time the element is loaded.
             this.BoundView = PlatformVisual.NullVisual;
@@ -1301,26 +1301,26 @@ namespace NationalInstruments.Controls.Design
                 // IsRunTimeUpdate can tell these changes apart from edits.
                 IsRunTimeUpdate = true;
                 var interactiveGraph = (IInteractiveGraph)GraphBaseElement;
-                var horizontalAxises = interactiveGraph.AllScales.Where(s => s is CartesianScaleObserver && ((CartesianScaleObserver)s).ActualOrientation == Orientation.Horizontal).ToList();
+                var horizontalAxes = interactiveGraph.AllScales.Where(s => s is CartesianScaleObserver && ((CartesianScaleObserver)s).ActualOrientation == Orientation.Horizontal).ToList();
 
                 if (interactiveGraph != null)
                 {
                     // Vertical axes are zoomed only when at least one horizontal Cartesian axis
                     // exists.
-                    if (horizontalAxises.Any())
+                    if (horizontalAxes.Any())
                     {
-                        var verticalAxises = interactiveGraph.AllScales
+                        var verticalAxes = interactiveGraph.AllScales
                             .Where(s => s is CartesianScaleObserver && ((CartesianScaleObserver)s).ActualOrientation == Orientation.Vertical);
-                        foreach (var horizonalAxis in horizontalAxises)
+                        foreach (var horizontalAxis in horizontalAxes)
                         {
-                            RangeAdjuster adjuster = ((ICartesianAxis)horizonalAxis.Value).Adjuster;
+                            RangeAdjuster adjuster = ((ICartesianAxis)horizontalAxis.Value).Adjuster;
                             if (AllowAutoScaleOnRunFinished(adjuster))
                             {
-                                interactiveGraph.ZoomToFit(horizonalAxis, adjuster);
+                                interactiveGraph.ZoomToFit(horizontalAxis, adjuster);
                             }
                         }
 
-                        foreach (var verticalAxis in verticalAxises)
+                        foreach (var verticalAxis in verticalAxes)
                         {
                             RangeAdjuster adjuster = ((ICartesianAxis)verticalAxis.Value).Adjuster;
                             if (AllowAutoScaleOnRunFinished(adjuster))

@@ -347,7 +347,7 @@ namespace NationalInstruments.Controls.Design
             base.ComponentAdded(owner, newComponent, insertedAtIndex, transactionItem);
 
             // Leaving this comment out may cause reordering issues in the LVSelector again. The below is present
-            // to fix a reordering issue in the VI preview. See AR332439.
+            // to fix a reordering issue in the VI preview.
 
             // If this is a reordering instead of an undo, and if the LVSelector UI is not currently not externally
             // managed, we are reordering SelectorInfo objects. The actual change to the list is made by FP code, we
@@ -467,9 +467,9 @@ namespace NationalInstruments.Controls.Design
                 throw new InvalidOperationException("Mismatch between child view and view model lists.");
             }
 
-            foreach (var z in EnumerableHelper.Zip(childViewModels, SelectorElement.SelectorInfoItemsSource))
+            foreach (var pair in EnumerableHelper.Zip(childViewModels, SelectorElement.SelectorInfoItemsSource))
             {
-                var vm = z.Key;
+                var vm = pair.Key;
                 // An entry that is already externally managed is reused. Any other entry is
                 // replaced by an externally managed one before binding.
                 if (vm.Entry == null || !vm.Entry.IsExternallyManaged)
@@ -477,7 +477,7 @@ namespace NationalInstruments.Controls.Design
                     ViewEntry newEntry = new ViewEntry(isExternallyManaged:true);
                     vm.Entry = newEntry;
                 }
-                vm.Entry.BindToView(z.Value, z.Value);
+                vm.Entry.BindToView(pair.Value, pair.Value);
             }
         }
 
