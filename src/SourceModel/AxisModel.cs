@@ -184,7 +184,7 @@ namespace NationalInstruments.Controls.SourceModel
                 // elements are then added to the same element.
                 base.GenerateAdditionalData(model, uiElement, context);
                 // The model must be an AxisModel, or this cast throws.
-                AxisModel casModel = (AxisModel)model;
+                AxisModel axisModel = (AxisModel)model;
 
 
                 // Generate minor division information
@@ -192,9 +192,9 @@ namespace NationalInstruments.Controls.SourceModel
 
                 // Minor ticks take their brush from ScaleColor, not from a separate minor tick
                 // color. Their visibility is converted to a WPF Visibility.
-                var minorDivisionVisibility = casModel.MinorTickVisibility.ToVisibility();
+                var minorDivisionVisibility = axisModel.MinorTickVisibility.ToVisibility();
                 minorDivisionXaml.AttributePropertyValues.Add(new NameWithNamespace("TickVisibility", string.Empty), minorDivisionVisibility);
-                minorDivisionXaml.AttributePropertyValues.Add(new NameWithNamespace("TickBrush", string.Empty), (System.Windows.Media.Color)casModel.ScaleColor);
+                minorDivisionXaml.AttributePropertyValues.Add(new NameWithNamespace("TickBrush", string.Empty), (System.Windows.Media.Color)axisModel.ScaleColor);
 
                 // RangeDivisions is created in the NI presentation namespace, but the
                 // MinorDivisions property element uses the axis element's own namespace.
@@ -205,7 +205,7 @@ namespace NationalInstruments.Controls.SourceModel
                 var minorGridLinesXaml = new TypelessXamlElement(new NameWithNamespace("GridLines", uiElement.ParsedType.Namespace));
                 // MinorGridLinesColor defaults to Transparent, so minor grid lines do not show
                 // until a color is set.
-                minorGridLinesXaml.AttributePropertyValues.Add(new NameWithNamespace("Stroke", string.Empty), (System.Windows.Media.Color)casModel.MinorGridLinesColor);
+                minorGridLinesXaml.AttributePropertyValues.Add(new NameWithNamespace("Stroke", string.Empty), (System.Windows.Media.Color)axisModel.MinorGridLinesColor);
                 // Both minor elements are added for every axis, whatever their values.
                 uiElement.ElementPropertyValues.Add(new NameWithNamespace("MinorGridLines", uiElement.ParsedType.Namespace), minorGridLinesXaml);
             }
