@@ -807,11 +807,11 @@ namespace NationalInstruments.Controls.SourceModel
                     dataType = DataType;
                 }
 
-                NIType aitSelectedType = dependencyProvider.AdaptTypeFromInstanceData(dataType, InstanceData);
+                NIType adaptedType = dependencyProvider.AdaptTypeFromInstanceData(dataType, InstanceData);
 
                 // This assignment always goes through the DataType setter. It rebinds InstanceData
                 // and raises TypeChanged even when the derived type equals the current one.
-                DataType = aitSelectedType;
+                DataType = adaptedType;
             }
         }
 
@@ -875,13 +875,13 @@ namespace NationalInstruments.Controls.SourceModel
             //  correctly. So, do a double check here.
             if(_defaultValueObserver == null || !_defaultValueObserver.IsAttached())
             {
-                IDefaultValueProvider dvp = this.GetDefaultValueProvider();
-                if(State == ElementState.Default && dvp != null)
+                IDefaultValueProvider defaultValueProvider = this.GetDefaultValueProvider();
+                if(State == ElementState.Default && defaultValueProvider != null)
                 {
-                    _defaultValueObserver = new DefaultValueObserver(this, dvp);
-                    dvp.RegisterForDefaultValueChanges(_defaultValueObserver);
+                    _defaultValueObserver = new DefaultValueObserver(this, defaultValueProvider);
+                    defaultValueProvider.RegisterForDefaultValueChanges(_defaultValueObserver);
                 }
-                else if(dvp == null && TransactionManager != null)
+                else if(defaultValueProvider == null && TransactionManager != null)
                 {
                     _defaultValueObserver = new DefaultValueObserver(this, null);
                     this.AddObserver(_defaultValueObserver);
