@@ -592,9 +592,9 @@ namespace NationalInstruments.Controls.SourceModel
 
         private Func<IElementCreateInfo, VisualModel> GetElementFactoryMethodForType(Type type)
         {
-            var desciptor = GetDataGridColumnType(type);
+            var descriptor = GetDataGridColumnType(type);
             // Null when the type is not in the list for the current panel kind.
-            return desciptor?.ElementFactoryMethod;
+            return descriptor?.ElementFactoryMethod;
         }
 
         protected override IList<IDiagramEvent> SetupDiagramEvents()
@@ -688,11 +688,11 @@ namespace NationalInstruments.Controls.SourceModel
             {
                 base.GenerateAdditionalNativeProxyData(model, proxyElement, context);
 
-                if (model is LVDataGridModel modell)
+                if (model is LVDataGridModel dataGridModel)
                 {
                     // RepresentationType returns DataGridType, so the proxy descriptors follow the
                     // grid's current type.
-                    var nType = modell.RepresentationType;
+                    var nType = dataGridModel.RepresentationType;
                     ProxyPropertyTypeDescriptorHelper.GenerateProxyPropertyTypeDescriptorsOfValueProperty(proxyElement, context, nType);
 
                     ProxyPropertyTypeDescriptorHelper.GenerateProxyPropertyTypeDescriptors(
@@ -798,12 +798,12 @@ namespace NationalInstruments.Controls.SourceModel
             public override void GenerateAdditionalData(UIModel model, TypelessXamlElement uiElement, XamlGenerationContext context)
             {
                 base.GenerateAdditionalData(model, uiElement, context);
-                if (model is LVDataGridModel modell)
+                if (model is LVDataGridModel dataGridModel)
                 {
                     // Written from the model's IsReadOnly, in place of the attribute that
                     // VisitProperty skipped.
-                    uiElement.AttributePropertyValues.Add("IsReadOnly", modell.IsReadOnly);
-                    var dataGridTypeDescriber = modell.GetPropertyTypeDescriber();
+                    uiElement.AttributePropertyValues.Add("IsReadOnly", dataGridModel.IsReadOnly);
+                    var dataGridTypeDescriber = dataGridModel.GetPropertyTypeDescriber();
                     var nType = dataGridTypeDescriber.GetNITypeOfProperty(string.Empty, LVDataGridModel.ValueName);
                     ProxyPropertyTypeDescriptorHelper.GenerateProxyPropertyTypeDescriptorsOfValueProperty(uiElement, context, nType);
 
