@@ -179,10 +179,10 @@ namespace NationalInstruments.Controls.SourceModel
             // The constructor is protected, so the XML parser creates instances through this
             // factory. Its element name and namespace match XmlElementName, so a saved plot is
             // read back here.
-            var rt = new DigitalPlotModel();
-            rt.Initialize(info);
+            var model = new DigitalPlotModel();
+            model.Initialize(info);
 
-            return rt;
+            return model;
         }
         #endregion Serialization
 
