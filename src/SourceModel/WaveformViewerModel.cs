@@ -398,9 +398,9 @@ namespace NationalInstruments.Controls.SourceModel
                 // the IsReadOnly check.
                 if (propertySymbol.Name == WaveformDataTypeName)
                 {
-                    var wvfrModel = model as WaveformViewerModel;
+                    var waveformViewerModel = model as WaveformViewerModel;
                     TypelessXamlElement template = WaveformViewerViewModel.GetDataTemplateXaml(
-                      wvfrModel, wvfrModel.WaveformDataType, (context.Hints == XamlGeneratingHints.AsControlDesign));
+                      waveformViewerModel, waveformViewerModel.WaveformDataType, (context.Hints == XamlGeneratingHints.AsControlDesign));
                     uiElement.ElementPropertyValues.Add(new NameWithNamespace("WaveformViewer.ArrayElementTemplate", uiElement.ParsedType.Namespace), template);
                 }
                 // On the design surface, a read-only control is written as not read-only so it
