@@ -264,8 +264,8 @@ namespace NationalInstruments.Controls.SourceModel
             }
 
             var inputKind = formatter.Kind;
-            var tsMod = ValueFormatterConverter.TimeStampFormatterPrefixModifier;
-            var isAbsoluteTime = inputKind.Contains(tsMod);
+            var timeStampModifier = ValueFormatterConverter.TimeStampFormatterPrefixModifier;
+            var isAbsoluteTime = inputKind.Contains(timeStampModifier);
 
             // determine if the format is one that we need to change
             if (!(isAbsoluteTime || inputKind.OrdinalStartsWith(ValueFormatterConverter.LVRelativeTimeFormatterPrefix, true)
@@ -289,13 +289,13 @@ namespace NationalInstruments.Controls.SourceModel
                 // The appended text is the time stamp modifier without its final character, while
                 // the other branch replaces each whole occurrence of the modifier with ":". Keep
                 // both branches in step if the modifier's form changes.
-                outputKind = string.Concat(inputKind, tsMod.GetSubstringOrSpan(0, tsMod.Length - 1));
+                outputKind = string.Concat(inputKind, timeStampModifier.GetSubstringOrSpan(0, timeStampModifier.Length - 1));
             }
             else
             {
                 // The ordinal Replace removes every occurrence of the modifier, not only the
                 // first.
-                outputKind = inputKind.Replace(tsMod, ":", StringComparison.Ordinal);
+                outputKind = inputKind.Replace(timeStampModifier, ":", StringComparison.Ordinal);
             }
 
             return formatter.WithKind(outputKind);
@@ -338,10 +338,10 @@ namespace NationalInstruments.Controls.SourceModel
                     case LabelPresenterName:
                         // The key uses the namespace of the element's own parsed type, so it
                         // matches a LabelPresenter child already on that element.
-                        var labelPresenterNn = new NameWithNamespace(LabelPresenterElementPropertyName, uiElement.ParsedType.Namespace);
+                        var labelPresenterElementName = new NameWithNamespace(LabelPresenterElementPropertyName, uiElement.ParsedType.Namespace);
 
                         // AngularRangeLabeledDivisions.LabelPresenter always exists
-                        if (uiElement.ElementPropertyValues.ContainsKey(labelPresenterNn) || ControlType == typeof(AngularRangeLabeledDivisions))
+                        if (uiElement.ElementPropertyValues.ContainsKey(labelPresenterElementName) || ControlType == typeof(AngularRangeLabeledDivisions))
                         {
                             break;
                         }
@@ -365,7 +365,7 @@ namespace NationalInstruments.Controls.SourceModel
                             // Update value if the user is still using the old useTimeStamp property.
                             UpdateUseTimeStampIfNecessary(value, ownerContainer.Owner as IGraphModelWithPreferIndexData);
 
-                            uiElement.ElementPropertyValues.Add(labelPresenterNn, value);
+                            uiElement.ElementPropertyValues.Add(labelPresenterElementName, value);
                         }
 
                         // We only apply Padding to a vertical CartesianAxis or to a ColorScale.
@@ -406,8 +406,8 @@ namespace NationalInstruments.Controls.SourceModel
 
                         // Mode, tick visibility and label visibility become plain attributes under
                         // their default names, carrying the current value unchanged.
-                        var nn = this.DefaultAttributeName(propertySymbol);
-                        uiElement.AttributePropertyValues.Add(nn, propertyValue.CurrentValue);
+                        var attributeName = this.DefaultAttributeName(propertySymbol);
+                        uiElement.AttributePropertyValues.Add(attributeName, propertyValue.CurrentValue);
                         return;
                     default:
                         base.VisitProperty(model, propertySymbol, propertyValue, uiElement, context);
