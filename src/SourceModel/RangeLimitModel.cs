@@ -460,8 +460,8 @@ namespace NationalInstruments.Controls.SourceModel
                                        ? "VerticalAxis"
                                        : "HorizontalAxis";
 
-                var nn = new NameWithNamespace(propertyName, string.Empty);
-                uiElement.AttributePropertyValues.Add(nn, staticResource);
+                var attributeName = new NameWithNamespace(propertyName, string.Empty);
+                uiElement.AttributePropertyValues.Add(attributeName, staticResource);
 
                 // The annotation's arrow and label are always collapsed.
                 uiElement.AttributePropertyValues.Add(
