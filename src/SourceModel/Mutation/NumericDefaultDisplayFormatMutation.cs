@@ -23,16 +23,16 @@ namespace NationalInstruments.Controls.SourceModel.Mutation
             // disturbed.
             foreach (XElement descendant in rootElement.Descendants(XName.Get("NumericText", NumericDefaultDisplayFormatMutation.ParsableNamespaceName)))
             {
-                var xAttribute = descendant.Attribute(XName.Get("ValueFormatter"));
-                var xAttribute2 = descendant.Attribute(XName.Get("RadixBase"));
-                var xAttribute3 = descendant.Attribute(XName.Get("RadixVisibility"));
+                var valueFormatterAttribute = descendant.Attribute(XName.Get("ValueFormatter"));
+                var radixBaseAttribute = descendant.Attribute(XName.Get("RadixBase"));
+                var radixVisibilityAttribute = descendant.Attribute(XName.Get("RadixVisibility"));
 
-                var xAttribute2Value = xAttribute2?.Value;
-                var xAttributeValue = xAttribute?.Value;
-                var xAttribute3Value = xAttribute3?.Value;
+                var radixBaseAttributeValue = radixBaseAttribute?.Value;
+                var valueFormatterAttributeValue = valueFormatterAttribute?.Value;
+                var radixVisibilityAttributeValue = radixVisibilityAttribute?.Value;
 
                 // we wish to set the format to Decimal, Uppercase, Signed only if RadixVersion is set to Decimal and prior to this mutation wasn't set and the value is not None, Radix Visibility in this case would be collapse, otherwise if it's none we can leave the value format as is so we just remove radix base
-                if (xAttribute2Value != null && xAttribute2Value.Equals("[RadixBase]Decimal") && xAttributeValue != null && xAttributeValue.StartsWith("[string]LV"))
+                if (radixBaseAttributeValue != null && radixBaseAttributeValue.Equals("[RadixBase]Decimal") && valueFormatterAttributeValue != null && valueFormatterAttributeValue.StartsWith("[string]LV"))
                 {
                     // Any match counts as a change, even when the only edit is removing RadixBase
                     // below.
@@ -40,14 +40,14 @@ namespace NationalInstruments.Controls.SourceModel.Mutation
                     
                     // A missing RadixVisibility is handled the same way as one that is not
                     // Visible.
-                    if (xAttribute3Value == null || !xAttribute3Value.Equals("[SMVisibility]Visible"))
+                    if (radixVisibilityAttributeValue == null || !radixVisibilityAttributeValue.Equals("[SMVisibility]Visible"))
                     {
-                        xAttribute2.Remove();
+                        radixBaseAttribute.Remove();
                         continue;
                     }
                                         
                     // In this branch RadixBase is kept and only the formatter text is replaced.
-                    xAttribute.Value = "[string]Decimal, Uppercase, Signed";
+                    valueFormatterAttribute.Value = "[string]Decimal, Uppercase, Signed";
                 }
             }
 

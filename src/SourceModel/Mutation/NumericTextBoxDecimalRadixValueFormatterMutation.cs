@@ -18,22 +18,22 @@ namespace NationalInstruments.Controls.SourceModel.Mutation
 
             foreach (XElement descendant in rootElement.Descendants(XName.Get("NumericText", NumericTextBoxDecimalRadixValueFormatterMutation.ParsableNamespaceName)))
             {
-                var xAttribute = descendant.Attribute(XName.Get("RadixBase"));
-                var xAttribute2 = descendant.Attribute(XName.Get("ValueFormatter"));
+                var radixBaseAttribute = descendant.Attribute(XName.Get("RadixBase"));
+                var valueFormatterAttribute = descendant.Attribute(XName.Get("ValueFormatter"));
 
                 // Both RadixBase and ValueFormatter must be present, otherwise the element is left
                 // alone.
-                if (xAttribute == null || xAttribute2 == null)
+                if (radixBaseAttribute == null || valueFormatterAttribute == null)
                 {
                     continue;
                 }
 
-                var xAttribute3 = descendant.Attribute(XName.Get("RadixVisibility"));
+                var radixVisibilityAttribute = descendant.Attribute(XName.Get("RadixVisibility"));
                 // A missing RadixVisibility counts as collapsed. All three tests below are
                 // substring matches, not exact comparisons.
-                bool radixVisibilityIsCollapsed = xAttribute3 == null || xAttribute3.Value.Contains("Collapsed");
-                bool radixBaseValueContainsDecimal = xAttribute.Value.Contains("Decimal");
-                var valueFormatter = xAttribute2.Value;
+                bool radixVisibilityIsCollapsed = radixVisibilityAttribute == null || radixVisibilityAttribute.Value.Contains("Collapsed");
+                bool radixBaseValueContainsDecimal = radixBaseAttribute.Value.Contains("Decimal");
+                var valueFormatter = valueFormatterAttribute.Value;
                 bool valueFormatterContainsSigned = valueFormatter.Contains(", Signed");
                 if (radixVisibilityIsCollapsed && radixBaseValueContainsDecimal && valueFormatterContainsSigned)
                 {
@@ -41,7 +41,7 @@ namespace NationalInstruments.Controls.SourceModel.Mutation
                     // Every occurrence of ", Signed" is removed. Example: "[string]Decimal,
                     // Uppercase, Signed" becomes "[string]Decimal, Uppercase".
                     string newValueFormatter = valueFormatter.Replace(", Signed", string.Empty);
-                    xAttribute2.Value = newValueFormatter;
+                    valueFormatterAttribute.Value = newValueFormatter;
                 }
             }
             return result;
