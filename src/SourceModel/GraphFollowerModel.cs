@@ -273,8 +273,8 @@ namespace NationalInstruments.Controls.SourceModel
                     uiElement.AttributePropertyValues.Add(graphAttribute, GetGraphPropertyBinding(graphModel, _graphPropertyBindingPath, context));
 
                     // Bind IsEnabled with graph.IsEnabled because we aren't a subclass of FrameworkElement and don't have an Enabled property
-                    var isEnabled = new NameWithNamespace("IsEnabled", string.Empty);
-                    uiElement.AttributePropertyValues.Add(isEnabled, GetGraphPropertyBinding(graphModel, "IsEnabled", context));
+                    var isEnabledName = new NameWithNamespace("IsEnabled", string.Empty);
+                    uiElement.AttributePropertyValues.Add(isEnabledName, GetGraphPropertyBinding(graphModel, "IsEnabled", context));
                 }
                 else
                 {
