@@ -1503,12 +1503,12 @@ namespace NationalInstruments.Controls.SourceModel
                 // Visible major with Collapsed minor gives "major", and Collapsed/Collapsed gives
                 // "none". Any other pairing, such as Collapsed major with Visible minor or any
                 // Hidden value, leaves the string empty.
-                string HiddenTickVisibility = string.Empty;
-                if (model.MajorTickVisibility == SMVisibility.Visible && model.MinorTickVisibility == SMVisibility.Visible) { HiddenTickVisibility = "minor".SerializeString(); }
-                if (model.MajorTickVisibility == SMVisibility.Visible && model.MinorTickVisibility == SMVisibility.Collapsed) { HiddenTickVisibility = "major".SerializeString(); }
-                if (model.MajorTickVisibility == SMVisibility.Collapsed && model.MinorTickVisibility == SMVisibility.Collapsed) { HiddenTickVisibility = "none".SerializeString(); }
+                string ticksVisibility = string.Empty;
+                if (model.MajorTickVisibility == SMVisibility.Visible && model.MinorTickVisibility == SMVisibility.Visible) { ticksVisibility = "minor".SerializeString(); }
+                if (model.MajorTickVisibility == SMVisibility.Visible && model.MinorTickVisibility == SMVisibility.Collapsed) { ticksVisibility = "major".SerializeString(); }
+                if (model.MajorTickVisibility == SMVisibility.Collapsed && model.MinorTickVisibility == SMVisibility.Collapsed) { ticksVisibility = "none".SerializeString(); }
                 // The string is passed to AddHtmlAttribute as a System.Json JsonValue.
-                uiElement.AddHtmlAttribute("ticks-visibility", (System.Json.JsonValue)HiddenTickVisibility);
+                uiElement.AddHtmlAttribute("ticks-visibility", (System.Json.JsonValue)ticksVisibility);
             }
 
             /// <summary>
@@ -1519,14 +1519,14 @@ namespace NationalInstruments.Controls.SourceModel
             /// <param name="context">The HtmlGenerationContext</param>
             private void SerializeLabelsVisibility(NumericPointerModel model, TypelessHtmlElement uiElement, IHtmlGenerationContext context)
             {
-                string HiddenLabelVisibility = string.Empty;
+                string labelsVisibility = string.Empty;
                 // Collapsed labels give "none". Visible labels with Auto major divisions give
                 // "all". Everything else, including Hidden labels or a non-Auto mode, gives
                 // "endPoints".
-                if (model.RangeLabelsVisibility == SMVisibility.Collapsed) { HiddenLabelVisibility = "none".SerializeString(); }
-                else if (model.RangeLabelsVisibility == SMVisibility.Visible && model.MajorRangeDivisionsMode == RangeDivisionsMode.Auto) { HiddenLabelVisibility = "all".SerializeString(); }
-                else { HiddenLabelVisibility = "endPoints".SerializeString(); }
-                uiElement.AddHtmlAttribute("labels-visibility", (System.Json.JsonValue)HiddenLabelVisibility);
+                if (model.RangeLabelsVisibility == SMVisibility.Collapsed) { labelsVisibility = "none".SerializeString(); }
+                else if (model.RangeLabelsVisibility == SMVisibility.Visible && model.MajorRangeDivisionsMode == RangeDivisionsMode.Auto) { labelsVisibility = "all".SerializeString(); }
+                else { labelsVisibility = "endPoints".SerializeString(); }
+                uiElement.AddHtmlAttribute("labels-visibility", (System.Json.JsonValue)labelsVisibility);
             }
         }
     }
