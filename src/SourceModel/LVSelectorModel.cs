@@ -787,7 +787,7 @@ namespace NationalInstruments.Controls.SourceModel
             /// </summary>
             /// <param name="model">UIModel instance to which additional data will be generated</param>
             /// <param name="uiElement">UI Element to have additional data generated on</param>
-            /// <param name="context">XamalGenerationContext for the specific UIModel instance</param>
+            /// <param name="context">XamlGenerationContext for the specific UIModel instance</param>
             public override void GenerateAdditionalData(UIModel model, TypelessXamlElement uiElement, XamlGenerationContext context)
             {
                 base.GenerateAdditionalData(model, uiElement, context);

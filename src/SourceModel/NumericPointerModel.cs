@@ -116,7 +116,7 @@ namespace NationalInstruments.Controls.SourceModel
         public static readonly PropertySymbol ScaleLabelSymbol = UIModel.ExposePropertySymbol<NumericPointerModel>(ScaleLabelName, string.Empty);
 
         /// <summary>
-        /// Identifies the ScaleLabelVisibilty symbol. 
+        /// Identifies the ScaleLabelVisibility symbol. 
         /// </summary>
         public static readonly PropertySymbol ScaleLabelVisibilitySymbol = UIModel.ExposePropertySymbol<NumericPointerModel>(ScaleLabelVisibilityName, SMVisibility.Visible);
 
@@ -209,7 +209,7 @@ namespace NationalInstruments.Controls.SourceModel
                     EnumObjectPropertySerializer.StaticInstance);
 
         /// <summary>
-        /// Identifies the RangeLabelsVisibilty symbol. 
+        /// Identifies the RangeLabelsVisibility symbol. 
         /// </summary>
         public static readonly PropertySymbol RangeLabelsVisibilitySymbol = UIModel.ExposePropertySymbol<NumericPointerModel>(RangeLabelsVisibilityName, SMVisibility.Visible);
 
