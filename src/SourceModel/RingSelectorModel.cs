@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Xml.Linq;
 using NationalInstruments.Controls.Converters;
+using NationalInstruments.Controls.DataTypes;
 using NationalInstruments.Controls.Design;
 using NationalInstruments.Controls.Design.Resources;
 using NationalInstruments.Controls.Runtime;
@@ -14,7 +15,6 @@ using NationalInstruments.PanelCommon.DataTypes;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
-using PropertyTypeDescriber = NationalInstruments.Controls.DataTypes.RingBoundPropertyTypeDescriber;
 using PropertyTypeModerator = NationalInstruments.PanelCommon.SourceModel.PropertyTypeModerator;
 
 namespace NationalInstruments.Controls.SourceModel
@@ -179,7 +179,7 @@ namespace NationalInstruments.Controls.SourceModel
             {
                 // Passes this model together with a factory that wraps each data type in a
                 // RingBoundPropertyTypeDescriber.
-                return new QueryResult<T>(new PropertyTypeDescriberProvider(this, (dataType) => new PropertyTypeDescriber(dataType)) as T);
+                return new QueryResult<T>(new PropertyTypeDescriberProvider(this, (dataType) => new RingBoundPropertyTypeDescriber(dataType)) as T);
             }
 
             return base.QueryService<T>();
