@@ -37,7 +37,7 @@ namespace NationalInstruments.Controls.SourceModel
         /// The source model property symbol for Maximum.
         /// </summary>
         [SuppressMessage("StyleCop.CSharp.MaintainabilityRules", "SA1401:FieldsMustBePrivate", Justification = "These are immutable and public for good reason")]
-        public static readonly PropertySymbol MaximumSymbol = ExposePropertySymbol<RingSelectorModel>(MaximumName, (ushort)65535);
+        public static readonly PropertySymbol MaximumSymbol = ExposePropertySymbol<RingSelectorModel>(MaximumName, ushort.MaxValue);
 
         /// <summary>
         /// The source model property symbol for Minimum.
@@ -244,7 +244,7 @@ namespace NationalInstruments.Controls.SourceModel
                         // The defaults are the ushort values 0 and 65535, the full UInt16 range,
                         // whatever ValueType is. They match the defaults given to MinimumSymbol
                         // and MaximumSymbol.
-                        return (ushort)65535;
+                        return ushort.MaxValue;
                     }
 
                 case MinimumName:
