@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using NationalInstruments.CommonModel;
+using NationalInstruments.Controls.Design.Resources;
 using NationalInstruments.Core;
 using NationalInstruments.Dfir;
 using NationalInstruments.DynamicProperties;
@@ -10,7 +11,6 @@ using NationalInstruments.MocCommon;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
-using SR = NationalInstruments.Controls.Design.Resources.LocalizedStrings;
 
 namespace NationalInstruments.Controls.SourceModel
 {
@@ -277,11 +277,11 @@ namespace NationalInstruments.Controls.SourceModel
                 // images use the default part behaviors.
                 return new[]
                 {
-                    new PartInformation(CommonRenderProperties.BackgroundImageProperty, SR.CommonRenderProperties_BackgroundImageName),
+                    new PartInformation(CommonRenderProperties.BackgroundImageProperty, LocalizedStrings.CommonRenderProperties_BackgroundImageName),
                     new PartInformation(CommonRenderProperties.ContentPlaceholderImageProperty,
-                        SR.CommonRenderProperties_ContentPlaceholderImageName,
+                        LocalizedStrings.CommonRenderProperties_ContentPlaceholderImageName,
                         PartBehaviors.Hitable | PartBehaviors.DefinesMargin ),
-                    new PartInformation(PictureControlRenderProperties.TransparentCenterImageProperty, SR.PictureRenderProperties_TransparentCenterImageName)
+                    new PartInformation(PictureControlRenderProperties.TransparentCenterImageProperty, LocalizedStrings.PictureRenderProperties_TransparentCenterImageName)
                 };
             }
         }
