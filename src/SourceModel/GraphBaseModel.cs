@@ -307,7 +307,7 @@ namespace NationalInstruments.Controls.SourceModel
         /// <summary>
         /// QueryService on a GraphBaseModel causes the searchable service
         /// to remove the child elements so that in expression editors they
-        /// don't get mistaken for real properties. (CAR # 342011)
+        /// don't get mistaken for real properties.
         /// </summary>
         public override QueryResult<T> QueryService<T>()
         {

@@ -101,7 +101,7 @@ namespace NationalInstruments.Controls.SourceModel
         
         /// <summary>
 		/// This is overridden such that the <see cref="PlotModel"/> cannot be deleted by the user.
-        /// This restriction has been applied as per cR 387081 as there is a dependency between the plot and renderer models
+        /// This restriction has been applied as there is a dependency between the plot and renderer models
         /// </summary>
         public override bool CanDelete
         {
