@@ -658,7 +658,7 @@ namespace NationalInstruments.Controls.SourceModel
             [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "4", Justification = "Code in if clause checks for null")]
             public override void VisitComponent(UIModel model, UIModel component, TypelessXamlElement uiElement, XamlGenerationContext context)
             {
-                if (component is CartesianAxisModel axis)
+                if (component is CartesianAxisModel)
                 {
                     var axisElem = XamlGenerationHelper.GenerateXamlForModel(component, context);
                     // Each axis is emitted once as a keyed local resource. The Axes property holds
@@ -677,7 +677,7 @@ namespace NationalInstruments.Controls.SourceModel
                     if (!uiElement.ElementPropertyValues.ContainsKey(name))
                         uiElement.ElementPropertyValues.Add(name, _axes);
                 }
-                else if (component is CartesianPlotModel plot)
+                else if (component is CartesianPlotModel)
                 {
                     var plotElem = XamlGenerationHelper.GenerateXamlForModel(component, context);
                     uiElement.AddSimpleComponent(plotElem, "Plots", _plots);
