@@ -121,7 +121,7 @@ namespace NationalInstruments.Controls.SourceModel
 
             if (valueType.IsInt32())
             {
-                return (int)0;
+                return 0;
             }
 
             if (valueType.IsInt64())
@@ -474,7 +474,7 @@ namespace NationalInstruments.Controls.SourceModel
             }
             if (valueType.IsInt32())
             {
-                return (int)0;
+                return 0;
             }
             if (valueType.IsInt64())
             {
@@ -555,7 +555,7 @@ namespace NationalInstruments.Controls.SourceModel
             }
             if (valueType.IsInt32())
             {
-                return (int)10;
+                return 10;
             }
             if (valueType.IsInt64())
             {
@@ -636,7 +636,7 @@ namespace NationalInstruments.Controls.SourceModel
             }
             if (valueType.IsInt32())
             {
-                return (int)1;
+                return 1;
             }
             if (valueType.IsInt64())
             {

@@ -141,7 +141,7 @@ namespace NationalInstruments.Controls.SourceModel.Mutation
                     }
 
                     builder.Append((char)val);
-                    if (val == (int)'\\')
+                    if (val == '\\')
                     {
                         val = reader.Read();
                         if (val != -1)
@@ -186,15 +186,15 @@ namespace NationalInstruments.Controls.SourceModel.Mutation
                         // character is kept without its backslash, so "a\,b" in quotes gives a,b.
                         val = reader.Read();
 
-                        if (val == (int)'t')
+                        if (val == 't')
                         {
                             val = 9; // Horizontal tab
                         }
-                        else if (val == (int)'r')
+                        else if (val == 'r')
                         {
                             val = 13; // Carriage return
                         }
-                        else if (val == (int)'n')
+                        else if (val == 'n')
                         {
                             val = 10; // Line feed
                         }
