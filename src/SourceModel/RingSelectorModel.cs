@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Xml.Linq;
 using NationalInstruments.Controls.Converters;
+using NationalInstruments.Controls.DataTypes;
 using NationalInstruments.Controls.Design;
 using NationalInstruments.Controls.Design.Resources;
 using NationalInstruments.Controls.Runtime;
@@ -14,7 +15,6 @@ using NationalInstruments.PanelCommon.DataTypes;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
-using PropertyTypeDescriber = NationalInstruments.Controls.DataTypes.RingBoundPropertyTypeDescriber;
 using PropertyTypeModerator = NationalInstruments.PanelCommon.SourceModel.PropertyTypeModerator;
 
 namespace NationalInstruments.Controls.SourceModel
@@ -37,7 +37,7 @@ namespace NationalInstruments.Controls.SourceModel
         /// The source model property symbol for Maximum.
         /// </summary>
         [SuppressMessage("StyleCop.CSharp.MaintainabilityRules", "SA1401:FieldsMustBePrivate", Justification = "These are immutable and public for good reason")]
-        public static readonly PropertySymbol MaximumSymbol = ExposePropertySymbol<RingSelectorModel>(MaximumName, (ushort)65535);
+        public static readonly PropertySymbol MaximumSymbol = ExposePropertySymbol<RingSelectorModel>(MaximumName, ushort.MaxValue);
 
         /// <summary>
         /// The source model property symbol for Minimum.
@@ -179,7 +179,7 @@ namespace NationalInstruments.Controls.SourceModel
             {
                 // Passes this model together with a factory that wraps each data type in a
                 // RingBoundPropertyTypeDescriber.
-                return new QueryResult<T>(new PropertyTypeDescriberProvider(this, (dataType) => new PropertyTypeDescriber(dataType)) as T);
+                return new QueryResult<T>(new PropertyTypeDescriberProvider(this, (dataType) => new RingBoundPropertyTypeDescriber(dataType)) as T);
             }
 
             return base.QueryService<T>();
@@ -244,7 +244,7 @@ namespace NationalInstruments.Controls.SourceModel
                         // The defaults are the ushort values 0 and 65535, the full UInt16 range,
                         // whatever ValueType is. They match the defaults given to MinimumSymbol
                         // and MaximumSymbol.
-                        return (ushort)65535;
+                        return ushort.MaxValue;
                     }
 
                 case MinimumName:
