@@ -234,7 +234,7 @@ namespace NationalInstruments.Controls.Design
                 var numericDescriptor = DataTypeDescriptors.GetDescriptorInstance<T>() as IOpNumeric<T>;
                 // A zero interval turns coercion off and replaces the interval with one tenth of
                 // the range. For example, minimum 0 and maximum 100 give an interval of 10.
-                if (descriptor.Compare((T)Convert.ChangeType(interval, typeof(T), System.Globalization.CultureInfo.InvariantCulture), numericDescriptor.Zero) == 0)
+                if (descriptor.Compare(ToOffset(interval), numericDescriptor.Zero) == 0)
                 {
                     this._view.CoercionMode = NumericPointerCoercionMode.None;
                     var deltaXValue = subDescriptor.Subtract(this._view.Maximum, this._view.Minimum);
