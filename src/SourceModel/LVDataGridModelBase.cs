@@ -494,15 +494,7 @@ namespace NationalInstruments.Controls.SourceModel
         public void UpdateDefaultRowValue()
         {
             var columns = this.Columns.OrderBy(x => x.Index).ToList();
-            // With no columns, the default row becomes an empty cluster and the method returns early.
-            if (!columns.Any())
-            {
-                var emptyClusterCollection = new ClusterFieldCollection(1);
-                emptyClusterCollection.SetCluster(0, new DynamicCluster(new string[0], new object[0]));
-                DefaultRowValue = emptyClusterCollection.GetCluster(0) as IndexingCluster;
-                return;
-            }
-
+            // With no columns, the default row is an empty cluster.
             var count = columns.Count;
             var names = new string[count];
             var values = new object[count];
