@@ -25,14 +25,13 @@ namespace NationalInstruments.Controls.SourceModel
             if (timeValueFormatter.Format != SMTimeValueFormatter.Default.Format)
             {
                 yield return new KeyValuePair<string, string>("Format", format);
+            }
 
-                // ExpandStandardFormats is written only when Format also differs from the default.
-                var expandStandardFormats = timeValueFormatter.ExpandStandardFormats;
-                if (expandStandardFormats != SMTimeValueFormatter.Default.ExpandStandardFormats)
-                {
-                    yield return new KeyValuePair<string, string>("ExpandStandardFormats",
-                        string.Format(CultureInfo.InvariantCulture, "{0}", expandStandardFormats));
-                }
+            var expandStandardFormats = timeValueFormatter.ExpandStandardFormats;
+            if (expandStandardFormats != SMTimeValueFormatter.Default.ExpandStandardFormats)
+            {
+                yield return new KeyValuePair<string, string>("ExpandStandardFormats",
+                    string.Format(CultureInfo.InvariantCulture, "{0}", expandStandardFormats));
             }
 
             // FractionalSeconds is written whether or not Format is the default.

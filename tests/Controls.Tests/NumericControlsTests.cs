@@ -90,6 +90,18 @@ namespace NationalInstruments.Controls.Tests
         }
 
         [Fact]
+        public void TimeStamp_SavesAndLoadsItsFormatterSettings()
+        {
+            var factory = Program.CreateHost().GetSharedExportedValue<ParsedElementFactory>();
+            var model = (TimeStampTextBoxModel)XmlPersistence.Parse(XElement.Parse($"<TimeStampTextBox xmlns='{C}' Id='15' />"), factory);
+            model.ValueFormatter = SMTimeValueFormatter.Default.WithExpandStandardFormats(false).WithFractionalSeconds(3);
+
+            var loaded = (TimeStampTextBoxModel)XmlPersistence.Parse(XmlPersistence.Generate(model), factory);
+
+            Assert.Equal(model.ValueFormatter, loaded.ValueFormatter);
+        }
+
+        [Fact]
         public void Range_KeepsUnboundedLimitsUnboundedAndClearsAnEmptyRange()
         {
             var model = Parse("ValueType='[NIType]UInt8' Minimum='[byte]0' Maximum='[byte]255'");

@@ -79,7 +79,10 @@ namespace NationalInstruments.PanelCommon.SourceModel
                 new KeyValuePair<string, string>("Format", formatter.Format),
                 new KeyValuePair<string, string>("ShortFormat", formatter.ShortFormat),
             };
-            pairs.AddRange(GetAttributesForGenerate(formatter));
+            // An attribute that the derived serializer writes itself replaces the shared one.
+            var own = GetAttributesForGenerate(formatter).ToList();
+            pairs.RemoveAll(pair => own.Any(attribute => attribute.Key == pair.Key));
+            pairs.AddRange(own);
             generator.WriteValue(string.Join(";", pairs.Where(pair => pair.Value != null)
                 .Select(pair => pair.Key + "=" + Uri.EscapeDataString(pair.Value))));
         }
