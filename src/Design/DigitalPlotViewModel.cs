@@ -98,11 +98,10 @@ namespace NationalInstruments.Controls.Design
                 // Make sure the view is bootstrapped
                 if (PlotElement != null)
                 {
-                    // Applies the content font to the presenter of the plot's current group
-                    // renderer. This runs before Plot is assigned, which may replace that
-                    // renderer.
-                    SetContentFontToView();
+                    // Plot is assigned first, as it may replace the plot's group renderer, so that
+                    // the content font reaches the presenter of the renderer the plot then holds.
                     digitalPlotRendererViewModel.Plot = PlotElement;
+                    SetContentFontToView();
                 }
             }
 
