@@ -317,11 +317,11 @@ namespace NationalInstruments.Controls.Design
                     if (_resizeTransaction != null && _resizeTransaction.CanRevertCommittedNestedTransaction)
                     {
                         _resizeTransaction.RevertCommittedNestedTransaction();
-                        using (var trans = tm.BeginTransaction("dragging column divider"))
-                        {
-                            ColumnModel.Width = dataGridColumn.Width;
-                            _resizeTransaction = trans.Commit();
-                        }
+                    }
+                    using (var trans = tm.BeginTransaction("dragging column divider"))
+                    {
+                        ColumnModel.Width = dataGridColumn.Width;
+                        _resizeTransaction = trans.Commit();
                     }
                 }
             }
